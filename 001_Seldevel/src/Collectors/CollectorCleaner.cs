@@ -1,0 +1,217 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Linq;
+using Utils;
+using Seldevel.Licensing;
+using CloudSessions;
+using LatencyBuckets;
+
+namespace Collectors
+{
+    /// <summary>
+    /// Background worker that trims each collector's old samples and pending requests, waking every
+    /// 30 seconds or when the wake event is signalled.
+    /// </summary>
+    internal class CollectorCleaner
+    {
+        private const double CleanupIntervalSeconds = 30;
+        private const double RequestTimeoutSeconds = 120;
+        private const double RetentionSeconds = 600; // 10 minutes
+
+        private readonly Func<CollectorRecord[]> sentinelSource;
+        private readonly AutoResetEvent wakeEvent;
+        private readonly CancellationTokenSource cancellation;
+        private readonly Func<LicenseStatusMode> licenseModeSource;
+        private readonly Action<Exception> errorHandler;
+        private readonly Task workerTask;
+
+        public CollectorCleaner(CancellationTokenSource cancellationSource, AutoResetEvent cleanupEvent, Action<Exception> exceptionHandler, Func<LicenseStatusMode> getLicenseMode, Func<CollectorRecord[]> getSentinels)
+        {
+            cancellation = cancellationSource;
+            wakeEvent = cleanupEvent;
+            sentinelSource = getSentinels;
+            licenseModeSource = getLicenseMode;
+            errorHandler = exceptionHandler;
+            // LongRunning gives the loop its own thread, so the blocking WaitOne never ties up a
+            // thread-pool thread.
+            workerTask = Task.Factory.StartNew(Run, TaskCreationOptions.LongRunning);
+        }
+
+        private void Run()
+        {
+            global::A.s.A(Resources2.ErrorMessages.hz());
+            while (!cancellation.IsCancellationRequested)
+            {
+                // Returns after the interval even when the event is never set, so trimming still
+                // happens at least every 30 seconds.
+                wakeEvent.WaitOne(TimeSpan.FromSeconds(CleanupIntervalSeconds));
+
+                try
+                {
+                    // Checked again after the wait, so a stop signalled during the wait does no
+                    // further work.
+                    if (cancellation.IsCancellationRequested)
+                        return;
+
+                    // A null array skips this round and the loop keeps running.
+                    CollectorRecord[] sentinels = sentinelSource();
+                    if (sentinels == null)
+                        continue;
+                    foreach (CollectorRecord s in sentinels)
+                    {
+                        TrimCollector(s);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    errorHandler(ex);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Trims one collector; closed collectors are skipped, and all errors go to the error
+        /// handler instead of propagating.
+        /// </summary>
+        public void TrimCollector(CollectorRecord sentinel)
+        {
+            try
+            {
+                RouteSample lastResult = null;
+                if (sentinel.k() == Seldevel.Controller.CollectorStatus.Closed)
+                    return;
+
+                // Waits at most 2 seconds for the lock; if another thread holds it, this collector
+                // is skipped until the next round.
+                if (!System.Threading.Monitor.TryEnter(sentinel.l(), TimeSpan.FromSeconds(2)))
+                    return;
+                try {
+                    // Default cut-off: samples older than 600 seconds before now are eligible for
+                    // removal.
+                    DateTime firstTime = Clock.UtcNow - TimeSpan.FromSeconds(RetentionSeconds);
+
+                    if (licenseModeSource() == LicenseStatusMode.Free)
+                    {
+                        lock (sentinel.l().b())
+                        {
+                            // In free mode only the newest 1000 samples are kept; with 1500
+                            // samples, the cut-off becomes the time of sample 500.
+                            if (sentinel.l().b().Count() > 1000)
+                            {
+                                lastResult = sentinel.l().b().c()[sentinel.l().b().Count() - 1000];
+                                if (!lastResult.c())
+                                    lastResult.B(true);
+
+                                firstTime = sentinel.l().b().B()[sentinel.l().b().Count() - 1000];
+
+                                sentinel.h().a(sentinel.l(), sentinel.M(), global::A.BucketTime.A(0), firstTime - TimeSpan.FromSeconds(1));
+                            }
+                            else if (sentinel.l().b().Count() > 0)
+                                firstTime = sentinel.l().b().c()[0].d();
+                        }
+
+                        // Cleanup Requested Packets.
+                        lock (sentinel.abY)
+                        {
+                            // In free mode every pending request is dropped each round, not only
+                            // the timed-out ones.
+                            sentinel.abY.Clear();
+                        }
+                    }
+                    else
+                    {
+                        // Clean Requested Packets. Where requested, but never replied.
+                        lock (sentinel.abY)
+                        {
+                            // Requests older than 120 seconds are dropped; the oldest one left
+                            // becomes the cut-off, so samples it may still need are kept.
+                            sentinel.abY.RemoveAll(x => (Clock.UtcNow - x.a() > TimeSpan.FromSeconds(RequestTimeoutSeconds)));
+                            if (sentinel.abY.Count > 0)
+                                firstTime = sentinel.abY.Min(x => x.A());
+                            else
+                                firstTime = Clock.UtcNow - TimeSpan.FromSeconds(RetentionSeconds);
+                        }
+                    }
+
+                    lock (sentinel.l())
+                    {
+                        // Remove expired results
+                        int index = sentinel.l().b().A(firstTime);
+                        if (index < 0)
+                        {
+                            // A negative result is the bitwise complement of the insertion point;
+                            // one is subtracted to land on the last entry before the cut-off.
+                            index = ~index - 1;
+                            if (index == sentinel.l().b().Count)
+                                return;
+                        }
+
+                        if (index > -1)
+                        {
+                            // Pre-decrement means entry 0 is never visited, and the walk stops at
+                            // the first entry that fails the check.
+                            while (--index > 0)
+                            {
+                                RouteSample v = sentinel.l().b().c()[index];
+                                lastResult = v;
+                                if (v.a() != 0L && lastResult.C())
+                                    continue;
+                                break;
+                            }
+                            // Removes the entries before index in one range call.
+                            sentinel.l().b().A(0, index);
+                        }
+                        lock (sentinel.abk)
+                        {
+                            foreach (Metric req in global::A.G.A(sentinel.l().B().B()))
+                            {
+                                // 0 entries MUST never be removed
+                              if (req.A() == 0)
+                                continue;
+
+                                // Never delete lockead-in requests
+                                bool isLocked = false;
+                                foreach (var req2 in sentinel.abk)
+                                {
+                                    if (req == req2)
+                                    {
+                                        isLocked = true;
+                                        break;
+                                    }
+                                }
+                                if (isLocked)
+                                    continue;
+
+                                // Never delete replied-to requests
+                                foreach (var v in sentinel.l().b().c())
+                                {
+                                    if (req == v.B())
+                                    {
+                                        isLocked = true;
+                                        break;
+                                    }
+                                }
+                                if (isLocked)
+                                    continue;
+
+                                // A() is never zero here, because zero entries were already
+                                // skipped above.
+                                if (req.A() != 0)
+                                    sentinel.l().B().A(req);
+                            }
+                        }
+                    }
+                } finally {
+                    // Matches the successful TryEnter; the early returns above skip this try
+                    // block, so there is no Exit without a lock.
+                    System.Threading.Monitor.Exit(sentinel.l());
+                }
+            }
+            catch (Exception ex)
+            {
+                errorHandler(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,476 @@
+using A;
+using Collectors;
+using CloudSessions;
+using Sessions2;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Seldevel.Model;
+
+namespace LatencyBuckets
+{
+    /// <summary>
+    /// Aggregates host latencies across a trace for each host.
+    /// </summary>
+    public class HostLatencyTracker
+    {
+        /// <summary>
+        /// Keyed by HostID. Entries are created on first sample and never removed; ResetAll only
+        /// clears their counts.
+        /// </summary>
+        private readonly Dictionary<int, HostLatencyStats> statsByHost = new Dictionary<int, HostLatencyStats>();
+
+        /// <summary>
+        /// Accumulate latency value
+        /// </summary>
+        private void Accumulate(int hostId, float latency)
+        {
+            HostLatencyStats stats;
+            if (!statsByHost.TryGetValue(hostId, out stats))
+            {
+                stats = new HostLatencyStats();
+                statsByHost[hostId] = stats;
+            }
+
+            // Record taken
+            if (!FloatComparer.b(latency))
+            {
+                // Reply
+                stats.SampleCount++;
+                stats.TotalLatency += latency;
+            }
+            else if (FloatComparer.A(latency))
+            {
+                // Reject:late
+                stats.ErrorCount++;
+            }
+            else if (FloatComparer.c(latency))
+            {
+                // Reject:early
+                stats.ErrorCount++;
+            }
+        }
+
+        /// <summary>
+        /// Accumulate individual trace
+        /// </summary>
+        internal void RecordSample(RouteSample sample)
+        {
+            foreach (KeyValuePair<ushort, float> Kp in sample.e())
+            {
+                // Only non-negative values at path indexes above 0 are accumulated; index 0 is
+                // skipped.
+                if (Kp.Value >= 0f && Kp.Key > 0)
+                {
+                    Accumulate(
+                        sample.B().C()[Kp.Key].HostID,
+                        Kp.Value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Produce per-host latencies and response counts for each path index of a trace.
+        /// </summary>
+        /// <param name="di">The trace whose hosts are evaluated.</param>
+        /// <returns>Latencies per path index; responding counts per path index; non-responding counts per path index.</returns>
+        internal (float[] Latencies, short[] Responding, short[] Silent) ComputeHostWeights(Metric di)
+        {
+            int Count = di.C().Count();
+            float[] cO = new float[Count];
+            short[] KH = new short[Count];
+            short[] KI = new short[Count];
+
+            int nI = 0; //hidx
+            foreach (KeyValuePair<ushort, Host> Kp in di.C())
+            {
+                if (statsByHost.TryGetValue(Kp.Value.HostID, out HostLatencyStats cs))
+                {
+                    // The host has an entry, but nothing was counted since the last reset.
+                    if (cs.SampleCount == 0 && cs.ErrorCount == 0)
+                    {
+                        cO[nI] = FloatComparer.KB; // Latency unknown.
+                    }
+                    else if (cs.SampleCount == 0)
+                    {
+                        KI[nI]++;
+                        cO[nI] = FloatComparer.Ka; // There have been rejects only.
+                    }
+                    else
+                    {
+                        KH[nI]++;
+                        // The mean of the replies, e.g. 3 replies totalling 90 gives 30.
+                        cO[nI] = cs.TotalLatency / cs.SampleCount; // ms
+                    }
+                }
+                else
+                {
+                    cO[nI] = FloatComparer.KB;
+                    KI[nI]++;
+                }
+
+                // The output position follows the enumeration order of di.C(), not the path index
+                // key.
+                nI++;
+            }
+            return (cO, KH, KI);
+        }
+
+        /// <summary>
+        /// End/initialize trace state for each host.
+        /// </summary>
+        internal void ResetAll()
+        {
+            foreach (KeyValuePair<int, HostLatencyStats> Kp in statsByHost)
+            {
+                Kp.Value.Reset();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Designates host trait. There is a corresponding instance for every host tested.
+    /// </summary>
+    public class HostLatencyStats
+    {
+        internal bool IsActive;
+        internal int SampleCount;
+        internal float TotalLatency;
+        internal int ErrorCount;
+
+        /// <summary>
+        /// Set for new schedule: trace state is to be cleared (i.e. all variables).
+        /// </summary>
+        internal void Reset()
+        {
+            // Reset marks the entry active again while zeroing every count.
+            this.IsActive = true;
+
+            this.SampleCount = 0;
+            this.TotalLatency = 0f;
+            this.ErrorCount = 0;
+        }
+    }
+
+    /// <summary>
+    /// Target-specific sampling and bucketing services.
+    /// </summary>
+    public static class BucketBuilder
+    {
+        /// <summary>
+        /// Builds the latency buckets for a host over a time range every time you call this.
+        /// </summary>
+        /// <param name="ebClient">Loads the samples of the requested range.</param>
+        /// <param name="sampleSetProvider">The data to convert to data-points.</param>
+        /// <param name="iHostIndex">Index of the host whose latencies are bucketed.</param>
+        /// <param name="dateLocal">Start of the range.</param>
+        /// <param name="dateFounding">End of the range.</param>
+        /// <param name="etFrequency">Bucket period in ticks.</param>
+        /// <param name="blnAsychronousModeRequested">Whether jitter is calculated as well.</param>
+        /// <returns>An <see cref="IDataPointBuckets"/></returns>
+        public static IDataPointBuckets BuildBuckets(
+            CollectorRecord ebClient, HostLookup sampleSetProvider, int iHostIndex, DateTime dateLocal, DateTime dateFounding, long etFrequency, bool blnAsychronousModeRequested)
+        {
+            // With jitter requested, 16 is passed instead of 2.
+            int intBatchSize =
+                blnAsychronousModeRequested ?
+                16 :
+                2;
+
+            // Loading and every read of the sample set happen under a lock on the provider, so
+            // concurrent builds over the same provider cannot interleave a load with a read.
+            lock (sampleSetProvider)
+            {
+                ebClient.EnsureSampleRangeLoaded(dateLocal, dateFounding, intBatchSize,
+                    -1);
+
+                // No data for this period, return nothing.
+                if (sampleSetProvider.b().Count == 0) return new BucketSet();
+
+                // A zero or negative period would divide by zero when sizing the list and when
+                // computing unit numbers.
+                if (etFrequency <= 0L)
+                    return new BucketSet();
+
+                // This is only a capacity hint: a 1 hour range with a 1 minute period reserves 60.
+                List<IDataPointBucket> diticks = new List<IDataPointBucket>((int)((dateFounding - dateLocal).Ticks / etFrequency));
+
+                // Maybe find a gap, in case nearest is not within range.
+                int intFirstSampleIndex = sampleSetProvider.b().A(dateLocal);
+                if (intFirstSampleIndex < 0)
+                {
+                    // A negative result is the bitwise complement of the insertion point. Stepping
+                    // back one more takes the sample just before the start, e.g. -4 gives
+                    // insertion point 3, then index 2.
+                    intFirstSampleIndex = ~intFirstSampleIndex;
+                    if (intFirstSampleIndex > 0)
+                        intFirstSampleIndex--;
+                }
+
+                int intLastSampleIndex = sampleSetProvider.b().A(dateFounding);
+                if (intLastSampleIndex < 0)
+                {
+                    intLastSampleIndex = ~intLastSampleIndex;
+                    if (intLastSampleIndex > 0)
+                        intLastSampleIndex--;
+                }
+
+                // The search may land short of the end. Keep taking following samples while they
+                // are still strictly earlier than the end of the range.
+                while (intLastSampleIndex + 1 < sampleSetProvider.b().Count && sampleSetProvider.b().B()[intLastSampleIndex + 1].Ticks < dateFounding.Ticks)
+                {
+                    intLastSampleIndex++;
+                }
+
+                // int.MinValue never equals a real unit number, so the first sample always opens a
+                // new bucket.
+                DataPointBucket LatestBucket = new DataPointBucket() { UnitNumber = int.MinValue };
+                long firstGapCeiling = -1;
+                long latestGapFloor = -1;
+                Dictionary<long, ushort> lastPathIndexByHostEndpoint = new Dictionary<long, ushort>();
+
+                // Extend the range backwards with samples that fall in the same bucket as the first one.
+                for (int i = intFirstSampleIndex - 1; i >= 0; i--)
+                {
+                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.b().B()[i], etFrequency).Ticks;
+
+                    if (firstGapCeiling == -1)
+                    {
+                        firstGapCeiling = dmThresholdTicksE;
+                    }
+                    else if (firstGapCeiling != dmThresholdTicksE)
+                    {
+                        // Done: Discovered gap.
+                        break;
+                    }
+
+                    intFirstSampleIndex = i;
+                }
+
+                // Extend the range forwards with samples that fall in the same bucket as the last one.
+                for (int i = intLastSampleIndex + 1; i < sampleSetProvider.b().Count; i++)
+                {
+                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.b().B()[i], etFrequency).Ticks;
+
+                    if (latestGapFloor == -1)
+                    {
+                        latestGapFloor = dmThresholdTicksE;
+                    }
+                    else if (latestGapFloor != dmThresholdTicksE)
+                    {
+                        // Done: Discovered gap.
+                        break;
+                    }
+
+                    intLastSampleIndex = i;
+                }
+
+                // DataPoint jitter
+                float[] cPreviousWindowLatencies = null;
+                int intJitterBucketContextStart = -1;
+                if (blnAsychronousModeRequested)
+                {
+                    float fLatencyWindowPrevious = -1;
+
+                    // Up to 16 earlier samples are included so the first samples in range have
+                    // predecessors for their jitter. The start is clamped at 0 when the range
+                    // begins near the start of the set.
+                    intJitterBucketContextStart = Math.Max(0, intFirstSampleIndex - 16);
+                    cPreviousWindowLatencies = new float[intLastSampleIndex - intJitterBucketContextStart + 1];
+
+                    for (int intSampleIndex = intJitterBucketContextStart; intSampleIndex <= intLastSampleIndex; intSampleIndex++)
+                    {
+                        RouteSample eSample = sampleSetProvider.b().c()[intSampleIndex];
+                        ushort nPathIndex = 0;
+
+                        // Map host endpoint -> path index
+                        if (!lastPathIndexByHostEndpoint.TryGetValue(eSample.B().a(), out nPathIndex))
+                        {
+                            if (!eSample.B().A(iHostIndex, out nPathIndex))
+                            {
+                                nPathIndex = 0;
+                                if (eSample.B().c())
+                                    lastPathIndexByHostEndpoint.Add(eSample.B().a(), nPathIndex);
+                            }
+                            else
+                            {
+                                if (eSample.B().c())
+                                    lastPathIndexByHostEndpoint.Add(eSample.B().a(), nPathIndex);
+                            }
+                        }
+
+                        float fLatency;
+                        if (nPathIndex == 0 || !eSample.e().TryGetValue(nPathIndex, out fLatency))
+                        {
+                            fLatency = FloatComparer.KB;
+                        }
+
+                        float fJitterDistance = float.NaN;
+                        // A jitter distance needs two non-negative latencies in a row. Otherwise
+                        // it stays NaN and is skipped when averaging. The previous latency is
+                        // updated even when it is negative, so a missing reply breaks the chain.
+                        if (fLatency >= 0f && fLatencyWindowPrevious >= 0f)
+                        {
+                            fJitterDistance = Math.Abs(fLatency - fLatencyWindowPrevious);
+                        }
+
+                        fLatencyWindowPrevious = fLatency;
+                        cPreviousWindowLatencies[intSampleIndex - intJitterBucketContextStart] = fJitterDistance;
+                    }
+                }
+
+                // Walk backwards so that newer samples open the buckets.
+                for (int intSampleIndex = intLastSampleIndex; intSampleIndex >= intFirstSampleIndex; intSampleIndex--)
+                {
+                    RouteSample ss = sampleSetProvider.b().c()[intSampleIndex];
+                    ushort nI;
+                    if (!lastPathIndexByHostEndpoint.TryGetValue(ss.B().a(), out nI))
+                    {
+                        if (ss.B().A(iHostIndex, out nI))
+                        {
+                            if (ss.B().c())
+                                lastPathIndexByHostEndpoint.Add(ss.B().a(), nI);
+                        }
+                        else
+                        {
+                            nI = 0;
+                            if (ss.B().c())
+                                lastPathIndexByHostEndpoint.Add(ss.B().a(), nI);
+                        }
+                    }
+
+                    DataPointBucket TargetBucket;
+                    // This counts whole periods back from the end of the range. With the end at
+                    // 10:00, a 1 minute period and a bucket time of 9:57, the unit number is 3.
+                    int intUnitNumber = (int)((dateFounding - BucketTime.A(ss.d(), etFrequency)).Ticks / etFrequency);
+                    if (nI == 0 || !ss.e().TryGetValue(nI, out float fLatency))
+                    {
+                        // Without a latency the sample is dropped unless C() is true. In that case
+                        // it still counts, as a non-responding value.
+                        if (!ss.C())
+                            continue;
+
+                        fLatency = FloatComparer.KB; // Not-responding.
+                    }
+
+                    if (intUnitNumber == LatestBucket.UnitNumber)
+                    {
+                        // Accumulate TargetBucket
+                        TargetBucket = LatestBucket;
+                    }
+                    else
+                    {
+                        // New TargetBucket
+                        LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = ss.c(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
+                        TargetBucket = LatestBucket;
+                        diticks.Add(TargetBucket);
+                    }
+
+                    // Accumulate.
+                    TargetBucket.Period = etFrequency;
+                    TargetBucket.AddLatency(fLatency);
+                    TargetBucket.IsStartTrace |= ss.c();
+                    // This is overwritten on every sample in the bucket, so it ends at the lowest
+                    // index. SampleSetIndexEnd keeps the highest, the one that opened the bucket.
+                    TargetBucket.SampleSetIndexStart = intSampleIndex;
+                }
+
+                if (blnAsychronousModeRequested)
+                {
+                    // Average the jitter of the samples covered by each bucket.
+
+                    for (int intDataPointIndex = 0; intDataPointIndex < diticks.Count; intDataPointIndex++)
+                    {
+                        DataPointBucket diNextTick = (DataPointBucket)diticks[intDataPointIndex];
+
+
+                        // At least 16 samples are averaged, counting back from the bucket's newest
+                        // sample, so short buckets borrow jitter from older samples.
+                        int ticksPerDataPoint = Math.Max(
+                            16,
+                            diNextTick.SampleSetIndexEnd - diNextTick.SampleSetIndexStart);
+
+                        float fTotalJitter = 0f;
+                        float fInstantaneousJitterAccumulator = 0f;
+
+
+                        for (int intSampleAddend = 0; intSampleAddend < ticksPerDataPoint; intSampleAddend++)
+                        {
+                            // The jitter array starts at the context start, not at index 0 of the
+                            // samples. Indexes outside the array are skipped.
+                            int intJitterContextIndex =
+                                diNextTick.SampleSetIndexEnd
+                                - intSampleAddend
+                                - intJitterBucketContextStart;
+                            // Adapt because array of context points begins from beginning of input samples, not beginning of data points.
+                            if (intJitterContextIndex >= 0 && intJitterContextIndex < cPreviousWindowLatencies.Length)
+                            {
+                                float fInstantaneousJitter = cPreviousWindowLatencies[intJitterContextIndex];
+                                if (!float.IsNaN(fInstantaneousJitter))
+                                {
+                                    fTotalJitter += fInstantaneousJitter; // ms
+                                    fInstantaneousJitterAccumulator++;
+                                }
+                            }
+                        }
+
+                        // A bucket with no valid jitter distance gets 0 rather than a division by
+                        // zero.
+                        diNextTick.Jitter = fInstantaneousJitterAccumulator == 0f ? 0f : fTotalJitter / fInstantaneousJitterAccumulator;
+                    }
+                }
+
+                return new BucketSet(diticks);
+            }
+
+        }
+
+
+        /// <summary>
+        /// Get a bit mask of the path indexes whose host differs between the two traces.
+        /// </summary>
+        /// <param name="dpt">Left side of the comparison.</param>
+        /// <param name="dptB">Right side of the comparison.</param>
+        /// <returns>One bit per path index, set where the hosts differ.</returns>
+        internal static long ComputeRouteMask(Metric dpt, Metric dptB)
+        {
+            int intBatchSize = Math.Max(
+                dpt?.C().Count() ?? 0,
+                dptB?.C().Count() ?? 0);
+            BitArray bitsDifferences = new BitArray(intBatchSize);
+
+            // A missing trace on either side marks every path index as changed.
+            if (dpt == null || dptB == null)
+            {
+                // Big change.
+                for (int i = 0; i < intBatchSize; i++)
+                {
+                    bitsDifferences[i] = true;
+                }
+            }
+            else if (dpt.a() != dptB.a())
+            {
+                // Find the changes between the two series of host IDs.
+                for (ushort nI = 1; nI < intBatchSize + 1; nI++)
+                {
+                    // Past the end of the shorter trace, the index counts as changed.
+                    if (nI > dpt.C().Count() || nI > dptB.C().Count())
+                    {
+                        bitsDifferences[nI - 1] = true;
+                    }
+                    else
+                    {
+                        bitsDifferences[nI - 1] = dpt.C()[nI]?.HostID != dptB.C()[nI]?.HostID;
+                    }
+                }
+            }
+
+            // The bits are copied into 8 bytes and read back as one long, so path index 1 lands in
+            // the lowest bit.
+            byte[] bytes = new byte[8];
+            bitsDifferences.CopyTo(bytes, 0);
+            return BitConverter.ToInt64(bytes, 0);
+        }
+    }
+}

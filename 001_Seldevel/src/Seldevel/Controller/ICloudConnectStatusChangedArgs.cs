@@ -1,0 +1,14 @@
+using Remoting;
+
+namespace Seldevel.Controller
+{
+	/// <summary>
+	/// Remotable notice carrying only the new enabled flag.
+	/// </summary>
+	[Contract(1)]
+	public interface ICloudConnectStatusChangedArgs
+	{
+		[Member(1)]
+		bool Enabled { get; set; }
+	}
+}

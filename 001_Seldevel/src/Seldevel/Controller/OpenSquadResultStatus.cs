@@ -1,0 +1,12 @@
+namespace Seldevel.Controller
+{
+    /// <summary>
+    /// Outcome of opening a squad.
+    /// </summary>
+    public enum OpenSquadResultStatus
+    {
+        Success,
+        SquadNotFound,
+        AlreadyOpen,
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+
+using Remoting;
+
+namespace Seldevel.Licensing
+{
+    /// <summary>
+    /// Remoting contract for a license; the Is...Mode checks report the effective edition.
+    /// </summary>
+    [Contract(1)]
+    public interface ILicense : IDisposable
+    {
+        /// <summary>
+        /// Applies the license with the given effective mode.
+        /// </summary>
+        void Apply(LicenseStatusMode effectiveMode);
+
+        void ContinueOveruse();
+
+        void RefreshFromServer();
+
+        /// <summary>
+        /// Flag and value lookups read data the license server supplied.
+        /// </summary>
+        bool HasServerFlag(string FlagName);
+
+        string ServerValue(string ParamName);
+
+        void LockLicense();
+
+        bool IsFreeMode();
+
+        bool IsStdMode();
+
+        bool IsProMode();
+
+        bool IsSidekickMode();
+
+        bool IsCloudConnectEnabled();
+
+        bool IsMaintenanceActive();
+    }
+}

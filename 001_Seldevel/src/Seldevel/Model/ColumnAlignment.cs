@@ -1,0 +1,12 @@
+namespace Seldevel.Model
+{
+    /// <summary>
+    /// Alignment of a grid column.
+    /// </summary>
+    public enum ColumnAlignment
+    {
+        Left,
+        Center,
+        Right,
+    }
+}

@@ -1,0 +1,13 @@
+using Remoting;
+
+namespace Seldevel.Model
+{
+    /// <summary>
+    /// Gives the stats the column definitions they use.
+    /// </summary>
+    [Contract(1)]
+    public interface IRouteHostStats
+    {
+        void SetStatDefs(LatencyBuckets.HostStatDefinitions statDefs);       
+    }
+}

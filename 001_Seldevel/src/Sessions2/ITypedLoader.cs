@@ -1,0 +1,14 @@
+using System.Threading.Tasks;
+using LatencyBuckets;
+
+namespace Sessions2
+{
+	/// <summary>
+	/// Hides the base LoadAsync with a typed result, so callers through the base interface still
+	/// get an IRenderableImage.
+	/// </summary>
+	public interface ITypedLoader<T> : IDocumentLoader where T : IRenderableImage
+	{
+		new Task<T> LoadAsync(Reporting.RenderRequest request);
+	}
+}

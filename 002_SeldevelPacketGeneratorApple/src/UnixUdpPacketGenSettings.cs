@@ -1,0 +1,16 @@
+using Seldevel.Settings;
+
+namespace Seldevel.PacketGenerator.Apple
+{
+    public class UnixUdpPacketGenSettings : SettingsBase, IPacketGeneratorSettings
+    {
+        /// <summary>
+        /// Start and end are set independently; with these defaults they lie 191 apart.
+        /// </summary>
+        [Setting((ushort)33434, default(Common.ProductOS), true)]
+        public ushort TargetPortStart { get; set; }
+
+        [Setting((ushort)33625, default(Common.ProductOS), true)]
+        public ushort TargetPortEnd { get; set; }
+    }
+}

@@ -1,0 +1,134 @@
+using AppKit;
+using a;
+using App.Strings;
+using c;
+using C;
+using CoreGraphics;
+using CoreText;
+using Foundation;
+using LicenseCore;
+using LocalizationResources;
+using ModalWindows;
+using NGraphics;
+using PingPlotter.Mac;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Utils;
+
+namespace App.Shell
+{
+	public static class ImageExport
+	{
+		/// <summary>
+		/// The canvas is created lazily by the view model through vcDelegate; if the controller is
+		/// neither hb nor TraceWindowController, vm stays null and the call below throws.
+		/// </summary>
+		public static void RenderImage(BaseWindowController controller, Stream output)
+		{
+			IImageCanvas ret = null;
+			aG.A vcDelegate = delegate(double width, double height)
+			{
+				// Renders at twice the logical size; a 400x300 window gives an 800x600 canvas,
+				// with the scale applied so drawing code uses logical units.
+				int num = 2;
+				ret = Platforms.Current.CreateImageCanvas(new Size(width * (double)num, height * (double)num), 1.0, true);
+				CanvasEx.Scale(ret, (double)num);
+				return ret;
+			};
+			aG vm = null;
+			TargetHistoryStore columnStates = null;
+			hb pRWindow = controller as hb;
+			if (pRWindow != null)
+			{
+				vm = new aG(pRWindow.ViewModel, pRWindow.ViewModel.j());
+				columnStates = ((TraceSession)pRWindow.ViewModel).b();
+			}
+			else
+			{
+				TraceWindowController summaryWindow = controller as TraceWindowController;
+				if (summaryWindow != null)
+				{
+					IEnumerable<TraceHostItem> rows = from row in ((BaseWindowController)summaryWindow).GetTraceGridTableView().Rows
+					select row.i();
+					aQ data = new aQ(summaryWindow.ViewModel, ((TraceSession)summaryWindow.ViewModel).b(), rows, summaryWindow.ViewModel.N());
+					vm = new aG(summaryWindow.ViewModel, data);
+					columnStates = ((TraceSession)summaryWindow.ViewModel).b();
+				}
+			}
+			nfloat width2 = controller.Window.ContentView.Frame.Width;
+			TimeGraphController timeGraphController = controller.Window.ContentViewController.a().B().FirstOrDefault<TimeGraphController>();
+			// Without a time graph the offset is 0.
+			double heightOffset = 0.0;
+			if (timeGraphController != null)
+			{
+				heightOffset = (double)timeGraphController.View.Frame.Height;
+			}
+			aD columnDisplayStates = controller.GetTraceGridTableView().GetColumnDisplayStates();
+			vm.A((double)width2, heightOffset, columnStates, columnDisplayStates, vcDelegate);
+			ret.GetImage().SaveAsPng(output);
+		}
+
+		public static async Task SaveWatermarkedPngAsync(hb prWindow)
+		{
+			MainWindow window = prWindow.Window;
+			CGRect rect = window.ContentView.Bounds;
+			FK drawer = new FK(new CTFont(StringTable.FH(), 11f));
+			string WatermarkSizeString = Strings.ImageExportWatermark;
+			string buildString = cc.A().a().ToString();
+			string formattedString = string.Format(WatermarkSizeString, buildString);
+			CGSize WatermarkSize = drawer.A(formattedString);
+			// If the text is wider than the content view, a line break is appended after the build
+			// string and the text measured again.
+			if (WatermarkSize.Width > window.ContentView.Bounds.Width)
+			{
+				formattedString = string.Format(WatermarkSizeString, buildString + Environment.NewLine);
+				WatermarkSize = drawer.A(formattedString);
+			}
+			// 6 points of padding. Inflate grows the rect by the watermark height at both top and
+			// bottom.
+			WatermarkSize.Height += 6f;
+			rect.Inflate(0f, WatermarkSize.Height);
+			NSGraphicsContext.GlobalSaveGraphicsState();
+			FK.A(true);
+			NSBitmapImageRep nsbitmapImageRep = new NSBitmapImageRep(IntPtr.Zero, (nint)rect.Width, (nint)rect.Height, 8, 4, true, false, NSColorSpace.DeviceRGB, NSBitmapFormat.AlphaFirst, 0, 0);
+			NSGraphicsContext ctx = NSGraphicsContext.FromBitmap(nsbitmapImageRep);
+			NSGraphicsContext.CurrentContext = ctx;
+			CGContext context = ctx.GraphicsPort;
+			context.SetFillColor(NSColor.FromHsba(0f, 0f, 0.94f, 1f).CGColor);
+			context.FillRect(rect);
+			// Flips the y axis so layer rendering, which assumes top-left origin, comes out
+			// upright in the bitmap.
+			context.ConcatCTM(new CGAffineTransform(1f, 0f, 0f, -1f, 0f, window.ContentView.Bounds.Height + WatermarkSize.Height));
+			window.ContentView.TraceGrid.WantsLayer = true;
+			window.ContentView.TraceGrid.Layer.RenderInContext(context);
+			context.SaveState();
+			// The time graph is drawn below the trace grid by shifting the origin to the grid's
+			// bottom edge, then restoring state.
+			context.TranslateCTM(0f, window.ContentView.TraceGrid.Frame.Bottom);
+			window.ContentView.TimeGraphHolder.WantsLayer = true;
+			window.ContentView.TimeGraphHolder.Layer.RenderInContext(context);
+			context.RestoreState();
+			drawer.a(context, formattedString, rect.Width / 2f - WatermarkSize.Width / 2f, rect.Height - WatermarkSize.Height * 2f, WatermarkSize.Height / 2f + 3f, Fm.A(cU.a()));
+			FK.A(false);
+			NSGraphicsContext.GlobalRestoreGraphicsState();
+			NSData data = nsbitmapImageRep.RepresentationUsingTypeProperties(NSBitmapImageFileType.Png, null);
+			try
+			{
+				// Cancelling the save dialog throws OperationCanceledException, which is swallowed
+				// so no file is written.
+				string str = await new Fz(Strings.ImageExportDialogTitle, prWindow.ViewModel.c().PreferredName, new string[]
+				{
+					StringTable.FF()
+				}).a();
+				data.Save(str, true);
+			}
+			catch (OperationCanceledException)
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,302 @@
+using Microsoft.AspNetCore.SignalR;
+using System;
+using System.Collections.Concurrent;
+using Seldevel.Controller;
+using Seldevel.Model;
+using Seldevel.WebInterface.Hubs;
+using A;
+using C;
+using D;
+using App.Resources;
+using App.Web.Dashboard;
+using System.Collections.Generic;
+
+namespace Notifications
+{
+    /// <summary>
+    /// Relays server-side events to dashboard clients through the hub context; every notifier
+    /// returns quietly while hubContext is null, so events after Dispose are dropped.
+    /// </summary>
+    public class HubEventRelay : IDisposable
+    {
+        /// <summary>
+        /// Keyed by the raw subscription key; the first four characters are a prefix stripped
+        /// before decoding the summary ID.
+        /// </summary>
+        private readonly ConcurrentDictionary<string, SummarySubscription> subscriptions = new ConcurrentDictionary<string, SummarySubscription>();
+
+        /// <summary>
+        /// Holds summaries already resolved by ForwardTraceToSummary so the server lookup and
+        /// handler wiring happen once per decoded ID.
+        /// </summary>
+        private ConcurrentDictionary<string, ISummary> summaryCache = new ConcurrentDictionary<string, ISummary>();
+
+        private ScreenManager manager;
+
+        internal IHubContext<MainHub> hubContext;
+
+        internal ScreenManager Manager
+        {
+            get
+            {
+                return manager;
+            }
+            // Handlers are detached from the old manager only when null is assigned; assigning a
+            // second manager directly leaves the first one's handlers attached.
+            set
+            {
+                if (value == null)
+                {
+                    if (manager?.PingServer() != null)
+                    {
+                        manager.PingServer().a(new ConnectionHandler(NotifyAccountUpdated));
+                        manager.PingServer().a(new ConnectionLostHandler(NotifyConnectionLost));
+                    }
+                }
+                // Assigning null after detaching means no new handlers are attached, which is how
+                // Dispose tears down the event wiring.
+                manager = value;
+                if (manager?.PingServer() != null)
+                {
+                    manager.PingServer().A(new ConnectionHandler(NotifyAccountUpdated));
+                    manager.PingServer().A(new ConnectionLostHandler(NotifyConnectionLost));
+                    manager.PingServer().A(new TrialChangeHandler(NotifyTrialChanged));
+                }
+            }
+        }
+
+        private void NotifyAccountUpdated(ICloudConnectAccountUpdatedDelegateArgs c)
+        {
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.All.SendAsync(StringPool.GetString99());
+        }
+
+        private void NotifyConnectionLost()
+        {
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.All.SendAsync(StringPool.GetString100());
+        }
+
+        public void NotifySettingsChanged(ISettingsChangedEventArgs c)
+        {
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.All.SendAsync(StringPool.GetString101());
+        }
+
+        public void NotifyTrialChanged(ITrialChangedEventArgs c)
+        {
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.All.SendAsync(StringPool.GetString102());
+        }
+
+        internal void NotifyTraceEvent(ITraceEventArgs c)
+        {
+            // Also guards the PingServer call below, which would throw without a manager.
+            if (Manager == null)
+            {
+                return;
+            }
+            if (c == null)
+            {
+                return;
+            }
+            ICollector collectorByID = Manager.PingServer().GetCollectorByID(c.A());
+            if (collectorByID != null)
+            {
+                // Names the collector's sample as collector B() plus a separator plus c.a(), sent
+                // as the payload while the group itself is just B().
+                string groupName = collectorByID.B() + StringPool.GetString19() + c.a().ToString();
+                IHubContext<MainHub> obj = hubContext;
+                if (obj != null)
+                {
+                    IHubContext<MainHub> iHubContext = obj;
+                    // Send failures are swallowed by the empty handler so a failed push cannot
+                    // fault the trace event source.
+                    FireAndForgetHelper.A(iHubContext.Clients.Group(collectorByID.B()).SendAsync(StringPool.GetString103(), groupName, c.B().ToLocalTime()), ex => { });
+                }
+                // A null D() counts as empty, so the group notification fires only when D() has at
+                // least one element.
+                if ((c.D()?.Length ?? 0) > 0)
+                {
+                    NotifyGroup(collectorByID.B());
+                }
+            }
+        }
+
+        public void NotifyGroup(string c)
+        {
+            string groupName = c + StringPool.GetString104();
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.Group(c).SendAsync(StringPool.GetString105(), groupName);
+        }
+
+        private ConcurrentDictionary<string, ISummary> SummaryCache
+        {
+            get
+            {
+                return summaryCache;
+            }
+            set
+            {
+                summaryCache = value;
+            }
+        }
+
+        private void ForwardTraceToSummary(ITraceEventArgs c, string d)
+        {
+            // d must hold at least four characters or Remove throws.
+            string d2 = IdEncoder.A(d.Remove(0, 4));
+            ISummary summary = null;
+            // ContainsKey then TryAdd is not atomic; two threads can both resolve the summary, and
+            // only the first add wins while the other instance keeps its handler.
+            if (!SummaryCache.ContainsKey(d2))
+            {
+                summary = Manager.PingServer().FindSummaryByUniqueID(d2);
+                if (summary != null)
+                {
+                    // Removing before adding keeps NotifySummaryChanged attached exactly once even
+                    // if it was already registered.
+                    summary.a(new SummaryChangeHandler2(NotifySummaryChanged));
+                    summary.A(new SummaryChangeHandler2(NotifySummaryChanged));
+                    SummaryCache.TryAdd(d2, summary);
+                }
+            }
+            // Reached when the ID was already cached or the add lost the race; a failed lookup
+            // leaves summary null and nothing is sent.
+            if (summary == null)
+            {
+                SummaryCache.TryGetValue(d2, out summary);
+            }
+            if (summary != null)
+            {
+                ICollector collectorByID = Manager.PingServer().GetCollectorByID(c.A());
+                // With no matching collector the sample name goes out empty instead of the message
+                // being skipped.
+                string text = string.Empty;
+                if (collectorByID != null)
+                {
+                    text = collectorByID.B() + StringPool.GetString19() + c.a().ToString();
+                }
+                IHubContext<MainHub> obj = hubContext;
+                if (obj == null)
+                {
+                    return;
+                }
+                IHubContext<MainHub> iHubContext = obj;
+                // Sent to the group named by the undecoded key, the same key the subscription was
+                // stored under.
+                iHubContext.Clients.Group(d).SendAsync(StringPool.GetString106(), d, text, c.B().ToLocalTime());
+            }
+        }
+
+        public void NotifySummaryChanged(ISummaryChangedEventArgs c)
+        {
+            string groupName = StringPool.GetString22() + IdEncoder.a(c.b());
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.Groups(groupName).SendAsync(StringPool.GetString107(), groupName);
+        }
+
+        public void BroadcastMessage(string c, string d)
+        {
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.All.SendAsync(StringPool.GetString108(), c, d);
+        }
+
+        public void NotifyUser(string c)
+        {
+            IHubContext<MainHub> obj = hubContext;
+            if (obj == null)
+            {
+                return;
+            }
+            IHubContext<MainHub> iHubContext = obj;
+            iHubContext.Clients.Users(c).SendAsync(StringPool.GetString109());
+        }
+
+        /// <summary>
+        /// c must start with a four-character prefix; an unknown summary throws, and a key already
+        /// present is ignored so the callback is attached only once.
+        /// </summary>
+        internal void Subscribe(string c)
+        {
+            string key = c;
+            string d = IdEncoder.A(key.Remove(0, 4));
+            ISummary summary = Manager.PingServer().FindSummaryByUniqueID(d);
+            if (summary == null)
+            {
+                throw new Exception(StringPool.GetString110());
+            }
+            if (!subscriptions.ContainsKey(key))
+            {
+                SummarySubscription subscription = new SummarySubscription
+                {
+                    Subscription = new SampleCallback(args => ForwardTraceToSummary(args, key)),
+                    Summary = summary
+                };
+                // Attaching only after a successful TryAdd keeps a racing duplicate from
+                // registering a second callback.
+                if (subscriptions.TryAdd(key, subscription))
+                {
+                    summary.A(subscription.Subscription);
+                }
+            }
+        }
+
+        internal void Unsubscribe(string c)
+        {
+        }
+
+        public void Dispose()
+        {
+            // The summary is looked up again instead of using item.Value.Summary; if it can no
+            // longer be found, its callback stays attached.
+            foreach (KeyValuePair<string, SummarySubscription> item in subscriptions)
+            {
+                string d = IdEncoder.A(item.Key.Remove(0, 4));
+                ISummary summary = Manager.PingServer().FindSummaryByUniqueID(d);
+                summary?.a(item.Value.Subscription);
+            }
+            SummaryCache.Clear();
+            subscriptions.Clear();
+            hubContext = null;
+            // Runs the Manager setter's null path, detaching the account and connection-lost
+            // handlers before clearing the manager.
+            Manager = null;
+        }
+    }
+}

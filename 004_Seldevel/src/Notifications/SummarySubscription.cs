@@ -1,0 +1,15 @@
+using Seldevel.Model;
+using D;
+
+namespace Notifications
+{
+    /// <summary>
+    /// Pairs a summary with the callback attached to it, so the same delegate can be removed later.
+    /// </summary>
+    internal class SummarySubscription
+    {
+        internal ISummary Summary;
+
+        internal SampleCallback Subscription;
+    }
+}
