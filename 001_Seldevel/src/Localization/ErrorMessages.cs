@@ -1746,5 +1746,19 @@ namespace Localization
 			// reached, so Strings must accept index 1396 for this accessor to read anything.
 			return ErrorMessages.Strings[1396] ?? ErrorMessages.ReadString(1396, 55574, 47);
 		}
+
+		public static string E()
+		{
+			return ErrorMessages.Strings[1397] ?? ErrorMessages.ReadString(1397, 55621, 16);
+		}
+
+		// Stand-in: the packed data behind this table is missing. ReadString reads, decodes and
+		// holds nothing; it puts string.Empty in the entry's slot and returns it.
+		static readonly string[] Strings = new string[1398];
+
+		static string ReadString(int index, int start, int length)
+		{
+			return ErrorMessages.Strings[index] = string.Empty;
+		}
 	}
 }

@@ -902,7 +902,7 @@ namespace Sessions2
             // failure.
             if (raw.sqlite3_backup_step(backup, -1) != raw.SQLITE_DONE)
             {
-                throw new Exception(ErrorMessages.BackupFailed);
+                throw new Exception(ErrorMessages.BackupFailed());
             }
             raw.sqlite3_backup_finish(backup);
 

@@ -94,7 +94,7 @@ namespace App.Shell
 				Stream stream;
 				if (saveToFile)
 				{
-					Fz dialog = new Fz(Strings.ImageExportDialogTitle, source.GetWindowIdentifier(), new string[]
+					Fz dialog = new Fz(LocalizationResources.Strings.ImageExportDialogTitle, source.GetWindowIdentifier(), new string[]
 					{
 						StringTable.FF()
 					});

@@ -77,7 +77,7 @@ namespace App.Shell
 			MainWindow window = prWindow.Window;
 			CGRect rect = window.ContentView.Bounds;
 			FK drawer = new FK(new CTFont(StringTable.FH(), 11f));
-			string WatermarkSizeString = Strings.ImageExportWatermark;
+			string WatermarkSizeString = LocalizationResources.Strings.ImageExportWatermark;
 			string buildString = cc.A().a().ToString();
 			string formattedString = string.Format(WatermarkSizeString, buildString);
 			CGSize WatermarkSize = drawer.A(formattedString);
@@ -120,7 +120,7 @@ namespace App.Shell
 			{
 				// Cancelling the save dialog throws OperationCanceledException, which is swallowed
 				// so no file is written.
-				string str = await new Fz(Strings.ImageExportDialogTitle, prWindow.ViewModel.c().PreferredName, new string[]
+				string str = await new Fz(LocalizationResources.Strings.ImageExportDialogTitle, prWindow.ViewModel.c().PreferredName, new string[]
 				{
 					StringTable.FF()
 				}).a();

@@ -1388,13 +1388,257 @@ namespace App.Strings
 	    }
 
 	    /// <summary>
-	    /// Entry 967 is the last one in this file. Its span ends at 19692 + 9 = 19701.
+	    /// Entry 967's span ends at 19692 + 9 = 19701, where entry 968 starts.
 	    /// </summary>
 	    public static string LoadString967()
 	    {
-	        // Within this file the spans run without gaps from 12350 up to 19701. Each start
-	        // equals the previous start plus the previous length.
+	        // Within this file the spans run without gaps from 12350 on. Each start equals the
+	        // previous start plus the previous length.
 	        return Cache[967] ?? ReadString(967, 19692, 9);
+	    }
+
+	    public static string BJ()
+	    {
+	        return Cache[968] ?? ReadString(968, 19701, 41);
+	    }
+
+	    public static string Bj()
+	    {
+	        return Cache[969] ?? ReadString(969, 19742, 7);
+	    }
+
+	    public static string Bu()
+	    {
+	        return Cache[970] ?? ReadString(970, 19749, 41);
+	    }
+
+	    public static string FE()
+	    {
+	        return Cache[971] ?? ReadString(971, 19790, 34);
+	    }
+
+	    public static string FF()
+	    {
+	        return Cache[972] ?? ReadString(972, 19824, 41);
+	    }
+
+	    public static string FG()
+	    {
+	        return Cache[973] ?? ReadString(973, 19865, 48);
+	    }
+
+	    public static string FH()
+	    {
+	        return Cache[974] ?? ReadString(974, 19913, 12);
+	    }
+
+	    public static string Fe()
+	    {
+	        return Cache[975] ?? ReadString(975, 19925, 43);
+	    }
+
+	    public static string Ff()
+	    {
+	        return Cache[976] ?? ReadString(976, 19968, 7);
+	    }
+
+	    public static string Fg()
+	    {
+	        return Cache[977] ?? ReadString(977, 19975, 14);
+	    }
+
+	    public static string GK()
+	    {
+	        return Cache[978] ?? ReadString(978, 19989, 40);
+	    }
+
+	    public static string GM()
+	    {
+	        return Cache[979] ?? ReadString(979, 20029, 11);
+	    }
+
+	    public static string GN()
+	    {
+	        return Cache[980] ?? ReadString(980, 20040, 18);
+	    }
+
+	    public static string Gm()
+	    {
+	        return Cache[981] ?? ReadString(981, 20058, 20);
+	    }
+
+	    public static string Gn()
+	    {
+	        return Cache[982] ?? ReadString(982, 20078, 27);
+	    }
+
+	    public static string Jp()
+	    {
+	        return Cache[983] ?? ReadString(983, 20105, 19);
+	    }
+
+	    public static string M()
+	    {
+	        return Cache[984] ?? ReadString(984, 20124, 30);
+	    }
+
+	    public static string P()
+	    {
+	        return Cache[985] ?? ReadString(985, 20154, 8);
+	    }
+
+	    public static string Q()
+	    {
+	        return Cache[986] ?? ReadString(986, 20162, 15);
+	    }
+
+	    public static string R()
+	    {
+	        return Cache[987] ?? ReadString(987, 20177, 22);
+	    }
+
+	    public static string S()
+	    {
+	        return Cache[988] ?? ReadString(988, 20199, 29);
+	    }
+
+	    public static string T()
+	    {
+	        return Cache[989] ?? ReadString(989, 20228, 36);
+	    }
+
+	    public static string V()
+	    {
+	        return Cache[990] ?? ReadString(990, 20264, 7);
+	    }
+
+	    public static string W()
+	    {
+	        return Cache[991] ?? ReadString(991, 20271, 14);
+	    }
+
+	    public static string ak()
+	    {
+	        return Cache[992] ?? ReadString(992, 20285, 16);
+	    }
+
+	    public static string au()
+	    {
+	        return Cache[993] ?? ReadString(993, 20301, 43);
+	    }
+
+	    public static string cK()
+	    {
+	        return Cache[994] ?? ReadString(994, 20344, 21);
+	    }
+
+	    public static string cL()
+	    {
+	        return Cache[995] ?? ReadString(995, 20365, 28);
+	    }
+
+	    public static string cb()
+	    {
+	        return Cache[996] ?? ReadString(996, 20393, 10);
+	    }
+
+	    public static string cj()
+	    {
+	        return Cache[997] ?? ReadString(997, 20403, 23);
+	    }
+
+	    public static string ck()
+	    {
+	        return Cache[998] ?? ReadString(998, 20426, 30);
+	    }
+
+	    public static string gi()
+	    {
+	        return Cache[999] ?? ReadString(999, 20456, 44);
+	    }
+
+	    public static string iS()
+	    {
+	        return Cache[1000] ?? ReadString(1000, 20500, 33);
+	    }
+
+	    public static string iT()
+	    {
+	        return Cache[1001] ?? ReadString(1001, 20533, 40);
+	    }
+
+	    public static string iU()
+	    {
+	        return Cache[1002] ?? ReadString(1002, 20573, 47);
+	    }
+
+	    public static string iV()
+	    {
+	        return Cache[1003] ?? ReadString(1003, 20620, 11);
+	    }
+
+	    public static string iX()
+	    {
+	        return Cache[1004] ?? ReadString(1004, 20631, 25);
+	    }
+
+	    public static string @is()
+	    {
+	        return Cache[1005] ?? ReadString(1005, 20656, 17);
+	    }
+
+	    public static string it()
+	    {
+	        return Cache[1006] ?? ReadString(1006, 20673, 6);
+	    }
+
+	    public static string iu()
+	    {
+	        return Cache[1007] ?? ReadString(1007, 20679, 13);
+	    }
+
+	    public static string o()
+	    {
+	        return Cache[1008] ?? ReadString(1008, 20692, 10);
+	    }
+
+	    public static string p()
+	    {
+	        return Cache[1009] ?? ReadString(1009, 20702, 17);
+	    }
+
+	    public static string q()
+	    {
+	        return Cache[1010] ?? ReadString(1010, 20719, 24);
+	    }
+
+	    public static string r()
+	    {
+	        return Cache[1011] ?? ReadString(1011, 20743, 31);
+	    }
+
+	    public static string s()
+	    {
+	        return Cache[1012] ?? ReadString(1012, 20774, 38);
+	    }
+
+	    public static string u()
+	    {
+	        return Cache[1013] ?? ReadString(1013, 20812, 9);
+	    }
+
+	    public static string v()
+	    {
+	        return Cache[1014] ?? ReadString(1014, 20821, 16);
+	    }
+
+	    // Stand-in: the packed data behind this table is missing. ReadString reads, decodes and
+	    // holds nothing; it puts string.Empty in the entry's slot and returns it.
+	    static readonly string[] Cache = new string[1015];
+
+	    static string ReadString(int index, int start, int length)
+	    {
+	        return Cache[index] = string.Empty;
 	    }
 	}
 }
