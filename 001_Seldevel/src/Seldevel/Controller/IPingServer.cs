@@ -11,7 +11,6 @@ using Seldevel.ExceptionManagement;
 using Seldevel.Persistence;
 using Seldevel.PacketGenerator;
 using MagHubShared.Messaging.Messages.SentinelMessages;
-using MagHubShared.Messaging.Messages.SidekickMessages;
 
 namespace Seldevel.Controller
 {
