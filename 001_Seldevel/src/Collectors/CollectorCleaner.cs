@@ -40,7 +40,7 @@ namespace Collectors
 
         private void Run()
         {
-            global::A.s.A(Resources2.ErrorMessages.hz());
+            DebugLog.Write(Resources2.ErrorMessages.hz());
             while (!cancellation.IsCancellationRequested)
             {
                 // Returns after the interval even when the event is never set, so trimming still
@@ -93,22 +93,22 @@ namespace Collectors
 
                     if (licenseModeSource() == LicenseStatusMode.Free)
                     {
-                        lock (sentinel.l().b())
+                        lock (sentinel.l().Samples())
                         {
                             // In free mode only the newest 1000 samples are kept; with 1500
                             // samples, the cut-off becomes the time of sample 500.
-                            if (sentinel.l().b().Count() > 1000)
+                            if (sentinel.l().Samples().Count > 1000)
                             {
-                                lastResult = sentinel.l().b().c()[sentinel.l().b().Count() - 1000];
-                                if (!lastResult.c())
-                                    lastResult.B(true);
+                                lastResult = sentinel.l().Samples().Values()[sentinel.l().Samples().Count - 1000];
+                                if (!lastResult.IsPartial())
+                                    lastResult.SetAfterGap(true);
 
-                                firstTime = sentinel.l().b().B()[sentinel.l().b().Count() - 1000];
+                                firstTime = sentinel.l().Samples().Keys()[sentinel.l().Samples().Count - 1000];
 
-                                sentinel.h().a(sentinel.l(), sentinel.M(), global::A.BucketTime.A(0), firstTime - TimeSpan.FromSeconds(1));
+                                sentinel.h().a(sentinel.l(), sentinel.M(), global::A.BucketTime.FromStamp(0), firstTime - TimeSpan.FromSeconds(1));
                             }
-                            else if (sentinel.l().b().Count() > 0)
-                                firstTime = sentinel.l().b().c()[0].d();
+                            else if (sentinel.l().Samples().Count > 0)
+                                firstTime = sentinel.l().Samples().Values()[0].GetTime();
                         }
 
                         // Cleanup Requested Packets.
@@ -137,13 +137,13 @@ namespace Collectors
                     lock (sentinel.l())
                     {
                         // Remove expired results
-                        int index = sentinel.l().b().A(firstTime);
+                        int index = sentinel.l().Samples().BinarySearch(firstTime);
                         if (index < 0)
                         {
                             // A negative result is the bitwise complement of the insertion point;
                             // one is subtracted to land on the last entry before the cut-off.
                             index = ~index - 1;
-                            if (index == sentinel.l().b().Count)
+                            if (index == sentinel.l().Samples().Count)
                                 return;
                         }
 
@@ -153,21 +153,21 @@ namespace Collectors
                             // the first entry that fails the check.
                             while (--index > 0)
                             {
-                                RouteSample v = sentinel.l().b().c()[index];
+                                RouteSample v = sentinel.l().Samples().Values()[index];
                                 lastResult = v;
-                                if (v.a() != 0L && lastResult.C())
+                                if (v.GetId() != 0L && lastResult.C())
                                     continue;
                                 break;
                             }
                             // Removes the entries before index in one range call.
-                            sentinel.l().b().A(0, index);
+                            sentinel.l().Samples().A(0, index);
                         }
                         lock (sentinel.abk)
                         {
-                            foreach (Metric req in global::A.G.A(sentinel.l().B().B()))
+                            foreach (Metric req in global::A.G.A(sentinel.l().Routes().All()))
                             {
                                 // 0 entries MUST never be removed
-                              if (req.A() == 0)
+                              if (req.GetId() == 0)
                                 continue;
 
                                 // Never delete lockead-in requests
@@ -184,9 +184,9 @@ namespace Collectors
                                     continue;
 
                                 // Never delete replied-to requests
-                                foreach (var v in sentinel.l().b().c())
+                                foreach (var v in sentinel.l().Samples().Values())
                                 {
-                                    if (req == v.B())
+                                    if (req == v.Route())
                                     {
                                         isLocked = true;
                                         break;
@@ -195,10 +195,10 @@ namespace Collectors
                                 if (isLocked)
                                     continue;
 
-                                // A() is never zero here, because zero entries were already
+                                // GetId() is never zero here, because zero entries were already
                                 // skipped above.
-                                if (req.A() != 0)
-                                    sentinel.l().B().A(req);
+                                if (req.GetId() != 0)
+                                    sentinel.l().Routes().A(req);
                             }
                         }
                     }

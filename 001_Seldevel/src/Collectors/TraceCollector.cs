@@ -177,11 +177,11 @@ namespace Collectors
                             // Walks back from the newest stored trace to find the last complete
                             // route, whose last hop sizes the probe count and which also seeds the
                             // new route.
-                            for (int i = _coordinator.Traces().Count - 1; i >= 0; i--)
+                            for (int i = _coordinator.Samples().Count - 1; i >= 0; i--)
                             {
-                                if (expectedNumberOfPackets == 0 && _coordinator.Traces().Items()[i].Route().IsComplete())
+                                if (expectedNumberOfPackets == 0 && _coordinator.Samples().Values()[i].Route().IsComplete())
                                 {
-                                    firstRoute = _coordinator.Traces().Items()[i].Route();
+                                    firstRoute = _coordinator.Samples().Values()[i].Route();
                                     expectedNumberOfPackets = firstRoute.Hosts().LastHopNumber + 1;
                                     break;
                                 }
@@ -205,9 +205,9 @@ namespace Collectors
                     // when no known target hop limited the count.
                     isTimingOutEarly = !targetIPChanged && expectedNumberOfPackets == TraceState.DefaultTotalNumberOfPackets + 1;
 
-                    if (firstRoute == null && _coordinator.Traces().Count > 0)
+                    if (firstRoute == null && _coordinator.Samples().Count > 0)
                     {
-                        firstRoute = _coordinator.Traces().Items()[_coordinator.Traces().Count - 1].Route();
+                        firstRoute = _coordinator.Samples().Values()[_coordinator.Samples().Count - 1].Route();
                     }
 
                     if (targetIPChanged)
@@ -243,7 +243,7 @@ namespace Collectors
                 if (outboundProbeSent != null)
                 {
                     ProbeEventArgs args = new ProbeEventArgs();
-                    args.SetTraceDateTime(dbTrace.TraceDateTime());
+                    args.SetTraceDateTime(dbTrace.GetTime());
                     args.SetTimeout(dbTrace.Timeout());
                     args.SetTraceNumber((int)dbTrace.TraceNumber());
                     outboundProbeSent(args);
@@ -251,7 +251,7 @@ namespace Collectors
 
                 // Pending traces are keyed by their UTC start time; replies find their trace by
                 // the packet's TraceDateTime, so a second trace with the same time is not added.
-                _pending.TryAdd(dbTrace.TraceDateTime(), new TraceState(dbTrace, previousTrace, (ushort)packets.Length, isTimingOutEarly));
+                _pending.TryAdd(dbTrace.GetTime(), new TraceState(dbTrace, previousTrace, (ushort)packets.Length, isTimingOutEarly));
 
                 // A zero inter-hop delay in the settings means the caller's delay is used instead.
                 TimeSpan sleepTime = settings.InterHopDelay == TimeSpan.Zero ? delay : settings.InterHopDelay;
@@ -260,7 +260,7 @@ namespace Collectors
                 {
                     PacketInformation packetInformation = new PacketInformation(
                         _connectionString,
-                        dbTrace.TraceDateTime(),
+                        dbTrace.GetTime(),
                         _hosts.TargetHost.IPAddress,
                         settings.PingTypeID,
                         i,  // HopNumber
@@ -304,9 +304,7 @@ namespace Collectors
             }
             catch (Exception e)
             {
-                // ErrorOccurred is invoked without a null check, so a handler must be attached
-                // before the first trace, or the catch throws itself.
-                ErrorOccurred(e);
+                ErrorOccurred?.Invoke(e);
             }
         }
 
@@ -388,7 +386,7 @@ namespace Collectors
                     // time are discarded at the lookup above.
                     if (udpPacketLogPacket.IsIgnore)
                     {
-                        _pending.TryRemove(pendingTrace.Trace().TraceDateTime(), out pendingTrace);
+                        _pending.TryRemove(pendingTrace.Trace().GetTime(), out pendingTrace);
                         return;
                     }
 
@@ -396,7 +394,7 @@ namespace Collectors
                     // it is sent, so traces with no reply are never stored.
                     if (!pendingTrace.IsStored())
                     {
-                        _coordinator.Traces().Add(pendingTrace.Trace());
+                        _coordinator.Samples().Add(pendingTrace.Trace());
                         pendingTrace.SetStored(true);
                     }
 
@@ -572,26 +570,26 @@ namespace Collectors
                             {
                                 shouldCheckSplitHorizon = true;
                             }
-                            else if ((pendingTrace.Trace().TraceDateTime() - _lastTraceDateTime).TotalSeconds >= pendingTrace.Trace().Timeout().TotalSeconds * 3)
+                            else if ((pendingTrace.Trace().GetTime() - _lastTraceDateTime).TotalSeconds >= pendingTrace.Trace().Timeout().TotalSeconds * 3)
                             {
-                                List<RouteSample> lastTraces = GetLastTraces(pendingTrace.Trace().TraceDateTime(), 4);
+                                List<RouteSample> lastTraces = GetLastTraces(pendingTrace.Trace().GetTime(), 4);
                                 if (lastTraces.Count >= 4 && lastTraces.All(trace => trace.Route().Hosts().HasSameHosts(pendingTrace.Route().Hosts()) && !trace.IsPreviousRouteInvalid()) &&
                                     !pendingTrace.IsDegenerate())
                                 {
-                                    _lastTraceDateTime = pendingTrace.Trace().TraceDateTime();
+                                    _lastTraceDateTime = pendingTrace.Trace().GetTime();
                                     shouldCheckSplitHorizon = true;
                                 }
                             }
                             if (!shouldCheckSplitHorizon)
                             {
                                 RouteSample latestDBTrace = null;
-                                for (int i = _coordinator.Traces().Count - 1; i >= 0; i--)
+                                for (int i = _coordinator.Samples().Count - 1; i >= 0; i--)
                                 {
                                     // Otherwise the route is compared with the stored trace
                                     // numbered just before this packet's trace number.
-                                    if (_coordinator.Traces().Items()[i].TraceNumber() == udpPacketLogPacket.TraceNumber - 1)
+                                    if (_coordinator.Samples().Values()[i].TraceNumber() == udpPacketLogPacket.TraceNumber - 1)
                                     {
-                                        latestDBTrace = _coordinator.Traces().Items()[i];
+                                        latestDBTrace = _coordinator.Samples().Values()[i];
                                         break;
                                     }
                                 }
@@ -693,10 +691,9 @@ namespace Collectors
                             }
 
                             // GetOrAdd returns the shared route instance, so identical routes
-                            // compare equal by reference in TrackRoute. SetIsNewRoute gets the
-                            // inverse of isNewRoute.
+                            // compare equal by reference in TrackRoute.
                             Metric route = _coordinator.Routes().GetOrAdd(pendingTrace.Route(), out bool isNewRoute);
-                            pendingTrace.SetIsNewRoute(!isNewRoute);
+                            pendingTrace.SetIsNewRoute(isNewRoute);
                             pendingTrace.Trace().SetRoute(route);
                             pendingTrace.Trace().SetComplete(true);
                             pendingTrace.Trace().SetTraceNumber(udpPacketLogPacket.TraceNumber);
@@ -728,7 +725,7 @@ namespace Collectors
             }
             catch (Exception e)
             {
-                ErrorOccurred(e);
+                ErrorOccurred?.Invoke(e);
             }
         }
 
@@ -740,7 +737,7 @@ namespace Collectors
             ushort targetHop = pendingTrace.TargetHop();
             // Packets past the target hop are cancelled and the expected count cut back to the
             // target hop.
-            _instrument.CancelPackets(_connectionString, pendingTrace.Trace().TraceDateTime(), targetHop);
+            _instrument.CancelPackets(_connectionString, pendingTrace.Trace().GetTime(), targetHop);
             pendingTrace.TruncateExpectedPackets(targetHop);
         }
 
@@ -812,22 +809,22 @@ namespace Collectors
             // Pending traces come first, newest first; stored traces are then added only when they
             // are older than the last one taken, so the list stays in descending time order.
             List<RouteSample> retval = _pending
-                .Where(entry => entry.Value.Trace().TraceDateTime() < dateTime)
-                .OrderByDescending(entry => entry.Value.Trace().TraceDateTime())
+                .Where(entry => entry.Value.Trace().GetTime() < dateTime)
+                .OrderByDescending(entry => entry.Value.Trace().GetTime())
                 .Take(desiredNumber)
                 .Select(entry => entry.Value.Trace())
                 .ToList();
-            for (int i = _coordinator.Traces().Items().Count - 1; i >= 0; i--)
+            for (int i = _coordinator.Samples().Values().Count - 1; i >= 0; i--)
             {
                 if (retval.Count >= desiredNumber)
                 {
                     break;
                 }
-                RouteSample latest = _coordinator.Traces().Items()[i];
-                if (latest.TraceDateTime() < dateTime)
+                RouteSample latest = _coordinator.Samples().Values()[i];
+                if (latest.GetTime() < dateTime)
                 {
                     RouteSample earliest = retval.LastOrDefault();
-                    if (earliest == null || latest.TraceDateTime() < earliest.TraceDateTime())
+                    if (earliest == null || latest.GetTime() < earliest.GetTime())
                     {
                         retval.Add(latest);
                     } 
@@ -914,21 +911,21 @@ namespace Collectors
             }
 
             Host hostAtHop = trace.Route().Hosts()[hop];
-            var traceUpdateToDB = new HopRequest(_connectionString, hostAtHop.HostID, trace.TraceDateTime());
+            var traceUpdateToDB = new HopRequest(_connectionString, hostAtHop.HostID, trace.GetTime());
             traceUpdateToDB.SetHop(hop);
             traceUpdateToDB.SetTimeout(trace.Timeout());
-            traceUpdateToDB.SetArchived(trace.IsArchived());
-            traceUpdateToDB.SetLatency(trace.HopLatencies()[hop]);
+            traceUpdateToDB.SetArchived(trace.IsPartial());
+            traceUpdateToDB.SetLatency(trace.Latencies()[hop]);
             traceUpdateToDB.SetTraceNumber(trace.TraceNumber());
 
             int[] newHostIDs = trace.Route().Hosts().GetHostIDs();
             // Host IDs are sent only for a trace newer than the last one sent and only when the
             // IDs changed, so older late traces cannot overwrite newer route data.
-            if (trace.TraceDateTime() > _lastTraceUpdateTime && HostIdsChanged(newHostIDs))
+            if (trace.GetTime() > _lastTraceUpdateTime && HostIdsChanged(newHostIDs))
             {
                 traceUpdateToDB.SetHostIDs(newHostIDs);
-                _previousTraceTargetHostIDs = traceUpdateToDB.HostIDs();
-                _lastTraceUpdateTime = trace.TraceDateTime();
+                _previousTraceTargetHostIDs = traceUpdateToDB.D();
+                _lastTraceUpdateTime = trace.GetTime();
             }
             HopDataRecorded?.Invoke(traceUpdateToDB);
         }

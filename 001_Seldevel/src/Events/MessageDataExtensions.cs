@@ -18,7 +18,7 @@ namespace Events
 		{
 			return new HostMessageData()
 			{
-				ObjectID = data.ObjectID,
+				ObjectID = data.GetDbId(),
 				HostID = data.HostID,
 				IPAddress = data.IPAddress.ToString(),
 				Hostname = data.HostName,
@@ -39,15 +39,15 @@ namespace Events
 		{
 			return new RouteMessageData()
 			{
-				ObjectID = data.ID,
-				HostIDs = data.GetRouteHops().GetHostIDs()
+				ObjectID = data.GetId(),
+				HostIDs = data.Hosts().GetHostIDs()
 			};
 		}
 
 		public static SampleSetMessageData ToSampleSetMessageData(this RouteSample data)
 		{
-			var floats = data.Nuggets.Values.ToArray();
-			// Four bytes per float, so the array holds every sample value in the order the Nuggets
+			var floats = data.Latencies().Values.ToArray();
+			// Four bytes per float, so the array holds every sample value in the order the Latencies
 			// values enumerate; an empty set gives an empty array.
 			var bytes = new byte[floats.Length * 4]; // A float is 4 bytes.
 			// BlockCopy copies raw memory, so the byte order is the host machine's, usually
@@ -56,12 +56,12 @@ namespace Events
 			
 			return new SampleSetMessageData()
 			{
-				ObjectID = data.ID,
-				SampleSetDateTime = data.RecordedOn.ToMessageDateTime(),
-				IsStartTrace = data.IsStartingTrace,
+				ObjectID = data.GetId(),
+				SampleSetDateTime = data.GetTime().ToMessageDateTime(),
+				IsStartTrace = data.IsPartial(),
 				Latencies = bytes,
-				RouteID = data.Route.ID,
-				TraceInterval = (uint)Math.Ceiling(data.IntervalDuration.TotalMilliseconds)
+				RouteID = data.Route().GetId(),
+				TraceInterval = (uint)Math.Ceiling(data.Timeout().TotalMilliseconds)
 			};
 		}
 
@@ -69,9 +69,9 @@ namespace Events
 		{
 			var msg = new CommentMessageData()
 			{
-				CommentID = data.CommentID,
-				CommentValue = data.CommentValue,
-				DateTime = data.RecordedOn.ToMessageDateTime(),
+				CommentID = data.GetId(),
+				CommentValue = data.GetText(),
+				DateTime = data.GetDate().ToMessageDateTime(),
 				ObjectID = data.ObjectID
 			};
 

@@ -34,13 +34,13 @@ namespace LatencyBuckets
             }
 
             // Record taken
-            if (!FloatComparer.b(latency))
+            if (!LatencyHelper.IsMissing(latency))
             {
                 // Reply
                 stats.SampleCount++;
                 stats.TotalLatency += latency;
             }
-            else if (FloatComparer.A(latency))
+            else if (LatencyHelper.IsTimeout(latency))
             {
                 // Reject:late
                 stats.ErrorCount++;
@@ -57,14 +57,14 @@ namespace LatencyBuckets
         /// </summary>
         internal void RecordSample(RouteSample sample)
         {
-            foreach (KeyValuePair<ushort, float> Kp in sample.e())
+            foreach (KeyValuePair<ushort, float> Kp in sample.Latencies())
             {
                 // Only non-negative values at path indexes above 0 are accumulated; index 0 is
                 // skipped.
                 if (Kp.Value >= 0f && Kp.Key > 0)
                 {
                     Accumulate(
-                        sample.B().C()[Kp.Key].HostID,
+                        sample.Route().Hosts()[Kp.Key].HostID,
                         Kp.Value);
                 }
             }
@@ -77,13 +77,13 @@ namespace LatencyBuckets
         /// <returns>Latencies per path index; responding counts per path index; non-responding counts per path index.</returns>
         internal (float[] Latencies, short[] Responding, short[] Silent) ComputeHostWeights(Metric di)
         {
-            int Count = di.C().Count();
+            int Count = di.Hosts().Count();
             float[] cO = new float[Count];
             short[] KH = new short[Count];
             short[] KI = new short[Count];
 
             int nI = 0; //hidx
-            foreach (KeyValuePair<ushort, Host> Kp in di.C())
+            foreach (KeyValuePair<ushort, Host> Kp in di.Hosts())
             {
                 if (statsByHost.TryGetValue(Kp.Value.HostID, out HostLatencyStats cs))
                 {
@@ -110,7 +110,7 @@ namespace LatencyBuckets
                     KI[nI]++;
                 }
 
-                // The output position follows the enumeration order of di.C(), not the path index
+                // The output position follows the enumeration order of di.Hosts(), not the path index
                 // key.
                 nI++;
             }
@@ -170,7 +170,7 @@ namespace LatencyBuckets
         /// <param name="blnAsychronousModeRequested">Whether jitter is calculated as well.</param>
         /// <returns>An <see cref="IDataPointBuckets"/></returns>
         public static IDataPointBuckets BuildBuckets(
-            CollectorRecord ebClient, HostLookup sampleSetProvider, int iHostIndex, DateTime dateLocal, DateTime dateFounding, long etFrequency, bool blnAsychronousModeRequested)
+            CollectorRecord ebClient, BucketStore sampleSetProvider, int iHostIndex, DateTime dateLocal, DateTime dateFounding, long etFrequency, bool blnAsychronousModeRequested)
         {
             // With jitter requested, 16 is passed instead of 2.
             int intBatchSize =
@@ -186,7 +186,7 @@ namespace LatencyBuckets
                     -1);
 
                 // No data for this period, return nothing.
-                if (sampleSetProvider.b().Count == 0) return new BucketSet();
+                if (sampleSetProvider.Samples().Count == 0) return new BucketSet();
 
                 // A zero or negative period would divide by zero when sizing the list and when
                 // computing unit numbers.
@@ -197,7 +197,7 @@ namespace LatencyBuckets
                 List<IDataPointBucket> diticks = new List<IDataPointBucket>((int)((dateFounding - dateLocal).Ticks / etFrequency));
 
                 // Maybe find a gap, in case nearest is not within range.
-                int intFirstSampleIndex = sampleSetProvider.b().A(dateLocal);
+                int intFirstSampleIndex = sampleSetProvider.Samples().BinarySearch(dateLocal);
                 if (intFirstSampleIndex < 0)
                 {
                     // A negative result is the bitwise complement of the insertion point. Stepping
@@ -208,7 +208,7 @@ namespace LatencyBuckets
                         intFirstSampleIndex--;
                 }
 
-                int intLastSampleIndex = sampleSetProvider.b().A(dateFounding);
+                int intLastSampleIndex = sampleSetProvider.Samples().BinarySearch(dateFounding);
                 if (intLastSampleIndex < 0)
                 {
                     intLastSampleIndex = ~intLastSampleIndex;
@@ -218,7 +218,7 @@ namespace LatencyBuckets
 
                 // The search may land short of the end. Keep taking following samples while they
                 // are still strictly earlier than the end of the range.
-                while (intLastSampleIndex + 1 < sampleSetProvider.b().Count && sampleSetProvider.b().B()[intLastSampleIndex + 1].Ticks < dateFounding.Ticks)
+                while (intLastSampleIndex + 1 < sampleSetProvider.Samples().Count && sampleSetProvider.Samples().Keys()[intLastSampleIndex + 1].Ticks < dateFounding.Ticks)
                 {
                     intLastSampleIndex++;
                 }
@@ -233,7 +233,7 @@ namespace LatencyBuckets
                 // Extend the range backwards with samples that fall in the same bucket as the first one.
                 for (int i = intFirstSampleIndex - 1; i >= 0; i--)
                 {
-                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.b().B()[i], etFrequency).Ticks;
+                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
 
                     if (firstGapCeiling == -1)
                     {
@@ -249,9 +249,9 @@ namespace LatencyBuckets
                 }
 
                 // Extend the range forwards with samples that fall in the same bucket as the last one.
-                for (int i = intLastSampleIndex + 1; i < sampleSetProvider.b().Count; i++)
+                for (int i = intLastSampleIndex + 1; i < sampleSetProvider.Samples().Count; i++)
                 {
-                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.b().B()[i], etFrequency).Ticks;
+                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
 
                     if (latestGapFloor == -1)
                     {
@@ -281,27 +281,27 @@ namespace LatencyBuckets
 
                     for (int intSampleIndex = intJitterBucketContextStart; intSampleIndex <= intLastSampleIndex; intSampleIndex++)
                     {
-                        RouteSample eSample = sampleSetProvider.b().c()[intSampleIndex];
+                        RouteSample eSample = sampleSetProvider.Samples().Values()[intSampleIndex];
                         ushort nPathIndex = 0;
 
                         // Map host endpoint -> path index
-                        if (!lastPathIndexByHostEndpoint.TryGetValue(eSample.B().a(), out nPathIndex))
+                        if (!lastPathIndexByHostEndpoint.TryGetValue(eSample.Route().GetSignature(), out nPathIndex))
                         {
-                            if (!eSample.B().A(iHostIndex, out nPathIndex))
+                            if (!eSample.Route().A(iHostIndex, out nPathIndex))
                             {
                                 nPathIndex = 0;
-                                if (eSample.B().c())
-                                    lastPathIndexByHostEndpoint.Add(eSample.B().a(), nPathIndex);
+                                if (eSample.Route().c())
+                                    lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
                             }
                             else
                             {
-                                if (eSample.B().c())
-                                    lastPathIndexByHostEndpoint.Add(eSample.B().a(), nPathIndex);
+                                if (eSample.Route().c())
+                                    lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
                             }
                         }
 
                         float fLatency;
-                        if (nPathIndex == 0 || !eSample.e().TryGetValue(nPathIndex, out fLatency))
+                        if (nPathIndex == 0 || !eSample.Latencies().TryGetValue(nPathIndex, out fLatency))
                         {
                             fLatency = FloatComparer.KB;
                         }
@@ -323,28 +323,28 @@ namespace LatencyBuckets
                 // Walk backwards so that newer samples open the buckets.
                 for (int intSampleIndex = intLastSampleIndex; intSampleIndex >= intFirstSampleIndex; intSampleIndex--)
                 {
-                    RouteSample ss = sampleSetProvider.b().c()[intSampleIndex];
+                    RouteSample ss = sampleSetProvider.Samples().Values()[intSampleIndex];
                     ushort nI;
-                    if (!lastPathIndexByHostEndpoint.TryGetValue(ss.B().a(), out nI))
+                    if (!lastPathIndexByHostEndpoint.TryGetValue(ss.Route().GetSignature(), out nI))
                     {
-                        if (ss.B().A(iHostIndex, out nI))
+                        if (ss.Route().A(iHostIndex, out nI))
                         {
-                            if (ss.B().c())
-                                lastPathIndexByHostEndpoint.Add(ss.B().a(), nI);
+                            if (ss.Route().c())
+                                lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
                         }
                         else
                         {
                             nI = 0;
-                            if (ss.B().c())
-                                lastPathIndexByHostEndpoint.Add(ss.B().a(), nI);
+                            if (ss.Route().c())
+                                lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
                         }
                     }
 
                     DataPointBucket TargetBucket;
                     // This counts whole periods back from the end of the range. With the end at
                     // 10:00, a 1 minute period and a bucket time of 9:57, the unit number is 3.
-                    int intUnitNumber = (int)((dateFounding - BucketTime.A(ss.d(), etFrequency)).Ticks / etFrequency);
-                    if (nI == 0 || !ss.e().TryGetValue(nI, out float fLatency))
+                    int intUnitNumber = (int)((dateFounding - BucketTime.A(ss.GetTime(), etFrequency)).Ticks / etFrequency);
+                    if (nI == 0 || !ss.Latencies().TryGetValue(nI, out float fLatency))
                     {
                         // Without a latency the sample is dropped unless C() is true. In that case
                         // it still counts, as a non-responding value.
@@ -362,7 +362,7 @@ namespace LatencyBuckets
                     else
                     {
                         // New TargetBucket
-                        LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = ss.c(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
+                        LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = ss.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
                         TargetBucket = LatestBucket;
                         diticks.Add(TargetBucket);
                     }
@@ -370,7 +370,7 @@ namespace LatencyBuckets
                     // Accumulate.
                     TargetBucket.Period = etFrequency;
                     TargetBucket.AddLatency(fLatency);
-                    TargetBucket.IsStartTrace |= ss.c();
+                    TargetBucket.IsStartTrace |= ss.IsPartial();
                     // This is overwritten on every sample in the bucket, so it ends at the lowest
                     // index. SampleSetIndexEnd keeps the highest, the one that opened the bucket.
                     TargetBucket.SampleSetIndexStart = intSampleIndex;
@@ -436,8 +436,8 @@ namespace LatencyBuckets
         internal static long ComputeRouteMask(Metric dpt, Metric dptB)
         {
             int intBatchSize = Math.Max(
-                dpt?.C().Count() ?? 0,
-                dptB?.C().Count() ?? 0);
+                dpt?.Hosts().Count() ?? 0,
+                dptB?.Hosts().Count() ?? 0);
             BitArray bitsDifferences = new BitArray(intBatchSize);
 
             // A missing trace on either side marks every path index as changed.
@@ -449,26 +449,26 @@ namespace LatencyBuckets
                     bitsDifferences[i] = true;
                 }
             }
-            else if (dpt.a() != dptB.a())
+            else if (dpt.GetSignature() != dptB.GetSignature())
             {
                 // Find the changes between the two series of host IDs.
                 for (ushort nI = 1; nI < intBatchSize + 1; nI++)
                 {
                     // Past the end of the shorter trace, the index counts as changed.
-                    if (nI > dpt.C().Count() || nI > dptB.C().Count())
+                    if (nI > dpt.Hosts().Count() || nI > dptB.Hosts().Count())
                     {
                         bitsDifferences[nI - 1] = true;
                     }
                     else
                     {
-                        bitsDifferences[nI - 1] = dpt.C()[nI]?.HostID != dptB.C()[nI]?.HostID;
+                        bitsDifferences[nI - 1] = dpt.Hosts()[nI]?.HostID != dptB.Hosts()[nI]?.HostID;
                     }
                 }
             }
 
-            // The bits are copied into 8 bytes and read back as one long, so path index 1 lands in
-            // the lowest bit.
-            byte[] bytes = new byte[8];
+            // The bits are copied into bytes and the first 8 are read back as one long, so path
+            // index 1 lands in the lowest bit; path indexes beyond 64 do not fit the mask.
+            byte[] bytes = new byte[Math.Max(8, (intBatchSize + 7) / 8)];
             bitsDifferences.CopyTo(bytes, 0);
             return BitConverter.ToInt64(bytes, 0);
         }

@@ -192,18 +192,18 @@ namespace LatencyBuckets
 
         private void CollectComments(CollectorRecord record)
         {
-            foreach (Comment comment in record.l().C().A((Comment item) => !item.c()))
+            foreach (Comment comment in record.l().C().A((Comment item) => !item.IsGlobal()))
             {
                 EventEntry eventEntry = new EventEntry();
                 // A negative result is the bitwise complement of the insertion point, as with a
                 // binary search, so an unmatched comment lands at the next sample.
-                int index = record.l().b().A(comment.B());
+                int index = record.l().b().A(comment.GetDate());
                 if (index < 0)
                 {
                     index = ~index;
                 }
                 eventEntry.Index(index);
-                eventEntry.Label(comment.b());
+                eventEntry.Label(comment.GetText());
                 this.events.Add(eventEntry);
             }
         }

@@ -3626,7 +3626,12 @@ namespace Sessions
     {
         Unknown,
         Open,
-        Closed
+        Closed,
+        Catalog,
+        Default,
+        External,
+        Created,
+        Archived
     }
 
     /// <summary>

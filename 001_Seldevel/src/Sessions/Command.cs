@@ -78,6 +78,14 @@ namespace Sessions {
             return new Reporting.ResultSetReader(this.Command2.ExecuteReader(), this);
         }
         
+        /// <summary>
+        /// Runs the insert and returns the id of the row it added.
+        /// </summary>
+        public long ExecuteInsert() {
+            this.ExecuteNonQuery2();
+            return Utils.DataTyper.Long(this.Connection);
+        }
+        
         public object ExecuteScalar2() {
             return this.Command2.ExecuteScalar();
         }

@@ -46,10 +46,10 @@ namespace Sessions {
 
 		private static List<SessionTableDefinition> CreateIndexes() {
 			var sessionIndex = new SessionTableDefinition();
-			sessionIndex.A(Resources2.ErrorMessages.dS());
-			sessionIndex.A().Add(Resources2.ErrorMessages.Dq());
-			sessionIndex.A().Add(Resources2.ErrorMessages.ds());
-			sessionIndex.A(true);
+			sessionIndex.SetTable(Resources2.ErrorMessages.dS());
+			sessionIndex.Columns().Add(Resources2.ErrorMessages.Dq());
+			sessionIndex.Columns().Add(Resources2.ErrorMessages.ds());
+			sessionIndex.SetUnique(true);
 			return new List<SessionTableDefinition> {sessionIndex};
 		}
 
@@ -74,19 +74,19 @@ namespace Sessions {
 			this.sessionsController = sessionsController;
 			string index = Path.Combine(sessionsRootPath, SessionStore.DatabaseFileName);
 			bool isNewIndex = !File.Exists(index);
-			this.SetDatabase(new Item(Path.GetFileName(index), string.Empty, isNewIndex, SessionStatus.ek, string.Empty));
+			this.SetDatabase(new Item(Path.GetFileName(index), string.Empty, isNewIndex, SessionStatus.Catalog, string.Empty));
 			if (isNewIndex) {
 				try {
-					this.GetDatabase().a(connection => {
+					this.GetDatabase().RunExclusive(connection => {
 						using (var transaction = connection.BeginTransaction()) {
-							SchemaHelper.A(connection, SessionStore.Tables);
-							SchemaHelper.A(connection, SessionStore.Indexes);
+							SchemaHelper.EnsureTables(connection, SessionStore.Tables);
+							SchemaHelper.EnsureTables(connection, SessionStore.Indexes);
 							transaction?.Commit();
 						}
 
-						SchemaHelper.a(connection);
-						SchemaHelper.A(connection);
-						SchemaHelper.A(connection, SchemaVersion);
+						SchemaHelper.CreateTables(connection);
+						SchemaHelper.EnsureIndexes(connection);
+						SchemaHelper.SetSchemaVersion(connection, SchemaVersion);
 					});
 				}
 				catch (Exception x) {
@@ -113,8 +113,8 @@ namespace Sessions {
 
 			// This runs after any rebuild above, so the version mark reflects the final state of
 			// the index.
-			SchemaHelper.A(this.GetDatabase(), SchemaVersion, PreviousSchemaVersion);
-			String lastBackUp = SchemaHelper.A(this.GetDatabase(), Resources2.ErrorMessages.DK());
+			SchemaHelper.CheckSchemaVersion(this.GetDatabase(), SchemaVersion, PreviousSchemaVersion);
+			String lastBackUp = SchemaHelper.GetState(this.GetDatabase(), Resources2.ErrorMessages.DK());
 				
 			// An empty stored value means no earlier run recorded the time mark, so the legacy
 			// import path runs once here; a non-empty value skips it on later starts.
@@ -125,19 +125,19 @@ namespace Sessions {
 						this.RestoreFromLegacyDatabase();
 						// The time mark comes from the monitor's database; when the query yields
 						// NULL it falls back to the current UTC time.
-						DateTime representativeTime = this.GetMonitor().FF.A(connection => {
+						DateTime representativeTime = this.GetMonitor().FF.Run(connection => {
 							using var command = connection.CreateCommand();
 							command.CommandText = Resources2.ErrorMessages.kA();
 							object result = command.ExecuteScalar();
-							return result == DBNull.Value ? Clock.UtcNow : BucketTime.A(Convert.ToInt64(result));
+							return result == DBNull.Value ? Clock.UtcNow : BucketTime.FromStamp(Convert.ToInt64(result));
 						});
-						using (var writer = this.GetMonitor().FF.G()) //< Do not touch data, we want to preserve last modified date
+						using (var writer = this.GetMonitor().FF.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
 						{
-							writer.B(representativeTime);
+							writer.SetEnd(representativeTime);
 							// The stored value is the writer's value after setting it, formatted
 							// by BucketTime; when formatting yields null a fixed fallback text is
 							// stored, so the key is never left null.
-							SchemaHelper.A(this.GetDatabase(), Resources2.ErrorMessages.DK(), BucketTime.a(writer.B()) ?? Resources2.ErrorMessages.E());
+							SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.DK(), BucketTime.a(writer.GetEnd()) ?? Resources2.ErrorMessages.E());
 						}
 					}
 					catch (Exception e) {
@@ -145,7 +145,7 @@ namespace Sessions {
 						// to quarantine; every other failure is swallowed here and the constructor
 						// carries on.
 						if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
-							string fileLocation = this.GetMonitor().FF.D();
+							string fileLocation = this.GetMonitor().FF.GetFullPath();
 							// The file location is read before the monitor call, since the path is
 							// needed afterwards to quarantine the file.
 							this.GetMonitor().b();
@@ -159,9 +159,9 @@ namespace Sessions {
 				// the time mark.
 				DateTime.TryParse(lastBackUp, out DateTime lastBackUpDates);
 				if (this.GetMonitor() != null && this.GetMonitor().FF != null)
-				using (var writer = this.GetMonitor().FF.G()) //< Do not touch data, we want to preserve last modified date
+				using (var writer = this.GetMonitor().FF.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
 				{
-					writer.B(lastBackUpDates);
+					writer.SetEnd(lastBackUpDates);
 				}
 			}
 
@@ -266,11 +266,11 @@ namespace Sessions {
 			List<FileInfo> files = SessionStore.FindSessionDatabaseFiles(sessionsRootPath);
 			SqliteConnection connection = Sessions2.SessionStore.CreateConnection(Path.Combine(sessionsRootPath, DatabaseFileName), false);
 			connection.Open();
-			SchemaHelper.A(connection);
-			SchemaHelper.a(connection);
-			SchemaHelper.A(connection, SchemaVersion);
-			SchemaHelper.A(connection, Tables);
-			SchemaHelper.A(connection, Indexes);
+			SchemaHelper.EnsureIndexes(connection);
+			SchemaHelper.CreateTables(connection);
+			SchemaHelper.SetSchemaVersion(connection, SchemaVersion);
+			SchemaHelper.EnsureTables(connection, Tables);
+			SchemaHelper.EnsureTables(connection, Indexes);
 			// The import runs on the same connection, after tables and indexes exist, because it
 			// writes rows into them.
 			SessionStore.ImportSessionFiles(files, connection, sessionsRootPath, exceptionHandler);
@@ -329,8 +329,8 @@ namespace Sessions {
 							// unknown.
 							if ((date - Clock.Now).TotalDays < 18250) {
 								DateTimeRange sessionTimes = Sessions2.SessionStore.GetPeriodRange(date, inLocalTimeZone ? SessionStore.RangeKind.Monthly : SessionStore.RangeKind.Daily);
-								startMs = BucketTime.A(sessionTimes.Start);
-								endMs = BucketTime.A(sessionTimes.End);
+								startMs = BucketTime.ToStamp(sessionTimes.Start);
+								endMs = BucketTime.ToStamp(sessionTimes.End);
 							}
 						}
 					}
@@ -447,12 +447,12 @@ namespace Sessions {
 		/// </summary>
 		public void SaveSessions(Batch batch, bool replaceExistingSession = true) {
 			foreach (Item session in batch.Items) {
-				using (Item.DatabaseTransaction writer = session.G()) {
+				using (Item.DatabaseTransaction writer = session.BeginUpdate()) {
 					// The returned id is stored on the session; SaveSessionFile returns -1 when
 					// its insert fails.
-					long sentinelId = this.SaveSessionFile(session.B(), session.a(), writer.a(), writer.B(), batch.Position);
+					long sentinelId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.Position);
 					session.a(sentinelId);
-					session.A(batch.Position);
+					session.SetSessionId(batch.Position);
 				}
 
 				if (replaceExistingSession) {
@@ -473,28 +473,28 @@ namespace Sessions {
 		/// </summary>
 		/// <param name="at">a time marker for when this session was started</param>
 		public Item CreateSession(string targetHost, DateTime at, bool replaceExistingSession = false) {
-			using var repo = GetOrCreateSessionFile(targetHost).A();
-			var header = repo.B();
+			using var repo = GetOrCreateSessionFile(targetHost).Open();
+			var header = repo.GetLatest();
 			// The host's file store must already hold a current file; its header supplies the
 			// value copied onto the new session below.
 			if (header == null) throw new Exception(Resources2.ErrorMessages.dJ());
 			if (!global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out var controller)) throw new Exception(Resources2.ErrorMessages.dj());
 			Item manualSession;
-			string newSessionId = this.sessionsController.BuildSnapshotFilePath(controller.Summary(), targetHost, at);
+			string newSessionId = this.sessionsController.BuildSnapshotFilePath(controller.Summary, targetHost, at);
 			string dbFileName = Path.GetFileName(newSessionId);
 			string dbFilePath = this.sessionsController.FormatPeriodName(at, this.sessionsController.GetRollPeriod());
 			DateTimeRange representativeDateTime = this.sessionsController.GetCurrentPeriodRange(at);
 			manualSession = this.CreateSessionFile(representativeDateTime, dbFilePath, dbFileName, targetHost, true);
 			// The controller must know the host; the calls below bring its state in line with the
 			// new session before it is saved.
-			controller.Mode();
+			_ = controller.Mode;
 			controller.RemoveRecord(manualSession);
 			controller.ReplaceSessionFile(manualSession, replaceExistingSession);
 			controller.UpdateMaxIds(manualSession);
-			manualSession.A(header.d());
+			manualSession.SetSessionId(header.Id());
 			var request = new Batch {
 				Label = targetHost,
-				Position = manualSession.d(),
+				Position = manualSession.Id(),
 				Items = new List<Item> {manualSession}
 			};
 			// Saved without renaming, for the same reason as in SaveSessions.
@@ -519,12 +519,12 @@ namespace Sessions {
 				sessionFilePath = Path.Combine(Sessions2.SessionStore.DataFolder, Resources2.ErrorMessages.ch(), dir, fileName);
 			}
 
-			var result = new Item(fileName, dir, isManualSession, SessionStatus.ej, targetHost);
+			var result = new Item(fileName, dir, isManualSession, SessionStatus.Default, targetHost);
 			result.A(dir);
 			result.a(fileName);
-			using (var writer = result.G()) {
-				writer.a(timeRange.Start);
-				writer.B(timeRange.End);
+			using (var writer = result.BeginUpdate()) {
+				writer.SetStart(timeRange.Start);
+				writer.SetEnd(timeRange.End);
 			}
 
 			this.SetSessionFileName(result, targetHost);
@@ -543,7 +543,7 @@ namespace Sessions {
 			}
 
 			try {
-				long id = this.GetDatabase().A(connection => {
+				long id = this.GetDatabase().Run(connection => {
 					using var command = connection.CreateCommand();
 					command.CommandText = Resources2.ErrorMessages.jk();
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), targetHost);
@@ -560,7 +560,7 @@ namespace Sessions {
 				// A host given as a GUID is turned into the key used by the session registry
 				// before the lookup; the index row above was already fetched with the raw value.
 				if (Guid.TryParse(targetHost, out Guid outGuid)) {
-					targetHost = global::Collectors.RequestIdFactory.A(outGuid);
+					targetHost = global::Collectors.RequestIdFactory.ToPascal(outGuid);
 				}
 				if (global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out RecordingSession controller)) {
 					controller.Shutdown();
@@ -570,7 +570,7 @@ namespace Sessions {
 				// between leaves files on disk and not rows pointing at missing files.
 				List<FileInfo> files = this.ListSessionFiles(targetHost);
 				this.RemoveSessionRows(id);
-				files?.ForEach(file => global::b.bB.A(file.FullName, false));
+				files?.ForEach(file => FileHelper.Delete(file.FullName, false));
 			}
 			catch (Exception e) {
 				this.errorHandlers?.Invoke(e);
@@ -580,7 +580,7 @@ namespace Sessions {
 		public void RemoveSessionRows(long idOfSessionToDelete) {
 			// Each delete is caught on its own, so one failure does not skip the others and the
 			// transaction still commits what succeeded.
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using var command = connection.CreateCommand();
 				try {
@@ -612,8 +612,8 @@ namespace Sessions {
 		}
 
 		public void ClearSessionState(string targetHost) {
-			this.GetCleaner().a(targetHost);
-			this.GetMonitor()?.a(targetHost);
+			this.GetCleaner().RemoveSession(targetHost);
+			this.GetMonitor()?.RemoveSession(targetHost);
 		}
 
 		/// <summary>
@@ -634,35 +634,35 @@ namespace Sessions {
 		public long SaveSessionRecord(ICollectorSession magnetoInfo) {
 			// The id starts from the session value; a row found for the profile name replaces it,
 			// and 0 afterwards means a new row must be inserted first.
-			long magnetoId = magnetoInfo.TimeoutTicks();
-			this.GetDatabase().A(connection => {
+			long magnetoId = magnetoInfo.TimeoutTicks;
+			this.GetDatabase().Run(connection => {
 				using var command = connection.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.kG();
-				command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), magnetoInfo.ProfileName());
+				command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), magnetoInfo.ProfileName);
 				using (var reader = command.ExecuteReader()) {
 					if (reader.Read()) {
 						magnetoId = reader.GetInt64(0);
 					}
 				}
 			});
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using var command = connection.CreateCommand();
 				if (magnetoId == 0) {
 					command.CommandText = Resources2.ErrorMessages.kg();
 					command.ExecuteNonQuery();
 					command.Parameters.Clear();
-					magnetoId = global::b.bA.a(connection);
+					magnetoId = DataTyper.Long(connection);
 				}
 
 				command.CommandText = Resources2.ErrorMessages.kH();
 				// Mode is narrowed to a byte before widening to int, so only its low eight bits
 				// are stored.
-				command.Parameters.AddWithValue(Resources2.ErrorMessages.dc(), (int)(byte)magnetoInfo.Mode());
-				command.Parameters.AddWithValue(Resources2.ErrorMessages.Dz(), (int)magnetoInfo.PersistenceMode());
-				command.Parameters.AddWithValue(Resources2.ErrorMessages.da(), (int)magnetoInfo.DynamicDns());
-				command.Parameters.AddWithValue(Resources2.ErrorMessages.Dy(), magnetoInfo.Summary());
-				command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), magnetoInfo.ProfileName());
+				command.Parameters.AddWithValue(Resources2.ErrorMessages.dc(), (int)(byte)magnetoInfo.Mode);
+				command.Parameters.AddWithValue(Resources2.ErrorMessages.Dz(), (int)magnetoInfo.PersistenceMode);
+				command.Parameters.AddWithValue(Resources2.ErrorMessages.da(), (int)magnetoInfo.DynamicDns);
+				command.Parameters.AddWithValue(Resources2.ErrorMessages.Dy(), magnetoInfo.Summary);
+				command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), magnetoInfo.ProfileName);
 				command.Parameters.AddWithValue(Resources2.ErrorMessages.kh(), magnetoId);
 				command.ExecuteNonQuery();
 				command.Parameters.Clear();
@@ -670,20 +670,20 @@ namespace Sessions {
 			});
 			// The optional fields below are written only when set, so an empty or zero value never
 			// overwrites a stored one.
-			if (!String.IsNullOrEmpty(magnetoInfo.StatusText())) {
-				SchemaHelper.A(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DU(), (object)magnetoInfo.StatusText());
+			if (!String.IsNullOrEmpty(magnetoInfo.StatusText)) {
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DU(), (object)magnetoInfo.StatusText);
 			}
 
-			if (!String.IsNullOrEmpty(magnetoInfo.Description())) {
-				SchemaHelper.A(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Ds(), (object)magnetoInfo.Description());
+			if (!String.IsNullOrEmpty(magnetoInfo.Description)) {
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Ds(), (object)magnetoInfo.Description);
 			}
 
-			if (magnetoInfo.PollTicks() != 0) {
-				SchemaHelper.A(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DT(), (object)magnetoInfo.PollTicks());
+			if (magnetoInfo.PollTicks != 0) {
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DT(), (object)magnetoInfo.PollTicks);
 			}
 
-			if (magnetoInfo.RetryTicks() != 0) {
-				SchemaHelper.A(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Dt(), (object)magnetoInfo.RetryTicks());
+			if (magnetoInfo.RetryTicks != 0) {
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Dt(), (object)magnetoInfo.RetryTicks);
 			}
 			
 			return magnetoId;
@@ -698,9 +698,9 @@ namespace Sessions {
 			if (sr == null) {
 				return null;
 			}
-			using var reader = sr.A(); //< Open reader on file bound to this session
-			var snapshotreader = reader.B();
-			return snapshotreader?.A<SessionSnapshot>(this.ReadSnapshot);
+			using var reader = sr.Open(); //< Open reader on file bound to this session
+			var snapshotreader = reader.GetLatest();
+			return snapshotreader?.Run<SessionSnapshot>(this.ReadSnapshot);
 		}
 
 		#endregion
@@ -709,7 +709,7 @@ namespace Sessions {
 
 		private List<string> ListAttachedFiles() {
 			var attachedFiles = new List<string>();
-			this.GetDatabase().A(conn => {
+			this.GetDatabase().Run(conn => {
 				using var command = conn.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.kI();
 				using var reader = command.ExecuteReader();
@@ -724,17 +724,17 @@ namespace Sessions {
 		public ISessionSnapshot[] GetAllSnapshots() {
 			var  sessions = new List<ISessionSnapshot>();
 			foreach (string sessionDatabaseFileName in this.ListAttachedFiles()) {
-				using var sessionDataStore = this.GetOrCreateSessionFile(sessionDatabaseFileName).A();
-				var sessionReader = sessionDataStore.B();
+				using var sessionDataStore = this.GetOrCreateSessionFile(sessionDatabaseFileName).Open();
+				var sessionReader = sessionDataStore.GetLatest();
 				// A file with no reader yields a null snapshot, which is still added, so the array
 				// can hold null entries.
-				ISessionSnapshot session = sessionReader?.A(conn => {
+				ISessionSnapshot session = sessionReader?.Run(conn => {
 					ISessionSnapshot snapshot = null;
 					using (var command = conn.CreateCommand()) {
 						command.CommandText = Resources2.ErrorMessages.EX();
 						// The reader's flag chooses a query filtered by the file name; otherwise
 						// the unfiltered query runs and the last row read wins.
-						if (sessionReader.b()) {
+						if (sessionReader.IsShared()) {
 							command.CommandText = Resources2.ErrorMessages.ki();
 							command.Parameters.Add(new SqliteParameter(Resources2.ErrorMessages.DZ(), sessionDatabaseFileName));
 						}
@@ -747,12 +747,12 @@ namespace Sessions {
 
 					// A file already marked touched returns as is; otherwise it is marked now, so
 					// the first read records the access without changing the data.
-					if (sessionReader.j()) {
+					if (sessionReader.IsCompleted()) {
 						return snapshot;
 					}
 
-					using (var writer = sessionReader.G()) {
-						writer.A(true);
+					using (var writer = sessionReader.BeginUpdate()) {
+						writer.SetCompleted(true);
 					}
 
 					return snapshot;
@@ -769,7 +769,7 @@ namespace Sessions {
 		/// Determine the end of the session as the maximum of all sample times recorded.
 		/// </summary>
 		public void GetSessionTimeRange(out DateTime begin, out DateTime end, string sessionId) {
-			using (var sessionDataStore = this.FindSessionFile(sessionId).A()) {
+			using (var sessionDataStore = this.FindSessionFile(sessionId).Open()) {
 				begin = this.GetStartTime(sessionDataStore.a());
 				// MaxValue means the current file has no start; every file in the store is then
 				// scanned for the earliest one.
@@ -782,7 +782,7 @@ namespace Sessions {
 					}
 				}
 
-				end = this.GetEndTime(sessionDataStore.B());
+				end = this.GetEndTime(sessionDataStore.GetLatest());
 				// MinValue means the current file has no end; the store is scanned for the latest
 				// one.
 				if (end == DateTime.MinValue)
@@ -804,11 +804,11 @@ namespace Sessions {
 				return DateTime.MaxValue;
 			}
 
-			return session.A(conn => {
-				var command = session.B<EarliestStartQuery>(true);
-				((DbParameter)command.c()).Value = session.d();
-				var result = command.d();
-				return result == DBNull.Value ? DateTime.MaxValue : BucketTime.A(Convert.ToInt64(result));
+			return session.Run(conn => {
+				var command = session.GetCommand<EarliestStartQuery>(true);
+				((DbParameter)command.c()).Value = session.Id();
+				var result = command.ExecuteScalar2();
+				return result == DBNull.Value ? DateTime.MaxValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
 		}
 
@@ -817,11 +817,11 @@ namespace Sessions {
 				return DateTime.MinValue;
 			}
 
-			return session.A(conn => {
-				var command = session.B<LatestEndQuery>(true);
-				((DbParameter)command.c()).Value = session.d();
-				var result = command.d();
-				return result == DBNull.Value ? DateTime.MinValue : BucketTime.A(Convert.ToInt64(result));
+			return session.Run(conn => {
+				var command = session.GetCommand<LatestEndQuery>(true);
+				((DbParameter)command.c()).Value = session.Id();
+				var result = command.ExecuteScalar2();
+				return result == DBNull.Value ? DateTime.MinValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
 		}
 
@@ -831,7 +831,7 @@ namespace Sessions {
 			}
 
 			var sessions = new List<ISessionSnapshot>();
-			this.GetDatabase().A(conn => {
+			this.GetDatabase().Run(conn => {
 				using var command = conn.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.kJ();
 				command.Parameters.AddWithValue(Resources2.ErrorMessages.kj(), sessionId);
@@ -869,10 +869,10 @@ namespace Sessions {
 				while (attempt < 5) {
 					attempt++;
 					try {
-						using (var writerCounter = this.GetDatabase().f()) {
+						using (var writerCounter = this.GetDatabase().BeginUpdate()) {
 							// The copy is made under the database writer, so no write reaches the
 							// file while it is being read.
-							writerCounter.A(false); //< Do not touch data, we want to preserve last modified date
+							writerCounter.SetCompleted(false); //< Do not touch data, we want to preserve last modified date
 
 							using var ms = new MemoryStream();
 							// leaveOpen is true so the memory stream is still usable after the
@@ -949,10 +949,10 @@ namespace Sessions {
 			}
 
 			var counts = new List<Task<long>>();
-			using (var files = this.FindSessionFile(sessionId).A()) {
+			using (var files = this.FindSessionFile(sessionId).Open()) {
 				for (int i = 0; i < files.Count; i++) {
 					Item file = files[i];
-					if (file.b()) {
+					if (file.IsShared()) {
 						// Insert at index i keeps one entry per file in order; a file whose flag
 						// is set counts as zero without being opened.
 						counts.Insert(i, Task.FromResult(0L));
@@ -961,14 +961,14 @@ namespace Sessions {
 						counts.Insert(i, Task.Run(() => {
 							// The touched state is read before counting, so counting itself does
 							// not decide whether the file is marked afterwards.
-							bool wasTouched = file.j();
-							long count = file.A<long>(connection => this.CountIndexRecords(connection, sessionId));
+							bool wasTouched = file.IsCompleted();
+							long count = file.Run<long>(connection => this.CountIndexRecords(connection, sessionId));
 							if (wasTouched) {
 								return count;
 							}
 
-							using (var writer = file.G()) {
-								writer.A(true);
+							using (var writer = file.BeginUpdate()) {
+								writer.SetCompleted(true);
 							}
 
 							return count;
@@ -998,7 +998,7 @@ namespace Sessions {
 		public void DeleteSnapshot(string targetHost) {
 			this.GetRecorder().C(targetHost);
 			try {
-				this.GetDatabase().a(connection => {
+				this.GetDatabase().RunExclusive(connection => {
 					using var transaction = connection.BeginTransaction();
 					using var command = connection.CreateCommand();
 					command.CommandText = Resources2.ErrorMessages.kK();
@@ -1014,8 +1014,7 @@ namespace Sessions {
 
 		public List<FileInfo> ListSessionFiles(string targetHost) {
 			var files = new List<FileInfo>();
-			// An empty host returns no files instead of listing every file, since Contains with an
-			// empty string matches every name.
+			// An empty host returns no files.
 			if (string.IsNullOrEmpty(targetHost)) {
 				return files;
 			}
@@ -1030,9 +1029,10 @@ namespace Sessions {
 			}
 
 			if (!string.IsNullOrEmpty(targetHost)) {
-				// Files match when the host text appears anywhere in the name, so one host can
-				// also match the files of another host whose name contains it.
-				files = files.Where(file => file.Name.Contains(targetHost)).ToList();
+				// Only the files the store has filed under this host match, so a host whose name is
+				// part of another host's name does not take that host's files.
+				List<string> ownFiles = this.FindSessionFile(targetHost).GetFiles().Select(file => file.GetFullPath()).ToList();
+				files = files.Where(file => ownFiles.Contains(file.FullName)).ToList();
 			}
 
 			return files;
@@ -1042,10 +1042,10 @@ namespace Sessions {
 			long id = 0;
 			string value = string.Empty;
 			try {
-				this.GetDatabase().a(connection => {
-					var query = this.GetDatabase().B<SessionRecordQuery>(true);
+				this.GetDatabase().RunExclusive(connection => {
+					var query = this.GetDatabase().GetCommand<SessionRecordQuery>(true);
 					((DbParameter)query.c()).Value = targetHost;
-					using (IDataReader reader = query.b()) {
+					using (IDataReader reader = query.ExecuteReader()) {
 						if (reader.Read()) {
 							id = reader.GetInt64(0);
 							value = Convert.ToString(reader.GetValue(1));
@@ -1066,7 +1066,7 @@ namespace Sessions {
 			long fileSize = 0;
 			string name = string.Empty;
 			try {
-				this.GetDatabase().A(connection => {
+				this.GetDatabase().Run(connection => {
 					using var command = connection.CreateCommand();
 					command.CommandText = Resources2.ErrorMessages.kk();
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.kL(), sessionId);
@@ -1092,8 +1092,8 @@ namespace Sessions {
 				throw new ArgumentOutOfRangeException(Resources2.ErrorMessages.dM() + sessionId);
 			}
 
-			using (var files = store.A()) {
-				return files.B().A<SessionSnapshot>(connection => {
+			using (var files = store.Open()) {
+				return files.GetLatest().Run<SessionSnapshot>(connection => {
 					using var command = connection.CreateCommand();
 					command.CommandText = Resources2.ErrorMessages.EX();
 					using var reader = command.ExecuteReader();
@@ -1113,27 +1113,27 @@ namespace Sessions {
 
 			var states = new List<ISessionSyncState>();
 			var names = new List<string>();
-			this.GetDatabase().A(connection => {
+			this.GetDatabase().Run(connection => {
 				using var command = connection.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.kl();
 				command.Parameters.AddWithValue(Resources2.ErrorMessages.kj(), sessionId);
 				using var reader = command.ExecuteReader();
 				while (reader.Read()) {
-					names.Add(global::A.f.A<string>(reader.GetValue(0)));
+					names.Add(ScalarConverter.ToValue<string>(reader.GetValue(0)));
 				}
 			});
 
 			foreach (string name in names) {
 				SessionFileStore store = this.GetOrCreateSessionFile(name);
 				if (store != null) {
-					using (var files = store.A()) {
-						Item file = files.B();
+					using (var files = store.Open()) {
+						Item file = files.GetLatest();
 						if (file == null) {
 							continue;
 						}
 
 						var state = new SyncStateRecord();
-						file.A(connection => {
+						file.Run(connection => {
 							using var command = connection.CreateCommand();
 							command.CommandText = Resources2.ErrorMessages.kM();
 							using var reader = command.ExecuteReader();
@@ -1221,7 +1221,7 @@ namespace Sessions {
 				this.ThrowNoReplicator();
 			}
 
-			return this.GetDatabase().A<bool>(connection => {
+			return this.GetDatabase().Run<bool>(connection => {
 				using var command = connection.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.ka();
 				return Convert.ToInt32(command.ExecuteScalar()) > 0;
@@ -1230,13 +1230,13 @@ namespace Sessions {
 
 		public void RepairDatabase() {
 			try {
-				if (File.Exists(this.GetMonitor()?.FF?.D())) {
-					this.GetDatabase().a(this.ImportLegacyDatabase);
+				if (File.Exists(this.GetMonitor()?.FF?.GetFullPath())) {
+					this.GetDatabase().RunExclusive(this.ImportLegacyDatabase);
 				}
 			}
 			catch (Exception e) {
 				if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
-					var fileLocation = this.GetDatabase().D();
+					var fileLocation = this.GetDatabase().GetFullPath();
 					this.GetMonitor().b();
 					this.sessionsController.QuarantineCorruptFile(fileLocation);
 				}
@@ -1248,7 +1248,7 @@ namespace Sessions {
 		/// </summary>
 		/// <returns>The list of file names</returns>
 		public List<string> ListPendingSessions(int maxNumberOfFilesToReturn) {
-			return this.GetDatabase().a<List<string>>(connection => {
+			return this.GetDatabase().RunExclusive<List<string>>(connection => {
 				using var transaction = connection.BeginTransaction();
 				using var command = connection.CreateCommand();
 				// Both statements run in one transaction, so the update and the read see the same
@@ -1280,14 +1280,14 @@ namespace Sessions {
 			// session id.
 			long id = -1;
 			try {
-				this.GetDatabase()?.a(connection => {
+				this.GetDatabase()?.RunExclusive(connection => {
 					using var transaction = connection.BeginTransaction();
 					using var command = connection.CreateCommand();
 					command.CommandText = Resources2.ErrorMessages.kP();
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.df(), path);
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.dG(), fileName);
-					command.Parameters.AddWithValue(Resources2.ErrorMessages.kp(), BucketTime.A(startTimeUtc));
-					command.Parameters.AddWithValue(Resources2.ErrorMessages.kQ(), BucketTime.A(endTimeUtc));
+					command.Parameters.AddWithValue(Resources2.ErrorMessages.kp(), BucketTime.ToStamp(startTimeUtc));
+					command.Parameters.AddWithValue(Resources2.ErrorMessages.kQ(), BucketTime.ToStamp(endTimeUtc));
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.dH(), DBNull.Value);
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.Jv(), sentinelId);
 					command.ExecuteNonQuery();
@@ -1295,8 +1295,8 @@ namespace Sessions {
 					command.CommandText = Resources2.ErrorMessages.kq();
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.df(), path);
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.dG(), fileName);
-					command.Parameters.AddWithValue(Resources2.ErrorMessages.kp(), BucketTime.A(startTimeUtc));
-					command.Parameters.AddWithValue(Resources2.ErrorMessages.kQ(), BucketTime.A(endTimeUtc));
+					command.Parameters.AddWithValue(Resources2.ErrorMessages.kp(), BucketTime.ToStamp(startTimeUtc));
+					command.Parameters.AddWithValue(Resources2.ErrorMessages.kQ(), BucketTime.ToStamp(endTimeUtc));
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.Jv(), sentinelId);
 					command.ExecuteNonQuery();
 					command.Parameters.Clear();
@@ -1325,7 +1325,7 @@ namespace Sessions {
 				}
 
 				if (!pendingNames.Any()) {
-					SchemaHelper.A(this.GetDatabase(), Resources2.ErrorMessages.dm(), Resources2.ErrorMessages.dN());
+					SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.dm(), Resources2.ErrorMessages.dN());
 					return true;
 				}
 			}
@@ -1338,7 +1338,7 @@ namespace Sessions {
 		#region Database operations
 
 		public string[] GetAllPendingNames() {
-			var sids = this.GetDatabase().A(conn => {
+			var sids = this.GetDatabase().Run(conn => {
 				var sessionIds = new List<string>();
 				using var command = conn.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.kB();
@@ -1357,7 +1357,7 @@ namespace Sessions {
 		}
 
 		public void UpdateSessionRecord(string attachId, long rowCnt) {
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using var command = connection.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.kr();
@@ -1384,7 +1384,7 @@ namespace Sessions {
 				}
 			}
 
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using var command = connection.CreateCommand();
 				command.CommandText = Resources2.ErrorMessages.kS() + idList.ToString() + Resources2.ErrorMessages.Be();
@@ -1402,7 +1402,7 @@ namespace Sessions {
 
 			// This check reads the list outside the lock.
 			if (!pendingNames.Any()) {
-				SchemaHelper.A(this.GetDatabase(), Resources2.ErrorMessages.dm(), Resources2.ErrorMessages.dN());
+				SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.dm(), Resources2.ErrorMessages.dN());
 				return true;
 			}
 
@@ -1415,7 +1415,7 @@ namespace Sessions {
 		#region Connection related operations
 
 		public void SetDynamicDnsMode(string targetHost, DynamicDnsMode dynamicDnsMode) {
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using (var command = connection.CreateCommand()) {
 					command.CommandText = Resources2.ErrorMessages.ks();
@@ -1430,7 +1430,7 @@ namespace Sessions {
 		}
 
 		public void SetSessionFlag(string targetHost, bool isNonPersistent) {
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using (var command = connection.CreateCommand()) {
 					command.CommandText = Resources2.ErrorMessages.kT();
@@ -1445,7 +1445,7 @@ namespace Sessions {
 		}
 
 		public void SetPersistenceMode(string targetHost, SessionPersistenceMode persistMode) {
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using (var command = connection.CreateCommand()) {
 					command.CommandText = Resources2.ErrorMessages.kt();
@@ -1465,9 +1465,9 @@ namespace Sessions {
 				// then the database reference is cleared and the recorder disposed, so nothing
 				// writes to a released index.
 				this.GetMonitor()?.b();
-				using (var writer = this.GetDatabase().G()) {
+				using (var writer = this.GetDatabase().BeginUpdate()) {
 					try {
-						writer.a(connection => {
+						writer.RunExclusive(connection => {
 							using var transaction = connection.BeginTransaction();
 							using var command = connection.CreateCommand();
 							command.CommandText = Resources2.ErrorMessages.kb();
@@ -1479,7 +1479,7 @@ namespace Sessions {
 						// ignored
 					}
 
-					writer.A(false);
+					writer.SetCompleted(false);
 					this.SetDatabase(null);
 				}
 
@@ -1568,7 +1568,7 @@ namespace Sessions {
 		#region Internal utility functions
 
 		private void MigrateIndexSchema() {
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				int version;
 				using (var command = connection.CreateCommand()) {
 					command.CommandText = Resources2.ErrorMessages.KA();
@@ -1590,7 +1590,7 @@ namespace Sessions {
 							command.ExecuteNonQuery();
 							command.CommandText = Resources2.ErrorMessages.kE();
 							command.ExecuteNonQuery();
-							SchemaHelper.A(connection, SessionStore.Indexes);
+							SchemaHelper.EnsureTables(connection, SessionStore.Indexes);
 							transaction?.Commit();
 						}
 					}
@@ -1618,9 +1618,9 @@ namespace Sessions {
 			var sessions = new List<Item>();
 			var hostDataStores = new Dictionary<long, string>();
 
-			this.GetMonitor().FF.A(conn => {
-				using (SessionRecordReader query = this.GetMonitor().FF.B<SessionRecordReader>(false)) {
-					using (IDataReader reader = query.b()) {
+			this.GetMonitor().FF.Run(conn => {
+				using (SessionRecordReader query = this.GetMonitor().FF.GetCommand<SessionRecordReader>(false)) {
+					using (IDataReader reader = query.ExecuteReader()) {
 						while (reader.Read()) {
 							// Add throws on a duplicate key, which aborts the whole legacy
 							// restore.
@@ -1644,12 +1644,12 @@ namespace Sessions {
 					}
 
 					Item session = this.GetMonitor().FF.A(this.GetMonitor().FF);
-					using (var writer = session.G()) {
-						writer.a(BucketTime.A(startTime));
-						writer.B(BucketTime.A(endTime));
+					using (var writer = session.BeginUpdate()) {
+						writer.SetStart(BucketTime.FromStamp(startTime));
+						writer.SetEnd(BucketTime.FromStamp(endTime));
 					}
 
-					session.A(hostToRestore.Key);
+					session.SetSessionId(hostToRestore.Key);
 					session.B(hostToRestore.Value);
 					sessions.Add(session);
 				}
@@ -1657,8 +1657,8 @@ namespace Sessions {
 
 			foreach (Item session in sessions) {
 				var sessionsToConstruct = new Batch {
-					Label = session.E(),
-					Position = session.d(),
+					Label = session.GetSessionKey(),
+					Position = session.Id(),
 					Items = new List<Item> {session}
 				};
 				this.SaveSessions(sessionsToConstruct, false);
@@ -1675,7 +1675,7 @@ namespace Sessions {
 
 		internal void DeleteSessionRow(string fileName) {
 			try {
-				this.GetDatabase().a(connection => {
+				this.GetDatabase().RunExclusive(connection => {
 					using var transaction = connection.BeginTransaction();
 					using var command = connection.CreateCommand();
 					command.CommandText = Resources2.ErrorMessages.kV();
@@ -1691,12 +1691,12 @@ namespace Sessions {
 
 		public SessionFileStore GetOrCreateSessionFile(string targetHost) {
 			var repo = this.GetRecorder().A(targetHost);
-			using (var reader = repo.A()) {
-				if (reader.B() != null) {
+			using (var reader = repo.Open()) {
+				if (reader.GetLatest() != null) {
 					return repo;
 				}
 
-				Item sessionDataStore = reader.FirstOrDefault(r => r.i());
+				Item sessionDataStore = reader.FirstOrDefault(r => r.IsPersisted());
 				if (sessionDataStore != null) {
 					reader.a(sessionDataStore);
 					return repo;
@@ -1704,7 +1704,7 @@ namespace Sessions {
 
 				// A first file whose flag is set is preferred as is; otherwise the ordering below
 				// picks a file and it gets the largest value across all files.
-				if (reader.Count > 0 && reader.First().C()) {
+				if (reader.Count > 0 && reader.First().IsReadOnly()) {
 					sessionDataStore = reader.First();
 				}
 				else {
@@ -1714,8 +1714,8 @@ namespace Sessions {
 						}
 					}
 
-					sessionDataStore = reader.OrderByDescending(r => r.L()).ThenByDescending(r => r.l()).ThenByDescending(r => r.I().End).FirstOrDefault();
-					sessionDataStore?.D(reader.Select(r => r.M()).Max());
+					sessionDataStore = reader.OrderByDescending(r => r.L()).ThenByDescending(r => r.l()).ThenByDescending(r => r.GetRange().End).FirstOrDefault();
+					sessionDataStore?.UpdateMaxTailDbSampleId(reader.Select(r => r.M()).Max());
 				}
 
 				if (sessionDataStore != null)
@@ -1729,16 +1729,16 @@ namespace Sessions {
 
 		internal SessionFileStore RefreshSessionFile(string targetHost) {
 			SessionFileStore repo = this.GetOrCreateSessionFile(targetHost);
-			using (SessionFileStore.FileStoreTransaction reader = repo.A())
+			using (SessionFileStore.FileStoreTransaction reader = repo.Open())
 			{
-				Item sessionDataStore = reader.B();
+				Item sessionDataStore = reader.GetLatest();
 				// The current file is kept while its range still contains the present UTC time.
-				if (sessionDataStore != null && sessionDataStore.I().Contains(Clock.UtcNow)) {
+				if (sessionDataStore != null && sessionDataStore.GetRange().Contains(Clock.UtcNow)) {
 					return repo;
 				}
 
-				Item targetFile = this.sessionsController.GetSnapshotAt(targetHost, BucketTime.A(Clock.UtcNow));
-				if (!ReferenceEquals(reader.B(), targetFile) && reader.B() != null) {
+				Item targetFile = this.sessionsController.GetSnapshotAt(targetHost, BucketTime.ToStamp(Clock.UtcNow));
+				if (!ReferenceEquals(reader.GetLatest(), targetFile) && reader.GetLatest() != null) {
 					RecordingSession controller = this.sessionsController.FindSession(targetHost);
 					controller?.Persist(targetFile);
 				}
@@ -1747,26 +1747,26 @@ namespace Sessions {
 		}
 
 		internal void MarkFileCompleted(Item targetFile) {
-			var targethostRepo = this.GetRecorder().A(targetFile.E());
+			var targethostRepo = this.GetRecorder().A(targetFile.GetSessionKey());
 			if (targethostRepo == null) {
 				return;
 			}
 
-			using (var databases = targethostRepo.A()) {
+			using (var databases = targethostRepo.Open()) {
 				databases.a(targetFile);
 				// Every other file with the flag set is cleared, so at most one file per host ends
 				// up marked.
-				foreach (Item content in databases.Where(db => db.i())) {
+				foreach (Item content in databases.Where(db => db.IsPersisted())) {
 					content.A(false);
 				}
 
 				targetFile.A(true);
 			}
-			this.GetDatabase().a(connection => {
+			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using (var command = connection.CreateCommand()) {
 					command.CommandText = Resources2.ErrorMessages.kv();
-					command.Parameters.AddWithValue(Resources2.ErrorMessages.Jv(), targetFile.d());
+					command.Parameters.AddWithValue(Resources2.ErrorMessages.Jv(), targetFile.Id());
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.kW(), targetFile.e());
 					command.ExecuteNonQuery();
 				}
@@ -1791,7 +1791,7 @@ namespace Sessions {
 		private void ImportLegacyDatabase(SqliteConnection connection) {
 			using (var command = connection.CreateCommand()) {
 				// The path is pasted into SQL with the same replacement as in ImportSessionFiles.
-				command.CommandText = Resources2.ErrorMessages.DN() + this.GetMonitor().FF.D().Replace(Resources2.ErrorMessages.P(), Resources2.ErrorMessages.Dn()) + Resources2.ErrorMessages.DO();
+				command.CommandText = Resources2.ErrorMessages.DN() + this.GetMonitor().FF.GetFullPath().Replace(Resources2.ErrorMessages.P(), Resources2.ErrorMessages.Dn()) + Resources2.ErrorMessages.DO();
 				command.ExecuteNonQuery();
 			}
 

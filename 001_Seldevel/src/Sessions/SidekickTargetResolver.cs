@@ -251,7 +251,7 @@ namespace Sessions
 
             // When the address check on the entry passes, the host is resolved first, so the trace
             // is created with a concrete address.
-            if (AddressHelper.A(hostEntry.E()))
+            if (!AddressHelper.IsValidAddress(hostEntry.E()))
             {
                 IPAddress address = await HostResolver.B(collectorFactory, hostEntry);
                 hostEntry.A(address);

@@ -87,6 +87,10 @@ namespace Sessions2
             tracker = new DataTracker(errorHandler, this, store);
         }
 
+        public event ChangeHandler RouteChanged { add { AddRouteChangedHandler(value); } remove { RemoveRouteChangedHandler(value); } }
+        public event Action Completed { add { AddCompletionListener(value); } remove { RemoveCompletionListener(value); } }
+        public event Action<RouteSample> SampleAdded { add { AddSampleSavedHandler(value); } remove { RemoveSampleSavedHandler(value); } }
+
         public void AddRouteChangedHandler(ChangeHandler handler)
         {
             routeChanged += handler;
@@ -144,25 +148,26 @@ namespace Sessions2
         public DynamicDnsMode DynamicDns
         {
             get { return dynamicDns; }
-            set
-            {
-                SetDynamicDnsMode(value);
-                EnsureStoreAvailable();
-                // The in-memory value is always updated. Database rows change only for a saved
-                // session.
-                if (!IsRunning)
-                    return;
+        }
 
-                using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
-                {
-                    // With no session files, only the in-memory value changes and the store is not
-                    // told.
-                    if (files.Count == 0)
-                        return;
-                    files.GetLatest().Run(SaveDynamicDns);
-                }
-                store.SetDynamicDnsMode(ProfileName, value);
+        public void SetDynamicDns(DynamicDnsMode value)
+        {
+            SetDynamicDnsMode(value);
+            EnsureStoreAvailable();
+            // The in-memory value is always updated. Database rows change only for a saved
+            // session.
+            if (!IsRunning)
+                return;
+
+            using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
+            {
+                // With no session files, only the in-memory value changes and the store is not
+                // told.
+                if (files.Count == 0)
+                    return;
+                files.GetLatest().Run(SaveDynamicDns);
             }
+            store.SetDynamicDnsMode(ProfileName, value);
         }
 
         public void SetDynamicDnsMode(DynamicDnsMode value)
@@ -173,19 +178,20 @@ namespace Sessions2
         public bool Enabled
         {
             get { return enabled; }
-            set
-            {
-                SetSamplingEnabled(value);
-                EnsureStoreAvailable();
-                if (!IsRunning)
-                    return;
+        }
 
-                using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
-                {
-                    files.GetLatest().Run(SaveEnabled);
-                }
-                store.SetSessionFlag(ProfileName, value);
+        public void SetEnabled(bool value)
+        {
+            SetSamplingEnabled(value);
+            EnsureStoreAvailable();
+            if (!IsRunning)
+                return;
+
+            using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
+            {
+                files.GetLatest().Run(SaveEnabled);
             }
+            store.SetSessionFlag(ProfileName, value);
         }
 
         public void SetSamplingEnabled(bool value)
@@ -209,11 +215,13 @@ namespace Sessions2
         public long RetryTicks
         {
             get { return retryTicks; }
+            set { retryTicks = value; }
         }
 
         public string StatusText
         {
             get { return statusText; }
+            set { statusText = value; }
         }
 
         public string Description
@@ -235,6 +243,7 @@ namespace Sessions2
         public string Summary
         {
             get { return summary; }
+            set { summary = value; }
         }
 
         public string Notes
@@ -486,7 +495,7 @@ namespace Sessions2
                 catch (Exception ex)
                 {
                     RecordingSession session;
-                    SessionStore.GetSessions().TryGetValue(file.SessionName(), out session);
+                    SessionStore.GetSessions().TryGetValue(file.GetSessionKey(), out session);
                     if (session != null)
                         session.errorHandler?.Invoke(ex);
                 }
@@ -635,7 +644,7 @@ namespace Sessions2
                     // Quotes in the path are doubled so that the path can sit inside the quoted
                     // literal of the ATTACH statement. This matters for paths containing an
                     // apostrophe.
-                    command.CommandText = ErrorMessages.AttachPrefix() + current.FilePath().Replace(ErrorMessages.Quote(), ErrorMessages.EscapedQuote()) + ErrorMessages.AttachSuffix();
+                    command.CommandText = ErrorMessages.AttachPrefix() + current.GetFullPath().Replace(ErrorMessages.Quote(), ErrorMessages.EscapedQuote()) + ErrorMessages.AttachSuffix();
                     command.ExecuteNonQuery();
 
                     // Routes, hosts and samples are copied in one transaction, so either all three
@@ -671,7 +680,7 @@ namespace Sessions2
                 {
                     using (SqliteCommand command = conn.CreateCommand())
                     {
-                        command.CommandText = ErrorMessages.AttachPrefix() + files.GetLatest().FilePath().Replace(ErrorMessages.Quote(), ErrorMessages.EscapedQuote()) + ErrorMessages.AttachSuffix();
+                        command.CommandText = ErrorMessages.AttachPrefix() + files.GetLatest().GetFullPath().Replace(ErrorMessages.Quote(), ErrorMessages.EscapedQuote()) + ErrorMessages.AttachSuffix();
                         command.ExecuteNonQuery();
                     }
 
@@ -785,7 +794,7 @@ namespace Sessions2
             {
                 lock (buckets)
                 {
-                    using (Item.DatabaseTransaction cached = files.GetLatest().OpenCached())
+                    using (Item.DatabaseTransaction cached = files.GetLatest().BeginUpdate())
                     {
                         cached.Run(conn =>
                         {
@@ -854,7 +863,7 @@ namespace Sessions2
             {
                 // In-memory samples with id 0 or below are unsaved and do not bound the ranges.
                 // Only the ranges outside the held ids are queried from the files.
-                long firstId = buckets.Samples().Values().Where(s => s.GetId() > 0L).Max(s => s.GetId());
+                long firstId = buckets.Samples().Values().Where(s => s.GetId() > 0L).Min(s => s.GetId());
                 if (firstId > fromId)
                     ranges.Add((fromId, firstId - 1L));
 
@@ -1098,9 +1107,6 @@ namespace Sessions2
                 sample.SetOffset(time - previous);
                 sample.SetPersisted(true);
 
-                // The first row read has previous == DateTime.MinValue. It is never added to the
-                // result; it only sets the time base for the next sample's offset.
-                bool isFirst = previous == DateTime.MinValue;
                 previous = time;
 
                 // The latency blob holds one 4-byte float per hop, so a route whose last hop is 5
@@ -1120,10 +1126,6 @@ namespace Sessions2
                 if (values.FirstOrDefault() == FloatComparer.NoValue)
                 {
                     afterGap = true;
-                }
-                else if (isFirst)
-                {
-                    afterGap = false;
                 }
                 else
                 {
@@ -1176,7 +1178,7 @@ namespace Sessions2
                 if (cancelled)
                     break;
 
-                using (Item.DatabaseTransaction cached = file.OpenCached())
+                using (Item.DatabaseTransaction cached = file.BeginUpdate())
                 {
                     // Only the last file in the list gets the row limit `count`. Earlier files
                     // pass 0 for the limit.
@@ -1283,8 +1285,8 @@ namespace Sessions2
                     file.Run(conn =>
                     {
                         CommentSelect select = file.GetCommand<CommentSelect>(true);
-                        select.End.Value = BucketTime.ToStamp(file.Range().End);
-                        select.Start.Value = BucketTime.ToStamp(file.Range().Start);
+                        select.End.Value = BucketTime.ToStamp(file.GetRange().End);
+                        select.Start.Value = BucketTime.ToStamp(file.GetRange().Start);
                         select.SessionId.Value = TimeoutTicks;
                         using (DatabaseReader reader = select.ExecuteReader())
                         {
@@ -1349,7 +1351,7 @@ namespace Sessions2
                             value = match.GetSampleId();
                             comment.SetSampleId(value);
                             update.SampleId.Value = value;
-                            update.Execute();
+                            update.ExecuteNonQuery2();
                         }
                         transaction?.Commit();
                     }
@@ -1544,7 +1546,7 @@ namespace Sessions2
             {
                 using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
                 {
-                    throw new Exception(string.Format(ErrorMessages.HostNotFound(), hop, hostId, route.GetTimestamp(), files.GetLatest().FileName()));
+                    throw new Exception(string.Format(ErrorMessages.HostNotFound(), hop, hostId, route.GetTimestamp(), files.GetLatest().GetBasename()));
                 }
             }
 
@@ -1635,7 +1637,7 @@ namespace Sessions2
             insert.HostMacAddress.Value = host.GetMac();
             insert.HostTypeID.Value = host.HostID;
             insert.HostNicVendor.Value = host.GetVendor();
-            int id = insert.ExecuteInsert();
+            int id = (int)insert.ExecuteInsert();
             hosts.SetDbID(host, id);
         }
 
@@ -1653,7 +1655,7 @@ namespace Sessions2
                 hopInsert.RoundTripFk.Value = route.GetId();
                 hopInsert.HostVersion.Value = host.GetDbId();
                 hopInsert.RouteHop.Value = (int)hopNumber;
-                hopInsert.Execute();
+                hopInsert.ExecuteNonQuery2();
             }
         }
 
@@ -1691,7 +1693,7 @@ namespace Sessions2
             buffer = new byte[count * 4];
             Buffer.BlockCopy(sample.Latencies().Values.ToArray(), 0, buffer, 0, count * 4);
             insert.RoundTripVolatility.Value = buffer;
-            sample.SetId(insert.InsertNow());
+            sample.SetId(insert.ExecuteInsert());
 
             // lastSample is what the gap adjustment above compares against. It only reflects
             // samples written through this instance.
@@ -1710,7 +1712,7 @@ namespace Sessions2
         {
             update.RoundTripID.Value = route.GetId();
             update.RoundTripKey.Value = route.GetSignature();
-            update.Execute();
+            update.ExecuteNonQuery2();
             route.SetDirty(false);
         }
 
@@ -1721,7 +1723,7 @@ namespace Sessions2
                 RouteInfoInsert insert = files.GetLatest().GetCommand<RouteInfoInsert>(true);
                 insert.RouteId.Value = route.GetId();
                 insert.Timestamp.Value = route.GetTimestamp();
-                insert.Execute();
+                insert.ExecuteNonQuery2();
             }
         }
 
@@ -1841,9 +1843,7 @@ namespace Sessions2
                         foreach (KeyValuePair<ushort, Host> hop in gap.Route().Hosts())
                             gap.Latencies()[hop.Key] = FloatComparer.NoValue;
 
-                        // The transaction is disposed without Commit, so under
-                        // Microsoft.Data.Sqlite the gap insert is rolled back on dispose.
-                        using (conn.BeginTransaction())
+                        using (SqliteTransaction transaction = conn.BeginTransaction())
                         {
                             SampleSetInsert insert = files.GetLatest().GetCommand<SampleSetInsert>(true);
                             EnsureRouteSaved(route, ErrorMessages.GapSampleContext());
@@ -1853,7 +1853,8 @@ namespace Sessions2
                             byte[] data = new byte[count * 4];
                             Buffer.BlockCopy(gap.Latencies().Values.ToArray(), 0, data, 0, count * 4);
                             insert.RoundTripVolatility.Value = data;
-                            gap.SetId(insert.InsertNow());
+                            gap.SetId(insert.ExecuteInsert());
+                            transaction.Commit();
                         }
                     }
                 });
@@ -1867,14 +1868,14 @@ namespace Sessions2
             if (files == null)
                 return null;
 
-            bool hasRemote = files.Any(f => f.FileName().Contains(ErrorMessages.RemoteMarker()));
+            bool hasRemote = files.Any(f => f.GetBasename().Contains(ErrorMessages.RemoteMarker()));
 
             Metric FindRouteInFile(Item file)
             {
                 RouteAtTimeSelect select = file.GetCommand<RouteAtTimeSelect>(true);
                 select.SessionId.Value = TimeoutTicks;
                 select.Time.Value = BucketTime.ToStamp(time);
-                object value = select.ExecuteScalar();
+                object value = select.ExecuteScalar2();
                 if (value == null)
                     return null;
 
@@ -1891,7 +1892,7 @@ namespace Sessions2
             // the time.
             foreach (Item file in files)
             {
-                if (!file.FilePath().Contains(ErrorMessages.RemoteMarker()))
+                if (!file.GetFullPath().Contains(ErrorMessages.RemoteMarker()))
                 {
                     Metric route = FindRouteInFile(file);
                     if (route != null)
@@ -1972,7 +1973,7 @@ namespace Sessions2
                         update.RouteId.Value = comment.GetRouteId();
                         update.SampleId.Value = comment.GetSampleId();
                         update.IsGlobal.Value = comment.IsGlobal() ? 1 : 0;
-                        update.Execute();
+                        update.ExecuteNonQuery2();
                     }
                     else
                     {
@@ -2155,7 +2156,7 @@ namespace Sessions2
 
                 foreach (Item file in completedFiles)
                 {
-                    string path = owner.BuildSnapshotFilePath(title, ProfileName, file.Range().Start);
+                    string path = owner.BuildSnapshotFilePath(title, ProfileName, file.GetRange().Start);
                     string directory = Path.GetDirectoryName(path);
                     if (!Directory.Exists(directory))
                         Directory.CreateDirectory(directory);
@@ -2165,14 +2166,14 @@ namespace Sessions2
                     SqliteConnection target = SessionStore.CreateConnection(path, false);
                     target.Open();
                     SchemaHelper.CreateTables(target);
-                    SchemaHelper.CreateIndexes(target);
+                    SchemaHelper.EnsureIndexes(target);
 
                     var copy = new Item(Path.GetFileName(path), new DirectoryInfo(Path.GetDirectoryName(path)).Name, false, SessionStatus.Archived, ProfileName);
                     copy.SetSessionId(TimeoutTicks);
                     using (Item.DatabaseTransaction update = copy.BeginUpdate())
                     {
-                        update.SetStart(file.Range().Start);
-                        update.SetEnd(file.Range().End);
+                        update.SetStart(file.GetRange().Start);
+                        update.SetEnd(file.GetRange().End);
                     }
 
                     file.RunExclusive(conn =>
@@ -2260,7 +2261,7 @@ namespace Sessions2
                         update.HostMacAddress.Value = host.GetMac();
                         update.HostTypeID.Value = host.HostID;
                         update.HostNicVendor.Value = host.GetVendor();
-                        update.Execute();
+                        update.ExecuteNonQuery2();
                         transaction?.Commit();
                     }
                 });
@@ -2334,7 +2335,7 @@ namespace Sessions2
                         ExceptionInsert insert = file.GetCommand<ExceptionInsert>(true);
                         insert.ExceptionData.Value = bundle.ToJson(Formatting.None);
                         insert.ExceptionDate.Value = timestamp;
-                        insert.Execute();
+                        insert.ExecuteNonQuery2();
                         // The file is flagged active in the same transaction as the insert, so
                         // GetExceptions finds it.
                         SchemaHelper.SetState(file, ErrorMessages.ExceptionStateKey(), ErrorMessages.ExceptionStateActive());
@@ -2429,7 +2430,7 @@ namespace Sessions2
                     {
                         using (SqliteTransaction transaction = conn.BeginTransaction())
                         {
-                            file.GetCommand<ExceptionClear>(true).Execute();
+                            file.GetCommand<ExceptionClear>(true).ExecuteNonQuery2();
                             // Exception rows are removed from every file, but the latest file is
                             // not marked cleared. This way it can still report exceptions recorded
                             // later.
@@ -2470,7 +2471,7 @@ namespace Sessions2
                             continue;
                         // Files whose oldest exception is newer than `before` have nothing to
                         // delete and are not opened for writing.
-                        if (Convert.ToInt32(oldest) > before)
+                        if (Convert.ToInt64(oldest) > before)
                             continue;
 
                         file.RunExclusive(conn =>
@@ -2479,7 +2480,7 @@ namespace Sessions2
                             {
                                 ExceptionDelete delete = file.GetCommand<ExceptionDelete>(true);
                                 delete.Before.Value = before;
-                                delete.Execute();
+                                delete.ExecuteNonQuery2();
                                 transaction?.Commit();
                             }
                         });
@@ -2497,7 +2498,7 @@ namespace Sessions2
             Mode = CollectorMode.None;
             // The id is cleared before the session row is deleted from the latest file. A failure
             // there is reported, and the row in the store is still deleted.
-            TimeoutTicks = 0L;
+            SetSessionId(0L);
             Description = null;
             try
             {

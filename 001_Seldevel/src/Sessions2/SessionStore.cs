@@ -613,9 +613,9 @@ namespace Sessions2
             if(!pp.OpenSession(guid, readOnly))throw new Exception("Corrupted database: "+ guid + ErrorMessages.CorruptedDatabaseSuffix);
             GetSessions().AddOrUpdate(guid, pp, (ss, d) => pp);
 
-            using(var rr = Orm.GetOrCreateSessionFile(guid).LockRead())
+            using(var rr = Orm.GetOrCreateSessionFile(guid).Open())
             {
-                if(rr.Nullify() == null)
+                if(rr.GetLatest() == null)
                 {
                     throw new Exception("The database could not be opened: "+guid);
                 }
@@ -728,7 +728,7 @@ namespace Sessions2
             // The file is marked invalid under its state lock before its backup copies are copied
             // and deleted, so it is not used while that happens. Everything is copied before
             // anything is deleted, so a failed copy leaves the originals in place.
-            using (var state = file.LockState())
+            using (var state = file.BeginUpdate())
             {
                 state.SetValid(false);
                 if (Directory.Exists(directory))
@@ -752,15 +752,15 @@ namespace Sessions2
             }
 
             var range = GetCurrentPeriodRange(Utils.Clock.UtcNow);
-            using (var lockRead = Orm.GetOrCreateSessionFile(file.GetSessionKey()).LockRead())
-            using (var cutoff = file.LockTemporal())
+            using (var lockRead = Orm.GetOrCreateSessionFile(file.GetSessionKey()).Open())
+            using (var cutoff = file.BeginUpdate())
             {
                 // A replacement file is only needed when the damaged file reaches into the current
                 // period. If an older file for the session starts before this one, a new session
                 // file is created from this file's start.
-                if (cutoff.GetLimit() > range.Start)
+                if (cutoff.GetEnd() > range.Start)
                 {
-                    if (lockRead.LastOrDefault(x => x.LockState().GetStart() < cutoff.GetStart()) != null)
+                    if (lockRead.LastOrDefault(x => x.BeginUpdate().GetStart() < cutoff.GetStart()) != null)
                     {
                         Orm.CreateSession(file.GetSessionKey(), cutoff.GetStart(), false);
                         return;
@@ -829,8 +829,8 @@ namespace Sessions2
             caseName = meta?.GetName();
 
             var current = GetCurrentPeriodRange(Utils.Clock.UtcNow);
-            var datetime1 = BucketTime.ToDateTime(start);
-            var datetime2 = BucketTime.ToDateTime(limit);
+            var datetime1 = BucketTime.FromStamp(start);
+            var datetime2 = BucketTime.FromStamp(limit);
             range = new DateTimeRange(datetime1, datetime2);
 
             long sessionId = 0;
@@ -868,18 +868,18 @@ namespace Sessions2
 
             try
             {
-                Orm.GetDatabase().ActionSql(SaveSession);
+                Orm.GetDatabase().RunExclusive(SaveSession);
                 if (!string.IsNullOrEmpty(meta.GetProfileName()))
                 {
-                    SchemaHelper.SetProperty(Orm.GetDatabase(), sessionId, ErrorMessages.ProfileNameKey, meta.GetProfileName());
+                    SchemaHelper.SetMetadata(Orm.GetDatabase(), sessionId, ErrorMessages.ProfileNameKey, meta.GetProfileName());
                 }
                 if (meta.GetPollTicks() != 0)
                 {
-                    SchemaHelper.SetProperty(Orm.GetDatabase(), sessionId, ErrorMessages.PollTicksKey, meta.GetPollTicks());
+                    SchemaHelper.SetMetadata(Orm.GetDatabase(), sessionId, ErrorMessages.PollTicksKey, meta.GetPollTicks());
                 }
                 if (meta.GetTimeoutTicks() != 0)
                 {
-                    SchemaHelper.SetProperty(Orm.GetDatabase(), sessionId, ErrorMessages.TimeoutTicksKey, meta.GetTimeoutTicks());
+                    SchemaHelper.SetMetadata(Orm.GetDatabase(), sessionId, ErrorMessages.TimeoutTicksKey, meta.GetTimeoutTicks());
                 }
             }
             catch (Exception z)
@@ -926,9 +926,9 @@ namespace Sessions2
 
             var file = new Item(Path.GetFileName(modifiedDataSamplePath) ?? ErrorMessages.DefaultName, ErrorMessages.BackupFolder, false, SessionStatus.Created, identity);
             file.SetSessionId(sessionId);
-            using (var temporal = file.LockTemporal())
+            using (var temporal = file.BeginUpdate())
             {
-                temporal.SetLimit(datetime2);
+                temporal.SetEnd(datetime2);
                 temporal.SetStart(datetime1);
             }
 
@@ -938,9 +938,9 @@ namespace Sessions2
 
         public Item GetSnapshotAt(string sessionKey, long ticks)
         {
-            using (var lockRead = Orm.GetOrCreateSessionFile(sessionKey).LockRead())
+            using (var lockRead = Orm.GetOrCreateSessionFile(sessionKey).Open())
             {
-                var time = BucketTime.ToDateTime(ticks);
+                var time = BucketTime.FromStamp(ticks);
                 var range = GetCurrentPeriodRange(time);
                 var file = Orm.FindSessionFileInRange(sessionKey, range);
                 RecordingSession session;
@@ -952,14 +952,14 @@ namespace Sessions2
                 // to provide one for the range.
                 if (file == null || file.IsExpired())
                 {
-                    if (lockRead.Nullify()?.IsExpired() != true)
+                    if (lockRead.GetLatest()?.IsExpired() != true)
                     {
                         if (session != null && session.IsSuspended())
                         {
                             StorePendingSqliteEntry(sessionKey, session.Summary, session);
                             return GetSnapshotAt(sessionKey, ticks);
                         }
-                        file = Orm.CreateSession(sessionKey, BucketTime.ToDateTime(ticks), false);
+                        file = Orm.CreateSession(sessionKey, BucketTime.FromStamp(ticks), false);
                         if (session != null)
                         {
                             session.tracker.Track(file);
@@ -1025,16 +1025,16 @@ namespace Sessions2
 
                                 var dbSample = dbSampleGroup.Key;
 
-                                using(var dbSampleLock = green.LockRead()){
+                                using(var dbSampleLock = green.Open()){
                                     // When the file for this group is not the session's current
                                     // file, the session is pointed at it first. This lets writes
                                     // for an older period land in that period's file.
-                                    if(!Object.ReferenceEquals(dbSample, dbSampleLock.Nullify())){
+                                    if(!Object.ReferenceEquals(dbSample, dbSampleLock.GetLatest())){
                                         ei?.ReplaceSessionFile(dbSample, false);
                                     }
                                 }
 
-                                dbSample.ActionSql(sql => {
+                                dbSample.RunExclusive(sql => {
                                     using(var batch = sql.BeginTransaction())
                                     {
                                         foreach(var batchEntry in dbSampleGroup)
@@ -1056,9 +1056,9 @@ namespace Sessions2
 
                         if(maxOutDb > 0)
                         {
-                            using(var oei = green.LockRead())
+                            using(var oei = green.Open())
                             {
-                                oei.Nullify().UpdateMaxTailDbSampleId((maxOutDb));
+                                oei.GetLatest().UpdateMaxTailDbSampleId((maxOutDb));
                             }
                         }
 
@@ -1086,6 +1086,7 @@ namespace Sessions2
                     are.WaitOne(TimeSpan.FromMilliseconds(350));
                 }catch(Exception e)
                 {
+                    pendingList.Clear();
                     onError.Invoke(e);
                 }
             }

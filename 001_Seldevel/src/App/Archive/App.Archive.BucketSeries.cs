@@ -64,22 +64,22 @@ public class BucketSeries {
 		// An empty cache reports long.MinValue, so the whole window is fetched with margin on both
 		// sides.
 		if (this.Earliest == long.MinValue) {
-			result.A(startTicks - margin);
-			result.a(endTicks + margin);
+			result.SetStart(startTicks - margin);
+			result.SetEnd(endTicks + margin);
 		} else if (span != this.Span || pointLimit != this.PointLimit || strict != this.Strict) {
-			result.A(startTicks - margin);
-			result.a(endTicks + margin);
+			result.SetStart(startTicks - margin);
+			result.SetEnd(endTicks + margin);
 		} else if (start.Ticks < this.Earliest && this.Earliest > limitStart.Ticks && end.Ticks > this.Latest && this.Latest < limitEnd.Ticks) { //もしきつい場合
-			result.A(startTicks - margin);
-			result.a(endTicks + margin);
+			result.SetStart(startTicks - margin);
+			result.SetEnd(endTicks + margin);
 		} else if (start.Ticks - bucketTicks < this.Earliest && this.Earliest > limitStart.Ticks) { //"左に空いてて、右は空いてない"場合
-			result.A(startTicks - margin);
-			result.a(this.Earliest);
+			result.SetStart(startTicks - margin);
+			result.SetEnd(this.Earliest);
 		} else if (end.Ticks > this.Latest && this.Latest < limitEnd.Ticks) { //"右に空いてて、左は空いてない"場合
 			// The range starts one bucket after the latest key, so that bucket is not fetched
 			// again.
-			result.A(this.Latest + bucketTicks);
-			result.a(endTicks + margin);
+			result.SetStart(this.Latest + bucketTicks);
+			result.SetEnd(endTicks + margin);
 		} else {
 			return FocusRange.B();
 		}

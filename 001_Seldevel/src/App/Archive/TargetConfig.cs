@@ -78,25 +78,19 @@ namespace App.Archive
 			set { uniqueID = value; }
 		}
 
-		private bool targetRemoved;
-
 		/// <summary>
-		/// GetPaused and SetPaused read and write the targetRemoved field, not TargetPaused; that
-		/// field has no XmlAttribute on its property, so it is not serialized.
+		/// GetPaused and SetPaused read and write the serialized TargetPaused flag.
 		/// </summary>
 		public bool GetPaused()
 		{
-			return targetRemoved;
+			return targetPaused;
 		}
 
 		public void SetPaused(bool paused)
 		{
-			targetRemoved = paused;
+			targetPaused = paused;
 		}
 
-    /// <summary>
-    /// TargetPaused is the serialized paused flag and is independent of GetPaused and SetPaused.
-    /// </summary>
     private bool targetPaused;
 		[XmlAttribute ("TargetPaused")]
     public bool TargetPaused {
@@ -132,12 +126,11 @@ namespace App.Archive
 		}
 
 		/// <summary>
-		/// Key derived from UniqueId through UniqueIdHasher.B; a null UniqueId is passed straight
-		/// through to that call.
+		/// Key derived from UniqueId through Fnv1aHasher.ComputeHash; a null UniqueId gives 0.
 		/// </summary>
 		public string GetUniqueKey()
 		{
-			return UniqueIdHasher.B(UniqueId).ToString();
+			return Reporting.Fnv1aHasher.ComputeHash(UniqueId).ToString();
 		}
 	}
 	

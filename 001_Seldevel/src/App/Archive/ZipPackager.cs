@@ -77,9 +77,9 @@ namespace App.Archive
       foreach (var file in files) 
       {
 				Uri filePath = new Uri(file, UriKind.Absolute);
-				string relativeRef = basePath.MakeRelativeUri(filePath).ToString();
+				string relativeRef = Uri.UnescapeDataString(basePath.MakeRelativeUri(filePath).ToString());
 
-        string hash = HashVerifier.A(File.ReadAllBytes(file), SigningKey);
+        string hash = HashVerifier.A(File.ReadAllBytes(file), SigningKey ?? DefaultHashKey);
         hashObjects.Add(relativeRef + Resources2.ErrorMessages.bF() + hash);
       }
 

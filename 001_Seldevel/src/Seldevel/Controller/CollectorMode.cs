@@ -11,6 +11,7 @@ namespace Seldevel.Controller
 	{
 		Local = 0,
 		Magneto,
-		Sentinel
+		Sentinel,
+		None
 	}
 }

@@ -10,6 +10,21 @@ namespace Seldevel.Licensing
     [Contract(1)]
     public interface ILicense : IDisposable
     {
+        [Member(1)]
+        string Username { get; }
+
+        [Member(2)]
+        string LicenseKeyCode { get; }
+
+        [Member(3)]
+        LicenseStatusMode Status { get; }
+
+        [Member(4)]
+        bool Entitled { get; }
+
+        [Member(5)]
+        bool IsOK { get; }
+
         /// <summary>
         /// Applies the license with the given effective mode.
         /// </summary>

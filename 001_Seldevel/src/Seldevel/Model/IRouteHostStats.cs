@@ -8,6 +8,9 @@ namespace Seldevel.Model
     [Contract(1)]
     public interface IRouteHostStats
     {
+        [Member(1)]
+        IRouteHostStat[] Stats { get; set; }
+
         void SetStatDefs(LatencyBuckets.HostStatDefinitions statDefs);       
     }
 }

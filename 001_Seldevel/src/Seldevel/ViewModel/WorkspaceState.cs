@@ -92,8 +92,8 @@ namespace Seldevel.ViewModel
 		}
 
 		/// <summary>
-		/// Copies the last matching workspace file to corruptDirectory. Every error, including an
-		/// existing target file, is swallowed.
+		/// Copies the first matching workspace file, the one FindForSquad reads, to corruptDirectory.
+		/// Every error, including an existing target file, is swallowed.
 		/// </summary>
 		public static void CopyWorkspaceForSquadToCorrupted(ISquad squad, string workspaceDirectory, string corruptDirectory)
 		{
@@ -118,6 +118,7 @@ namespace Seldevel.ViewModel
 					if (workspaceState?.SquadGuid == squad.Guid.ToString())
 					{
 						workspaceJsonFile = file;
+						break;
 					}
 				}
 

@@ -1,0 +1,17 @@
+using ICSharpCode.SharpZipLib.Checksum;
+
+namespace A
+{
+	/// <summary>
+	/// CRC-32 of the export checksum text.
+	/// </summary>
+	internal static class Ca
+	{
+		public static uint a(byte[] data)
+		{
+			Crc32 crc = new Crc32();
+			crc.Update(data);
+			return (uint)crc.Value;
+		}
+	}
+}

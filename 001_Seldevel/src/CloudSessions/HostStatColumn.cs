@@ -1,0 +1,9 @@
+namespace CloudSessions
+{
+	/// <summary>
+	/// A host statistic column whose values are of type T.
+	/// </summary>
+	public class HostStatColumn<T>
+	{
+	}
+}

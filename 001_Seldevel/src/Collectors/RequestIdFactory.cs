@@ -1,0 +1,13 @@
+using System;
+
+namespace Collectors
+{
+    public static class RequestIdFactory
+    {
+        /// <summary>The guid's text in upper case, the form session keys are stored in.</summary>
+        public static string ToPascal(Guid guid)
+        {
+            return guid.ToString().ToUpperInvariant();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Reporting
+{
+	/// <summary>
+	/// The context an alert was evaluated in, handed to alert handlers.
+	/// </summary>
+	public class AlertContext
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace Seldevel.Alerts
+{
+	/// <summary>
+	/// An alert as its actions see it.
+	/// </summary>
+	public class Alert
+	{
+		public string Name { get; set; }
+	}
+}

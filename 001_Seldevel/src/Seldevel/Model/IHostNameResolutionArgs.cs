@@ -1,0 +1,12 @@
+using Remoting;
+
+namespace Seldevel.Model
+{
+	/// <summary>
+	/// A host's name was resolved.
+	/// </summary>
+	[Contract(1)]
+	public interface IHostNameResolutionArgs
+	{
+	}
+}

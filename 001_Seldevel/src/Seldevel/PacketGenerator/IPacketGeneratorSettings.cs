@@ -1,0 +1,9 @@
+namespace Seldevel.PacketGenerator
+{
+	/// <summary>
+	/// Marks the settings of one packet generator.
+	/// </summary>
+	public interface IPacketGeneratorSettings
+	{
+	}
+}

@@ -1,0 +1,4 @@
+namespace b
+{
+	public delegate void LicenseChangedHandler(Seldevel.Licensing.ILicense license);
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using CloudSessions;
+using Collectors;
+using LatencyBuckets;
+using Reporting;
+using Seldevel.Controller;
+using Seldevel.Model;
+using Seldevel.PacketGenerator;
+using Sessions;
+using Utils;
+using Xunit;
+
+namespace Seldevel.Tests
+{
+    public class TracingTests
+    {
+        private sealed class Engine
+        {
+            public readonly Hosts Hosts = new Hosts();
+            public readonly PacketTypeKind Instrument = new PacketTypeKind();
+            public readonly TraceCollector Collector;
+            public readonly List<Exception> Errors = new List<Exception>();
+
+            // Wired as the engine wires a collector: the instrument's replies go to OnPacketReply.
+            // With dropAll, every reply is turned into the instrument's timeout reply, as if nothing
+            // answered: all of 127.0.0.0/8 answers ICMP echo, so no loopback target times out.
+            public Engine(string target, bool dropAll = false, bool single = true)
+            {
+                Hosts.SetTargetHost(new Host(string.Empty, IPAddress.Parse(target), target));
+                var settings = new CollectorSettings { PingTypeID = "icmp", PacketSize = 32, Timeout = TimeSpan.FromSeconds(2), InterHopDelay = TimeSpan.FromMilliseconds(1) };
+                Collector = new TraceCollector(new BucketStore(), Hosts, new List<Metric>(), Instrument, "test", new HostResolver(),
+                    () => TimeSpan.FromMilliseconds(200), () => CollectorStatus.Running, () => settings, () => false, CancellationToken.None);
+                Collector.ErrorOccurred += e => Errors.Add(e);
+                Instrument.ReplyReceived += packet =>
+                {
+                    if (dropAll)
+                    {
+                        packet.ReplyAddress = IPAddress.None;
+                        packet.Latency = LatencyHelper.TimeoutLatency;
+                    }
+                    Collector.OnPacketReply(packet);
+                };
+                if (single)
+                    Collector.Pause();
+            }
+
+            public List<RouteSample> Trace(int count)
+            {
+                var samples = new List<RouteSample>();
+                var done = new TaskCompletionSource<bool>();
+                Collector.TraceRecorded += (sender, sample) =>
+                {
+                    lock (samples)
+                    {
+                        samples.Add(sample);
+                        if (samples.Count == count)
+                        {
+                            Collector.Pause();
+                            done.TrySetResult(true);
+                        }
+                    }
+                };
+                Collector.SendProbes(TimeSpan.FromSeconds(1), false, Clock.UtcNow);
+                Assert.True(done.Task.Wait(TimeSpan.FromSeconds(20)), "traces did not complete");
+                Instrument.Stop();
+                Assert.Empty(Errors);
+                return samples.OrderBy(sample => sample.GetTime()).ToList();
+            }
+        }
+
+        [Fact]
+        public void TraceOfLoopbackCompletesWithTheTargetAtHopOneAndItsLatency()
+        {
+            var engine = new Engine("127.0.0.1");
+            RouteSample sample = engine.Trace(1)[0];
+
+            Assert.True(sample.C());
+            Assert.True(sample.IsPartial());
+            Assert.Equal(1, sample.Route().Hosts().LastHopNumber);
+            Assert.Same(engine.Hosts.TargetHost, sample.Route().Hosts()[1]);
+            Assert.True(sample.Latencies()[1] >= 0f);
+        }
+
+        [Fact]
+        public void ProbesThatTimeOutGiveEmptyHopsAndTheTargetAppendedUnreached()
+        {
+            var engine = new Engine("127.0.0.1", dropAll: true);
+            RouteSample sample = engine.Trace(1)[0];
+
+            RouteHosts route = sample.Route().Hosts();
+            Assert.Equal(TraceState.DefaultTotalNumberOfPackets + 1, route.LastHopNumber);
+            Assert.Same(engine.Hosts.TargetHost, route.LastHost);
+            Assert.All(route.Where(hop => hop.Key < route.LastHopNumber), hop => Assert.Same(engine.Hosts.EmptyHost, hop.Value));
+            Assert.Equal(route.Count(), sample.Latencies().Count);
+            Assert.All(sample.Latencies().Values, latency => Assert.True(LatencyHelper.IsTimeout(latency)));
+        }
+
+        [Fact]
+        public void ScheduledTracesFollowWithoutAGapAndShareTheRoute()
+        {
+            List<RouteSample> samples = new Engine("127.0.0.1", single: false).Trace(2);
+
+            Assert.False(samples[1].IsPartial());
+            Assert.True(samples[1].GetTime() > samples[0].GetTime());
+            Assert.Same(samples[0].Route(), samples[1].Route());
+        }
+
+        [Fact]
+        public void TrackRouteKeepsTheLast100RoutesAndMovesARepeatToTheEnd()
+        {
+            var routes = new List<Metric>();
+            var collector = new TraceCollector(new BucketStore(), new Hosts(), routes, new PacketTypeKind(), "test", null,
+                () => TimeSpan.FromSeconds(1), () => CollectorStatus.Running, () => null, () => false, CancellationToken.None);
+            Metric first = new Metric();
+            collector.TrackRoute(first);
+            for (int i = 0; i < 100; i++)
+                collector.TrackRoute(new Metric());
+            Assert.Equal(100, routes.Count);
+            Assert.DoesNotContain(first, routes);
+
+            Metric repeated = routes[10];
+            collector.TrackRoute(repeated);
+            Assert.Equal(100, routes.Count);
+            Assert.Same(repeated, routes[99]);
+            Assert.Single(routes, r => r == repeated);
+        }
+
+        private sealed class Record : ISampleRecord
+        {
+            public Record(DateTime time) { Timestamp = time; }
+            public float Latency { get; set; }
+            public float Jitter { get; set; }
+            public float MinLatency { get; set; }
+            public int HopCount { get; set; }
+            public int Retries { get; set; }
+            public bool IsTimeout { get; set; }
+            public bool IsResolved { get; set; }
+            public float Loss { get; set; }
+            public int Port { get; set; }
+            public long Bytes { get; set; }
+            public short Ttl { get; set; }
+            public DateTime Timestamp { get; }
+            public int Sequence { get; set; }
+        }
+
+        private sealed class Source : IRouteSampleSource
+        {
+            public int Loads;
+            public TimeSpan Interval { get; set; }
+
+            public List<ISampleRecord> GetSamples(long hostID, int maxCount, DateTime start, DateTime end)
+            {
+                Loads++;
+                var records = new List<ISampleRecord>();
+                for (DateTime t = start; t <= end; t = t.AddMinutes(1))
+                {
+                    records.Add(new Record(t));
+                    records.Add(new Record(t));
+                }
+                return records;
+            }
+        }
+
+        [Fact]
+        public void RecordCacheReusesACoveringLoadAndReturnsOneSortedRecordPerTimeInRange()
+        {
+            var source = new Source();
+            var cache = new RecordCache(7, source);
+            DateTime t0 = new DateTime(2024, 1, 1, 10, 0, 0, DateTimeKind.Utc);
+
+            cache.GetRecords(100, t0, t0.AddMinutes(10));
+            List<ISampleRecord> inner = cache.GetRecords(100, t0.AddMinutes(2), t0.AddMinutes(4));
+            Assert.Equal(1, source.Loads);
+            Assert.Equal(new[] { t0.AddMinutes(2), t0.AddMinutes(3), t0.AddMinutes(4) }, inner.Select(r => r.Timestamp));
+
+            cache.GetRecords(100, t0.AddMinutes(5), t0.AddMinutes(20));
+            Assert.Equal(2, source.Loads);
+        }
+    }
+}
