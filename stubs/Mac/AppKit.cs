@@ -1,6 +1,7 @@
 // Stand-in for the macOS AppKit framework: the members the app calls. Windows, views and controls
 // keep their values in fields and draw nothing. NSApplication.Main runs the delegate's launch, then
-// the main-thread queue until Terminate.
+// the main-thread queue until Terminate. No one is there to answer: a modal alert returns its first
+// (default) button, a save panel is cancelled.
 using System;
 using System.Collections.Generic;
 using CoreAnimation;
@@ -268,6 +269,7 @@ namespace AppKit
 		public CGRect Frame { get; set; }
 		public CGRect Bounds => new CGRect(0, 0, Frame.Width, Frame.Height);
 		public bool Hidden { get; set; }
+		public bool NeedsDisplay { get; set; }
 		public bool WantsLayer { get; set; }
 		public CALayer Layer => WantsLayer ? layer ??= new CALayer() : null;
 		public NSViewResizingMask AutoresizingMask { get; set; }
@@ -358,11 +360,19 @@ namespace AppKit
 
 	public class NSMenu : NSObject
 	{
+		readonly List<NSMenuItem> items = new List<NSMenuItem>();
+
+		public void AddItem(NSMenuItem newItem)
+		{
+			items.Add(newItem);
+		}
 	}
 
 	public class NSMenuItem : NSObject
 	{
 		public event EventHandler Activated;
+
+		public string Title { get; set; } = string.Empty;
 
 		public bool Enabled { get; set; } = true;
 	}
@@ -434,10 +444,26 @@ namespace AppKit
 		Critical = 2
 	}
 
+	public enum NSAlertButtonReturn : long
+	{
+		First = 1000
+	}
+
 	public class NSAlert : NSObject
 	{
 		public string MessageText { get; set; }
 		public string InformativeText { get; set; }
+		public NSAlertStyle AlertStyle { get; set; }
+
+		public void AddButton(string title)
+		{
+		}
+
+		/// <summary>Answered at once with the first button, the default one.</summary>
+		public nint RunModal()
+		{
+			return (int)NSAlertButtonReturn.First;
+		}
 
 		public static NSAlert WithMessage(string message, string defaultButton, string alternateButton, string otherButton, string full)
 		{
@@ -447,6 +473,20 @@ namespace AppKit
 		/// <summary>No one is there to answer a sheet: it is never shown.</summary>
 		public void BeginSheet(NSWindow window)
 		{
+		}
+	}
+
+	public class NSSavePanel : NSObject
+	{
+		public string Title { get; set; }
+		public string NameFieldStringValue { get; set; }
+		public string[] AllowedFileTypes { get; set; }
+		public string Url { get; set; }
+
+		/// <summary>No one chooses a file: the panel is cancelled (0).</summary>
+		public nint RunModal()
+		{
+			return 0;
 		}
 	}
 

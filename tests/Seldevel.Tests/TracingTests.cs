@@ -10,7 +10,9 @@ using LatencyBuckets;
 using Reporting;
 using Seldevel.Controller;
 using Seldevel.Model;
+using Seldevel.Licensing;
 using Seldevel.PacketGenerator;
+using Seldevel.Settings;
 using Sessions;
 using Utils;
 using Xunit;
@@ -164,6 +166,123 @@ namespace Seldevel.Tests
                 }
                 return records;
             }
+        }
+
+        // A collector as the engine makes it (not started: nothing is sent), for its store.
+        private static void WithRecord(Action<CollectorRecord> test)
+        {
+            using (var engine = new CloudConnectService(new SettingStorage(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString()))))
+                test((CollectorRecord)engine.GetCollectorByID(engine.CreateNewTrace("127.0.0.1", IPAddress.Loopback, null, null, TimeSpan.FromSeconds(1), null, false)));
+        }
+
+        private static RouteSample Sample(Metric route, DateTime time, float? latency, bool complete = true)
+        {
+            var sample = new RouteSample(false, time, TimeSpan.FromSeconds(1), route);
+            sample.SetComplete(complete);
+            if (latency.HasValue)
+                sample.Latencies()[1] = latency.Value;
+            return sample;
+        }
+
+        [Fact]
+        public void BucketsCountBackFromTheEndAverageLatencyAndJitterAndCountACompleteSampleWithoutReplyAsLost()
+        {
+            WithRecord(record =>
+            {
+                Host target = record.M().TargetHost;
+                var route = new Metric(new[] { target });
+                DateTime t0 = new DateTime(2024, 1, 1, 10, 0, 0, DateTimeKind.Utc);
+                record.l().Samples().AddRange(new[]
+                {
+                    Sample(route, t0.AddSeconds(10), 10f), Sample(route, t0.AddSeconds(30), 30f), Sample(route, t0.AddSeconds(50), 20f),
+                    Sample(route, t0.AddSeconds(70), null), Sample(route, t0.AddSeconds(130), null, complete: false)
+                });
+
+                IList<IDataPointBucket> buckets = record.GetDataPointBuckets(target.HostID, t0, t0.AddMinutes(2), TimeSpan.TicksPerMinute, true).Buckets;
+
+                Assert.Equal(2, buckets.Count);
+                var lost = (DataPointBucket)buckets[0];
+                var first = (DataPointBucket)buckets[1];
+                Assert.Equal(new[] { 2, 3 }, new[] { lost.UnitNumber, first.UnitNumber });
+                Assert.Equal(new[] { 0, 1 }, new[] { lost.LatencyCount, lost.LostPacketCount });
+                Assert.Equal(new object[] { 3, 20f, 10f, 30f, 15f, 0, 2 }, new object[] { first.LatencyCount, first.AverageLatency, first.LatencyMinimum, first.LatencyMaximum, first.Jitter, first.SampleSetIndexStart, first.SampleSetIndexEnd });
+            });
+        }
+
+        [Fact]
+        public void HostStatisticsAverageRepliesMarkUnseenHostsSilentAndResetClearsCounts()
+        {
+            Host a = new Host("a", IPAddress.Loopback, null) { HostID = 1 }, b = new Host("b", IPAddress.Loopback, null) { HostID = 2 };
+            var route = new Metric(new[] { a, b });
+            var tracker = new HostLatencyTracker();
+            tracker.RecordSample(Sample(route, DateTime.UtcNow, 10f));
+            tracker.RecordSample(Sample(route, DateTime.UtcNow, 30f));
+
+            var weights = tracker.ComputeHostWeights(route);
+            Assert.Equal(new[] { 20f, FloatComparer.KB }, weights.Latencies);
+            Assert.Equal(new short[] { 1, 0 }, weights.Responding);
+            Assert.Equal(new short[] { 0, 1 }, weights.Silent);
+
+            tracker.ResetAll();
+            weights = tracker.ComputeHostWeights(route);
+            Assert.Equal(new[] { FloatComparer.KB, FloatComparer.KB }, weights.Latencies);
+            Assert.Equal(new short[] { 0, 1 }, weights.Silent);
+        }
+
+        [Fact]
+        public void RouteMaskSetsTheHopsWhoseHostDiffersOrIsMissing()
+        {
+            Host a = new Host("a", IPAddress.Loopback, null) { HostID = 1 }, b = new Host("b", IPAddress.Loopback, null) { HostID = 2 }, c = new Host("c", IPAddress.Loopback, null) { HostID = 3 };
+
+            Assert.Equal(0b110L, BucketBuilder.ComputeRouteMask(new Metric(new[] { a, b, c }), new Metric(new[] { a, c })));
+            Assert.Equal(0b11L, BucketBuilder.ComputeRouteMask(new Metric(new[] { a, b }), null));
+        }
+
+        private static List<Exception> TrimInFreeMode(CollectorRecord record)
+        {
+            var errors = new List<Exception>();
+            var stop = new CancellationTokenSource();
+            new CollectorCleaner(stop, new AutoResetEvent(false), errors.Add, () => LicenseStatusMode.Free, () => null).TrimCollector(record);
+            stop.Cancel();
+            return errors;
+        }
+
+        [Fact]
+        public void CleanerInFreeModeKeepsTheNewest1000SamplesAndMarksTheGap()
+        {
+            WithRecord(record =>
+            {
+                var route = new Metric(new[] { record.M().TargetHost });
+                DateTime t0 = DateTime.UtcNow.AddHours(-1);
+                for (int i = 0; i < 1500; i++)
+                    record.l().Samples().Add(Sample(route, t0.AddSeconds(i), 1f));
+                RouteSample oldestKept = record.l().Samples().Values()[500];
+
+                Assert.Empty(TrimInFreeMode(record));
+                Assert.Equal(1001, record.l().Samples().Count);
+                Assert.Same(oldestKept, record.l().Samples().Values()[1]);
+                Assert.True(oldestKept.IsPartial());
+            });
+        }
+
+        [Fact]
+        public void CleanerInFreeModeUnderTheCapKeepsTheSamplesAndDropsUnusedRoutes()
+        {
+            WithRecord(record =>
+            {
+                var used = new Metric(new[] { record.M().TargetHost });
+                var unused = new Metric(new[] { record.M().TargetHost });
+                used.SetId(1);
+                unused.SetId(2);
+                record.l().Routes().Add(used);
+                record.l().Routes().Add(unused);
+                for (int i = 0; i < 10; i++)
+                    record.l().Samples().Add(Sample(used, DateTime.UtcNow.AddSeconds(i - 20), 1f));
+
+                Assert.Empty(TrimInFreeMode(record));
+                Assert.Equal(10, record.l().Samples().Count);
+                Assert.Equal(new[] { used }, record.l().Routes().All());
+            });
         }
 
         [Fact]

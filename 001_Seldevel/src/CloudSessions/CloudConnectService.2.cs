@@ -12,7 +12,7 @@ using MagHubShared;
 using MagHubShared.Messaging.Messages.MagnetoMessages;
 using MagHubShared.Messaging.Messages.SentinelMessages;
 using MagHubShared.SessionSyncState;
-using Background;
+using Utils;
 using Collectors;
 using Events;
 using LatencyBuckets;
@@ -24,9 +24,9 @@ namespace CloudSessions
     {
         #region MagnetoLogic
 
-        public async Task StartTracingWithMagneto(string sessionConfigID, string agentUsername, TimeSpan traceInterval)
+        public async Task UseMagHubConfigUrl(string sessionConfigID, bool overrideMessaging = false)
         {
-            _settings.SaveServerSettings(_settings.GetServerSettings()); //Just to make sure nothing gets lost because it seems to happen a few times.
+            readonlyStorage.SaveServerSettings(readonlyStorage.GetServerSettings()); //Just to make sure nothing gets lost because it seems to happen a few times.
             var parsedArgs = QueryParser.Parse(sessionConfigID);
             if (parsedArgs.AllKeys.Contains(HttpParam.MagnetoUrl.MakeString()) == false)
                 throw new Exception(Localization.Strings.UnfortunatelyTheMagnetoUrlIsMissingFromThe);
@@ -35,25 +35,25 @@ namespace CloudSessions
             // without a license the agent's user name.
             var magnetoUsername = parsedArgs.AllKeys.Contains(HttpParam.Username.MakeString())
                 ? parsedArgs[HttpParam.Username.MakeString()]
-                : GetPrimaryCollectorLicense()?.Username ?? _agent.GetUserName();
+                : LicenseProvider?.Invoke()?.Username ?? _agent.GetUserName();
 
             // If activation reports failure the method returns quietly and no enabled event is
             // raised.
-            if (!(await _magneto.ActivateMagneto(parsedArgs[HttpParam.MagnetoUrl.MakeString()], magnetoUsername,
+            if (!(await _magnetoClient.ActivateMagneto(parsedArgs[HttpParam.MagnetoUrl.MakeString()], magnetoUsername,
                     _agent.GetAgentName())))
                 return;
-            _onCloudConnectEnabled?.Invoke(new CloudConnectStatusChangedArgs
+            cloudConnectStatusChanged?.Invoke(new CloudConnectStatusChangedArgs
             {
                 Enabled = true
             });
         }
 
-        public async Task<string> StartTracingWithMagneto(long sentinelID, string description, string configID,
-            TimeSpan traceInterval = default(TimeSpan), bool waitForFirstTrace = false)
+        public async Task<string> CreateNewTraceOnSentinel(string description, string configID,
+            TimeSpan traceInterval, long sentinelID, bool waitForFirstTrace)
         {
-            if (!GetPrimaryCollectorLicense().IsCloudConnectEnabled())
+            if (LicenseProvider?.Invoke()?.IsCloudConnectEnabled() != true)
                 throw new Exception(Localization.Strings.YouMustHaveTheAgentConfiguredToBeUnder);
-            if (_magneto.MagnetoClient == null)
+            if (_magnetoClient.MagnetoClient == null)
                 throw new Exception(Localization.Strings.MagnetoCloudClientIsNullMagnetoIsProbablyConfigured);
             var requestUniqueID = RequestIdFactory.Create();
             // A default interval means none was given, so the configured default is used before
@@ -68,13 +68,13 @@ namespace CloudSessions
                 // The hub must answer within ten seconds; cancellation is turned into a
                 // TimeoutException below so callers see a timeout rather than a cancelled task.
                 var responseCancellation = new CancellationTokenSource(TimeSpan.FromSeconds(10f)).Token;
-                var serverConfig = _settings.GetServerConfiguration(configID);
-             result = await _magneto.MagnetoClient.SendMessageWithExpectedResponse<CreateNewSessionResultMessage>(responseCancellation,
+                var serverConfig = readonlyStorage.GetServerConfiguration(configID);
+             result = await _magnetoClient.MagnetoClient.SendMessageWithExpectedResponse<CreateNewSessionResultMessage>(responseCancellation,
                  new CreateNewSessionMessage
                     {
                         SentinelID = sentinelID,
                         RequestUniqueID = requestUniqueID,
-                        MagnetoUniqueID = _magneto.MagnetoClient.MagnetoUniqueID,
+                        MagnetoUniqueID = _magnetoClient.MagnetoClient.MagnetoUniqueID,
                         ConfigID = configID,
                         ConfigJson = serverConfig.Serialize(),
                         GenericPacketType = PacketTypeBuilder.Build(PacketTypeKind.Generic, serverConfig.Engine.PingTypeID),
@@ -92,11 +92,11 @@ namespace CloudSessions
 
             // The status bar refresh is started without awaiting, so a slow or failing limit query
             // never delays or fails the session start; any exception from it is discarded.
-            Task.Run(new Func<Task>(pingServer.CheckStatusAndUpdateCloudConnectTraceBar)).Fire(ex => { });
+            BackgroundTasks.Forget(Task.Run(new Func<Task>(pingServer.CheckStatusAndUpdateCloudConnectTraceBar)), ex => { });
          
             if (result.Successful)
             {
-                CollectorRecord collector = CreateCollector(description, IPAddress.Parse(result.TargetIPAddress), result.TargetHostname, configID, traceInterval, result.SessionUniqueID.Replace(Localization.Strings.Magneto, string.Empty), result.SessionID, CollectorMode.Magneto, _magneto.MagnetoClient.MagnetoUniqueID, result.SentinelUniqueID, sentinelID, true);
+                CollectorRecord collector = CreateCollector(description, IPAddress.Parse(result.TargetIPAddress), result.TargetHostname, configID, traceInterval, result.SessionUniqueID.Replace(Localization.Strings.Magneto, string.Empty), result.SessionID, CollectorMode.Magneto, _magnetoClient.MagnetoClient.MagnetoUniqueID, result.SentinelUniqueID, sentinelID, true);
                 MagnetoSessionSyncState syncState = new MagnetoSessionSyncState()
                 {
                     SentinelID = sentinelID,
@@ -123,7 +123,7 @@ namespace CloudSessions
             // the exception thrown below still carries the raw text.
             if (result.RefusedReason == SessionRefusedReason.MaximumTracesReached)
                 eventArgs.Message = MagHubShared.ClientDisplayStringHelpers.AgentStartTraceError(result.ErrorMessage);
-            _onCloudConnectSessionRejected?.Invoke(eventArgs);
+            sessionRefused?.Invoke(eventArgs);
             throw new CloudConnectException(result.ErrorMessage);
         }
 
@@ -138,7 +138,7 @@ namespace CloudSessions
             {
                 (int sessionLimit, int runningSessions) limitTuple = await this.GetEntitledAndRunningSessionCountForMagnetosAccount();
                 // Copied to a local so the null check and the call use the same delegate.
-                var connectStatusChanged = _onCloudConnectStatusChanged;
+                var connectStatusChanged = cloudConnectStatusBar;
                 if (connectStatusChanged == null)
                     return;
                 connectStatusChanged(new CloudConnectStatusBarArgs()
@@ -152,7 +152,7 @@ namespace CloudSessions
             }
         }
 
-        public async Task<byte[]> ExportSession(string sessionID, ILicense license, DateTime rangeStart, DateTime rangeEnd, int sampleLimit)
+        public async Task<byte[]> SavePP2(string collectorID, DateTime rangeStart, DateTime rangeEnd, int sampleLimit, ILicense license)
         {
             string username = _agent.GetAgentName();
             // Only free mode puts the agent name into the export; other licenses export with an
@@ -168,7 +168,7 @@ namespace CloudSessions
                 range.SetStart(rangeStart.Ticks);
                 range.SetEnd(rangeEnd.Ticks);
             }
-            CollectorRecord collector = GetCollector(sessionID);
+            CollectorRecord collector = GetCollector(collectorID);
             try
             {
                 // -1 asks for everything, which is capped at MaxExportSampleCount like any larger
@@ -185,12 +185,12 @@ namespace CloudSessions
             finally
             {
                 // Runs even when the export throws, so pending items are cleared under their lock
-                // and the collector goes back to the cache.
-                lock (collector.PendingItems)
+                // and the collector is trimmed back to the samples it keeps in memory.
+                lock (collector.abY)
                 {
-                    collector.PendingItems.Clear();
+                    collector.abY.Clear();
                 }
-                _collectorCache.Release(collector);
+                storageAdapter.TrimCollector(collector);
             }
         }
 

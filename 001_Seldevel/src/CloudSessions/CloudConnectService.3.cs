@@ -24,13 +24,13 @@ namespace CloudSessions
 {
 	public partial class CloudConnectService : RemotableService, IPingServer, IDisposable
 	{
-		public async Task<String> UpdateCloudAgentLinkID (string magnetoName)
+		public async Task<String> EnableMagnetoFromLicense (string magnetoName)
 		{
 			try {
 				var css = Core.GetServerSettings ().CloudServerSettings;
-				ILicense license = GetLicenseProvider ()?.Invoke ();
+				ILicense license = LicenseProvider?.Invoke ();
 				// A sentinel client cannot be provisioned. The exception is caught below, raises
-				// CloudConnectConfigErrorRaised and still returns the failure message.
+				// CloudConnectExceptionEvent and still returns the failure message.
 				if (css.IsSentinelClient) {
 					throw new CloudConnectConfigException (ErrorMessages.ClientConnectedToSentinel);
 				}
@@ -42,18 +42,18 @@ namespace CloudSessions
 				}
 
 				// Try to provision
-				if (await _magnetoClient.EnableMagnetoFromLicense (license.LicenseKeyCode, magnetoName, _controllerIdentity.GetControllerUniqueID ())) {
+				if (await _magnetoClient.EnableMagnetoFromLicense (license.LicenseKeyCode, magnetoName, _agent.GetControllerUniqueID ())) {
 					return ErrorMessages.CloudSetupSuccessful;
 				}
 
 				return ErrorMessages.CloudSetupFailed;
 			} catch (CloudConnectConfigException ccex) {
-				CloudConnectConfigErrorRaised?.Invoke (ccex);
+				failure?.Invoke (ccex);
 				return ErrorMessages.CloudSetupFailed;
 			}
 		}
 
-		public async Task UseConfigFromLicense (CloudConnectAgentConfig config)
+		public async Task UpdateAgentFromConfig (CloudConnectAgentConfig config)
 		{
 			// A matching link ID means this config is already applied, so the hub is not contacted
 			// and AgentEnablementChanged is not raised.
@@ -79,7 +79,7 @@ namespace CloudSessions
 			css.AgentLinkID = config.ConfigLinkID;
 			Core.SaveServerSettings (ss);
 
-			AgentEnablementChanged?.Invoke (new AgentEnablementChangedArgs{ Enabled = true });
+			agentEnablement?.Invoke (new AgentEnablementChangedArgs{ Enabled = true });
 		}
 
 		public async Task<IEnumerable<ClientSentinelInfo>> GetSentinels ()
@@ -98,7 +98,7 @@ namespace CloudSessions
 			}
 			if (cspis != null) {
 				cspis = cspis
-					.OrderBy (x => x.SentinelName)
+					.OrderBy (x => x.Name)
 					.ToList ();
 				// The background task captures this local, so it caches exactly the sorted list
 				// that is returned.
@@ -115,7 +115,7 @@ namespace CloudSessions
 						Core.SaveMagHubClientSettings (msc);
 					}
 				}), err => {
-					ErrorsChanged?.Invoke (err);
+					errorRaised?.Invoke (err);
 				});
 			}
 			return cspis;
@@ -128,7 +128,7 @@ namespace CloudSessions
 			return sentinels?.Count() ?? 0;
 		}
 
-		public async Task<ClientSentinelInfo> AddSentinel(string sentinelName)
+		public async Task<ClientSentinelInfo> CreateSentinel(string sentinelName)
 		{
 			// Add new Sentinel
 			var chsi = await _magnetoClient?.MagnetoClient?.CreateSentinel(sentinelName);
@@ -160,7 +160,7 @@ namespace CloudSessions
 			await _magnetoClient.MagnetoClient.DeleteSentinel (sentinelUniqueID, force);
 		}
 
-		public async Task<bool> SendLndBroadcastRequest(long sentinelID, string requestGuid, bool useArp, bool useSsdp, bool useSubnetPing, bool useZeroconf)
+		public async Task<bool> StartLndOnSentinel(long sentinelID, string requestGuid, bool useArp, bool useSsdp, bool useSubnetPing, bool useZeroconf)
 		{
 			var mc = _magnetoClient?.MagnetoClient;
 			if (mc == null)
@@ -185,7 +185,7 @@ namespace CloudSessions
 			return true;
 		}
 
-		public async Task<bool> StopLndRequest(long sentinelID, string uuid)
+		public async Task<bool> StopLndOnSentinel(long sentinelID, string uuid)
 		{
 			var mc = _magnetoClient?.MagnetoClient;
 			if (mc == null)
@@ -208,7 +208,7 @@ namespace CloudSessions
 			return res;
 		}
 
-		public async Task RenameSentinel (string sentinelUniqueID, string newSentinelName)
+		public async Task UpdateSentinelName (string sentinelUniqueID, string newSentinelName)
 		{
 			if (_magnetoClient == null) {
 				throw new Exception (ErrorMessages.CloudConnectNotEnabled);

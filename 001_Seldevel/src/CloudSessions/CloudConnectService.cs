@@ -45,10 +45,10 @@ namespace CloudSessions {
         /// Readonly, so this is assigned only during construction. IsPersistenceInitialized
         /// therefore gives the same answer for the object's whole life.
         /// </summary>
-        private readonly Sessions.PersistenceContext persistenceContext;
-        private MagHubService hubService;
+        private readonly Sessions2.SessionStore persistenceContext;
+        private MagHubService _magnetoClient;
         public MagHubService HubService {
-            get { return hubService; }
+            get { return _magnetoClient; }
         }
         /// <summary>
         /// This reports only whether the field is non-null at the moment of the call. Calling this
@@ -56,19 +56,20 @@ namespace CloudSessions {
         /// test and use the same value, read HubService once into a local and check that copy.
         /// </summary>
         public Boolean IsHubServiceAvailable() {
-            return hubService != null;
+            return _magnetoClient != null;
         }
         public Boolean IsPersistenceInitialized() {
             return persistenceContext != null;
         }
-        private App.Exceptions.PacketTypeKind settingsSource;
-        public App.Exceptions.PacketTypeKind GetSettingsSource() {
+        private Seldevel.PacketGenerator.PacketTypeKind settingsSource;
+        public Seldevel.PacketGenerator.PacketTypeKind GetSettingsSource() {
             return settingsSource;
         }
         /// <summary>
         /// The setter accepts null. Anyone invoking the provider must check for null first, or the
         /// call throws NullReferenceException.
         /// </summary>
+        private Func<Seldevel.Licensing.LicenseStatusMode> licenseStatusProvider;
         public Func<Seldevel.Licensing.LicenseStatusMode> LicenseStatusProvider {
             get { return licenseStatusProvider; }
             set { licenseStatusProvider = value; }
@@ -97,7 +98,7 @@ namespace CloudSessions {
             set { licenseProvider = value; }
         }
         /// <summary>
-        /// Backing field for StateChanged. Change it only through the add and remove accessors,
+        /// Backing field for VersionUpdateEvent. Change it only through the add and remove accessors,
         /// because a plain assignment can race with a concurrent subscriber and drop its handler. A
         /// reference read is atomic, so copying this field into a local before invoking gives a
         /// complete list that later subscriptions cannot alter.
@@ -108,7 +109,7 @@ namespace CloudSessions {
         /// backing field. Keep them alike so all events behave the same under concurrent
         /// subscription.
         /// </summary>
-        public event Events.ChangeRecordHandler StateChanged {
+        public event Events.ChangeRecordHandler VersionUpdateEvent {
             add {
     // Lock-free subscribe. Delegates are immutable, so Combine builds a new invocation list and
     // CompareExchange stores it only if the field still holds the list this pass started from. If
@@ -143,7 +144,7 @@ namespace CloudSessions {
 }
         }
         private Events.SampleRecordHandler connectionOpened;
-        public event Events.SampleRecordHandler ConnectionOpened {
+        public event Events.SampleRecordHandler CloudConnectDeactivated {
             add {
     Events.SampleRecordHandler current = connectionOpened;
     Events.SampleRecordHandler previous;
@@ -164,7 +165,7 @@ namespace CloudSessions {
 }
         }
         private Events.DataRecordHandler connectionClosed;
-        public event Events.DataRecordHandler ConnectionClosed {
+        public event Events.DataRecordHandler SidekickDiscoveryProgressUpdateEvent {
             add {
     Events.DataRecordHandler current = connectionClosed;
     Events.DataRecordHandler previous;
@@ -185,7 +186,7 @@ namespace CloudSessions {
 }
         }
         private Events.SidekickCommandCompletedHandler messageReceived;
-        public event Events.SidekickCommandCompletedHandler MessageReceived {
+        public event Events.SidekickCommandCompletedHandler SidekickCommandCompletedEvent {
             add {
     Events.SidekickCommandCompletedHandler current = messageReceived;
     Events.SidekickCommandCompletedHandler previous;
@@ -269,7 +270,7 @@ namespace CloudSessions {
 }
         }
         private Events.CollectorStatusChangedHandler settingChanged;
-        public event Events.CollectorStatusChangedHandler SettingChanged {
+        public event Events.CollectorStatusChangedHandler CollectionStatusEvent {
             add {
     Events.CollectorStatusChangedHandler current = settingChanged;
     Events.CollectorStatusChangedHandler previous;
@@ -290,7 +291,7 @@ namespace CloudSessions {
 }
         }
         private Events.SettingsChangedHandler hubConnected;
-        public event Events.SettingsChangedHandler HubConnected {
+        public event Events.SettingsChangedHandler SettingsChangedEvent {
             add {
     Events.SettingsChangedHandler current = hubConnected;
     Events.SettingsChangedHandler previous;
@@ -395,7 +396,7 @@ namespace CloudSessions {
 }
         }
         private Events.SessionPersistenceUpdateHandler syncCompleted;
-        public event Events.SessionPersistenceUpdateHandler SyncCompleted {
+        public event Events.SessionPersistenceUpdateHandler SessionPersistenceUpdated {
             add {
     Events.SessionPersistenceUpdateHandler current = syncCompleted;
     Events.SessionPersistenceUpdateHandler previous;
@@ -416,7 +417,7 @@ namespace CloudSessions {
 }
         }
         private Events.SimpleNoticeHandler syncStarted;
-        public event Events.SimpleNoticeHandler SyncStarted {
+        public event Events.SimpleNoticeHandler SquadListUpdated {
             add {
     Events.SimpleNoticeHandler current = syncStarted;
     Events.SimpleNoticeHandler previous;
@@ -437,7 +438,7 @@ namespace CloudSessions {
 }
         }
         private Events.SquadHandler pageLoaded;
-        public event Events.SquadHandler PageLoaded {
+        public event Events.SquadHandler SquadStartedRunning {
             add {
     Events.SquadHandler current = pageLoaded;
     Events.SquadHandler previous;
@@ -458,7 +459,7 @@ namespace CloudSessions {
 }
         }
         private Events.ReadyHandler pageSaved;
-        public event Events.ReadyHandler PageSaved {
+        public event Events.ReadyHandler SummaryListUpdated {
             add {
     Events.ReadyHandler current = pageSaved;
     Events.ReadyHandler previous;
@@ -479,7 +480,7 @@ namespace CloudSessions {
 }
         }
         private Events.DoneHandler pageCleared;
-        public event Events.DoneHandler PageCleared {
+        public event Events.DoneHandler MagnetoClientChanged {
             add {
     Events.DoneHandler current = pageCleared;
     Events.DoneHandler previous;
@@ -500,7 +501,7 @@ namespace CloudSessions {
 }
         }
         private Events.MagnetoConnectionChangedHandler progressChanged;
-        public event Events.MagnetoConnectionChangedHandler ProgressChanged {
+        public event Events.MagnetoConnectionChangedHandler MagnetoConnectionChanged {
             add {
     Events.MagnetoConnectionChangedHandler current = progressChanged;
     Events.MagnetoConnectionChangedHandler previous;
@@ -521,7 +522,7 @@ namespace CloudSessions {
 }
         }
         private Events.SentinelConnectionChangedHandler operationCancelled;
-        public event Events.SentinelConnectionChangedHandler OperationCancelled {
+        public event Events.SentinelConnectionChangedHandler SentinelConnectionChanged {
             add {
     Events.SentinelConnectionChangedHandler current = operationCancelled;
     Events.SentinelConnectionChangedHandler previous;
@@ -542,7 +543,7 @@ namespace CloudSessions {
 }
         }
         private Events.MagnetoSentinelStatusHandler operationCompleted;
-        public event Events.MagnetoSentinelStatusHandler OperationCompleted {
+        public event Events.MagnetoSentinelStatusHandler MagnetoSentinelOnlineStatusChanged {
             add {
     Events.MagnetoSentinelStatusHandler current = operationCompleted;
     Events.MagnetoSentinelStatusHandler previous;
@@ -563,7 +564,7 @@ namespace CloudSessions {
 }
         }
         private Events.MagnetoClientConnectionHandler retrying;
-        public event Events.MagnetoClientConnectionHandler Retrying {
+        public event Events.MagnetoClientConnectionHandler MagnetoClientConnectionChanged {
             add {
     Events.MagnetoClientConnectionHandler current = retrying;
     Events.MagnetoClientConnectionHandler previous;
@@ -584,7 +585,7 @@ namespace CloudSessions {
 }
         }
         private Events.SentinelClientConnectionHandler paused;
-        public event Events.SentinelClientConnectionHandler Paused {
+        public event Events.SentinelClientConnectionHandler SentinelClientConnectionChanged {
             add {
     Events.SentinelClientConnectionHandler current = paused;
     Events.SentinelClientConnectionHandler previous;
@@ -605,7 +606,7 @@ namespace CloudSessions {
 }
         }
         private Events.SentinelOfflineHandler resumed;
-        public event Events.SentinelOfflineHandler Resumed {
+        public event Events.SentinelOfflineHandler SentinelOfflineNotification {
             add {
     Events.SentinelOfflineHandler current = resumed;
     Events.SentinelOfflineHandler previous;
@@ -626,8 +627,8 @@ namespace CloudSessions {
 }
         }
         /// <summary>
-        /// These delegate fields have no public event accessors. Only code inside this class can
-        /// attach handlers to them or raise them.
+        /// Backing fields of the events declared in CloudConnectService.Events.cs. Only code inside
+        /// this class can raise them.
         /// </summary>
         private Events.SentinelDeviceDataHandler sentinelDeviceData;
         private Events.CloudConnectConfigChangedHandler cloudConnectConfigChanged;
@@ -660,7 +661,7 @@ namespace CloudSessions {
         private Func<Sessions.DiscoveryService> syncContextProvider;
         private Sessions.DiscoveryService syncContext;
         private Events.AggregationStateHandler licenseSink;
-        public ConnectionState connectionState;
+        public MagHubClient.MagHubClientConnectionState connectionState;
         #endregion
     }
 }

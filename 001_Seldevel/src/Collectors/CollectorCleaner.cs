@@ -105,7 +105,7 @@ namespace Collectors
 
                                 firstTime = sentinel.l().Samples().Keys()[sentinel.l().Samples().Count - 1000];
 
-                                sentinel.h().a(sentinel.l(), sentinel.M(), global::A.BucketTime.FromStamp(0), firstTime - TimeSpan.FromSeconds(1));
+                                sentinel.h()?.RemoveRange(sentinel.l(), sentinel.M(), global::A.BucketTime.FromStamp(0), firstTime - TimeSpan.FromSeconds(1));
                             }
                             else if (sentinel.l().Samples().Count > 0)
                                 firstTime = sentinel.l().Samples().Values()[0].GetTime();
@@ -147,7 +147,7 @@ namespace Collectors
                                 return;
                         }
 
-                        if (index > -1)
+                        if (index > 0)
                         {
                             // Pre-decrement means entry 0 is never visited, and the walk stops at
                             // the first entry that fails the check.

@@ -9,5 +9,11 @@ namespace Collectors
         {
             return guid.ToString().ToUpperInvariant();
         }
+
+        /// <summary>A new request ID; the reply to the request is matched by it.</summary>
+        public static string Create()
+        {
+            return ToPascal(Guid.NewGuid());
+        }
     }
 }

@@ -19,5 +19,10 @@ namespace LatencyBuckets
         {
             this.buckets = buckets;
         }
+
+        public IList<IDataPointBucket> Buckets
+        {
+            get { return buckets; }
+        }
     }
 }

@@ -148,7 +148,7 @@ namespace LatencyBuckets
 
         private string FormatAddress(IPAddress address)
         {
-            if (AddressHelper.A(address))
+            if (!AddressHelper.IsValidAddress(address))
             {
                 return ErrorMessages.Bd();
             }
@@ -177,10 +177,10 @@ namespace LatencyBuckets
             }
             if (source.Any<RouteSample>())
             {
-                // One extra timestamp slot per sample for which c() holds, plus one for the very
+                // One extra timestamp slot per sample for which IsPartial() holds, plus one for the very
                 // first sample when it lacks one, matching the slots BuildHopGroups fills.
-                int count = source.Count<RouteSample>() + source.Count((RouteSample sample) => sample.c());
-                if (!source.First<RouteSample>().c())
+                int count = source.Count<RouteSample>() + source.Count((RouteSample sample) => sample.IsPartial());
+                if (!source.First<RouteSample>().IsPartial())
                 {
                     count++;
                 }
@@ -192,12 +192,12 @@ namespace LatencyBuckets
 
         private void CollectComments(CollectorRecord record)
         {
-            foreach (Comment comment in record.l().C().A((Comment item) => !item.IsGlobal()))
+            foreach (Comment comment in record.l().Comments().A((Comment item) => !item.IsGlobal()))
             {
                 EventEntry eventEntry = new EventEntry();
                 // A negative result is the bitwise complement of the insertion point, as with a
                 // binary search, so an unmatched comment lands at the next sample.
-                int index = record.l().b().A(comment.GetDate());
+                int index = record.l().Samples().BinarySearch(comment.GetDate());
                 if (index < 0)
                 {
                     index = ~index;
@@ -221,23 +221,23 @@ namespace LatencyBuckets
                 {
                     // A new group starts whenever the route differs from the previous sample's,
                     // and registers that route's hosts at the current position.
-                    if (previous == null || sample.B() != previous.B())
+                    if (previous == null || sample.Route() != previous.Route())
                     {
-                        ushort lastHop = sample.B().C().LastHopNumber;
+                        ushort lastHop = sample.Route().Hosts().LastHopNumber;
                         HopGroup newGroup = new HopGroup();
                         newGroup.a(position);
-                        newGroup.A((int)sample.B().C().LastHopNumber);
+                        newGroup.A((int)sample.Route().Hosts().LastHopNumber);
                         newGroup.A(new int[lastHop]);
                         group = newGroup;
                         this.hopGroups.Add(group);
                         this.RegisterHosts(record, sample, position, entryIndexByKey, record.l(), group, lastHop);
                     }
-                    // Samples for which c() holds, and the first sample, get an extra leading
-                    // timestamp at d() minus E(); after the first position this also consumes a
+                    // Samples for which IsPartial() holds, and the first sample, get an extra leading
+                    // timestamp at GetTime() minus GetOffset(); after the first position this also consumes a
                     // position, leaving a gap.
-                    if (sample.c() || timeIndex == 0)
+                    if (sample.IsPartial() || timeIndex == 0)
                     {
-                        this.timestamps[timeIndex] = Cc.A(sample.d() - sample.E());
+                        this.timestamps[timeIndex] = Cc.A(sample.GetTime() - sample.GetOffset());
                         timeIndex++;
                         if (position != 0)
                         {
@@ -246,7 +246,7 @@ namespace LatencyBuckets
                     }
                     // Group end is kept one past the position about to be filled.
                     group.B(position + 1);
-                    this.timestamps[timeIndex] = Cc.A(sample.d());
+                    this.timestamps[timeIndex] = Cc.A(sample.GetTime());
                     timeIndex++;
                     position++;
                     this.AddSampleValues(sample, position, entryIndexByKey, record.l(), record.M());
@@ -266,7 +266,7 @@ namespace LatencyBuckets
             for (int hop = 0; hop < lastHop; hop++)
             {
                 Host host;
-                if (!sample.B().C().TryGetHost((ushort)(hop + 1), out host))
+                if (!sample.Route().Hosts().TryGetHost((ushort)(hop + 1), out host))
                 {
                     // Hops with no host use the shared EmptyHost so every hop maps to an entry.
                     host = record.M().EmptyHost;
@@ -293,7 +293,7 @@ namespace LatencyBuckets
                     HostEntry entry = new HostEntry();
                     entry.HostId(host.HostID);
                     entry.Address(this.FormatAddress(host.IPAddress));
-                    entry.PreferredName(AddressHelper.A(host.IPAddress) ? string.Empty : host.PreferredName);
+                    entry.PreferredName(!AddressHelper.IsValidAddress(host.IPAddress) ? string.Empty : host.PreferredName);
                     entry.Key(entryKey);
                     entry.StartOffset(position);
                     // Both lists start with capacity position; the gap before the host first
@@ -309,7 +309,7 @@ namespace LatencyBuckets
         private void AddSampleValues(RouteSample sample, int position, Dictionary<string, int> entryIndexByKey, BucketStore store, Hosts hosts)
         {
             Dictionary<Host, int> occurrences = new Dictionary<Host, int>();
-            foreach (KeyValuePair<ushort, Host> keyValuePair in sample.B().C())
+            foreach (KeyValuePair<ushort, Host> keyValuePair in sample.Route().Hosts())
             {
                 ushort hop = keyValuePair.Key;
                 Host host = keyValuePair.Value;
@@ -328,7 +328,7 @@ namespace LatencyBuckets
                 // KeyNotFoundException.
                 key = host.HostID.ToString() + ErrorMessages.BF() + occurrence.ToString();
                 float latency;
-                if (!sample.e().TryGetValue(hop, out latency))
+                if (!sample.Latencies().TryGetValue(hop, out latency))
                 {
                     latency = FloatComparer.KB;
                 }
@@ -344,9 +344,9 @@ namespace LatencyBuckets
                 }
                 else
                 {
-                    // A sample for which c() holds past position 2 pads up to two slots back, then
+                    // A sample for which IsPartial() holds past position 2 pads up to two slots back, then
                     // writes a KC marker in the skipped slot so the gap shows in the column.
-                    if (sample.c() && position > 2)
+                    if (sample.IsPartial() && position > 2)
                     {
                         entry.PadValues(position - 2, Cc.azh.xn);
                         entry.Values().Add(Cc.A(FloatComparer.KC));

@@ -5,5 +5,6 @@ namespace Reporting
 	/// </summary>
 	public class AlertContext
 	{
+		public string SessionID { get; set; }
 	}
 }

@@ -51,6 +51,46 @@ namespace Reporting
 			this.state = state;
 		}
 
+		public string SessionID => sessionName;
+
+		public DateTime StartTime => start;
+
+		public DateTime EndTime => end;
+
+		public string TargetDescription => description;
+
+		public IPAddress TargetIP => address;
+
+		public string TargetName => name;
+
+		public SessionPersistenceMode PersistenceMode => persistenceMode;
+
+		public int AdHocLoadCycles => loadCycles;
+
+		public long SampleCount => sampleCount;
+
+		/// <summary>
+		/// The target as it was entered: the stored description.
+		/// </summary>
+		public string OriginalTarget => description;
+
+		public SessionState State => state;
+
+		public DynamicDnsMode DynamicDnsMode => dynamicDnsMode;
+
+		public string SentinelID => collectorKey;
+
+		public long HubSentinelID => sentinelId;
+
+		/// <summary>
+		/// The cloud session id as a number; 0 when there is none.
+		/// </summary>
+		public long HubSessionID => long.TryParse(cloudSessionId, out long hubSessionId) ? hubSessionId : 0;
+
+		public CollectorMode CollectorMode => mode;
+
+		public string MagnetoID => magnetoId.ToString();
+
 		/// <summary>
 		/// Whether the session's files hold samples.
 		/// </summary>

@@ -1,4 +1,5 @@
 using System;
+using Seldevel.Model;
 
 namespace Sessions2
 {
@@ -6,7 +7,7 @@ namespace Sessions2
     /// A comment at a point in time of a session, optionally tied to a route and sample. An id of 0
     /// means the comment has not been stored yet.
     /// </summary>
-    public class Comment
+    public class Comment : IComment
     {
         private long id;
         private DateTime date;

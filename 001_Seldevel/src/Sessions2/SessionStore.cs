@@ -586,6 +586,25 @@ namespace Sessions2
             return Orm?.FindSnapshot(guid);
         }
 
+        /// <summary>
+        /// Counts one more load of the session in the file its snapshot is read from.
+        /// </summary>
+        public void IncrementLoadCycles(string sessionName)
+        {
+            using (SessionFileStore.FileStoreTransaction files = Orm.FindSessionFile(sessionName).Open())
+            {
+                files.GetLatest()?.RunExclusive(conn =>
+                {
+                    using (SqliteCommand command = conn.CreateCommand())
+                    {
+                        command.CommandText = "UPDATE Sessions SET AdHocLoadCycles = IFNULL(AdHocLoadCycles, 0) + 1 WHERE SessionID = @SessionID";
+                        command.Parameters.AddWithValue("@SessionID", sessionName);
+                        command.ExecuteNonQuery();
+                    }
+                });
+            }
+        }
+
         public bool HasPendingSessions()
         {
             return Orm?.IsStorageReady() ?? false;

@@ -5,5 +5,13 @@ namespace b
 	/// </summary>
 	public class ParsedLicenseKey
 	{
+		/// <summary>
+		/// Whether the key asks for the licence server's message. A key's form is known only to the
+		/// licence server, so nothing read here asks for it.
+		/// </summary>
+		public bool e()
+		{
+			return false;
+		}
 	}
 }

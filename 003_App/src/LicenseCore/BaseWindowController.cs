@@ -51,6 +51,22 @@ namespace LicenseCore
             windowClosed -= handler;
         }
 
+        private readonly WindowTarget target = new WindowTarget();
+        public WindowTarget I()
+        {
+            return target;
+        }
+
+        /// <summary>
+        /// Shows the collector in this window and follows it.
+        /// </summary>
+        public virtual void A(Seldevel.Controller.ICollector collector)
+        {
+            I().E().A(collector.OriginalTarget);
+            GetTraceSession().Bind(collector, true);
+            GetTraceSession().l();
+        }
+
         public abstract void ApplyConfiguration();
         public PingPlotter.Mac.TraceGridView GetTraceGridView()
         {
@@ -177,7 +193,7 @@ namespace LicenseCore
             this.GetTraceGridTableView().RowDoubleClicked += this.OnHostChanged;
             Window.ContentView.PP2DragDropped += this.OnTargetDropped;
             // Only time graph windows get a time slider, and it starts hidden.
-            if (gridType == Seldevel.Model.GridType.TimeGraph)
+            if (gridType == Seldevel.Model.GridType.SingleTarget)
             {
                 Window.ContentView.TimeSliderView = new Dialogs.TimeSliderView(new CoreGraphics.CGRect(0, 0, 100, 30))
                 {
@@ -389,7 +405,7 @@ namespace LicenseCore
             // A host ID of 0 is never applied.
             if (item.A().HostID != 0)
             {
-                this.SetHostAddress(item.A(), item.i().C());
+                this.SetHostAddress(item.A(), item.i().CollectorID);
             }
         }
 
@@ -429,7 +445,7 @@ namespace LicenseCore
 
         protected void OnPreferencesActivated(object sender, System.EventArgs e)
         {
-            global::App.Shell.AppDelegate.FocusOrCreateTraceWindow();
+            global::App.Shell.AppDelegate.OpenPreferences(sender);
         }
 
         protected virtual void OnTargetTextChanged(string text)
@@ -556,7 +572,7 @@ namespace LicenseCore
                 }
 
                 var targetSearchView = sender as Dialogs.SearchField;
-                System.Collections.Generic.List<BaseWindowController> list = new System.Collections.Generic.List<BaseWindowController>();
+                System.Collections.Generic.List<BaseWindowController> list = new System.Collections.Generic.List<BaseWindowController> { this };
                 Seldevel.Controller.ICollector collector;
                 GetTraceSession().A(targetSearchView.StringValue, out collector);
                 if (collector == null)
@@ -570,7 +586,7 @@ namespace LicenseCore
                         if (windowController is ModalWindows.TraceWindowController control2)
                         {
                             var viewModel = control2.ViewModel.C();
-                            var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().C() == collector.C());
+                            var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
                             int rowIndex = control2.GetTraceGridTableView().Rows.IndexOf(result);
                             control2.GetTraceGridTableView().SelectRow(rowIndex, false);
                             control2.GetTraceGridTableView().ScrollRowToVisible(rowIndex);
@@ -588,7 +604,7 @@ namespace LicenseCore
                 else if (this is ModalWindows.TraceWindowController control3)
                 {
                     var viewModel = control3.ViewModel.C();
-                    var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().C() == collector.C());
+                    var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
                     int rowIndex = control3.GetTraceGridTableView().Rows.IndexOf(result);
                     control3.GetTraceGridTableView().SelectRow(rowIndex, false);
                     control3.GetTraceGridTableView().ScrollRowToVisible(rowIndex);

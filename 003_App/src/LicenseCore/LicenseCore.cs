@@ -151,7 +151,7 @@ namespace ModalWindows {
         /// Initializes a new instance of the <see cref="SessionMenuItem"/> class.
         /// </summary>
         public SessionMenuItem(NSMenu appMenu, NSMenuItem statusItem, Seldevel.Persistence.ISessionSnapshot session)
-            : base(appMenu, statusItem, session.Id, session.LastModified)
+            : base(appMenu, statusItem, session.SessionID, session.EndTime)
         {
             // The base constructor already dereferences session, so a null session throws before
             // this line runs.
@@ -451,7 +451,7 @@ namespace ModalWindows {
         {
             // Passes the stored key, name and third value unchanged; the dialog takes no new
             // input.
-            Seldevel.Licensing.ILicense license = await AppDelegate.b().ValidateLicenseKey(AppDelegate.D().L(), AppDelegate.D().V(), AppDelegate.D().T(), null);
+            Seldevel.Licensing.ILicense license = await AppDelegate.b().ValidateLicenseKey(AppDelegate.D().LicenseKeyCode, AppDelegate.D().Username, AppDelegate.D().T(), null);
             GL result = new GL();
             // The result is always marked Succeeded, whatever the validation returned.
             result.A(ResultKind.Succeeded);
@@ -498,13 +498,13 @@ namespace ModalWindows {
             KeyCodeField.Activated += OnFieldActivated;
             // Fields are filled in only for a licence that is not in free mode, whose second check
             // passes, and whose key is non-empty.
-            if (!AppDelegate.D().IsFreeMode() && AppDelegate.D().a() && !string.IsNullOrEmpty(AppDelegate.D().L()))
+            if (!AppDelegate.D().IsFreeMode() && AppDelegate.D().IsOK && !string.IsNullOrEmpty(AppDelegate.D().LicenseKeyCode))
             {
-                KeyCodeField.StringValue = AppDelegate.D().L();
-                if (!string.IsNullOrEmpty(AppDelegate.D().V()))
+                KeyCodeField.StringValue = AppDelegate.D().LicenseKeyCode;
+                if (!string.IsNullOrEmpty(AppDelegate.D().Username))
                 {
                     // The user name is cut to at most 39 characters before it is shown.
-                    UserNameField.StringValue = AppDelegate.D().V().Length <= 39 ? AppDelegate.D().V() : AppDelegate.D().V().Substring(0, 39);
+                    UserNameField.StringValue = AppDelegate.D().Username.Length <= 39 ? AppDelegate.D().Username : AppDelegate.D().Username.Substring(0, 39);
                 }
             }
         }
@@ -562,7 +562,7 @@ namespace ModalWindows {
             string errorMessage = null;
             try
             {
-                Seldevel.Licensing.ILicenseKey keyInfo = null;
+                b.ParsedLicenseKey keyInfo = null;
                 string userName = UserNameField.StringValue;
                 // A name made only of whitespace counts as empty. The popup sits below the middle
                 // of the field and focus moves to that field.
@@ -583,7 +583,7 @@ namespace ModalWindows {
                 }
                 // Local check before any network call; on failure errorMessage holds the text to
                 // show, placed at the field's vertical centre.
-                if (!AppDelegate.b().CanApplyLicenseKey(keyCode, ref keyInfo, ref errorMessage))
+                if (!AppDelegate.b().CanApplyLicenseKey(keyCode, out keyInfo, out errorMessage))
                 {
                     KeyCodeField.BecomeFirstResponder();
                     CGRect rect = GetScreenRect(KeyCodeField);
@@ -608,7 +608,7 @@ namespace ModalWindows {
                 Seldevel.Licensing.LicenseStatusMode mode = license.f();
                 // A mode different from the current one is accepted only when Gh.A approves it;
                 // otherwise nothing is applied and the dialog stays open.
-                if (AppDelegate.D().F() != license.f())
+                if (AppDelegate.D().Status != license.f())
                 {
                     if (Gh.A(license.f()))
                     {

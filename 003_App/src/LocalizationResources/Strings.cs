@@ -7,6 +7,7 @@ namespace LocalizationResources
     internal static class Strings
     {
         public const string DialogOkayButton = nameof(DialogOkayButton);
+        public const string DialogCancelButton = nameof(DialogCancelButton);
         public const string DnsCancelLookup = nameof(DnsCancelLookup);
         public const string DnsLookingUpMessage = nameof(DnsLookingUpMessage);
         public const string DnsLookingUpTitle = nameof(DnsLookingUpTitle);

@@ -47,20 +47,22 @@ namespace Notifications
             {
                 if (value == null)
                 {
-                    if (manager?.PingServer() != null)
+                    if (manager?.PingServer != null)
                     {
-                        manager.PingServer().a(new ConnectionHandler(NotifyAccountUpdated));
-                        manager.PingServer().a(new ConnectionLostHandler(NotifyConnectionLost));
+                        manager.Connection.a(new ConnectionHandler(NotifyAccountUpdated));
+                        manager.Connection.a(new ConnectionLostHandler(NotifyConnectionLost));
+                        manager.PingServer.SettingsChangedEvent -= NotifySettingsChanged;
                     }
                 }
                 // Assigning null after detaching means no new handlers are attached, which is how
                 // Dispose tears down the event wiring.
                 manager = value;
-                if (manager?.PingServer() != null)
+                if (manager?.PingServer != null)
                 {
-                    manager.PingServer().A(new ConnectionHandler(NotifyAccountUpdated));
-                    manager.PingServer().A(new ConnectionLostHandler(NotifyConnectionLost));
-                    manager.PingServer().A(new TrialChangeHandler(NotifyTrialChanged));
+                    manager.Connection.A(new ConnectionHandler(NotifyAccountUpdated));
+                    manager.Connection.A(new ConnectionLostHandler(NotifyConnectionLost));
+                    manager.Connection.A(new TrialChangeHandler(NotifyTrialChanged));
+                    manager.PingServer.SettingsChangedEvent += NotifySettingsChanged;
                 }
             }
         }
@@ -120,25 +122,25 @@ namespace Notifications
             {
                 return;
             }
-            ICollector collectorByID = Manager.PingServer().GetCollectorByID(c.A());
+            ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.A());
             if (collectorByID != null)
             {
                 // Names the collector's sample as collector B() plus a separator plus c.a(), sent
                 // as the payload while the group itself is just B().
-                string groupName = collectorByID.B() + StringPool.GetString19() + c.a().ToString();
+                string groupName = collectorByID.SessionID + StringPool.GetString19() + c.a().ToString();
                 IHubContext<MainHub> obj = hubContext;
                 if (obj != null)
                 {
                     IHubContext<MainHub> iHubContext = obj;
                     // Send failures are swallowed by the empty handler so a failed push cannot
                     // fault the trace event source.
-                    FireAndForgetHelper.A(iHubContext.Clients.Group(collectorByID.B()).SendAsync(StringPool.GetString103(), groupName, c.B().ToLocalTime()), ex => { });
+                    FireAndForgetHelper.A(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, c.B().ToLocalTime()), ex => { });
                 }
                 // A null D() counts as empty, so the group notification fires only when D() has at
                 // least one element.
                 if ((c.D()?.Length ?? 0) > 0)
                 {
-                    NotifyGroup(collectorByID.B());
+                    NotifyGroup(collectorByID.SessionID);
                 }
             }
         }
@@ -176,13 +178,13 @@ namespace Notifications
             // only the first add wins while the other instance keeps its handler.
             if (!SummaryCache.ContainsKey(d2))
             {
-                summary = Manager.PingServer().FindSummaryByUniqueID(d2);
+                summary = Manager.PingServer.FindSummaryByUniqueID(d2);
                 if (summary != null)
                 {
                     // Removing before adding keeps NotifySummaryChanged attached exactly once even
                     // if it was already registered.
-                    summary.a(new SummaryChangeHandler2(NotifySummaryChanged));
-                    summary.A(new SummaryChangeHandler2(NotifySummaryChanged));
+                    summary.SummaryChanged -= NotifySummaryChanged;
+                    summary.SummaryChanged += NotifySummaryChanged;
                     SummaryCache.TryAdd(d2, summary);
                 }
             }
@@ -194,13 +196,13 @@ namespace Notifications
             }
             if (summary != null)
             {
-                ICollector collectorByID = Manager.PingServer().GetCollectorByID(c.A());
+                ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.A());
                 // With no matching collector the sample name goes out empty instead of the message
                 // being skipped.
                 string text = string.Empty;
                 if (collectorByID != null)
                 {
-                    text = collectorByID.B() + StringPool.GetString19() + c.a().ToString();
+                    text = collectorByID.SessionID + StringPool.GetString19() + c.a().ToString();
                 }
                 IHubContext<MainHub> obj = hubContext;
                 if (obj == null)
@@ -216,7 +218,7 @@ namespace Notifications
 
         public void NotifySummaryChanged(ISummaryChangedEventArgs c)
         {
-            string groupName = StringPool.GetString22() + IdEncoder.a(c.b());
+            string groupName = StringPool.GetString22() + IdEncoder.Encode(c.b());
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
             {
@@ -256,7 +258,7 @@ namespace Notifications
         {
             string key = c;
             string d = IdEncoder.A(key.Remove(0, 4));
-            ISummary summary = Manager.PingServer().FindSummaryByUniqueID(d);
+            ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d);
             if (summary == null)
             {
                 throw new Exception(StringPool.GetString110());
@@ -265,20 +267,28 @@ namespace Notifications
             {
                 SummarySubscription subscription = new SummarySubscription
                 {
-                    Subscription = new SampleCallback(args => ForwardTraceToSummary(args, key)),
+                    Subscription = new Events.TraceHopHandler(args => ForwardTraceToSummary(args, key)),
                     Summary = summary
                 };
                 // Attaching only after a successful TryAdd keeps a racing duplicate from
                 // registering a second callback.
                 if (subscriptions.TryAdd(key, subscription))
                 {
-                    summary.A(subscription.Subscription);
+                    summary.TraceHopEvent += subscription.Subscription;
                 }
             }
         }
 
+        /// <summary>
+        /// Detaches the callback Subscribe attached for the key; an unknown key is ignored.
+        /// </summary>
         internal void Unsubscribe(string c)
         {
+            SummarySubscription subscription;
+            if (subscriptions.TryRemove(c, out subscription))
+            {
+                subscription.Summary.TraceHopEvent -= subscription.Subscription;
+            }
         }
 
         public void Dispose()
@@ -288,8 +298,11 @@ namespace Notifications
             foreach (KeyValuePair<string, SummarySubscription> item in subscriptions)
             {
                 string d = IdEncoder.A(item.Key.Remove(0, 4));
-                ISummary summary = Manager.PingServer().FindSummaryByUniqueID(d);
-                summary?.a(item.Value.Subscription);
+                ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d);
+                if (summary != null)
+                {
+                    summary.TraceHopEvent -= item.Value.Subscription;
+                }
             }
             SummaryCache.Clear();
             subscriptions.Clear();

@@ -10,6 +10,6 @@ namespace Notifications
     {
         internal ISummary Summary;
 
-        internal SampleCallback Subscription;
+        internal Events.TraceHopHandler Subscription;
     }
 }

@@ -5,6 +5,8 @@ namespace Seldevel.Alerts
 	/// </summary>
 	public class Alert
 	{
+		public int ID { get; set; }
+
 		public string Name { get; set; }
 	}
 }

@@ -22,6 +22,8 @@ namespace Seldevel.Alerts
 
 		public abstract bool ClientSide { get; }
 
+		public int ID { get; set; }
+
 		public ConditionStateTrigger StateTrigger { get; set; }
 
 		public Alert Alert { get; set; }

@@ -26,6 +26,21 @@ namespace Seldevel.Licensing
         bool IsOK { get; }
 
         /// <summary>
+        /// The edition the license entitles (Status is the mode it runs in).
+        /// </summary>
+        LicenseStatusMode f();
+
+        /// <summary>
+        /// The e-mail address the license was checked with.
+        /// </summary>
+        string T();
+
+        /// <summary>
+        /// The message the license server sent with its answer; null when it sent none.
+        /// </summary>
+        LicenseServerMessage G();
+
+        /// <summary>
         /// Applies the license with the given effective mode.
         /// </summary>
         void Apply(LicenseStatusMode effectiveMode);

@@ -26,5 +26,20 @@ namespace Seldevel.Model
         public bool Visible { get; set; }
 
         public float Width { get; set; }
+
+        public ColumnDef Clone()
+        {
+            return (ColumnDef)MemberwiseClone();
+        }
+
+        /// <summary>
+        /// The cell text of this column for one row: the row's value of the column, shown as a
+        /// number, or empty when the row has none (a negative marker value).
+        /// </summary>
+        public virtual string GetDisplayText(LatencyBuckets.IColumnValueProvider row)
+        {
+            float value = row.GetColumnValue(this, Name);
+            return value < 0 ? string.Empty : value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

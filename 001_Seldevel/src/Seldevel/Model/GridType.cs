@@ -10,6 +10,7 @@ namespace Seldevel.Model
     {
         None = 0,
         SingleTarget = 1,        
-        Summary = 2                
+        Summary = 2,
+        Prompt = 4
     }
 }

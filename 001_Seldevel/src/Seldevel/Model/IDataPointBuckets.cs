@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Remoting;
 
 namespace Seldevel.Model
@@ -8,5 +9,7 @@ namespace Seldevel.Model
 	[Contract(1)]
 	public interface IDataPointBuckets
 	{
+		[Member(1)]
+		IList<IDataPointBucket> Buckets { get; }
 	}
 }

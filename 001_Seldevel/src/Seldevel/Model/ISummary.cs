@@ -68,5 +68,17 @@ namespace Seldevel.Model
         /// </summary>
         bool AnyRequireEntireDataAggregation();
 
+        /// <summary>
+        /// Whether the summary is shown as a gallery of graphs, and the kind of gallery (D).
+        /// </summary>
+        bool C();
+
+        int D();
+
+        /// <summary>
+        /// The session the summary was loaded from, when it came from a file.
+        /// </summary>
+        string physicalSessionId { get; }
+
     }
 }

@@ -27,5 +27,9 @@ namespace Seldevel.Model
         /// Read-only and not Member-tagged.
         /// </summary>
         bool Deletable{ get; }
+        /// <summary>
+        /// A summary the user made, as opposed to the automatic one of all targets.
+        /// </summary>
+        bool Is1stClass { get; }
     }
 }

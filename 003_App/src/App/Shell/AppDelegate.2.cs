@@ -108,6 +108,7 @@ namespace App.Shell
 				}
 				ImageExport.RenderImage(source, stream);
 				stream.Flush();
+				stream.Dispose();
 				// Clipboard export keeps the image in memory and puts the PNG bytes on the general
 				// pasteboard, replacing its contents.
 				if (!saveToFile)

@@ -117,7 +117,7 @@ namespace App.Shell
 
         public void OpenHelpPage()
         {
-            Process.Start(StringTable.p());
+            Process.Start(new ProcessStartInfo(StringTable.p()) { UseShellExecute = true });
         }
 
 
@@ -469,6 +469,10 @@ namespace App.Shell
                 // Log collection is given up to five minutes.
                 await Task.WhenAll(configurationProtectionTask, protectServiceLogsTask, spreadSheetImportsTask);
             }
+            catch (Exception ex)
+            {
+                ErrorReporter.b().b(ex);
+            }
             finally
             {
                 modalController.Close();
@@ -476,7 +480,7 @@ namespace App.Shell
 
             try
             {
-                var sessionIds = B().GetPersistedCollectorSessions();
+                var sessionIds = B().GetCollectorSessionData().Select(k => k.SessionID).ToArray();
                 // With no persisted sessions, one empty trace window is created so the app never
                 // comes back with none.
                 if (sessionIds.Length > 0)
@@ -734,12 +738,12 @@ namespace App.Shell
                 // License limits: Free allows one trace window. The user may close the existing
                 // one to make room, or cancel, which returns null. Standard allows two and then
                 // refuses.
-                if (!D().a())
+                if (!D().IsOK)
                 {
                     return null;
                 }
 
-                var licenseStatus = D().F();
+                var licenseStatus = D().Status;
                 if (licenseStatus == LicenseStatusMode.Free && f().Count >= 1)
                 {
                     var result = AlertDialog.A(a(), LocalizationResources.Strings.FreeLimitationSimultaneousTargets);
@@ -820,9 +824,9 @@ namespace App.Shell
 
         public static hb OpenTraceWindow(string sessionId, Seldevel.ViewModel.TraceWindowDetails windowDetails = null, bool doListening = true)
         {
-            // Windows are matched by target against the session id, so reopening a session focuses
-            // its window instead of creating a duplicate.
-            var tw = f().FirstOrDefault(k => k.I().Target == sessionId);
+            // Windows are matched by the session they show, so reopening a session focuses its
+            // window instead of creating a duplicate.
+            var tw = f().FirstOrDefault(k => k.ViewModel.Properties.UniqueID == sessionId);
             if (tw != null)
             {
                 tw.Window.MakeKeyAndOrderFront(A());
@@ -846,9 +850,9 @@ namespace App.Shell
                     var collector = B().GetCollectorByID(collectId);
                     tw.B(collector);
 
-                    if (collector.D() >= 0)
+                    if (collector.HubSentinelID >= 0)
                     {
-                        ((TraceSession)tw.ViewModel).a(collector.D());
+                        ((TraceSession)tw.ViewModel).a(collector.HubSentinelID);
                     }
 
                     if (windowDetails == null)
@@ -897,7 +901,7 @@ namespace App.Shell
                     mvc.B(windowDetails);
                     // If restoring fails, the window is closed before the exception is rethrown,
                     // so no half-built window stays open.
-                    mvc.Window.SetFrame(windowDetails.Anchor.A(), true);
+                    mvc.Window.SetFrame(windowDetails.Anchor.ToCGRect(), true);
                 }
                 catch (Exception ex)
                 {
@@ -953,24 +957,24 @@ namespace App.Shell
             {
                 summaryWindowDetails = new SummaryWindowDetails
                 {
-                    UniqueID = summary.B(),
-                    Name = summary.hy(),
+                    UniqueID = summary.UniqueID,
+                    Name = summary.Name,
                     UseGallery = summary.C(),
                     GalleryType = summary.D(),
                     PhysicalSessionId = physicalSessionId
                 };
                 // Every row is tagged with the first workspace. Hosts whose collector no longer
                 // exists are skipped.
-                var workSpaceName = B().GetAllWorkspaces().FirstOrDefault();
+                var workSpaceName = B().GetAllStoredSquads().Select(k => k.Description).FirstOrDefault();
                 foreach (var host in summary.Hosts)
                 {
-                    var collector = B().GetCollectorByID(host.Key);
+                    var collector = B().GetCollectorByID(host.CollectorID);
                     if (collector != null)
                     {
                         summaryWindowDetails.Rows.Add(new PRTableViewRowDetails
                         {
-                            Target = collector.F().Host,
-                            UniqueID = host.Key,
+                            Target = collector.TargetHost.HostName,
+                            UniqueID = host.CollectorID,
                             Collector = collector,
                             WorkSpace = workSpaceName
                         });
@@ -1162,6 +1166,8 @@ namespace App.Shell
         public async Task OpenFileAsync(string path)
         {
             var mvc = await OpenSummaryWindowAsync(path);
+            string collectorId = B().LoadPP2(System.IO.File.ReadAllBytes(path), null, 0, false, Guid.NewGuid().ToString(), System.IO.Path.GetFileName(path));
+            mvc.A(B().GetCollectorByID(collectorId));
         }
 
         public async void OnWindowClosing(BaseWindowController ignoreWin, bool validation = true)
@@ -1211,9 +1217,9 @@ namespace App.Shell
                 ICollector collector = B().GetCollectorByID(runningCollectorsID);
                 // Only running collectors tied to this sentinel's ID join the summary. With none,
                 // the summary is returned empty.
-                if (collector.D().Equals(sentinel.ID))
+                if (collector.HubSentinelID.Equals(sentinel.ID))
                 {
-                    summary.AddHost(runningCollectorsID, collector.F().HostID);
+                    summary.AddHost(runningCollectorsID, collector.TargetHost.HostID);
                 }
             }
 
@@ -1222,7 +1228,7 @@ namespace App.Shell
 
         public async Task RefreshClientsAsync()
         {
-            string licenseKey = D().IdentityId();
+            string licenseKey = D().LicenseKeyCode;
             // The list is cleared before the await, so it stays empty while the request runs and
             // also if the request fails.
             ClientSentinels.Clear();

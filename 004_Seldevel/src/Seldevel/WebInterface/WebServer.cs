@@ -7,6 +7,8 @@ using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.HttpOverrides;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.FileProviders;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Notifications;
@@ -148,47 +150,47 @@ namespace Seldevel.WebInterface
                 _isService = isService;
             }
 
-            var serverSettings = settingStorage.GetServerSettings();
-            var webServerSettings = serverSettings.WebServerSettings;
-
-            // When HTTPS is enabled and no usable certificate file exists, a self-signed one is
-            // generated and its path and password are saved. Later starts then reuse the file
-            // instead of regenerating it.
-            if (webServerSettings.EnableHTTPS)
-            {
-                if (string.IsNullOrEmpty(webServerSettings.CertificatePath) || !System.IO.File.Exists(webServerSettings.CertificatePath))
-                {
-                    var pathToger = SelfSignedCertificateFactory.CreateCertificateFile(dataFolder, StringPool.GetString148());
-                    webServerSettings.CertificatePath = pathToger;
-                    webServerSettings.CertificatePassword = StringPool.GetString8();
-
-                    settingStorage.SaveServerSettings(serverSettings);
-
-                    // Only when running as a service is the new certificate added to the machine's
-                    // trusted Root store. This needs write access to LocalMachine.
-                    if (_isService)
-                        CertificateStoreInstaller.InstallCertificate(webServerSettings.CertificatePath, webServerSettings.CertificatePassword, StoreName.Root, StoreLocation.LocalMachine);
-                }
-            }
-
-            int httpPort = webServerSettings.Port;
-            int httpsPort = webServerSettings.SecurePort;
-
-            // HTTP and HTTPS cannot share a port, because Kestrel would fail to bind the second
-            // listener.
-            if (httpsPort == httpPort)
-                throw new Exception(StringPool.GetString149());
-
             try
             {
+                var serverSettings = settingStorage.GetServerSettings();
+                var webServerSettings = serverSettings.WebServerSettings;
+
+                // When HTTPS is enabled and no usable certificate file exists, a self-signed one is
+                // generated and its path and password are saved. Later starts then reuse the file
+                // instead of regenerating it.
+                if (webServerSettings.EnableHTTPS)
+                {
+                    if (string.IsNullOrEmpty(webServerSettings.CertificatePath) || !System.IO.File.Exists(webServerSettings.CertificatePath))
+                    {
+                        var pathToger = SelfSignedCertificateFactory.CreateCertificateFile(dataFolder, StringPool.GetString148());
+                        webServerSettings.CertificatePath = pathToger;
+                        webServerSettings.CertificatePassword = StringPool.GetString8();
+
+                        settingStorage.SaveServerSettings(serverSettings);
+
+                        // Only when running as a service is the new certificate added to the machine's
+                        // trusted Root store. This needs write access to LocalMachine.
+                        if (_isService)
+                            CertificateStoreInstaller.InstallCertificate(webServerSettings.CertificatePath, webServerSettings.CertificatePassword, StoreName.Root, StoreLocation.LocalMachine);
+                    }
+                }
+
+                int httpPort = webServerSettings.Port;
+                int httpsPort = webServerSettings.SecurePort;
+
+                // HTTP and HTTPS cannot share a port, because Kestrel would fail to bind the second
+                // listener.
+                if (httpsPort == httpPort)
+                    throw new Exception(StringPool.GetString149());
+
                 IWebHostBuilder builder = new WebHostBuilder()
                     .UseKestrel()
                     .ConfigureKestrel(serverOptions =>
                     {
-                        // The license state is read each time Kestrel is configured. Only a Full
-                        // license listens on all interfaces; otherwise both listeners stay on
-                        // localhost.
-                        bool anyIP = serverConnection.License.F() == Licensing.LicenseStatusMode.Full;
+                        // The license state is read each time Kestrel is configured. Only a
+                        // Professional license listens on all interfaces; otherwise both listeners
+                        // stay on localhost.
+                        bool anyIP = serverConnection.License.Status == Licensing.LicenseStatusMode.Professional;
 
                         if (!anyIP)
                         {
@@ -242,8 +244,7 @@ namespace Seldevel.WebInterface
                     _isRunning = false;
                 }
 
-                // Rethrowing with "throw ex" resets the stack trace to this method.
-                throw ex;
+                throw;
             }
         }
 
@@ -305,6 +306,9 @@ namespace Seldevel.WebInterface
                 services.AddDbContext<global::WebInterface.WebInterfaceContext>(options => { options.UseSqlite(new Microsoft.Data.Sqlite.SqliteConnectionStringBuilder { DataSource = System.IO.Path.Combine(dataFolder, StringPool.GetString153()) }.ConnectionString, x => x.MigrationsAssembly(StringPool.GetString146())); }, ServiceLifetime.Transient, ServiceLifetime.Scoped);
 
             services.AddSingleton<IServiceFactory>(new DefaultServiceFactory());
+
+            // Static files are served from the folder Start was handed; none when it is missing.
+            services.Configure<StaticFileOptions>(options => options.FileProvider = Directory.Exists(staticResourceDir) ? new PhysicalFileProvider(staticResourceDir) : (IFileProvider)new NullFileProvider());
         }
 
         /// <summary>

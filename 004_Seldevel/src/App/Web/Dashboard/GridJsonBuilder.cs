@@ -78,8 +78,8 @@ namespace App.Web.Dashboard
             {
                 result[StringPool.GetString46()] = route.GetClientInfo().GetAddress();
             }
-            result[StringPool.GetString47()] = route.GetClientStatus() == CollectorStatus.Online;
-            result[StringPool.GetString48()] = route.GetClientStatus() == CollectorStatus.Unknown;
+            result[StringPool.GetString47()] = route.GetClientStatus() == CollectorStatus.Running;
+            result[StringPool.GetString48()] = route.GetClientStatus() == CollectorStatus.Uninitialized;
             result[StringPool.GetString49()] = (int)route.GetRefreshInterval().TotalMilliseconds;
             result[StringPool.GetString41()] = route.GetTitle();
             result[StringPool.GetString50()] = route.Schedule.GetStart();
@@ -195,7 +195,7 @@ namespace App.Web.Dashboard
                     jsonHost[StringPool.GetString65()] = host.ClientInfo.IPAddress.ToString();
                     jsonHost[StringPool.GetString66()] = host.ClientInfo.HostName;
                     jsonHost[StringPool.GetString67()] = host.Stats.GetDisplayName();
-                    jsonHost[StringPool.GetString47()] = host.Stats.GetClientStatus() == CollectorStatus.Online;
+                    jsonHost[StringPool.GetString47()] = host.Stats.GetClientStatus() == CollectorStatus.Running;
                     jsonHost[StringPool.GetString49()] = host.GetRouteModel().GetTraceInterval().TotalSeconds;
                     foreach (var col in source.GetColumns())
                     {
@@ -283,7 +283,7 @@ namespace App.Web.Dashboard
                 // With no route and no group given, the summary flagged as covering all targets is
                 // loaded. If no summary has that flag, the ID passed is the prefix plus the
                 // encoding of a null ID.
-                source = await _Controller.GetTargetAsync(StringPool.GetString22() + IdEncoder.Encode(_Controller.PingServer().GetAllSummaryDetails().FirstOrDefault(c => c.IsAllTargets)?.UniqueID));
+                source = await _Controller.GetTargetAsync(StringPool.GetString22() + IdEncoder.Encode(_Controller.PingServer.GetAllSummaryDetails().FirstOrDefault(c => c.IsAllTargets)?.UniqueID));
             }
 
             if (source != null)
@@ -309,7 +309,7 @@ namespace App.Web.Dashboard
                 JObject jsonSummary = new JObject();
                 // The all-targets summary is listed first and the rest are sorted by name. A null
                 // name is replaced with a fixed string, and a null host list counts as zero.
-                foreach (var summary in _Controller.PingServer().GetAllSummaryDetails().OrderByDescending(c => c.IsAllTargets).ThenBy(c => c.Name))
+                foreach (var summary in _Controller.PingServer.GetAllSummaryDetails().OrderByDescending(c => c.IsAllTargets).ThenBy(c => c.Name))
                 {
                     jsonSummary = new JObject();
                     jsonSummary[StringPool.GetString35()] = StringPool.GetString22() + IdEncoder.Encode(summary.UniqueID);
@@ -359,7 +359,7 @@ namespace App.Web.Dashboard
 
             if (request.Query[StringPool.GetString173()].Any())
             {
-                var configs = _Controller.PingServer().GetConfigurations();
+                var configs = _Controller.PingServer.GetConfigurations();
                 var configArray = new JArray();
                 // Each configuration is sent as a two-element array of ID and name.
                 for (int i = 0; i < configs.Count(); i++)
@@ -371,13 +371,13 @@ namespace App.Web.Dashboard
 
             if (request.Query[StringPool.GetString175()].Any())
             {
-                var sentinels = await _Controller.PingServer().GetSentinels();
+                var sentinels = await _Controller.PingServer.GetSentinels();
                 if (sentinels != null)
                 {
                     var jsonSentinels = new JArray();
                     // When auto refresh is on, an extra first entry is added for the local
                     // machine, with the same fixed ID used for the missing-flag fallback.
-                    if (_Controller.AutoRefreshEnabled())
+                    if (_Controller.AutoRefreshEnabled)
                     {
                         jsonSentinels.Add(new JArray(new string[] { StringPool.GetString58(), $"{StringPool.GetString176()}{Environment.MachineName}{StringPool.GetString177()}" }));
                     }
@@ -394,7 +394,7 @@ namespace App.Web.Dashboard
                         {
                             name += StringPool.GetString179();
                         }
-                        jsonSentinels.Add(new JArray(new string[] { sentinel.ID, name }));
+                        jsonSentinels.Add(new JArray(new string[] { sentinel.ID.ToString(), name }));
                     }
                     result[StringPool.GetString180()] = jsonSentinels;
                 }

@@ -31,9 +31,10 @@ namespace App.Web.Dashboard
             if (!String.IsNullOrEmpty(liveview_cookie) && liveview_cookie.Split('/') is string[] parts && parts.Length == 2)
             {
                 var (shareId, securePw) = (parts[0], parts[1]);
+                var now = DateTime.Now;
                 // A link matches only if id and password both match, it is active, and it has no
-                // expiry or one not yet passed in UTC.
-                if (await _context.LiveShareLinks.FirstOrDefaultAsync(p => p.ShareId == shareId && p.SecurePW == securePw && p.Active && (p.ExpirationDate == null || p.ExpirationDate.Value.ToUniversalTime() >= DateTime.UtcNow)) is LiveShareLink link)
+                // expiry or one not yet passed (both in local time, which the database can compare).
+                if (await _context.LiveShareLinks.FirstOrDefaultAsync(p => p.ShareId == shareId && p.SecurePW == securePw && p.Active && (p.ExpirationDate == null || p.ExpirationDate.Value >= now)) is LiveShareLink link)
                 {
                     return link;
                 }

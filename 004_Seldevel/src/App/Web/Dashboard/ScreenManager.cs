@@ -128,8 +128,8 @@ namespace App.Web.Dashboard
                 {
                     throw new Exception(StringPool.GetString17() + f + StringPool.GetString18());
                 }
-                this.collectorDisplayNames[f] = collector.B();
-                return collector.B();
+                this.collectorDisplayNames[f] = collector.SessionID;
+                return collector.SessionID;
             }
         }
 
@@ -173,7 +173,7 @@ namespace App.Web.Dashboard
         {
             // Registered before the first refresh so a lost connection during setup still triggers
             // the summary and target cleanup.
-            this.Connection.PingServer.A(new ConnectionLostHandler(this.OnConnectionLost));
+            this.Connection.A(new ConnectionLostHandler(this.OnConnectionLost));
             // The column definitions are copied with B() before widening, and the widths are
             // multiplied by 1.4, e.g. 100 becomes 140.
             this.TargetColumns = (ColumnDefCollection)this.Connection.TargetColumnDefs.B();
@@ -204,7 +204,7 @@ namespace App.Web.Dashboard
                 foreach (ISummaryDetails details in list.Where(sd => !this.summaries.ContainsKey(sd.UniqueID)))
                 {
                     ISummary summary = this.PingServer.FindSummaryByUniqueID(details.UniqueID);
-                    summary.A(new SummaryChangeHandler(this.NotifyPageUpdate));
+                    summary.SummaryRenamed += this.NotifyPageUpdate;
                     this.summaries[details.UniqueID] = summary;
                 }
                 // Collected with ToList first because the dictionary cannot be changed while it is
@@ -214,7 +214,7 @@ namespace App.Web.Dashboard
                     .ToList();
                 foreach (KeyValuePair<string, ISummary> kvp2 in list2)
                 {
-                    kvp2.Value.a(new SummaryChangeHandler(this.NotifyPageUpdate));
+                    kvp2.Value.SummaryRenamed -= this.NotifyPageUpdate;
                     this.summaries.Remove(kvp2.Key);
                 }
             }
@@ -342,16 +342,16 @@ namespace App.Web.Dashboard
 
             // The all-targets summary is matched first because it has its own object and is not
             // looked up by unique ID.
-            if (allTargetsSummary.B() == uniqueid)
+            if (allTargetsSummary.UniqueID == uniqueid)
             {
                 hostGroup =
                     new HostGroup(
                         this.PingServer,
                         allTargetsSummary,
-                        this.GetDisplaySettings(allTargetsSummary.c()),
+                        this.GetDisplaySettings(allTargetsSummary.ConfigurationID),
                         this.Settings.GetClientSettings().General,
                         this.SummaryColumns.b(),
-                        this.Connection.License.F()
+                        this.Connection.License.Status
                     );
                 // I() is awaited before handlers and the chart window are set up.
                 await hostGroup.I();
@@ -373,10 +373,10 @@ namespace App.Web.Dashboard
                     new HostGroup(
                         this.PingServer,
                         summary,
-                        this.GetDisplaySettings(summary.c()),
+                        this.GetDisplaySettings(summary.ConfigurationID),
                         this.Settings.GetClientSettings().General,
                         this.SummaryColumns.b(),
-                        this.Connection.License.F()
+                        this.Connection.License.Status
                     );
                 await hostGroup.I();
                 hostGroup.A(new NotificationHandler(this.HandleException));
@@ -399,7 +399,7 @@ namespace App.Web.Dashboard
         /// </summary>
         private void NotifyPageUpdate(string f, string g)
         {
-            MainHub.Callbacks.A(StringPool.GetString22() + IdEncoder.a(f), g);
+            MainHub.Callbacks.BroadcastMessage(StringPool.GetString22() + IdEncoder.Encode(f), g);
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace App.Web.Dashboard
                 throw new ArgumentNullException(StringPool.GetString161());
             }
 
-            ImageTransferClient imageTransferClient = new ImageTransferClient(this.Connection.License, StringPool.GetString162() + this.Connection.License.L());
+            ImageTransferClient imageTransferClient = new ImageTransferClient(this.Connection.License, StringPool.GetString162() + this.Connection.License.LicenseKeyCode);
             // Only the part before the first underscore is used to resolve the session.
             string collectorIDBySessionID = this.PingServer.GetCollectorIDBySessionID(collectorId.Split(new char[] { '_' }).First<string>());
             ICollector collector = await this.PingServer.GetCollectorByIDAsync(collectorIDBySessionID);

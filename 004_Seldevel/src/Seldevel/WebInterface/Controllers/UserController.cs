@@ -78,7 +78,7 @@ namespace Seldevel.WebInterface.Controllers
         [Route("SendActivationLink")]
         public async Task<string> SendActivationLink(string email)
         {
-            await _userService.SendActivationEmail(email);
+            await _userService.SendActivationLink(email);
 
             return "ok";
         }

@@ -45,9 +45,9 @@ namespace Seldevel.WebInterface.Hubs
             {
                 Callbacks.hubContext = hubContext;
             }
-            if (Callbacks.GetPingService() == null)
+            if (Callbacks.Manager == null)
             {
-                Callbacks.SetPingService(pingServerService);
+                Callbacks.Manager = pingServerService;
             }
             _serviceProvider = serviceProvider;
         }
@@ -93,8 +93,8 @@ namespace Seldevel.WebInterface.Hubs
                 var id = IDs[0];
                 // The first piece is looked up as a session ID and mapped to its collector. If no
                 // collector is found, the call returns without joining any group.
-                String collectorID = _pingServerService.PingServer().GetCollectorIDBySessionID(id);
-                Seldevel.Controller.ICollector collector = _pingServerService.PingServer().GetCollectorByID(collectorID);
+                String collectorID = _pingServerService.PingServer.GetCollectorIDBySessionID(id);
+                Seldevel.Controller.ICollector collector = _pingServerService.PingServer.GetCollectorByID(collectorID);
                 if (collector != null)
                 {
                     // Minus one marks "no host given". TryParse sets zero on failure, so a
@@ -110,17 +110,18 @@ namespace Seldevel.WebInterface.Hubs
                         // A negative or absent host ID falls back to the collector's root host. If
                         // there is no root info, the value stays negative and nothing is
                         // registered.
-                        hostID = collector.GetHostRootInfo()?.HostID ?? hostID;
+                        hostID = collector.GetTargetHost()?.HostID ?? hostID;
                     }
                     if (hostID >= 0)
                     {
                         // The group is keyed by the session ID alone, not by the host. The parsed
                         // host ID only decides whether registration happens at all.
                         await Groups.AddToGroupAsync(this.Context.ConnectionId, id);
-                        // Both the sample and new-entity callbacks are replaced on the collector
-                        // each time any connection registers, and both route to the shared relay.
-                        collector.SetTraceSamplesCallback(new D.SampleCallback(Callbacks.NotifyTraceEvent));
-                        collector.SetOnNewEntityCallback(new D.SampleCallback(Callbacks.NotifyTraceEvent));
+                        // The relay's handler is replaced on the collector (removed, then added)
+                        // each time any connection registers; samples and new hosts both come
+                        // through it.
+                        collector.TraceHopEvent -= Callbacks.NotifyTraceEvent;
+                        collector.TraceHopEvent += Callbacks.NotifyTraceEvent;
                     }
                 }
             }
@@ -180,7 +181,7 @@ namespace Seldevel.WebInterface.Hubs
             // A null or empty config ID falls back to the server's default configuration.
             if (string.IsNullOrEmpty(configId))
             {
-                configId = _pingServerService.PingServer().GetDefaultConfigID();
+                configId = _pingServerService.PingServer.GetDefaultConfigID();
             }
 
             return _webDataService.GetDisplaySettings(configId);

@@ -205,7 +205,7 @@ namespace Seldevel.WebInterface.Identity
          return DeleteUser(dto.Id);
       }
 
-      public Action<AuthorizationOptions> ConfigureClaims()
+      public static Action<AuthorizationOptions> ConfigureClaims()
       {
          return (opt =>
          {
@@ -262,7 +262,7 @@ namespace Seldevel.WebInterface.Identity
 
       private void SignalUserUpdated(ApplicationUser user)
       {
-         MainHub.Callbacks.UserUpdated(user.UserName);
+         MainHub.Callbacks.NotifyUser(user.UserName);
       }
    }
 }

@@ -58,6 +58,7 @@ namespace Seldevel.WebInterface.Services
                         return;
                     }
                 }
+                httpContext.User = authenticateResult.Principal;
             }
 
             await _next(httpContext);

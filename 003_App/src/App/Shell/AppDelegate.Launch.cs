@@ -1,0 +1,299 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using AppKit;
+using Foundation;
+using LicenseCore;
+using MagHubClient;
+using ModalWindows;
+using NGraphics;
+using Security;
+using WindowSupport;
+using Seldevel.Common;
+using Seldevel.Controller;
+using Seldevel.Licensing;
+using Seldevel.Settings;
+using Seldevel.WebInterface;
+
+namespace App.Shell
+{
+	/// <summary>
+	/// The rest of AppDelegate: its state, the accessors the app reaches it through, and the launch
+	/// that chains the start-up steps.
+	/// </summary>
+	public partial class AppDelegate
+	{
+		public const int DefaultWidth = 800;
+		public const int DefaultHeight = 600;
+
+		private static AppDelegate shared;
+		private static ServerConnection connection;
+		private static ILicense license;
+		private static PlatformSettings platformSettings;
+		private static SettingsFile settingsFile;
+		private static bool isTerminating;
+		private static readonly List<BaseWindowController> windows = new List<BaseWindowController>();
+		internal static List<IClientSentinelInfo> ClientSentinels = new List<IClientSentinelInfo>();
+		private static readonly IClientSentinelInfo aRy = new ClientSentinelInfo { ID = -1 };
+		private static readonly IClientSentinelInfo aRZ = new ClientSentinelInfo { ID = -2 };
+
+		private Action stateChangedHandlers;
+		private readonly List<TraceIntervalItem> Configurations = new List<TraceIntervalItem>();
+		internal readonly TaskCompletionSource<bool> launchCompletion = new TaskCompletionSource<bool>();
+		private Action resignActiveAction;
+		private Action becomeActiveAction;
+		private Action terminateAction;
+		private MagHubClientConnectionState connectionState;
+		private NSObject activity;
+		private bool magnetoEnabled;
+		private bool sentinelEnabled;
+
+		public AppDelegate()
+		{
+			shared = this;
+		}
+
+		/// <summary>
+		/// Load settings, move into place, begin the activity, connect to the engine, check the
+		/// licence and follow the engine's events; a failure there ends the launch, and files asked
+		/// to open then stay unopened. The configurations, the windows and the web server follow,
+		/// each reported on failure without keeping the others from running.
+		/// </summary>
+		public override async void DidFinishLaunching(NSNotification notification)
+		{
+			try
+			{
+				LoadSettings();
+				var authorization = new Authorization();
+				MoveToApplicationsFolder(ref authorization);
+				EnsureDefaultRoleHandler();
+				BeginActivity();
+				await InitializeAsync();
+				var check = await CheckLicenseAsync(null);
+				license = check.License;
+				await ValidateLicenseAsync(license);
+				b().LicenseApplied += applied => license = applied;
+				IPingServer server = B();
+				server.AgentEnablementChanged += OnAgentEnablementChanged;
+				server.CloudConnectExceptionEvent += OnCloudConnectError;
+				server.MagnetoClientConnectionChanged += args => OnConnectionStateChanged((MagHubClientConnectionState)args.State);
+				server.SquadStartedRunning += OnSquadStarted;
+				server.SquadListUpdated += RefreshMenuOnMainThread;
+				server.CloudConnectConfigChangedEvent += OnCloudConnectConfigChanged;
+				server.SettingsChangedEvent += OnSettingsChanged;
+			}
+			catch (Exception ex)
+			{
+				ErrorReporter.b().b(ex);
+				launchCompletion.TrySetException(ex);
+				return;
+			}
+
+			await Step(() =>
+			{
+				ReloadConfigurations();
+				return Task.CompletedTask;
+			});
+			await Step(() => RefreshAsync());
+			await Step(() => WebServer.Start(connection, connection.Settings, size => Platforms.Current.CreateImageCanvas(size, 1.0, true), Path.Combine(AppContext.BaseDirectory, "wwwroot"), Fq.d(), ErrorReporter.b().b, false));
+			launchCompletion.TrySetResult(true);
+		}
+
+		private static async Task Step(Func<Task> step)
+		{
+			try
+			{
+				await step();
+			}
+			catch (Exception ex)
+			{
+				ErrorReporter.b().b(ex);
+			}
+		}
+
+		public static AppDelegate A()
+		{
+			return shared;
+		}
+
+		public static string a()
+		{
+			return NSBundle.MainBundle.BundleIdentifier;
+		}
+
+		public static IPingServer B()
+		{
+			return connection?.PingServer;
+		}
+
+		public static ILicenseService b()
+		{
+			return connection?.LicenseService;
+		}
+
+		/// <summary>
+		/// The licence the launch checked, or the one applied since.
+		/// </summary>
+		public static ILicense D()
+		{
+			return license;
+		}
+
+		public static List<BaseWindowController> F()
+		{
+			return windows;
+		}
+
+		public static List<hb> f()
+		{
+			return windows.OfType<hb>().ToList();
+		}
+
+		public static List<TraceWindowController> G()
+		{
+			return windows.OfType<TraceWindowController>().ToList();
+		}
+
+		public static SettingStorage g()
+		{
+			return connection?.Settings;
+		}
+
+		public static ClientSettings H()
+		{
+			return g().GetClientSettings();
+		}
+
+		public static PlatformSettings h()
+		{
+			return platformSettings;
+		}
+
+		public void A(PlatformSettings settings)
+		{
+			platformSettings = settings;
+		}
+
+		public MagHubClientConnectionState O()
+		{
+			return connectionState;
+		}
+
+		public void A(MagHubClientConnectionState state)
+		{
+			connectionState = state;
+		}
+
+		public NSObject I()
+		{
+			return activity;
+		}
+
+		public void A(NSObject activityToken)
+		{
+			activity = activityToken;
+		}
+
+		public void B(bool enabled)
+		{
+			magnetoEnabled = enabled;
+		}
+
+		public void b(bool enabled)
+		{
+			sentinelEnabled = enabled;
+		}
+
+		/// <summary>
+		/// The launch has completed.
+		/// </summary>
+		public bool i()
+		{
+			return launchCompletion.Task.Status == TaskStatus.RanToCompletion;
+		}
+
+		/// <summary>
+		/// The engine is connected.
+		/// </summary>
+		public bool J()
+		{
+			return connection != null;
+		}
+
+		public bool k()
+		{
+			return J();
+		}
+
+		/// <summary>
+		/// After a settings change: the configurations are read again and each window applies its
+		/// own.
+		/// </summary>
+		private void aP()
+		{
+			ReloadConfigurations();
+			foreach (var window in F().ToList())
+			{
+				window.ReloadClientConfiguration();
+			}
+		}
+
+		/// <summary>
+		/// Asks every running collector to look its hosts' names up again.
+		/// </summary>
+		public static Task CollectHostInfo()
+		{
+			return Task.Run(() =>
+			{
+				foreach (string id in B().GetRunningCollectorsIDs())
+				{
+					ICollector collector = B().GetCollectorByID(id);
+					foreach (int hostID in collector?.GetHostIDs() ?? new int[0])
+					{
+						collector.ReResolveDnsName(hostID);
+					}
+				}
+			});
+		}
+
+		/// <summary>
+		/// The importable sources of the given kinds: the trace configurations loaded from the
+		/// engine.
+		/// </summary>
+		public Task<IEnumerable<object>> A(List<ImportOperationResults> kinds)
+		{
+			return Task.FromResult<IEnumerable<object>>(Configurations.ToList());
+		}
+
+		private void SettingsFile_ParsingExceptionsOccured(object sender, Exception[] exceptions)
+		{
+			foreach (Exception ex in exceptions)
+			{
+				ErrorReporter.b().b(ex);
+			}
+		}
+
+		internal static void InitializeConnection(ServerConnection created)
+		{
+			connection = created;
+		}
+
+		/// <summary>
+		/// The end of the program: the web server stops and the engine connection is closed, once.
+		/// </summary>
+		internal static void Shutdown()
+		{
+			WebServer.Stop();
+			connection?.Dispose();
+			connection = null;
+		}
+
+		private sealed partial class SummaryCommand
+		{
+			internal string azX;
+			internal bool azw;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using Foundation;
+
+namespace App.Shell
+{
+	/// <summary>
+	/// The app's folders: its data and settings folder in the user's application data, named
+	/// after the bundle.
+	/// </summary>
+	public static class Fq
+	{
+		public static string d()
+		{
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), NSBundle.MainBundle.BundleIdentifier);
+		}
+
+		/// <summary>
+		/// The backup file kept for one file extension; each backup replaces the last.
+		/// </summary>
+		public static string a(string extension)
+		{
+			return Path.Combine(d(), nameof(Fq) + extension);
+		}
+	}
+}

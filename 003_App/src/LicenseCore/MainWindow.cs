@@ -1,0 +1,207 @@
+using System;
+using AppKit;
+using CoreGraphics;
+using PingPlotter.Mac;
+using WindowSupport;
+
+namespace LicenseCore
+{
+	/// <summary>
+	/// A trace or summary window: its content comes from its content view controller, its
+	/// closing goes through its delegate.
+	/// </summary>
+	public class MainWindow : NSWindow
+	{
+		public MainWindow()
+			: base(new CGRect(0, 0, global::App.Shell.AppDelegate.DefaultWidth, global::App.Shell.AppDelegate.DefaultHeight), NSWindowStyle.Titled | NSWindowStyle.Closable, NSBackingStore.Buffered, false)
+		{
+			base.ContentView = new MainContentView();
+		}
+
+		public new MainContentView ContentView
+		{
+			get { return (MainContentView)base.ContentView; }
+		}
+
+		/// <summary>
+		/// Setting the controller puts its trace grid and graph area into the content view.
+		/// </summary>
+		public new MainContentViewController ContentViewController
+		{
+			get { return (MainContentViewController)base.ContentViewController; }
+			set
+			{
+				base.ContentViewController = value;
+				ContentView.TraceGrid = value.A().View;
+				ContentView.TimeGraphHolder = value.a().View;
+				ContentView.AddSubview(ContentView.TraceGrid);
+				ContentView.AddSubview(ContentView.TimeGraphHolder);
+			}
+		}
+
+		public new MainWindowDelegate Delegate
+		{
+			get { return (MainWindowDelegate)base.Delegate; }
+			set { base.Delegate = value; }
+		}
+
+		public MainContentViewController A()
+		{
+			return ContentViewController;
+		}
+	}
+
+	public class MainContentView : NSView
+	{
+		/// <summary>
+		/// A file dropped on the window, by its path.
+		/// </summary>
+		public event Action<string> PP2DragDropped;
+
+		public Dialogs.TimeSliderView TimeSliderView { get; set; }
+		public NSView TraceGrid { get; set; }
+		public NSView TimeGraphHolder { get; set; }
+	}
+
+	/// <summary>
+	/// Handlers of a window's closing: should-close (C/c), will-close (A/a) and the saves to run
+	/// once it has closed (B/b). With a should-close handler, the handler does the closing.
+	/// </summary>
+	public class MainWindowDelegate : NSWindowDelegate
+	{
+		private Action shouldClose;
+		private Action willClose;
+		private Action save;
+		private bool closed;
+
+		public void A(Action handler) { willClose += handler; }
+		public void a(Action handler) { willClose -= handler; }
+		public void B(Action handler) { save += handler; }
+		public void b(Action handler) { save -= handler; }
+		public void C(Action handler) { shouldClose += handler; }
+		public void c(Action handler) { shouldClose -= handler; }
+
+		/// <summary>
+		/// Marks the window as closed by its own close path.
+		/// </summary>
+		public void A(bool value)
+		{
+			closed = value;
+		}
+
+		public bool a()
+		{
+			return closed;
+		}
+
+		public override bool WindowShouldClose(Foundation.NSObject sender)
+		{
+			if (shouldClose == null)
+			{
+				return true;
+			}
+
+			shouldClose();
+			return false;
+		}
+
+		public override void WillClose(Foundation.NSNotification notification)
+		{
+			willClose?.Invoke();
+			save?.Invoke();
+		}
+	}
+
+	/// <summary>
+	/// A window's content: the trace grid above, the graph area below and, between them, the
+	/// control panel when shown. aVp asks the window for a layout pass.
+	/// </summary>
+	public class MainContentViewController : NSViewController
+	{
+		private readonly TraceGridController traceGrid;
+		private readonly GridController grid;
+		public Action aVp;
+
+		public MainContentViewController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, C.TargetHistoryStore columns, C.TargetHistoryStore secondary, a.TraceService service)
+		{
+			traceGrid = new TraceGridController();
+			grid = new GridController(gridType);
+			View = new NSView();
+		}
+
+		internal bool PanelShown { get; private set; }
+
+		public TraceGridController A()
+		{
+			return traceGrid;
+		}
+
+		public GridController a()
+		{
+			return grid;
+		}
+
+		public void D()
+		{
+			PanelShown = true;
+			aVp?.Invoke();
+		}
+
+		public void d()
+		{
+			PanelShown = false;
+			aVp?.Invoke();
+		}
+	}
+
+	public class TraceGridController : NSViewController
+	{
+		public TraceGridController()
+		{
+			View = new TraceGridView();
+		}
+
+		public new TraceGridView View
+		{
+			get { return (TraceGridView)base.View; }
+			set { base.View = value; }
+		}
+	}
+
+	/// <summary>
+	/// The title bar's accessory, holding the window's control panel.
+	/// </summary>
+	public class TitlebarAccessoryController : NSTitlebarAccessoryViewController
+	{
+		private readonly ControlPanelController controlPanel;
+
+		public TitlebarAccessoryController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, a.TraceSettings settings)
+		{
+			controlPanel = new ControlPanelController();
+			View = controlPanel.View;
+		}
+
+		public ControlPanelController A()
+		{
+			return controlPanel;
+		}
+	}
+
+	/// <summary>
+	/// Follows a window in and out of full screen.
+	/// </summary>
+	public class FullScreenMonitor
+	{
+		private NSWindow window;
+
+		public void A(NSWindow monitored)
+		{
+			window = monitored;
+		}
+
+		public void A()
+		{
+			window = null;
+		}
+	}
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using App.Shell;
+using LicenseCore;
+using Seldevel.Controller;
+using Seldevel.Model;
+using Seldevel.ViewModel;
+
+namespace ModalWindows
+{
+	/// <summary>
+	/// A summary window: one row per target, each traced by its own collector.
+	/// </summary>
+	public class TraceWindowController : BaseWindowController
+	{
+		public TraceWindowController()
+		{
+			SetTraceSession(new a.TraceSession());
+			SetUpWindow(GridType.Summary);
+			I().I = Properties;
+			ViewModel.Changed += OnDataRefreshed;
+		}
+
+		public a.TraceSession ViewModel => GetTraceSession();
+
+		public SummaryWindowDetails Properties { get; private set; } = new SummaryWindowDetails();
+
+		/// <summary>
+		/// Adds the collector's target as a row and follows it.
+		/// </summary>
+		public override void A(ICollector collector)
+		{
+			if (Properties.Rows.All(k => k.UniqueID != collector.CollectorID))
+			{
+				Properties.Rows.Add(new PRTableViewRowDetails { Target = collector.OriginalTarget, UniqueID = collector.CollectorID, Collector = collector });
+			}
+
+			ViewModel.Bind(collector, false);
+			ViewModel.l();
+		}
+
+		/// <summary>
+		/// Takes the saved details: the rows whose collectors still exist come back.
+		/// </summary>
+		public void B(SummaryWindowDetails details)
+		{
+			var rows = details.Rows.ToList();
+			details.Rows.Clear();
+			Properties = details;
+			I().I = details;
+			foreach (PRTableViewRowDetails row in rows)
+			{
+				ICollector collector = row.Collector ?? AppDelegate.B().GetCollectorByID(row.UniqueID);
+				if (collector != null)
+				{
+					A(collector);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Shows the engine's summary with this ID: each of its hosts' collectors becomes a row.
+		/// </summary>
+		public void B(string uniqueID)
+		{
+			ISummary summary = AppDelegate.B().FindSummaryByUniqueID(uniqueID);
+			if (summary == null)
+			{
+				return;
+			}
+
+			Properties.UniqueID = summary.UniqueID;
+			Properties.Name = summary.Name;
+			foreach (string collectorID in summary.Hosts.Select(k => k.CollectorID).Distinct())
+			{
+				ICollector collector = AppDelegate.B().GetCollectorByID(collectorID);
+				if (collector != null)
+				{
+					A(collector);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Shows the window and lists it with the app's windows until it closes.
+		/// </summary>
+		public Task A()
+		{
+			ShowWindow(this);
+			AppDelegate.F().Add(this);
+			AddWindowClosed(k => AppDelegate.F().Remove(k));
+			OnWindowShown();
+			return Task.CompletedTask;
+		}
+
+		public override void ApplyConfiguration()
+		{
+			ViewModel.A(ViewModel.A());
+		}
+
+		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)
+		{
+			AppDelegate.A().ExportImage(this, true);
+		}
+
+		protected override void OnSecondaryMenuActivated(object sender, EventArgs e)
+		{
+			AppDelegate.A().ExportImage(this, false);
+		}
+
+		public override void OnWindowShown()
+		{
+			OnDataRefreshed();
+		}
+
+		public override void OnDataRefreshed()
+		{
+			BeginInvokeOnMainThread(() => GetTraceGridTableView().SetRows(ViewModel.Items()));
+		}
+
+		public override string GetWindowIdentifier()
+		{
+			return Properties.Name ?? AppDelegate.a();
+		}
+	}
+
+	/// <summary>
+	/// A menu item for a stored session or share, titled with its name and date.
+	/// </summary>
+	public class SessionMenuItemBase : AppKit.NSMenuItem
+	{
+		public SessionMenuItemBase(AppKit.NSMenu appMenu, AppKit.NSMenuItem statusItem, string name, DateTime date)
+		{
+			Title = name + " " + date.ToString("g");
+			appMenu.AddItem(this);
+		}
+	}
+}

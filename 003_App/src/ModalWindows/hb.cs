@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using App.Shell;
+using LicenseCore;
+using Seldevel.Controller;
+using Seldevel.ViewModel;
+
+namespace ModalWindows
+{
+	/// <summary>
+	/// A trace window: one target, its route in the grid and its time graph below.
+	/// </summary>
+	public class hb : BaseWindowController
+	{
+		public hb()
+		{
+			SetTraceSession(new a.TraceSession());
+			SetUpWindow(Seldevel.Model.GridType.SingleTarget);
+			ViewModel.FrameSource = () => Window.Frame.ToSeldevelRect();
+			ViewModel.Changed += OnDataRefreshed;
+		}
+
+		public a.TraceSession ViewModel => GetTraceSession();
+
+		/// <summary>
+		/// Shows the collector's session in this window, without following it yet.
+		/// </summary>
+		public void B(ICollector collector)
+		{
+			I().E().A(collector.OriginalTarget);
+			ViewModel.Bind(collector, true);
+		}
+
+		/// <summary>
+		/// Restores the window's saved frame, then follows its session.
+		/// </summary>
+		public void A(TraceWindowDetails details)
+		{
+			if (details.Anchor.Width > 0 && details.Anchor.Height > 0)
+			{
+				Window.SetFrame(AppDelegate.ClampRectSize(details.Anchor).ToCGRect(), true);
+			}
+
+			ViewModel.l();
+		}
+
+		/// <summary>
+		/// A trace link: the host it names is traced in this window.
+		/// </summary>
+		public async void b(string url)
+		{
+			try
+			{
+				await AppDelegate.StartCollectorAsync(new Uri(url).Host, new List<BaseWindowController> { this });
+			}
+			catch (Exception ex)
+			{
+				ErrorReporter.b().b(ex);
+			}
+		}
+
+		/// <summary>
+		/// A session link: the session its last segment names is shown in this window.
+		/// </summary>
+		public void C(string url)
+		{
+			string sessionID = new Uri(url).Segments.Last().Trim('/');
+			string collectorID = AppDelegate.B().GetCollectorIDBySessionID(sessionID) ?? AppDelegate.B().LoadSession(sessionID);
+			A(AppDelegate.B().GetCollectorByID(collectorID));
+		}
+
+		public override void ApplyConfiguration()
+		{
+			ViewModel.A(ViewModel.A());
+		}
+
+		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)
+		{
+			AppDelegate.A().ExportImage(this, true);
+		}
+
+		protected override void OnSecondaryMenuActivated(object sender, EventArgs e)
+		{
+			AppDelegate.A().ExportImage(this, false);
+		}
+
+		public override void OnWindowShown()
+		{
+			OnDataRefreshed();
+		}
+
+		public override void OnDataRefreshed()
+		{
+			BeginInvokeOnMainThread(() => GetTraceGridTableView().SetRows(ViewModel.Items()));
+		}
+
+		public override string GetWindowIdentifier()
+		{
+			return ViewModel.c()?.PreferredName ?? AppDelegate.a();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace D
+{
+    /// <summary>
+    /// Receives the exceptions a view model meets while it updates in the background.
+    /// </summary>
+    public delegate void NotificationHandler(Exception exception);
+}

@@ -1,0 +1,186 @@
+using a;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using D;
+using Seldevel.Common;
+using Seldevel.Controller;
+using Seldevel.Licensing;
+using Seldevel.Model;
+using Seldevel.Settings;
+
+namespace d
+{
+    /// <summary>
+    /// The view of one trace: its collector, the chart window (BX) and display settings (By) it is
+    /// shown with, its hosts' statistics and their renderers.
+    /// </summary>
+    public class CollectorRoute
+    {
+        private readonly IPingServer pingServer;
+        private readonly ILicenseService licenseService;
+        private readonly GeneralSettings generalSettings;
+        private readonly ColumnDefCollection columns;
+        private readonly Throttler throttler;
+        private readonly ChartWindow window = new ChartWindow();
+        private readonly ChartWindow renderWindow = new ChartWindow();
+        private readonly ImageRenderer images = new ImageRenderer();
+        private readonly RouteData data;
+        private NotificationHandler notificationHandler;
+        private ICollector collector;
+
+        public CollectorRoute(IPingServer pingServer, ILicenseService licenseService, DisplaySettings displaySettings, GeneralSettings generalSettings, ColumnDefCollection columns, Throttler throttler)
+        {
+            this.pingServer = pingServer;
+            this.licenseService = licenseService;
+            DisplaySettings = displaySettings;
+            this.generalSettings = generalSettings;
+            this.columns = columns;
+            this.throttler = throttler;
+            data = new RouteData(this);
+            Schedule = new Schedule(window, () => data.GetHosts().Count());
+        }
+
+        public ChartWindow BX { get { return window; } }
+
+        public DisplaySettings By { get { return DisplaySettings; } }
+
+        public DisplaySettings DisplaySettings { get; set; }
+
+        public Schedule Schedule { get; }
+
+        public void A(NotificationHandler handler)
+        {
+            notificationHandler = handler;
+        }
+
+        /// <summary>
+        /// Shows the collector; with load its statistics are read at once.
+        /// </summary>
+        public void A(ICollector collector, bool load)
+        {
+            this.collector = collector;
+            window.a(collector.GetDataTemporals().Start);
+            window.A(collector.GetDataTemporals().End);
+            if (load)
+                data.RecalculateStats();
+        }
+
+        public IHost c()
+        {
+            return collector?.GetTargetHost();
+        }
+
+        public IHost A(int hostID)
+        {
+            return collector?.GetHost(hostID);
+        }
+
+        public IDateTimeRange O()
+        {
+            return collector.GetDataTemporals();
+        }
+
+        public ImageRenderer B()
+        {
+            return images;
+        }
+
+        public TargetRenderer B(IHost host)
+        {
+            return images.A(host);
+        }
+
+        public DisplaySettings h()
+        {
+            return DisplaySettings;
+        }
+
+        public ChartWindow j()
+        {
+            return renderWindow;
+        }
+
+        public string GetRouteID()
+        {
+            return collector?.SessionID;
+        }
+
+        public string GetRouteName()
+        {
+            return collector?.GetOriginalTargetWithAlias();
+        }
+
+        public string GetTitle()
+        {
+            return GetRouteName();
+        }
+
+        public HostInfo GetClientInfo()
+        {
+            return new HostInfo(c());
+        }
+
+        public CollectorStatus GetClientStatus()
+        {
+            return collector?.GetStatus() ?? CollectorStatus.Uninitialized;
+        }
+
+        public TimeSpan GetRefreshInterval()
+        {
+            return collector?.GetTraceInterval() ?? TimeSpan.Zero;
+        }
+
+        public RouteData GetRouteData()
+        {
+            return data;
+        }
+
+        public GeoInfo GetGeoInfo()
+        {
+            return new GeoInfo();
+        }
+
+        public ColumnDefCollection GetColumns()
+        {
+            return columns;
+        }
+
+        public IDateTimeRange GetModelStatsDateRange()
+        {
+            return O();
+        }
+
+        /// <summary>
+        /// The statistics of the host, or of every host of the trace when host is null, over the
+        /// range; null without a collector. A failure goes to the notification handler.
+        /// </summary>
+        public List<RouteHost> GetModelStats(IHost host, DateTime start, DateTime end)
+        {
+            if (collector == null)
+                return null;
+            try
+            {
+                IHost[] hosts = host != null ? new[] { host } : collector.GetHosts(collector.GetHostIDs());
+                var result = new List<RouteHost>();
+                for (int i = 0; i < hosts.Length; i++)
+                {
+                    var routeHost = new RouteHost(collector, hosts[i], i + 1, window);
+                    routeHost.Calculate(start, end);
+                    result.Add(routeHost);
+                }
+                return result;
+            }
+            catch (Exception ex)
+            {
+                notificationHandler?.Invoke(ex);
+                return null;
+            }
+        }
+
+        public void UpdateScale(TimeSpan scale)
+        {
+            DisplaySettings.ScaleSampleTimesMS = (int)scale.TotalMilliseconds;
+        }
+    }
+}

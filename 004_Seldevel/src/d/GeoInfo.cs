@@ -1,0 +1,21 @@
+using a;
+using a;
+
+namespace d
+{
+    /// <summary>
+    /// Where a route's target is; the tree has no location data, so the country is unknown.
+    /// </summary>
+    public class GeoInfo
+    {
+        public string GetCountryCode()
+        {
+            return string.Empty;
+        }
+
+        public string GetFlagUrl()
+        {
+            return string.Empty;
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using App.Shell;
+using AppKit;
+using ModalWindows;
+using Seldevel.Persistence;
+using WindowSupport;
+using Xunit;
+
+namespace Seldevel.Tests
+{
+    [CollectionDefinition(nameof(AppTests), DisableParallelization = true)]
+    public class AppCollection
+    {
+    }
+
+    /// <summary>
+    /// The program started through its own Main (macOS stand-in, headless), with its data folder
+    /// in a temp folder, and quit when the tests are done.
+    /// </summary>
+    public sealed class AppFixture : IDisposable
+    {
+        private readonly Thread main;
+        public readonly string Home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+        public AppFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
+            main = new Thread(() => MainClass.Main(new string[0]));
+            main.Start();
+            SpinWait.SpinUntil(() => AppDelegate.A() != null, 10000);
+            AppDelegate.A().launchCompletion.Task.Wait(60000);
+        }
+
+        public static T OnMain<T>(Func<T> work)
+        {
+            T result = default(T);
+            NSApplication.SharedApplication.InvokeOnMainThread(() => result = work());
+            return result;
+        }
+
+        public void Dispose()
+        {
+            NSApplication.SharedApplication.BeginInvokeOnMainThread(AppDelegate.QuitApplication);
+            main.Join(30000);
+        }
+    }
+
+    [Collection(nameof(AppTests))]
+    public class AppTests : IClassFixture<AppFixture>
+    {
+        private sealed class Squad : ISquad
+        {
+            public int DbID { get; set; }
+            public Guid Guid { get; set; } = Guid.NewGuid();
+            public DateTime CreatedTimestamp { get; set; }
+            public string Description { get; set; }
+            public bool IsCurrentlyRunning { get; set; }
+            public bool IsNewlyCreated { get; set; }
+            public bool Deletable => true;
+            public bool HasDefaultDescription => true;
+            public bool IsSentinelSquad => false;
+        }
+
+        // Types the target into the window's search field, as the user would, with a default
+        // interval chosen (the engine's own default comes with issue 10).
+        private static hb Trace(string target)
+        {
+            AppDelegate.h().DefaultTraceInterval = 1000;
+            hb window = AppFixture.OnMain(() => AppDelegate.f().Single());
+            AppFixture.OnMain(() =>
+            {
+                var field = window.GetTraceGridView().TargetSearchView.axq;
+                field.StringValue = target;
+                window.OnSearchTextChanged(field);
+                return 0;
+            });
+            Assert.True(SpinWait.SpinUntil(() => window.ViewModel.Collectors.Any(k => k.OriginalTarget == target), 30000));
+            return window;
+        }
+
+        [Fact]
+        public void LaunchConnectsChecksLicenceAndOpensOneTraceWindow()
+        {
+            Assert.True(AppDelegate.A().i());
+            Assert.NotNull(AppDelegate.B());
+            Assert.True(AppDelegate.D().IsFreeMode());
+            Assert.Single(AppFixture.OnMain(AppDelegate.f));
+        }
+
+        [Fact]
+        public void SearchFieldStartsATraceInItsWindow()
+        {
+            hb window = Trace("127.0.0.1");
+            var collector = window.ViewModel.Collectors.Single(k => k.OriginalTarget == "127.0.0.1");
+            Assert.Contains(collector.CollectorID, AppDelegate.B().GetRunningCollectorsIDs());
+            Assert.Equal(collector.SessionID, window.ViewModel.Properties.UniqueID);
+        }
+
+        [Fact]
+        public void FreeModeKeepsOneTraceWindow()
+        {
+            hb first = AppFixture.OnMain(() => AppDelegate.f().Single());
+            hb second = AppFixture.OnMain(AppDelegate.CreateTraceWindow);
+            Assert.NotSame(first, second);
+            Assert.Same(second, AppFixture.OnMain(() => AppDelegate.f().Single()));
+            Assert.False(first.Window.IsVisible);
+        }
+
+        [Fact]
+        public void WorkspaceKeepsTheTraceWindowsSession()
+        {
+            hb window = Trace("127.0.0.2");
+            var squad = new Squad();
+            string session = window.ViewModel.Properties.UniqueID;
+            gX.A(squad, AppFixture.OnMain(AppDelegate.BuildWindowStates));
+            var restored = gX.A(gX.A(squad)).TraceWindows.Single();
+            Assert.Equal(session, restored.UniqueID);
+            Assert.Same(window, AppFixture.OnMain(() => AppDelegate.OpenTraceWindow(restored.UniqueID, restored)));
+        }
+    }
+}
