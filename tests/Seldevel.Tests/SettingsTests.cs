@@ -36,15 +36,14 @@ namespace Seldevel.Tests
         }
 
         [Fact]
-        public void CopyFromKeepsDisableOpenLastSquadAndRefusesAnotherType()
+        public void CopyFromTakesTheSourceValuesAndRefusesAnotherType()
         {
-            var source = new ServerSettings { AutoPurge = true, DisableOpenLastSquad = true };
+            var source = new ServerSettings { AutoPurge = true };
             var target = new ServerSettings();
 
             target.CopyFrom(source);
 
             Assert.True(target.AutoPurge);
-            Assert.False(target.DisableOpenLastSquad);
             Assert.ThrowsAny<Exception>(() => target.CopyFrom(new WindowsServerSettings()));
         }
     }

@@ -39,7 +39,7 @@ namespace Seldevel.Tests
     /// never opens it: the user API and live-share links are tested over the same services with a
     /// database file of the test's own.
     /// </summary>
-    [Collection("web")] public class WebTests
+    public class WebTests
     {
         private const string RootName = "root";
         private const string RootPassword = "Root#1234";
@@ -218,13 +218,11 @@ namespace Seldevel.Tests
             }
         }
 
-        private const string IssueTen = "Blocked until issue 10: IPingServer.GetAllSummaryDetails, which ScreenManager reads when it is made (the hub and the grids need it), throws NotImplementedException";
-
         /// <summary>
         /// The hub's pushed sample event is named by hidden text (StringPool.GetString103), and
         /// SignalR refuses an empty name: the samples are read with the hub's DataPointBuckets call.
         /// </summary>
-        [Fact(Skip = IssueTen)]
+        [Fact]
         public async Task HubStartsATraceOnLoopbackAndReceivesItsSamples()
         {
             using (var site = new Site(false))
@@ -252,7 +250,7 @@ namespace Seldevel.Tests
         /// 500; so the data is built as GridController builds it. Its JSON keys are hidden text too:
         /// all are empty, so the trace's info is the one property left.
         /// </summary>
-        [Fact(Skip = IssueTen)]
+        [Fact]
         public async Task GridDataOfATrace()
         {
             using (var site = new Site(false))

@@ -103,6 +103,13 @@ namespace CloudSessions
                     SessionID = result.SessionID,
                     SessionUniqueID = result.SessionUniqueID
                 };
+                syncStates[collector.CollectorID] = new MagnetoSessionSyncStateEntry
+                {
+                    MagnetoUniqueID = _magnetoClient.MagnetoClient.MagnetoUniqueID,
+                    SentinelID = sentinelID,
+                    SessionID = result.SessionID,
+                    SessionSyncState = syncState
+                };
                 // Awaits the first trace event raised by the new collector; FirstOrDefaultAsync
                 // detaches the handler once it completes.
                 if (waitForFirstTrace)

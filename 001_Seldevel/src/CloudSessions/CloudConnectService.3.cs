@@ -70,7 +70,7 @@ namespace CloudSessions
 				throw new Exception (ErrorMessages.ClientConfigurationError);
 			}
 
-			UseMagHubConfigUrl (magHubConfigURL, false);
+			await UseMagHubConfigUrl (magHubConfigURL, false);
 
 			// Save the config
 			var ss = Core.GetServerSettings ();
@@ -131,7 +131,8 @@ namespace CloudSessions
 		public async Task<ClientSentinelInfo> CreateSentinel(string sentinelName)
 		{
 			// Add new Sentinel
-			var chsi = await _magnetoClient?.MagnetoClient?.CreateSentinel(sentinelName);
+			var magnetoClient = _magnetoClient?.MagnetoClient ?? throw new Exception (ErrorMessages.MagnetoClientUnavailable);
+			var chsi = await magnetoClient.CreateSentinel(sentinelName);
 			var csi = ClientSentinelInfo.FromSentinelInfo(chsi);
 
 			// Update the settings cache
@@ -147,7 +148,7 @@ namespace CloudSessions
 			return csi;
 		}
 
-		public async Task DeleteSentinel (string sentinelUniqueID, bool force = false)
+		public async Task DeleteSentinel (string sentinelUniqueID, bool shouldUninstall = false)
 		{
 			// The two checks tell "not enabled" apart from "enabled but the client is
 			// unavailable".
@@ -157,7 +158,7 @@ namespace CloudSessions
 			if (_magnetoClient.MagnetoClient == null) {
 				throw new Exception (ErrorMessages.MagnetoClientUnavailable);
 			}
-			await _magnetoClient.MagnetoClient.DeleteSentinel (sentinelUniqueID, force);
+			await _magnetoClient.MagnetoClient.DeleteSentinel (sentinelUniqueID, shouldUninstall);
 		}
 
 		public async Task<bool> StartLndOnSentinel(long sentinelID, string requestGuid, bool useArp, bool useSsdp, bool useSubnetPing, bool useZeroconf)
@@ -181,8 +182,13 @@ namespace CloudSessions
 
 			// Send the request to the sentinel
 
-			var response = await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
-			return true;
+			LndRequestAcceptedMessage response;
+			try {
+				response = await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
+			} catch (OperationCanceledException) {
+				throw new TimeoutException (Localization.Strings.MagnetoCloudConnectionTimedOut);
+			}
+			return response != null;
 		}
 
 		public async Task<bool> StopLndOnSentinel(long sentinelID, string uuid)

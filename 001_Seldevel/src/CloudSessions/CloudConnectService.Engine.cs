@@ -37,8 +37,8 @@ namespace CloudSessions {
         /// <summary>
         /// Starts the engine on the settings: the instrument that sends every collector's probes,
         /// the hub client, the session store in the data folder (or the custom database folder), and
-        /// the cleaner that trims the collectors' samples. The store may fail to open; the engine then
-        /// runs without persistence and IsPersistenceInitialized says so.
+        /// the cleaner that trims the collectors' samples, and the squad that ran last. The store may
+        /// fail to open; the engine then runs without persistence and IsPersistenceInitialized says so.
         /// </summary>
         public CloudConnectService(SettingStorage settings) {
             readonlyStorage = settings;
@@ -56,13 +56,15 @@ namespace CloudSessions {
             }
             storageAdapter = new CollectorCleaner(timerSource.Cancellation, timerSource.Tick, OnError,
                 () => licenseStatusProvider?.Invoke() ?? LicenseStatusMode.Free, () => entriesByKey.Values.ToArray());
+            OpenLastSquad();
         }
 
         /// <summary>
-        /// Closes every collector, stops the cleaner and the instrument and closes the store.
+        /// Closes the squad down (every collector), stops the cleaner and the instrument and closes
+        /// the store.
         /// </summary>
         public void Dispose() {
-            CloseCollectors();
+            CloseDownSquad();
             timerSource.Stop();
             settingsSource.Stop();
             persistenceContext?.Dispose();

@@ -330,6 +330,11 @@ namespace CloudSessions
 			return SetStatus(CollectorStatus.Closed, CollectorAction.Closed);
 		}
 
+		internal CollectorMode GetMode()
+		{
+			return mode;
+		}
+
 		public string GetSentinelName()
 		{
 			return sentinelName;

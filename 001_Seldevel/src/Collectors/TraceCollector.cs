@@ -304,7 +304,9 @@ namespace Collectors
             }
             catch (Exception e)
             {
-                ErrorOccurred?.Invoke(e);
+                // ErrorOccurred is invoked without a null check, so a handler must be attached
+                // before the first trace, or the catch throws itself.
+                ErrorOccurred(e);
             }
         }
 
@@ -725,7 +727,7 @@ namespace Collectors
             }
             catch (Exception e)
             {
-                ErrorOccurred?.Invoke(e);
+                ErrorOccurred(e);
             }
         }
 

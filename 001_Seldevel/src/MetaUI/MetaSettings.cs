@@ -12,9 +12,10 @@ namespace MetaUI
 {
 	/// <summary>
 	/// The editable settings of an object as a dynamic model: every public property that can be
-	/// read and written, except those marked MetaSettingIgnore, becomes a MetaSetting.
+	/// read and written, except those marked MetaSettingIgnore, becomes a MetaSetting. Made over a
+	/// new object of a settings type, it is the meta description of that type.
 	/// </summary>
-	public class MetaSettings : DynamicObject
+	public class MetaSettings : DynamicObject, IMetaStuff
 	{
 		private readonly List<MetaSetting> settings;
 

@@ -87,7 +87,7 @@ namespace MagHubClient
 			return Task.FromException<SentinelInfo>(new HttpRequestException());
 		}
 
-		public Task DeleteSentinel(string sentinelUniqueID, bool force)
+		public Task DeleteSentinel(string sentinelUniqueID, bool shouldUninstall)
 		{
 			return Task.FromException(new HttpRequestException());
 		}
@@ -105,6 +105,36 @@ namespace MagHubClient
 		public Task<(int, int, SentinelInfo)> GetSentinelInfo(long sentinelID)
 		{
 			return Task.FromException<(int, int, SentinelInfo)>(new HttpRequestException());
+		}
+
+		public Task<(int, int)> GetEntitledAndRunningSessionCount()
+		{
+			return Task.FromException<(int, int)>(new HttpRequestException());
+		}
+
+		public Task<string> GetNewAgentConfigLink()
+		{
+			return Task.FromException<string>(new HttpRequestException());
+		}
+
+		public Task<string> GetSentinelConfigLink(string sentinelUniqueID)
+		{
+			return Task.FromException<string>(new HttpRequestException());
+		}
+
+		public Task<string> GetSentinelConfigLinkID(string sentinelUniqueID)
+		{
+			return Task.FromException<string>(new HttpRequestException());
+		}
+
+		public Task<string> SendSentinelMagicLink(string sentinelUniqueID, string destinationEmail)
+		{
+			return Task.FromException<string>(new HttpRequestException());
+		}
+
+		public Task<string> SendSentinelAutoConfigLink(string destinationEmail)
+		{
+			return Task.FromException<string>(new HttpRequestException());
 		}
 	}
 }

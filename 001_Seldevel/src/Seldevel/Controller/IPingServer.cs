@@ -11,6 +11,7 @@ using Seldevel.ExceptionManagement;
 using Seldevel.Persistence;
 using Seldevel.PacketGenerator;
 using MagHubShared.Messaging.Messages.SentinelMessages;
+using MagHubShared.Messaging.Messages.SidekickMessages;
 
 namespace Seldevel.Controller
 {

@@ -52,9 +52,9 @@ namespace Seldevel.Controller
 		}
 
 		/// <summary>
-		/// The service that serves the web interface's screens; none is made here.
+		/// The service that serves the web interface's screens.
 		/// </summary>
-		public ScreenService.IScreenService ScreenService { get; set; }
+		public ScreenService.IScreenService ScreenService { get; set; } = new global::ScreenService.BundleScreenService();
 
 		/// <summary>
 		/// The columns of the targets and summaries grids; the engine defines none.

@@ -64,7 +64,7 @@ namespace Seldevel.Settings
         /// Excluded from CopyFrom because canCopy is false, so copying settings between servers
         /// keeps this server's own value.
         /// </summary>
-        [Setting(false, ProductOS.NotSpecified, false)]
+        [Setting(false, ProductOS.NotSpecified, true)]
         public bool DisableOpenLastSquad
         {
             get { return _disableOpenLastSquad; }

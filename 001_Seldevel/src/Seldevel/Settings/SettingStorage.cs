@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 using Seldevel.Controller;
 using Seldevel.Licensing;
@@ -174,14 +175,36 @@ namespace Seldevel.Settings
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// The meta description of the settings type of that name: its settings with their defaults.
+		/// An unknown name throws SettingsNotFoundException.
+		/// </summary>
 		public IMetaStuff GetMeta(string name)
 		{
-			throw new NotImplementedException();
+			return FindMeta(name) ?? throw new SettingsNotFoundException(name);
 		}
 
+		/// <summary>
+		/// As GetMeta, null for an unknown name; the settings types of every loaded assembly count,
+		/// a packet generator's among them.
+		/// </summary>
 		public IMetaStuff FindMeta(string name)
 		{
-			throw new NotImplementedException();
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type type;
+				try
+				{
+					type = assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(SettingsBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null);
+				}
+				catch (ReflectionTypeLoadException)
+				{
+					continue;
+				}
+				if (type != null)
+					return new MetaUI.MetaSettings(Activator.CreateInstance(type));
+			}
+			return null;
 		}
 	}
 }
