@@ -78,7 +78,8 @@ namespace Seldevel.Tests
                 window.OnSearchTextChanged(field);
                 return 0;
             });
-            Assert.True(SpinWait.SpinUntil(() => window.ViewModel.Collectors.Any(k => k.OriginalTarget == target), 30000));
+            // The main thread adds the collector, so its list is read there.
+            Assert.True(SpinWait.SpinUntil(() => AppFixture.OnMain(() => window.ViewModel.Collectors.Any(k => k.OriginalTarget == target)), 30000));
             return window;
         }
 
@@ -95,7 +96,7 @@ namespace Seldevel.Tests
         public void SearchFieldStartsATraceInItsWindow()
         {
             hb window = Trace("127.0.0.1");
-            var collector = window.ViewModel.Collectors.Single(k => k.OriginalTarget == "127.0.0.1");
+            var collector = AppFixture.OnMain(() => window.ViewModel.Collectors.Single(k => k.OriginalTarget == "127.0.0.1"));
             Assert.Contains(collector.CollectorID, AppDelegate.B().GetRunningCollectorsIDs());
             Assert.Equal(collector.SessionID, window.ViewModel.Properties.UniqueID);
         }

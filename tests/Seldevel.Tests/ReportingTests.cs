@@ -1,6 +1,9 @@
 using Reporting;
 using Xunit;
 
+// The engine, app and web tests run real probes and threads: run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Seldevel.Tests
 {
     public class ReportingTests
