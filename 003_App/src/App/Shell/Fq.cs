@@ -12,7 +12,7 @@ namespace App.Shell
 	{
 		public static string d()
 		{
-			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), NSBundle.MainBundle.BundleIdentifier);
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), NSBundle.MainBundle.BundleIdentifier);
 		}
 
 		/// <summary>
