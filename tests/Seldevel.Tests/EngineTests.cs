@@ -197,6 +197,23 @@ namespace Seldevel.Tests
             }
         }
 
+        private class StatDef : IHostStatDef
+        {
+            public int StatDefID { get; set; }
+            public string Name { get; set; }
+        }
+
+        [Fact]
+        public void TraceStatsHoldTheAskedHostsTheCollectorHasAndDefaultForUndefinedStats()
+        {
+            using (ServerConnection connection = Connect())
+            {
+                ICollector collector = NewCollector(connection.PingServer);
+                IRouteHostStats stats = collector.GetTraceStatsByHostIDs(new[] { collector.TargetHost.HostID, 999 }, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow, new[] { 1 });
+                Assert.Equal(2.5f, stats.Stats.Single().GetValue(new StatDef { StatDefID = 1 }, 2.5f));
+            }
+        }
+
         [Fact]
         public void OnlyALocalConnectionIsMadeAndDisposingLosesIt()
         {

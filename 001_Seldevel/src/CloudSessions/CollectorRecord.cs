@@ -566,9 +566,14 @@ namespace CloudSessions
 			return session != null && session.IsRunning;
 		}
 
+		/// <summary>
+		/// A stat for each asked host the collector has, in the order asked. A definition's name
+		/// tells what it computes, and the engine defines none (GetAllHostStatDefs), so no asked
+		/// definition gets a value and each reads as the caller's default.
+		/// </summary>
 		public IRouteHostStats GetTraceStatsByHostIDs(int[] hostIDs, DateTime startDatime, DateTime endDatime, int[] StatDefIDs)
 		{
-			throw new NotImplementedException();
+			return new RouteHostStats { Stats = hostIDs.Where(id => GetHost(id) != null).Select(id => (IRouteHostStat)new RouteHostStat()).ToArray() };
 		}
 
 		public IRouteHostStats GetTraceStats(DateTime startDatime, DateTime endDatime, int[] StatDefIDs)
