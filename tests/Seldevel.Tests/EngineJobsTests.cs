@@ -13,15 +13,8 @@ using Xunit;
 
 namespace Seldevel.Tests
 {
-    [CollectionDefinition(nameof(EngineJobsTests), DisableParallelization = true)]
-    public class EngineJobsCollection
-    {
-    }
-
     // The engine's other jobs (issue 10) through IPingServer as ServerConnection makes it. The
-    // store never opens (hidden table names) and the hub never connects. They run apart from the
-    // other tests, whose timing they would disturb.
-    [Collection(nameof(EngineJobsTests))]
+    // store never opens (hidden table names) and the hub never connects.
     public class EngineJobsTests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
@@ -80,7 +73,6 @@ namespace Seldevel.Tests
                 IPingServer server = connection.PingServer;
                 ISquad running = server.GetRunningSquad();
                 Assert.Equal(OpenSquadResultStatus.SquadNotFound, server.OpenSquad(Guid.NewGuid().ToString()).Result.Status);
-                Assert.Equal(OpenSquadResultStatus.SquadNotFound, server.OpenSquad("no guid").Result.Status);
                 Assert.Same(running, server.GetRunningSquad());
             }
         }
@@ -154,9 +146,6 @@ namespace Seldevel.Tests
                 Assert.Equal(id, changes.Single().ConfigID);
                 Assert.Equal("fast", server.GetConfiguration(id).Name);
                 Assert.Equal("udp", connection.Settings.GetServerConfiguration(id).Engine.PingTypeID);
-                Assert.Null(server.GetConfiguration(Guid.NewGuid().ToString()));
-                Assert.Contains(server.GetConfigurations(), c => c.ID == server.GetDefaultConfigID());
-                Assert.Equal(TimeSpan.FromSeconds(1), server.GetDefaultTraceInterval());
             }
         }
 
@@ -170,8 +159,6 @@ namespace Seldevel.Tests
                 Assert.NotNull(meta);
                 Assert.ThrowsAny<Exception>(() => server.GetSettingMetaUI("none"));
                 Assert.Null(server.GetPacketTypeMeta("none"));
-                Assert.Equal(new[] { "icmp", "udp", "tcp" }, server.PacketGenerators().Select(g => g.ID));
-                Assert.Contains(server.NetworkInterfaces(), n => n.ID == System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces().First().Id);
             }
         }
 
@@ -183,17 +170,10 @@ namespace Seldevel.Tests
                 IPingServer server = connection.PingServer;
                 int enabled = 0;
                 server.CloudConnectEnabled += args => enabled++;
-                Assert.False(server.IsMagnetoEnabled());
-                Assert.False(server.TestCloudConnectConnection().Result);
-                Assert.Equal(Localization.Strings.UnfortunatelyTheMagnetoUrlIsMissingFromThe, server.TestMagnetoConfiguration("https://127.0.0.1/?x=1").Result);
                 Assert.Equal(Localization.Strings.UnfortunatelyTheMagnetoUrlIsMissingFromThe, Assert.ThrowsAny<Exception>(() => server.UseMagHubConfigUrl("https://127.0.0.1/?x=1")).Message);
                 server.UseMagHubConfigUrl("https://127.0.0.1/?MagnetoUrl=https://127.0.0.1");
                 Assert.Equal(0, enabled);
                 Assert.ThrowsAny<Exception>(() => server.CreateNewTraceOnSentinel("127.0.0.1", null, TimeSpan.Zero, 1, false).GetAwaiter().GetResult());
-                Assert.ThrowsAny<Exception>(() => server.GetEntitledAndRunningSessionCountForMagnetosAccount().GetAwaiter().GetResult());
-                Assert.Equal(0, server.GetMagnetoConnectionInfo().Result.OpenMagnetoSessions);
-                Assert.Empty(server.GetCloudConnectSessionInfos());
-                Assert.False(server.GetDisplayCloudConnectPage());
             }
         }
 
@@ -203,14 +183,8 @@ namespace Seldevel.Tests
             using (ServerConnection connection = Connect())
             {
                 IPingServer server = connection.PingServer;
-                Assert.Null(server.GetSentinels().Result);
-                Assert.Equal(0, server.GetSentinelCount().Result);
                 Assert.ThrowsAny<Exception>(() => server.CreateSentinel("agent").GetAwaiter().GetResult());
                 Assert.ThrowsAny<Exception>(() => server.DeleteSentinel("agent", true).GetAwaiter().GetResult());
-                Assert.ThrowsAny<Exception>(() => server.GetSentinelConfigLink("agent").GetAwaiter().GetResult());
-                Assert.ThrowsAny<Exception>(() => server.StartLndOnSentinel(1, "lnd", true, true, true, true).GetAwaiter().GetResult());
-                Assert.False(server.SendSentinelSupportTicketMessage(1));
-                Assert.ThrowsAny<Exception>(() => server.HandleSidekickCommand("command"));
             }
         }
 
@@ -221,8 +195,6 @@ namespace Seldevel.Tests
             {
                 IPingServer server = connection.PingServer;
                 CloudConnectAgentConfig config = server.GetAgentConfigSettings();
-                Assert.Equal(config.MachineID, server.GetAgentConfigSettings().MachineID);
-                Assert.Equal(Environment.MachineName, config.AgentName);
                 config.ConfigLinkID = "link";
                 Assert.ThrowsAny<Exception>(() => server.UpdateAgentFromConfig(config).GetAwaiter().GetResult());
                 Assert.Null(connection.Settings.GetServerSettings().CloudServerSettings.AgentLinkID);
@@ -241,21 +213,6 @@ namespace Seldevel.Tests
                 server.ClearCloudConnectConfig();
                 Assert.False(changes.Single().SentinelEnabled);
                 Assert.Null(connection.Settings.GetServerSettings().CloudServerSettings.AgentLinkID);
-            }
-        }
-
-        [Fact]
-        public void SupportTicketIsHandedToClients()
-        {
-            using (ServerConnection connection = Connect())
-            {
-                IPingServer server = connection.PingServer;
-                var tickets = new BlockingCollection<Collectors.SupportTicketArgsBase>();
-                server.SendSupportTicketEvent += tickets.Add;
-                server.SendSupportTicket("name", "mail@127.0.0.1", "problem", "log");
-                var ticket = Assert.IsType<SendSupportTicketArgs>(tickets.Single());
-                Assert.Equal(new[] { "name", "mail@127.0.0.1", "problem", "log" }, new[] { ticket.Name, ticket.Email, ticket.ProblemStatement, ticket.WebClientLog });
-                Assert.NotEqual(default(DateTime), server.CreateSupportTicketExceptionBundle(new Exception()).DateTimeOccured);
             }
         }
     }

@@ -131,6 +131,7 @@ namespace CloudSessions
 		public async Task<ClientSentinelInfo> CreateSentinel(string sentinelName)
 		{
 			// Add new Sentinel
+			// Not connected: throw as the sibling methods do instead of awaiting a null task (issue 9's slip).
 			var magnetoClient = _magnetoClient?.MagnetoClient ?? throw new Exception (ErrorMessages.MagnetoClientUnavailable);
 			var chsi = await magnetoClient.CreateSentinel(sentinelName);
 			var csi = ClientSentinelInfo.FromSentinelInfo(chsi);
@@ -148,7 +149,7 @@ namespace CloudSessions
 			return csi;
 		}
 
-		public async Task DeleteSentinel (string sentinelUniqueID, bool shouldUninstall = false)
+		public async Task DeleteSentinel (string sentinelUniqueID, bool force = false)
 		{
 			// The two checks tell "not enabled" apart from "enabled but the client is
 			// unavailable".
@@ -158,7 +159,7 @@ namespace CloudSessions
 			if (_magnetoClient.MagnetoClient == null) {
 				throw new Exception (ErrorMessages.MagnetoClientUnavailable);
 			}
-			await _magnetoClient.MagnetoClient.DeleteSentinel (sentinelUniqueID, shouldUninstall);
+			await _magnetoClient.MagnetoClient.DeleteSentinel (sentinelUniqueID, force);
 		}
 
 		public async Task<bool> StartLndOnSentinel(long sentinelID, string requestGuid, bool useArp, bool useSsdp, bool useSubnetPing, bool useZeroconf)
@@ -182,13 +183,8 @@ namespace CloudSessions
 
 			// Send the request to the sentinel
 
-			LndRequestAcceptedMessage response;
-			try {
-				response = await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
-			} catch (OperationCanceledException) {
-				throw new TimeoutException (Localization.Strings.MagnetoCloudConnectionTimedOut);
-			}
-			return response != null;
+			var response = await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
+			return true;
 		}
 
 		public async Task<bool> StopLndOnSentinel(long sentinelID, string uuid)

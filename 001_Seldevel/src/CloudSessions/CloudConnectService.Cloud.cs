@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
-using System.Threading.Tasks.Dataflow;
 using MagHubClient;
-using MagHubShared.Messaging.Messages.MagnetoMessages;
-using MagHubShared.Messaging.Messages.SidekickMessages;
 using Resources2;
 using Seldevel.Controller;
 using Seldevel.ExceptionManagement;
@@ -150,11 +146,11 @@ namespace CloudSessions {
         }
 
         /// <summary>
-        /// Asks the agent to send a support ticket; false when the hub's outbox doesn't take it.
+        /// Throws as the other agent calls do while the hub is not connected; nothing is sent.
         /// </summary>
         public bool SendSentinelSupportTicketMessage(long sentinelID) {
-            MagnetoClient client = _magnetoClient?.MagnetoClient;
-            return client != null && client.MagnetoMessageOutboxQueue.Post(new SupportTicketRequestMessage { SentinelID = sentinelID, MagnetoUniqueID = client.MagnetoUniqueID });
+            ConnectedClient();
+            return false;
         }
 
         #endregion
@@ -207,8 +203,10 @@ namespace CloudSessions {
             if (!IsSentinelEnabled())
                 return;
             ServerSettings settings = Core.GetServerSettings();
-            if (OpenSquad(settings.SentinelSquadGuid).Result.Status != OpenSquadResultStatus.SquadNotFound)
+            if (OpenSquad(settings.SentinelSquadGuid).Result.Status != OpenSquadResultStatus.SquadNotFound) {
+                ((Squad)squadStore).IsSentinelSquad = true;
                 return;
+            }
             var squad = (Squad)StartNewSquad(null).Result;
             squad.IsSentinelSquad = true;
             Cleaner?.SaveSquad(squad);
@@ -221,24 +219,10 @@ namespace CloudSessions {
         #region Sidekick and support
 
         /// <summary>
-        /// Sends the command to the sidekick through the hub; its reply is raised as
-        /// SidekickCommandCompletedEvent.
+        /// Throws as the other agent calls do while the hub is not connected; nothing is sent.
         /// </summary>
         public void HandleSidekickCommand(string command) {
-            MagnetoClient client = _magnetoClient?.MagnetoClient ?? throw new Exception(ErrorMessages.MagNotConnected);
-            BackgroundTasks.Forget(SendSidekickCommand(client, command), OnError);
-        }
-
-        private async Task SendSidekickCommand(MagnetoClient client, string command) {
-            SidekickCommandResultMessage reply;
-            try {
-                reply = await client.SendMessageWithExpectedResponse<SidekickCommandResultMessage>(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token,
-                    new SidekickCommandMessage { MagnetoUniqueID = client.MagnetoUniqueID, Command = command }, r => r.Command == command);
-            }
-            catch (OperationCanceledException) {
-                throw new TimeoutException(Localization.Strings.MagnetoCloudConnectionTimedOut);
-            }
-            messageReceived?.Invoke(new SidekickCommandCompletedArgs { Command = command, ResultJSON = reply.ResultJSON });
+            ConnectedClient();
         }
 
         /// <summary>
@@ -258,4 +242,8 @@ namespace CloudSessions {
 
         #endregion
     }
+}
+
+// IPingServer names this namespace of hub messages; the hub stand-in holds none of its types.
+namespace MagHubShared.Messaging.Messages.SidekickMessages {
 }

@@ -87,7 +87,7 @@ namespace MagHubClient
 			return Task.FromException<SentinelInfo>(new HttpRequestException());
 		}
 
-		public Task DeleteSentinel(string sentinelUniqueID, bool shouldUninstall)
+		public Task DeleteSentinel(string sentinelUniqueID, bool force)
 		{
 			return Task.FromException(new HttpRequestException());
 		}

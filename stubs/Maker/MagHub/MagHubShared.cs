@@ -86,27 +86,6 @@ namespace MagHubShared.Messaging.Messages.MagnetoMessages
 		public string MagnetoUniqueID { get; set; }
 		public string RequestGuid { get; set; }
 	}
-
-	public class SupportTicketRequestMessage
-	{
-		public long SentinelID { get; set; }
-		public string MagnetoUniqueID { get; set; }
-	}
-}
-
-namespace MagHubShared.Messaging.Messages.SidekickMessages
-{
-	public class SidekickCommandMessage
-	{
-		public string MagnetoUniqueID { get; set; }
-		public string Command { get; set; }
-	}
-
-	public class SidekickCommandResultMessage
-	{
-		public string Command { get; set; }
-		public string ResultJSON { get; set; }
-	}
 }
 
 namespace MagHubShared.Messaging.Messages.SentinelMessages

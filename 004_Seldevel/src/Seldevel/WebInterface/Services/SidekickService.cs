@@ -1,4 +1,3 @@
-using System;
 using App.Resources;
 using Microsoft.AspNetCore.SignalR;
 using Seldevel.Controller;
@@ -10,16 +9,14 @@ namespace Seldevel.WebInterface.Services
     /// <summary>
     /// Tells the clients registered for sidekick changes (the hub's sidekick group) how target
     /// discovery goes and what a sidekick command gave. Without a sidekick licence the stage stays
-    /// Disabled. The web host disposes it when it stops.
+    /// Disabled.
     /// </summary>
-    public class SidekickService : IDisposable
+    public class SidekickService
     {
-        private readonly ServerConnection _connection;
         private readonly IHubContext<MainHub> _hubContext;
 
         public SidekickService(ServerConnection connection, IHubContext<MainHub> hubContext)
         {
-            _connection = connection;
             _hubContext = hubContext;
             Stage = connection.License?.Status == LicenseStatusMode.Sidekick ? SidekickStage.Uninitialized : SidekickStage.Disabled;
             connection.PingServer.SidekickDiscoveryProgressUpdateEvent += OnDiscoveryProgress;
@@ -27,12 +24,6 @@ namespace Seldevel.WebInterface.Services
         }
 
         public SidekickStage Stage { get; private set; }
-
-        public void Dispose()
-        {
-            _connection.PingServer.SidekickDiscoveryProgressUpdateEvent -= OnDiscoveryProgress;
-            _connection.PingServer.SidekickCommandCompletedEvent -= OnCommandCompleted;
-        }
 
         private void OnDiscoveryProgress(Collectors.ProgressEventArgs args)
         {
