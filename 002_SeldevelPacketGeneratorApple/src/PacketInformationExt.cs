@@ -1,6 +1,6 @@
 namespace Seldevel.PacketGenerator.Apple
 {
-    static class PacketInformationExt
+    public static class PacketInformationExt
     {
         /// <summary>
         /// GeneratorSettings must be a UnixUdpPacketGenSettings; otherwise "as" yields null and

@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using App.Shell;
 using AppKit;
 using ModalWindows;
+using Seldevel.PacketGenerator;
+using Seldevel.PacketGenerator.Apple;
 using Seldevel.Persistence;
 using WindowSupport;
 using Xunit;
@@ -99,6 +103,35 @@ namespace Seldevel.Tests
             var collector = AppFixture.OnMain(() => window.ViewModel.Collectors.Single(k => k.OriginalTarget == "127.0.0.1"));
             Assert.Contains(collector.CollectorID, AppDelegate.B().GetRunningCollectorsIDs());
             Assert.Equal(collector.SessionID, window.ViewModel.Properties.UniqueID);
+        }
+
+        [Fact]
+        public void UdpTraceSendsToTheGeneratorsPortRange()
+        {
+            var server = AppDelegate.B();
+            var meta = (MetaUI.MetaSettings)server.GetPacketTypeMeta(server.PacketGenerators().Single(g => g.GenericPacketType == GenericPacketType.UDP).ID);
+            Assert.NotNull(meta.GetSetting(nameof(UnixUdpPacketGenSettings.TargetPortStart), null));
+            Assert.NotNull(meta.GetSetting(nameof(UnixUdpPacketGenSettings.TargetPortEnd), null));
+
+            using (var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                MetaUI.MetaSettings edited = server.GetNewServerConfig();
+                string id = (string)edited.GetSetting(nameof(Settings.ServerConfiguration.ID), null).Value;
+                edited.GetSetting(nameof(Collectors.CollectorSettings.PingTypeID), edited.GetSetting(nameof(Settings.ServerConfiguration.Engine), null)).Value = "udp";
+                server.SaveMetaSettings(edited);
+                var ports = Assert.IsType<UnixUdpPacketGenSettings>(((Settings.ServerConfiguration)server.GetConfiguration(id)).Engine.PacketGenSettings);
+                ports.TargetPortStart = ports.TargetPortEnd = (ushort)((IPEndPoint)listener.Client.LocalEndPoint).Port;
+
+                string collectorID = server.CreateNewTrace("127.0.0.1", IPAddress.Loopback, null, id, TimeSpan.FromMilliseconds(500), null, true);
+                try
+                {
+                    Assert.True(listener.ReceiveAsync().Wait(20000), "no UDP probe arrived");
+                }
+                finally
+                {
+                    server.CloseCollector(collectorID);
+                }
+            }
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace CloudSessions {
         /// The settings of the packet generator's type; null when it has none.
         /// </summary>
         public IMetaStuff GetPacketTypeMeta(string genName) {
-            return Core.FindMeta(genName);
+            return Core.FindMeta(PacketTypeKind.SettingsTypeOf(genName)?.Name ?? genName);
         }
 
         /// <summary>

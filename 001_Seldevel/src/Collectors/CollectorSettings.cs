@@ -47,7 +47,19 @@ namespace Collectors
         [Setting]
         public string NetworkInterface { get; set; }
 
-        public IPacketGeneratorSettings PacketGenSettings { get; set; }
+        private IPacketGeneratorSettings packetGenSettings;
+
+        /// <summary>The settings of the generator PingTypeID names; one that has settings (UDP's)
+        /// gets its defaults at the first read.</summary>
+        public IPacketGeneratorSettings PacketGenSettings
+        {
+            get
+            {
+                Type type = packetGenSettings == null ? PacketTypeKind.SettingsTypeOf(PingTypeID) : null;
+                return type == null ? packetGenSettings : packetGenSettings = (IPacketGeneratorSettings)Activator.CreateInstance(type);
+            }
+            set { packetGenSettings = value; }
+        }
 
         /// <summary>
         /// A TimeSpan default cannot be written in the attribute (its text form is hidden), so

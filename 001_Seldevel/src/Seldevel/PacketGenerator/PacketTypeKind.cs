@@ -12,6 +12,11 @@ using Utils;
 namespace Seldevel.PacketGenerator
 {
     /// <summary>
+    /// Reads the target port range of a UDP probe from its GeneratorSettings.
+    /// </summary>
+    public delegate void UdpPortsReader(PacketInformation packet, ref ushort portStart, ref ushort portEnd);
+
+    /// <summary>
     /// The instrument that sends a collector's probes: ICMP echo with the hop as TTL through
     /// Ping; UDP and TCP through sockets, where only an answer of the target itself (a reply,
     /// a refused port) can be seen. Each probe comes back through ReplyReceived with its reply
@@ -21,10 +26,24 @@ namespace Seldevel.PacketGenerator
     {
         private const int TargetProbeTtl = 128;
         private const int TcpPort = 80;
-        private const int UdpBasePort = 33434;
 
         private readonly ConcurrentDictionary<(string, DateTime), ushort> cancelledBeyond = new ConcurrentDictionary<(string, DateTime), ushort>();
         private CancellationTokenSource running = new CancellationTokenSource();
+
+        /// <summary>
+        /// The UDP generator's settings type and the reader of their port range. The generator lives
+        /// in an assembly of its own, so the program hands both in when it starts.
+        /// </summary>
+        public static Type UdpSettingsType { get; set; }
+        public static UdpPortsReader UdpPorts { get; set; }
+
+        /// <summary>
+        /// The settings type of the generator the ID names; null for one without settings.
+        /// </summary>
+        public static Type SettingsTypeOf(string pingTypeID)
+        {
+            return TypeOf(pingTypeID) == GenericPacketType.UDP ? UdpSettingsType : null;
+        }
 
         /// <summary>
         /// Raised with each probe once its reply, timeout or failure is known.
@@ -179,7 +198,9 @@ namespace Seldevel.PacketGenerator
                     else
                     {
                         socket.DontFragment = !packet.AllowFragmentation;
-                        socket.Connect(new IPEndPoint(packet.TargetAddress, UdpBasePort + packet.Hop));
+                        ushort portStart = 0, portEnd = 0;
+                        UdpPorts(packet, ref portStart, ref portEnd);
+                        socket.Connect(new IPEndPoint(packet.TargetAddress, portStart + packet.Hop % (portEnd - portStart + 1)));
                         socket.Send(Payload(packet));
                         await socket.ReceiveAsync(new byte[1], SocketFlags.None, timeout.Token).ConfigureAwait(false);
                     }
