@@ -105,6 +105,21 @@ namespace Seldevel.Tests
         }
 
         [Fact]
+        public void FetchRangeCoversTheRightGapWhenTheStartIsInTheFirstBucket()
+        {
+            DateTime earliest = new DateTime(2024, 1, 1, 10, 0, 0);
+            BucketSeries series = new BucketSeries();
+            series.buckets.Add(earliest.Ticks, null);
+            series.buckets.Add(earliest.AddMinutes(30).Ticks, null);
+
+            // The window runs from 10:00:30 to 11:00 in one-minute buckets; its margin is 11 minutes.
+            Collectors.FocusRange range = series.ComputeFetchRange(TimeSpan.Zero, 0, false, false, earliest.AddSeconds(30), earliest.AddHours(1), earliest.AddHours(-1), earliest.AddHours(2), TimeSpan.TicksPerMinute);
+
+            Assert.Equal(earliest.AddMinutes(-11).Ticks, range.A());
+            Assert.Equal(earliest.AddMinutes(71).Ticks, range.a());
+        }
+
+        [Fact]
         public void TemplateFillsDataAndKeepsBackquotes()
         {
             Dictionary<string, object> data = new Dictionary<string, object> { { "name", "Bob" } };

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Collectors;
 using Microsoft.Data.Sqlite;
 using Seldevel.Alerts;
@@ -59,6 +60,29 @@ namespace Seldevel.Tests
             });
 
             Assert.Equal(0L, Count(file));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference OpenAndDispose(SqliteConnection connection)
+        {
+            var command = new Insert();
+            command.Open(connection);
+            command.Dispose();
+            return new WeakReference(command);
+        }
+
+        [Fact]
+        public void DisposedCommandIsNotKeptByItsConnection()
+        {
+            Item file = NewFile();
+            WeakReference disposed = file.Run(OpenAndDispose);
+
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+
+            Assert.False(disposed.IsAlive);
+            GC.KeepAlive(file);
         }
 
         [Fact]

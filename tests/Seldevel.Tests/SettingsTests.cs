@@ -35,15 +35,40 @@ namespace Seldevel.Tests
             Assert.Equal(12, loaded.NumberOfPeriodsToKeep);
         }
 
+        private class ShortKeepSettings : ServerSettings
+        {
+            public ShortKeepSettings()
+            {
+                UpdatePropDefault(nameof(NumberOfPeriodsToKeep), 6);
+                UpdatePropDefault(nameof(Tries), 3);
+            }
+
+            [Setting(1), Setting(2)]
+            public int Tries { get; set; }
+        }
+
+        [Fact]
+        public void ChangedDefaultIsWhatLaterInstancesAndSavingUse()
+        {
+            var settings = new ShortKeepSettings { NumberOfPeriodsToKeep = 6, Tries = 3 };
+
+            JObject json = JObject.Parse(settings.Serialize());
+            Assert.Null(json["NumberOfPeriodsToKeep"]);
+            Assert.Null(json["Tries"]);
+            Assert.Equal(6, new ShortKeepSettings().NumberOfPeriodsToKeep);
+            Assert.Equal(12, new ServerSettings().NumberOfPeriodsToKeep);
+        }
+
         [Fact]
         public void CopyFromTakesTheSourceValuesAndRefusesAnotherType()
         {
-            var source = new ServerSettings { AutoPurge = true };
+            var source = new ServerSettings { AutoPurge = true, DisableOpenLastSquad = true };
             var target = new ServerSettings();
 
             target.CopyFrom(source);
 
             Assert.True(target.AutoPurge);
+            Assert.False(target.DisableOpenLastSquad);
             Assert.ThrowsAny<Exception>(() => target.CopyFrom(new WindowsServerSettings()));
         }
     }

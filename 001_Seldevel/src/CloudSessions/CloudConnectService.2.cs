@@ -67,7 +67,8 @@ namespace CloudSessions
             {
                 // The hub must answer within ten seconds; cancellation is turned into a
                 // TimeoutException below so callers see a timeout rather than a cancelled task.
-                var responseCancellation = new CancellationTokenSource(TimeSpan.FromSeconds(10f)).Token;
+                using var responseCancellationSource = new CancellationTokenSource(TimeSpan.FromSeconds(10f));
+                var responseCancellation = responseCancellationSource.Token;
                 var serverConfig = readonlyStorage.GetServerConfiguration(configID);
              result = await _magnetoClient.MagnetoClient.SendMessageWithExpectedResponse<CreateNewSessionResultMessage>(responseCancellation,
                  new CreateNewSessionMessage

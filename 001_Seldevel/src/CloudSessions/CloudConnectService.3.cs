@@ -183,7 +183,8 @@ namespace CloudSessions
 
 			// Send the request to the sentinel
 
-			var response = await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
+			using var cancellation = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+			var response = await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(cancellation.Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
 			return true;
 		}
 

@@ -30,6 +30,7 @@ namespace Sessions {
             this.Connection = connection;
             this.Connection.StateChange += this.OnConnectionStateChange;
             this.UseAlternateSql = useAlternateSql;
+            this.Command2?.Dispose();
             this.Command2 = this.Connection.CreateCommand();
             // The text must be set before DataAccess runs, since subclasses add their parameters
             // there.
@@ -94,6 +95,8 @@ namespace Sessions {
             // The flag makes repeated calls, including the one from the finalizer, do nothing.
             if ((this.Disposed == false)) {
                 this.Disposed = true;
+                if (this.Connection != null)
+                    this.Connection.StateChange -= this.OnConnectionStateChange;
                 this.Command2?.Dispose();
                 this.Command2 = null;
                 GC.SuppressFinalize(this);

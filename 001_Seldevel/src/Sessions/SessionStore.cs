@@ -264,7 +264,7 @@ namespace Sessions {
 			// Files are listed before the connection opens, so files created during the import are
 			// not picked up in this pass.
 			List<FileInfo> files = SessionStore.FindSessionDatabaseFiles(sessionsRootPath);
-			SqliteConnection connection = Sessions2.SessionStore.CreateConnection(Path.Combine(sessionsRootPath, DatabaseFileName), false);
+			using SqliteConnection connection = Sessions2.SessionStore.CreateConnection(Path.Combine(sessionsRootPath, DatabaseFileName), false);
 			connection.Open();
 			SchemaHelper.EnsureIndexes(connection);
 			SchemaHelper.CreateTables(connection);
@@ -386,9 +386,8 @@ namespace Sessions {
 										ob.Add(Resources2.ErrorMessages.Dv(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dv())) ?? 0);
 										ob.Add(Resources2.ErrorMessages.DW(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DW())));
 										var ordinal = reader.GetOrdinal(Resources2.ErrorMessages.Dw());
-										// The value is kept only when it reads back boxed as an
-										// int; a NULL or any other boxed type becomes 0.
-										ob.Add(Resources2.ErrorMessages.Dw(), reader.IsDBNull(ordinal) ? 0 : reader.GetValue(ordinal) as int? ?? 0);
+										// A NULL becomes 0.
+										ob.Add(Resources2.ErrorMessages.Dw(), reader.IsDBNull(ordinal) ? 0 : reader.GetInt32(ordinal));
 									}
 								}
 
@@ -739,7 +738,7 @@ namespace Sessions {
 							command.Parameters.Add(new SqliteParameter(Resources2.ErrorMessages.DZ(), sessionDatabaseFileName));
 						}
 
-						SqliteDataReader reader = command.ExecuteReader();
+						using SqliteDataReader reader = command.ExecuteReader();
 						while (reader.Read()) {
 							snapshot = this.ReadSession(reader);
 						}
@@ -1132,13 +1131,13 @@ namespace Sessions {
 							continue;
 						}
 
-						var state = new SyncStateRecord();
 						file.Run(connection => {
 							using var command = connection.CreateCommand();
 							command.CommandText = Resources2.ErrorMessages.kM();
 							using var reader = command.ExecuteReader();
 							while (reader.Read()) {
 								try {
+									var state = new SyncStateRecord();
 									state.A(reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dq())) as string);
 									state.A((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dt())) as long?).GetValueOrDefault());
 									state.a((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DT())) as long?).GetValueOrDefault());
@@ -1236,7 +1235,7 @@ namespace Sessions {
 			}
 			catch (Exception e) {
 				if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
-					var fileLocation = this.GetDatabase().GetFullPath();
+					var fileLocation = this.GetMonitor().FF.GetFullPath();
 					this.GetMonitor().b();
 					this.sessionsController.QuarantineCorruptFile(fileLocation);
 				}
@@ -1256,10 +1255,11 @@ namespace Sessions {
 				command.CommandText = string.Format(Resources2.ErrorMessages.kO(), 1);
 				command.ExecuteNonQuery();
 				command.CommandText = string.Format(Resources2.ErrorMessages.ko(), 1, maxNumberOfFilesToReturn);
-				SqliteDataReader reader = command.ExecuteReader();
 				var names = new List<string>();
-				while (reader.Read()) {
-					names.Add(reader.GetString(0));
+				using (SqliteDataReader reader = command.ExecuteReader()) {
+					while (reader.Read()) {
+						names.Add(reader.GetString(0));
+					}
 				}
 
 				transaction?.Commit();
@@ -1398,18 +1398,20 @@ namespace Sessions {
 				if (pendingNames.Contains(fileName)) {
 					pendingNames.Remove(fileName);
 				}
-			}
 
-			// This check reads the list outside the lock.
-			if (!pendingNames.Any()) {
-				SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.dm(), Resources2.ErrorMessages.dN());
-				return true;
+				if (!pendingNames.Any()) {
+					SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.dm(), Resources2.ErrorMessages.dN());
+					return true;
+				}
 			}
 
 			return false;
 		}
 
-		public bool IsPending(string targetHost) => pendingNames.Contains(targetHost);
+		public bool IsPending(string targetHost) {
+			lock (PendingLock)
+				return pendingNames.Contains(targetHost);
+		}
 		#endregion Database operations
 
 		#region Connection related operations

@@ -69,7 +69,7 @@ public class BucketSeries {
 		} else if (span != this.Span || pointLimit != this.PointLimit || strict != this.Strict) {
 			result.SetStart(startTicks - margin);
 			result.SetEnd(endTicks + margin);
-		} else if (start.Ticks < this.Earliest && this.Earliest > limitStart.Ticks && end.Ticks > this.Latest && this.Latest < limitEnd.Ticks) { //もしきつい場合
+		} else if (start.Ticks - bucketTicks < this.Earliest && this.Earliest > limitStart.Ticks && end.Ticks > this.Latest && this.Latest < limitEnd.Ticks) { //もしきつい場合
 			result.SetStart(startTicks - margin);
 			result.SetEnd(endTicks + margin);
 		} else if (start.Ticks - bucketTicks < this.Earliest && this.Earliest > limitStart.Ticks) { //"左に空いてて、右は空いてない"場合

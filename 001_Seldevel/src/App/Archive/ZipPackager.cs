@@ -27,10 +27,16 @@ namespace App.Archive
 
 			string tempFile = Path.Combine (Path.GetTempPath(), Guid.NewGuid().ToString() + Resources2.ErrorMessages.bb());
 
+			try
+			{
       System.IO.Compression.ZipFile.CreateFromDirectory(directory, tempFile, System.IO.Compression.CompressionLevel.Optimal, false, new NormalizedUtf8Encoding());
       
-			ZipCipher.A(tempFile, finalContainerPath, Resources2.ErrorMessages.Bw());
-			File.Delete(tempFile);
+				ZipCipher.A(tempFile, finalContainerPath, Resources2.ErrorMessages.Bw());
+			}
+			finally
+			{
+				File.Delete(tempFile);
+			}
 		}
 
 	/// <summary>

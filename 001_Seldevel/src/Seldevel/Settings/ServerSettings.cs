@@ -64,7 +64,7 @@ namespace Seldevel.Settings
         /// Excluded from CopyFrom because canCopy is false, so copying settings between servers
         /// keeps this server's own value.
         /// </summary>
-        [Setting(false, ProductOS.NotSpecified, true)]
+        [Setting(false, ProductOS.NotSpecified, false)]
         public bool DisableOpenLastSquad
         {
             get { return _disableOpenLastSquad; }
@@ -256,6 +256,8 @@ namespace Seldevel.Settings
 
     public abstract class SettingsBase
     {
+        private static readonly Dictionary<(Type, string), object> changedDefaults = new Dictionary<(Type, string), object>();
+
         /// <summary>
         /// Fills every Setting property with its default before derived constructors run; a default
         /// of a different type, such as an int for a long property, is converted with
@@ -276,12 +278,18 @@ namespace Seldevel.Settings
         }
 
         /// <summary>
-        /// A default for the current platform wins at once; otherwise the last platform-neutral
-        /// default seen is used, and null when there is none.
+        /// A default changed with UpdatePropDefault wins; then a default for the current platform
+        /// wins at once; otherwise the last platform-neutral default seen is used, and null when
+        /// there is none.
         /// </summary>
         private object GetPropertyDefault(PropertyInfo property)
         {
             object returnObj = null;
+            lock (changedDefaults)
+            {
+                if (changedDefaults.TryGetValue((property.ReflectedType, property.Name), out returnObj))
+                    return returnObj;
+            }
             object[] attributes = property.GetCustomAttributes(typeof(SettingAttribute), false);
             foreach (SettingAttribute attr in attributes)
             {
@@ -304,15 +312,14 @@ namespace Seldevel.Settings
         }
 
         /// <summary>
-        /// Changes the attribute's default for every later read on this property, because the
-        /// changed value is what later default lookups see; it throws if the property has no
-        /// Setting attribute.
+        /// Changes the property's default for every later read on this settings type, because the
+        /// changed value is what later default lookups see, whatever its Setting attributes say.
         /// </summary>
         protected void UpdatePropDefault(string propName, object defaultValue)
         {
             PropertyInfo prop = this.GetType().GetProperty(propName);
-            SettingAttribute att = prop.GetCustomAttribute<SettingAttribute>();
-            att.DefaultValue = defaultValue;
+            lock (changedDefaults)
+                changedDefaults[(prop.ReflectedType, prop.Name)] = defaultValue;
         }
 
         public virtual void Initialize() { }
