@@ -922,12 +922,17 @@ namespace Collectors
 
             int[] newHostIDs = trace.Route().Hosts().GetHostIDs();
             // Host IDs are sent only for a trace newer than the last one sent and only when the
-            // IDs changed, so older late traces cannot overwrite newer route data.
-            if (trace.GetTime() > _lastTraceUpdateTime && HostIdsChanged(newHostIDs))
+            // IDs changed, so older late traces cannot overwrite newer route data. Replies of
+            // several traces publish at once, so the check and the update share the coordinator
+            // lock.
+            lock (_coordinator)
             {
-                traceUpdateToDB.SetHostIDs(newHostIDs);
-                _previousTraceTargetHostIDs = traceUpdateToDB.D();
-                _lastTraceUpdateTime = trace.GetTime();
+                if (trace.GetTime() > _lastTraceUpdateTime && HostIdsChanged(newHostIDs))
+                {
+                    traceUpdateToDB.SetHostIDs(newHostIDs);
+                    _previousTraceTargetHostIDs = traceUpdateToDB.D();
+                    _lastTraceUpdateTime = trace.GetTime();
+                }
             }
             HopDataRecorded?.Invoke(traceUpdateToDB);
         }

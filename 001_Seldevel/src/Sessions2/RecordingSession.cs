@@ -189,6 +189,9 @@ namespace Sessions2
 
             using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
             {
+                // As for DynamicDns: with no session files, only the in-memory value changes.
+                if (files.Count == 0)
+                    return;
                 files.GetLatest().Run(SaveEnabled);
             }
             store.SetSessionFlag(ProfileName, value);
@@ -470,8 +473,8 @@ namespace Sessions2
             SchemaHelper.CheckSchemaVersion(file, version, MinimumSchemaVersion);
 
             // The two upgrade steps run in order. A failure in the first goes to the error handler
-            // of the open session with that name, if any, and is not rethrown. The version then
-            // stays below 1001, so the second step still runs.
+            // of the open session with that name, or is rethrown when no such session is open.
+            // Either way the second step does not run on the schema that was not upgraded.
             if (version < BaseSchemaVersion)
             {
                 try
@@ -496,8 +499,10 @@ namespace Sessions2
                 {
                     RecordingSession session;
                     SessionStore.GetSessions().TryGetValue(file.GetSessionKey(), out session);
-                    if (session != null)
-                        session.errorHandler?.Invoke(ex);
+                    if (session == null)
+                        throw;
+                    session.errorHandler?.Invoke(ex);
+                    return;
                 }
             }
 
@@ -855,7 +860,7 @@ namespace Sessions2
             var samples = new List<RouteSample>();
             var ranges = new List<(long, long)>();
 
-            if (!buckets.Samples().Any())
+            if (!buckets.Samples().Values().Any(s => s.GetId() > 0L))
             {
                 ranges.Add((fromId, toId));
             }
@@ -1117,9 +1122,10 @@ namespace Sessions2
                 if (route.Hosts().LastHopNumber != buffer.Length / 4)
                     invalidRouteIds.Add(routeId);
 
-                // BlockCopy counts bytes, not elements, so the whole blob fills the float array in
-                // hop order. For example, 12 bytes fill values[0..2].
-                Buffer.BlockCopy(buffer, 0, values, 0, buffer.Length);
+                // BlockCopy counts bytes, not elements, so the blob fills the float array in hop
+                // order. For example, 12 bytes fill values[0..2]. A longer blob fills every hop and
+                // the rest is dropped.
+                Buffer.BlockCopy(buffer, 0, values, 0, Math.Min(buffer.Length, values.Length * 4));
 
                 // A first value of FloatComparer.NoValue marks a gap row. It is never added to the
                 // result, and it flags the next kept sample as following a gap.
@@ -1154,10 +1160,18 @@ namespace Sessions2
 
             if (invalidRouteIds.Count > 0)
             {
-                // Route removal runs on a worker thread against the same connection the caller
-                // passed in, and it raises routeChanged. The caller's reader may already be closed
-                // when it runs.
-                Task.Run(() => SchemaHelper.RemoveRoutes(connection, invalidRouteIds.Distinct().ToList(), routeChanged));
+                // Route removal runs on a worker thread against a connection of its own to the
+                // caller's file, so the caller keeps sole use of its connection, and it raises
+                // routeChanged.
+                string path = connection.DataSource;
+                Task.Run(() =>
+                {
+                    using (SqliteConnection own = SessionStore.CreateConnection(path))
+                    {
+                        own.Open();
+                        SchemaHelper.RemoveRoutes(own, invalidRouteIds.Distinct().ToList(), routeChanged);
+                    }
+                });
             }
 
             return samples;
@@ -1245,21 +1259,21 @@ namespace Sessions2
             // duplicates are removed.
             samples.Sort((first, second) => first.GetTime().CompareTo(second.GetTime()));
 
-            HashSet<long> duplicates = null;
+            HashSet<RouteSample> duplicates = null;
             for (int i = samples.Count - 1; i >= 1; i--)
             {
-                // For each pair with equal times, the later sample's id is collected. Every sample
-                // with that id is then filtered out, so each time keeps one entry.
+                // For each pair with equal times, the later sample is collected and then filtered
+                // out, so each time keeps one entry, even when both copies carry the same id.
                 if (samples[i].GetTime() == samples[i - 1].GetTime())
                 {
                     if (duplicates == null)
-                        duplicates = new HashSet<long>();
-                    duplicates.Add(samples[i].GetId());
+                        duplicates = new HashSet<RouteSample>();
+                    duplicates.Add(samples[i]);
                 }
             }
 
             if (duplicates?.Any() ?? false)
-                samples = samples.Where(s => !duplicates.Contains(s.GetId())).ToList();
+                samples = samples.Where(s => !duplicates.Contains(s)).ToList();
 
             return samples;
         }
@@ -1825,7 +1839,7 @@ namespace Sessions2
                                 EnsureRouteSaved(route, ErrorMessages.RouteHopsContext());
                                 float[] values = new float[(int)route.Hosts().LastHopNumber];
                                 byte[] buffer = (byte[])reader.GetValue(2);
-                                Buffer.BlockCopy(buffer, 0, values, 0, buffer.Length);
+                                Buffer.BlockCopy(buffer, 0, values, 0, Math.Min(buffer.Length, values.Length * 4));
                                 // If the next sample is already a gap marker, no second marker is
                                 // written.
                                 if (values[0] == FloatComparer.NoValue)
@@ -2163,7 +2177,7 @@ namespace Sessions2
 
                     // Each completed file gets a new database with tables and indexes created
                     // before the backup overwrites it.
-                    SqliteConnection target = SessionStore.CreateConnection(path, false);
+                    using SqliteConnection target = SessionStore.CreateConnection(path, false);
                     target.Open();
                     SchemaHelper.CreateTables(target);
                     SchemaHelper.EnsureIndexes(target);
@@ -2179,11 +2193,13 @@ namespace Sessions2
                     file.RunExclusive(conn =>
                     {
                         // A page count of -1 copies the whole database in a single step. Anything
-                        // other than SQLITE_DONE is treated as a failure.
+                        // other than SQLITE_DONE is treated as a failure, after the backup is
+                        // finished.
                         sqlite3_backup backup = raw.sqlite3_backup_init(target.Handle, ErrorMessages.MainDatabase(), conn.Handle, ErrorMessages.MainDatabase());
-                        if (raw.sqlite3_backup_step(backup, -1) != raw.SQLITE_DONE)
-                            throw new Exception(ErrorMessages.BackupFailed());
+                        int result = raw.sqlite3_backup_step(backup, -1);
                         raw.sqlite3_backup_finish(backup);
+                        if (result != raw.SQLITE_DONE)
+                            throw new Exception(ErrorMessages.BackupFailed());
                     });
                     copies.Add(copy);
                 }

@@ -304,8 +304,7 @@ namespace Sessions2
                 db.TimeoutTicks = testHandle;
 
                 // The session is registered before its record is saved, so that lookups during the
-                // save can already find it. Any exception returns null and does not remove the
-                // entry.
+                // save can already find it. Any exception returns null and removes the entry.
                 GetSessions().AddOrUpdate(guid, db, (s, d) => db);
 
                 db.SetSessionId(Orm.SaveSessionRecord(db));
@@ -322,6 +321,7 @@ namespace Sessions2
             }catch(Exception e)
             {
                 Trace.WriteLine(e);
+                GetSessions().TryRemove(guid, out _);
                 return null;
             }
         }
@@ -729,7 +729,7 @@ namespace Sessions2
             foreach (var info in files)
             {
                 if (info.Name.Equals(Sessions.SessionStore.DatabaseFileName))
-                    File.Move(Path.Combine(DataFolder, Sessions.SessionStore.DatabaseFileName), Path.Combine(GetCorruptDirectory(), Sessions.SessionStore.DatabaseFileName));
+                    File.Move(Path.Combine(DataFolder, Sessions.SessionStore.DatabaseFileName), Path.Combine(GetCorruptDirectory(), Sessions.SessionStore.DatabaseFileName), true);
                 else
                     File.Delete(info.FullName);
             }
@@ -806,7 +806,7 @@ namespace Sessions2
 
         public void BackupSession(string modifiedDataSamplePath, out string identity, out string caseName, out DateTimeRange range)
         {
-            var source = new SqliteConnection(new SqliteConnectionStringBuilder()
+            using var source = new SqliteConnection(new SqliteConnectionStringBuilder()
             {
                 DataSource = modifiedDataSamplePath
             }.ConnectionString);
@@ -903,12 +903,15 @@ namespace Sessions2
             }
             catch (Exception z)
             {
+                // Without a saved session row the copy would point at a wrong session, so the
+                // backup stops here.
                 onError?.Invoke(z);
+                throw;
             }
 
             // The copy goes into a shared-cache in-memory database named after the source file.
             // The source is never changed beyond the prepare statement.
-            var target = new SqliteConnection(new SqliteConnectionStringBuilder()
+            using var target = new SqliteConnection(new SqliteConnectionStringBuilder()
             {
                 DataSource = ErrorMessages.MemoryDatabasePrefix + Path.GetFileName(modifiedDataSamplePath),
                 Mode = SqliteOpenMode.Memory,
@@ -918,12 +921,13 @@ namespace Sessions2
 
             var backup = raw.sqlite3_backup_init(target.Handle, ErrorMessages.MainSchemaName, source.Handle, ErrorMessages.MainSchemaName);
             // A step of -1 copies all pages in one call, so any result other than done is a
-            // failure.
-            if (raw.sqlite3_backup_step(backup, -1) != raw.SQLITE_DONE)
+            // failure. The backup is finished either way.
+            int result = raw.sqlite3_backup_step(backup, -1);
+            raw.sqlite3_backup_finish(backup);
+            if (result != raw.SQLITE_DONE)
             {
                 throw new Exception(ErrorMessages.BackupFailed());
             }
-            raw.sqlite3_backup_finish(backup);
 
             // Session ids and the snapshot key are rewritten in one transaction, so the copy never
             // points at the old session only in part.
@@ -966,9 +970,10 @@ namespace Sessions2
                 GetSessions().TryGetValue(sessionKey, out session);
 
                 // No usable file covers this time. A suspended session first gets its pending
-                // entry stored, and then the lookup runs again. Otherwise a new file is created,
-                // unless the session's current file is expired, in which case the monitor is asked
-                // to provide one for the range.
+                // entry stored, and then the lookup runs again; if storing fails, the session stays
+                // suspended and a new file is created as for any other session. Otherwise a new
+                // file is created, unless the session's current file is expired, in which case the
+                // monitor is asked to provide one for the range.
                 if (file == null || file.IsExpired())
                 {
                     if (lockRead.GetLatest()?.IsExpired() != true)
@@ -976,7 +981,8 @@ namespace Sessions2
                         if (session != null && session.IsSuspended())
                         {
                             StorePendingSqliteEntry(sessionKey, session.Summary, session);
-                            return GetSnapshotAt(sessionKey, ticks);
+                            if (!session.IsSuspended())
+                                return GetSnapshotAt(sessionKey, ticks);
                         }
                         file = Orm.CreateSession(sessionKey, BucketTime.FromStamp(ticks), false);
                         if (session != null)
@@ -1107,6 +1113,10 @@ namespace Sessions2
                 {
                     pendingList.Clear();
                     onError.Invoke(e);
+                    // A store disposed during the batch ends the thread here too, since nothing
+                    // sets the event again.
+                    if(m_sqliteBgThreadCancellationTokenSource.IsCancellationRequested)
+                        break;
                 }
             }
         }
