@@ -145,6 +145,40 @@ namespace Seldevel.Tests
         }
 
         [Fact]
+        public void DockIconVisibleMeansTheRegularPolicy()
+        {
+            AppFixture.OnMain(() => { AppDelegate.SetDockIconVisible(false); return 0; });
+            Assert.Equal(NSApplicationActivationPolicy.Prohibited, NSApplication.SharedApplication.ActivationPolicy);
+            AppFixture.OnMain(() => { AppDelegate.SetDockIconVisible(true); return 0; });
+            Assert.Equal(NSApplicationActivationPolicy.Regular, NSApplication.SharedApplication.ActivationPolicy);
+            Assert.True(AppDelegate.IsDockIconVisible());
+        }
+
+        [Fact]
+        public void WelcomeDialogWaitsOnlyForAPositiveDelay()
+        {
+            var settings = AppDelegate.H();
+            int delay = settings.ShowWelcomeScreen;
+            try
+            {
+                settings.ShowWelcomeScreen = 0;
+                var welcome = AppFixture.OnMain(() => new WelcomeCountdownWindow(true));
+                AppFixture.OnMain(() => { welcome.Show(); welcome.Close(); return 0; });
+                Assert.True(welcome.BEJ.Task.IsCompleted);
+
+                settings.ShowWelcomeScreen = 60;
+                var waiting = AppFixture.OnMain(() => new WelcomeCountdownWindow(true));
+                AppFixture.OnMain(() => { waiting.Show(); waiting.Close(); return 0; });
+                Assert.False(waiting.BEJ.Task.IsCompleted);
+                AppFixture.OnMain(() => { waiting.ForceClose(); return 0; });
+            }
+            finally
+            {
+                settings.ShowWelcomeScreen = delay;
+            }
+        }
+
+        [Fact]
         public void WorkspaceKeepsTheTraceWindowsSession()
         {
             hb window = Trace("127.0.0.2");

@@ -194,16 +194,17 @@ namespace Dialogs
             messageView.BackgroundColor = NSColor.Clear;
             messageView.AutoresizingMask = NSViewResizingMask.WidthSizable;
             messageView.Value = message;
-            messageView.SizeToFit();
-            // The inset is set after SizeToFit, so the measured height does not include the
-            // 20-point padding.
+            // The inset is set before SizeToFit, so the measured height includes the 20-point
+            // padding.
             messageView.TextContainerInset = new CGSize(20f, 20f);
+            messageView.SizeToFit();
             nfloat requiredHeight = messageView.Frame.Height + buttonList.First().Frame.Bottom;
-            // The window only grows to fit the text; it never shrinks below its first size.
+            // The window only grows to fit the text; it never shrinks below its first size. The
+            // frame adds the title bar to the content height.
             if (requiredHeight > window.ContentView.Bounds.Height)
             {
                 CGRect frame = window.Frame;
-                frame.Height = requiredHeight;
+                frame.Height = requiredHeight + window.Frame.Height - window.ContentView.Bounds.Height;
                 window.SetFrame(frame, true);
             }
             window.ContentView.AddSubview(messageView);

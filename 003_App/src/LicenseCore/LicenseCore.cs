@@ -192,14 +192,14 @@ namespace ModalWindows {
         public WelcomeCountdownWindow(bool countdown, bool alternate = false)
             : base(StringTable.iS(), false, alternate ? StringTable.@is() : StringTable.Bu())
         {
-            countdownActive = countdown;
+            // With no positive delay there is no countdown, so nothing holds off closing.
+            countdownActive = countdown && WelcomeDelaySeconds > 0;
             ((NSWindow)GetWindow()).DidResignKey += OnDidResignKey;
             GetWindow().LiteHtmlView.CustomTagViewHasSetup += OnCustomTagViewSetup;
             // The registered callback stops the countdown early; after that the button shows its
             // plain title and closing is allowed again.
             GetWindow().A(new Ge.pb(StopCountdown));
-            // With no positive delay no timer is created, yet countdownActive can still be true;
-            // CanClose then keeps blocking a normal close.
+            // With no positive delay no timer is created.
             if (countdown && WelcomeDelaySeconds > 0)
             {
                 // The timer ticks every 100 ms so that the rounded seconds on the button change

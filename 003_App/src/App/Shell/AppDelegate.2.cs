@@ -106,9 +106,12 @@ namespace App.Shell
 				{
 					stream = new MemoryStream();
 				}
-				ImageExport.RenderImage(source, stream);
-				stream.Flush();
-				stream.Dispose();
+				// The stream is closed even when rendering throws, so the file is not left open.
+				using (stream)
+				{
+					ImageExport.RenderImage(source, stream);
+					stream.Flush();
+				}
 				// Clipboard export keeps the image in memory and puts the PNG bytes on the general
 				// pasteboard, replacing its contents.
 				if (!saveToFile)

@@ -147,12 +147,12 @@ namespace App.Shell
         }
 
         /// <summary>
-        /// Despite its name, this only sets dock icon visibility to false, on the main thread.
+        /// Despite its name, this only sets dock icon visibility to true, on the main thread.
         /// </summary>
         private void RefreshMenuOnMainThread()
         {
             BeginInvokeOnMainThread(
-                () => SetDockIconVisible(false)
+                () => SetDockIconVisible(true)
             );
         }
 
@@ -227,12 +227,12 @@ namespace App.Shell
         }
 
         /// <summary>
-        /// Hiding the dock icon goes through SetDockIconVisible, which can call back into this
+        /// Showing the dock icon goes through SetDockIconVisible, which can call back into this
         /// method. The recursion stops because the policy already matches on the second call.
         /// </summary>
         public static void ShowAllWindows()
         {
-            SetDockIconVisible(false);
+            SetDockIconVisible(true);
             NSApplication.SharedApplication.ActivateIgnoringOtherApps(true);
             var traceWindows = F();
             foreach (var traceWindow in traceWindows)
@@ -258,21 +258,18 @@ namespace App.Shell
 
         public static bool IsDockIconVisible()
         {
-            // Note that this returns true when the policy is Prohibited, so "visible" here means
-            // that Prohibited state. SetDockIconVisible and ToggleActivationPolicy rely on this
-            // same meaning.
-            return NSApplication.SharedApplication.ActivationPolicy == NSApplicationActivationPolicy.Prohibited;
+            return NSApplication.SharedApplication.ActivationPolicy == NSApplicationActivationPolicy.Regular;
         }
 
         public static void SetDockIconVisible(bool value)
         {
             // Acts only when the state differs. It then flips the policy to the opposite of the
-            // current one, and brings every window forward whenever the result reports "not
-            // visible".
+            // current one, and brings every window forward whenever the result reports
+            // "visible".
             if (IsDockIconVisible() != value)
             {
-                NSApplication.SharedApplication.ActivationPolicy = IsDockIconVisible() ? NSApplicationActivationPolicy.Regular : NSApplicationActivationPolicy.Prohibited;
-                if (!IsDockIconVisible())
+                NSApplication.SharedApplication.ActivationPolicy = IsDockIconVisible() ? NSApplicationActivationPolicy.Prohibited : NSApplicationActivationPolicy.Regular;
+                if (IsDockIconVisible())
                 {
                     ShowAllWindows();
                 }
@@ -485,9 +482,18 @@ namespace App.Shell
                 // comes back with none.
                 if (sessionIds.Length > 0)
                 {
+                    // A session that cannot be restored is reported; the others are still
+                    // restored.
                     foreach (var sessionId in sessionIds)
                     {
-                        OpenTraceWindow(sessionId);
+                        try
+                        {
+                            OpenTraceWindow(sessionId);
+                        }
+                        catch (Exception ex)
+                        {
+                            ErrorReporter.b().b(ex);
+                        }
                     }
                 }
                 else
@@ -847,7 +853,7 @@ namespace App.Shell
                         throw new Exception(StringTable.T());
                     }
 
-                    var collector = B().GetCollectorByID(collectId);
+                    var collector = B().GetCollectorByID(collectId) ?? throw new Exception(StringTable.T());
                     tw.B(collector);
 
                     if (collector.HubSentinelID >= 0)
@@ -1051,9 +1057,18 @@ namespace App.Shell
                 var sessions = B().GetCollectorSessionData();
                 if (sessions.Any())
                 {
+                    // A session that cannot be restored is reported; the others are still
+                    // restored.
                     foreach (var session in sessions)
                     {
-                        OpenTraceWindow(session.SessionID, null, true);
+                        try
+                        {
+                            OpenTraceWindow(session.SessionID, null, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            ErrorReporter.b().b(ex);
+                        }
                     }
                 }
                 else
