@@ -215,6 +215,19 @@ namespace Seldevel.Tests
                 AuthenticateResult bad = await authenticate("share/guess");
                 Assert.False(bad.Succeeded);
                 Assert.NotNull(bad.Failure);
+
+                // Under the auth API the middleware passes the visitor on as the request's user.
+                using (IServiceScope scope = services.CreateScope())
+                {
+                    var http = new DefaultHttpContext { RequestServices = scope.ServiceProvider };
+                    http.Request.Path = Seldevel.WebInterface.Utils.Constants.AUTHAPIROUTEPREFIX + "/user";
+                    http.Request.Headers.Cookie = "LiveView=share/secret";
+                    scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = http;
+                    ClaimsPrincipal seen = null;
+                    var middleware = new CustomAuthorizationMiddleware(c => { seen = c.User; return Task.CompletedTask; }, services.GetRequiredService<IAuthorizationPolicyProvider>());
+                    await middleware.InvokeAsync(http, scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Authorization.Policy.IPolicyEvaluator>());
+                    Assert.Equal(Startup.LiveViewScheme, seen?.Identity.AuthenticationType);
+                }
             }
         }
 
@@ -263,7 +276,16 @@ namespace Seldevel.Tests
                 var screens = new ScreenManager(site.Connection, site.Storage, new ExceptionHandlerService(site.Errors.Add), null);
                 JObject grid = await new GridJsonBuilder(screens).BuildGridDataAsync(screens.CreateSummaryScreen(collector.SessionID), null, new DefaultHttpContext().Request);
                 Assert.Single(grid.Properties());
+
                 Assert.Empty(site.Errors);
+
+                // With neither a route nor a group, a changed interval (its query key is hidden text
+                // too) has nothing to apply to, and the all-targets summary is looked up; its ID's
+                // prefix is hidden text (StringPool.GetString22), so the lookup stops there.
+                var request = new DefaultHttpContext().Request;
+                request.QueryString = new QueryString("?=5");
+                Exception stop = await Assert.ThrowsAnyAsync<Exception>(() => new GridJsonBuilder(screens).BuildGridDataAsync(null, null, request));
+                Assert.Equal("TargetNotFoundException", stop.GetType().Name);
             }
         }
 

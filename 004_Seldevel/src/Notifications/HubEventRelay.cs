@@ -293,17 +293,19 @@ namespace Notifications
 
         public void Dispose()
         {
-            // The summary is looked up again instead of using item.Value.Summary; if it can no
-            // longer be found, its callback stays attached.
+            // The summary is looked up again; if it can no longer be found, the one the
+            // subscription holds has its callback detached.
             foreach (KeyValuePair<string, SummarySubscription> item in subscriptions)
             {
                 string d = IdEncoder.A(item.Key.Remove(0, 4));
-                ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d);
+                ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d) ?? item.Value.Summary;
                 if (summary != null)
                 {
                     summary.TraceHopEvent -= item.Value.Subscription;
                 }
             }
+            foreach (ISummary cached in SummaryCache.Values)
+                cached.SummaryChanged -= NotifySummaryChanged;
             SummaryCache.Clear();
             subscriptions.Clear();
             hubContext = null;

@@ -108,9 +108,9 @@ namespace Seldevel.WebInterface
                 if (!IsRunning)
                     return;
 
-                // Unlike RestartIsNeeded, _webHost is dereferenced without a null check here; it
-                // relies on _isRunning being true only while _webHost is set or being built.
-                var serverSrttingsProvider = _webHost.Services.GetService<Services.WebServerSettingsProvider>();
+                // _isRunning is already true while Start builds the host, so _webHost may still be
+                // null; then, as in RestartIsNeeded, there is no provider to update.
+                var serverSrttingsProvider = _webHost?.Services?.GetService<Services.WebServerSettingsProvider>();
                 if (serverSrttingsProvider == null)
                     return;
 
@@ -137,7 +137,8 @@ namespace Seldevel.WebInterface
 
         /// <summary>
         /// _isRunning is set before the slow build so that a second concurrent Start throws instead
-        /// of creating a second host. Any failure below resets the flag, so Start may be retried.
+        /// of creating a second host. Any failure below disposes a host it built and resets the flag,
+        /// so Start may be retried.
         /// </summary>
         public static async Task Start(Controller.ServerConnection serverConnection, Settings.SettingStorage settingStorage, Services.CanvasCreationDelegate canvasCreationDelegate, string staticResourceDirectory, string dataFolder, Action<Exception> exHandler, bool isService)
         {
@@ -241,6 +242,8 @@ namespace Seldevel.WebInterface
             {
                 lock (_syncRoot)
                 {
+                    _webHost?.Dispose();
+                    _webHost = null;
                     _isRunning = false;
                 }
 

@@ -13,7 +13,7 @@ namespace App.Web.Dashboard
         {
             X509Store store = new X509Store(storeName, storeLocation);
             store.Open(OpenFlags.ReadWrite);
-            store.Add(new X509Certificate2(certPath, certPassword));
+            store.Add(new X509Certificate2(certPath, certPassword, X509KeyStorageFlags.PersistKeySet | (storeLocation == StoreLocation.LocalMachine ? X509KeyStorageFlags.MachineKeySet : X509KeyStorageFlags.UserKeySet)));
             store.Close();
         }
     }

@@ -465,7 +465,7 @@ namespace App.Web.Dashboard
                     }
                     else
                     {
-                        source!.Schedule.SetInterval(TimeSpan.FromMinutes(interval));
+                        source?.Schedule.SetInterval(TimeSpan.FromMinutes(interval));
                     }
                 }
             }

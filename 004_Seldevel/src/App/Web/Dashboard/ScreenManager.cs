@@ -204,6 +204,8 @@ namespace App.Web.Dashboard
                 foreach (ISummaryDetails details in list.Where(sd => !this.summaries.ContainsKey(sd.UniqueID)))
                 {
                     ISummary summary = this.PingServer.FindSummaryByUniqueID(details.UniqueID);
+                    if (summary == null)
+                        continue;
                     summary.SummaryRenamed += this.NotifyPageUpdate;
                     this.summaries[details.UniqueID] = summary;
                 }
@@ -460,6 +462,10 @@ namespace App.Web.Dashboard
             // Only the part before the first underscore is used to resolve the session.
             string collectorIDBySessionID = this.PingServer.GetCollectorIDBySessionID(collectorId.Split(new char[] { '_' }).First<string>());
             ICollector collector = await this.PingServer.GetCollectorByIDAsync(collectorIDBySessionID);
+            if (collector == null)
+            {
+                throw new Exception(StringPool.GetString17() + collectorId + StringPool.GetString18());
+            }
             IDateTimeRange dataTemporals = collector.GetDataTemporals();
             DateTime start = dataTemporals.Start;
             if ((dataTemporals.End - dataTemporals.Start).TotalDays > 7.0)
@@ -479,7 +485,7 @@ namespace App.Web.Dashboard
         /// </summary>
         public MemoryStream RenderPngImage(string summaryID, double width, double height, DateTime startTime, DateTime endTime)
         {
-            if (this.canvasCreationHolder.CanvasCreation == null)
+            if (this.canvasCreationHolder?.CanvasCreation == null)
             {
                 throw new Exception(StringPool.GetString26());
             }

@@ -50,6 +50,7 @@ namespace Seldevel.WebInterface.Identity
          return new UserDTO
          {
             Id = await _userManager.GetUserIdAsync(user),
+            Name = user.UserName,
             EmailAddress = user.Email,
             Roles = (await GetClaimsForUser(user)).Select(c => c.StorageString).ToArray(),
             IsRoot = user.IsRoot
@@ -71,13 +72,21 @@ namespace Seldevel.WebInterface.Identity
          });
 
 
-         // Users are converted concurrently; each conversion still queries the claims of one user.
-         return await Task.WhenAll(users.Select(async u => await ConvertApplicationUserToDTO(u)));
+         // Users are converted one after another; each conversion queries the claims of one user
+         // on the same store, which allows one query at a time.
+         var dtos = new UserDTO[users.Count];
+         for (int i = 0; i < users.Count; i++)
+            dtos[i] = await ConvertApplicationUserToDTO(users[i]);
+         return dtos;
       }
 
       public async Task<UserDTO> GetUser(string id)
       {
          var user = await _userManager.FindByIdAsync(id);
+         if (user == null)
+         {
+            throw new LinkNotFoundException($"Could not find user {id}");
+         }
 
          return await ConvertApplicationUserToDTO(user);
       }
@@ -188,7 +197,11 @@ namespace Seldevel.WebInterface.Identity
             throw new LinkNotFoundException($"Could not find user {id}");
          }
 
-         await _userManager.DeleteAsync(user);
+         IdentityResult result = await _userManager.DeleteAsync(user);
+         if (!result.Succeeded)
+         {
+            throw new Exception(result.Errors.First().Description);
+         }
 
          // The notification is sent after deletion using the in-memory object, which still holds
          // the user name.

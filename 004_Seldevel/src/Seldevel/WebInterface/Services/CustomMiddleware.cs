@@ -59,6 +59,13 @@ namespace Seldevel.WebInterface.Services
                     }
                 }
                 httpContext.User = authenticateResult.Principal;
+                // The signed-in caller must still meet the default policy; one who does not is
+                // forbidden in the same way.
+                if (!(await policyEvaluator.AuthorizeAsync(_authorizationPolicy, authenticateResult, httpContext, null)).Succeeded)
+                {
+                    await httpContext.ForbidAsync();
+                    return;
+                }
             }
 
             await _next(httpContext);
