@@ -276,7 +276,6 @@ namespace Seldevel.Tests
                 var screens = new ScreenManager(site.Connection, site.Storage, new ExceptionHandlerService(site.Errors.Add), null);
                 JObject grid = await new GridJsonBuilder(screens).BuildGridDataAsync(screens.CreateSummaryScreen(collector.SessionID), null, new DefaultHttpContext().Request);
                 Assert.Single(grid.Properties());
-
                 Assert.Empty(site.Errors);
 
                 // With neither a route nor a group, a changed interval (its query key is hidden text
