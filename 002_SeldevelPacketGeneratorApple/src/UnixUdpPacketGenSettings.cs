@@ -7,10 +7,10 @@ namespace Seldevel.PacketGenerator.Apple
         /// <summary>
         /// Start and end are set independently; with these defaults they lie 191 apart.
         /// </summary>
-        [Setting((ushort)33434, default(Common.ProductOS), true)]
+        [Setting((ushort)33434)]
         public ushort TargetPortStart { get; set; }
 
-        [Setting((ushort)33625, default(Common.ProductOS), true)]
+        [Setting((ushort)33625)]
         public ushort TargetPortEnd { get; set; }
     }
 }
