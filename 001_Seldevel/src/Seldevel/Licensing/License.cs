@@ -74,7 +74,7 @@ namespace Seldevel.Licensing
         public bool IsSidekickMode() => Status == LicenseStatusMode.Sidekick;
 
         /// <summary>
-        /// The engine's own condition for cloud provisioning (CloudConnectService.3.cs).
+        /// The engine's own condition for cloud provisioning (CloudConnectService.Sentinels.cs).
         /// </summary>
         public bool IsCloudConnectEnabled() => Entitled && IsOK;
 
