@@ -131,7 +131,7 @@ namespace CloudSessions
 		public async Task<ClientSentinelInfo> CreateSentinel(string sentinelName)
 		{
 			// Add new Sentinel
-			// Not connected: throw as the sibling methods do instead of awaiting a null task (issue 9's slip).
+			// Not connected: throw as the sibling methods do instead of awaiting a null task.
 			var magnetoClient = _magnetoClient?.MagnetoClient ?? throw new Exception (ErrorMessages.MagnetoClientUnavailable);
 			var chsi = await magnetoClient.CreateSentinel(sentinelName);
 			var csi = ClientSentinelInfo.FromSentinelInfo(chsi);

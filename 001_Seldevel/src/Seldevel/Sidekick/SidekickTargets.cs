@@ -23,8 +23,8 @@ namespace Seldevel.Sidekick
 	}
 
 	/// <summary>
-	/// The targets a resolver uses when it is given none. The first commit holds no default
-	/// definitions, so the list is empty.
+	/// The targets a resolver uses when it is given none. There are no default definitions, so
+	/// the list is empty.
 	/// </summary>
 	public static class SidekickTargets
 	{

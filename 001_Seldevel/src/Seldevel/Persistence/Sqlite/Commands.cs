@@ -9,8 +9,8 @@ namespace Seldevel.Persistence.Sqlite
 	// session schema's own table and column names (RecordingSession.TableColumns and
 	// TableDefinitions) where the code names every part they need; samples are read and written in
 	// the column order of their table, as RecordingSession.ReadSamples reads them. The statements of
-	// the other commands are among the hidden texts and not in the first commit, so their text is
-	// empty and running them changes and reads nothing.
+	// the other commands are among the hidden texts and not written here, so their text is empty
+	// and running them changes and reads nothing.
 
 	/// <summary>
 	/// The sample rows of a session from one id to another, in id order, at most Limit of them.
