@@ -237,7 +237,7 @@ namespace CloudSessions {
         /// Hands the ticket to the client that sends it (SendSupportTicketEvent).
         /// </summary>
         public void SendSupportTicket(string name, string email, string problemStatement, string webClientLog) {
-            changeSet?.Invoke(new SendSupportTicketArgs { Name = name, Email = email, ProblemStatement = problemStatement, WebClientLog = webClientLog });
+            sendSupportTicket?.Invoke(new SendSupportTicketArgs { Name = name, Email = email, ProblemStatement = problemStatement, WebClientLog = webClientLog });
         }
 
         #endregion

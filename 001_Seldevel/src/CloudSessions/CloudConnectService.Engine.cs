@@ -75,7 +75,7 @@ namespace CloudSessions {
         }
 
         internal void OnCollectorStatus(ICollectorStatusEventArgs args) {
-            settingChanged?.Invoke(args);
+            collectionStatus?.Invoke(args);
         }
 
         internal ServerConfiguration GetServerConfiguration(string configID) {
@@ -198,7 +198,7 @@ namespace CloudSessions {
             entryAdded?.Invoke(record);
             OnCollectorStatus(new CollectorStatusEventArgs { CollectorID = record.CollectorID, Action = CollectorAction.Initialized, NewStatus = record.GetStatus() });
             if (record.HasBeenPersisted())
-                syncCompleted?.Invoke(new SessionPersistenceUpdateArgs { UpdateType = SessionPersistenceUpdateType.Added, SessionID = record.SessionID });
+                sessionPersistenceUpdated?.Invoke(new SessionPersistenceUpdateArgs { UpdateType = SessionPersistenceUpdateType.Added, SessionID = record.SessionID });
             if (autoStart)
                 record.Start();
             return record;
@@ -235,7 +235,7 @@ namespace CloudSessions {
         /// </summary>
         private void Aggregate(CollectorRecord record) {
             aggregationProcess = new ProgressInfo(record.CollectorID);
-            licenseSink?.Invoke(new AggregationProcessState { Started = true });
+            aggregationProcessStateChanged?.Invoke(new AggregationProcessState { Started = true });
             try {
                 record.ProcessSampleSetAggregation(aggregationProcess);
             }
@@ -244,7 +244,7 @@ namespace CloudSessions {
             }
             finally {
                 aggregationProcess = null;
-                licenseSink?.Invoke(new AggregationProcessState { Started = false });
+                aggregationProcessStateChanged?.Invoke(new AggregationProcessState { Started = false });
             }
         }
 
@@ -338,7 +338,7 @@ namespace CloudSessions {
             if (collectorID != null)
                 CloseCollector(collectorID);
             string result = persistenceContext != null ? persistenceContext.ForgetSession(sessionID) : sessionID;
-            syncCompleted?.Invoke(new SessionPersistenceUpdateArgs { UpdateType = SessionPersistenceUpdateType.Deleted, SessionID = sessionID });
+            sessionPersistenceUpdated?.Invoke(new SessionPersistenceUpdateArgs { UpdateType = SessionPersistenceUpdateType.Deleted, SessionID = sessionID });
             return result;
         }
 

@@ -17,9 +17,9 @@ namespace CloudSessions {
         public event Events.CloudConnectConfigUpdateHandler CloudConnectConfigChangedEvent { add { Subscribe(ref cloudConnectConfigUpdate, value); } remove { Unsubscribe(ref cloudConnectConfigUpdate, value); } }
         public event Events.CloudConnectMessageHandler CloudConnectMessageEvent { add { Subscribe(ref cloudConnectMessage, value); } remove { Unsubscribe(ref cloudConnectMessage, value); } }
         public event Events.CloudConnectStatusBarHandler CloudConnectStatusBarEvent { add { Subscribe(ref cloudConnectStatusBar, value); } remove { Unsubscribe(ref cloudConnectStatusBar, value); } }
-        public event Events.ChangeSetHandler SendSupportTicketEvent { add { Subscribe(ref changeSet, value); } remove { Unsubscribe(ref changeSet, value); } }
+        public event Events.ChangeSetHandler SendSupportTicketEvent { add { Subscribe(ref sendSupportTicket, value); } remove { Unsubscribe(ref sendSupportTicket, value); } }
         public event Events.CloudConnectAccountUpdatedHandler CloudConnectAccountUpdated { add { Subscribe(ref cloudConnectAccountUpdated, value); } remove { Unsubscribe(ref cloudConnectAccountUpdated, value); } }
-        public event Events.AggregationStateHandler AggregationProcessStateChanged { add { Subscribe(ref licenseSink, value); } remove { Unsubscribe(ref licenseSink, value); } }
+        public event Events.AggregationStateHandler AggregationProcessStateChanged { add { Subscribe(ref aggregationProcessStateChanged, value); } remove { Unsubscribe(ref aggregationProcessStateChanged, value); } }
 
         private static void Subscribe<T>(ref T field, T value) where T : Delegate {
             T current = field;

@@ -48,7 +48,7 @@ namespace CloudSessions {
             }
             SettingsBase.DeserializeInto(settings.Serialize(false), configuration);
             Core.SaveServerSettings(server);
-            hubConnected?.Invoke(new SettingsChangedArgs { ConfigID = configuration.ID });
+            settingsChanged?.Invoke(new SettingsChangedArgs { ConfigID = configuration.ID });
         }
 
         public IBaseConfiguration[] GetConfigurations() {

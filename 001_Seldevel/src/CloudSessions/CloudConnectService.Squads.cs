@@ -102,8 +102,8 @@ namespace CloudSessions {
             ServerSettings settings = Core.GetServerSettings();
             settings.LastSquadGuid = squad.Guid.ToString();
             Core.SaveServerSettings(settings);
-            syncStarted?.Invoke();
-            pageLoaded?.Invoke(squad);
+            squadListUpdated?.Invoke();
+            squadStartedRunning?.Invoke(squad);
         }
 
         public void RenameSquad(string description) {
@@ -119,7 +119,7 @@ namespace CloudSessions {
         private void Rename(ISquad squad, string description) {
             squad.Description = description;
             Cleaner?.SaveSquad(squad);
-            syncStarted?.Invoke();
+            squadListUpdated?.Invoke();
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace CloudSessions {
                 return;
             squad.IsCurrentlyRunning = false;
             cleaner?.SaveSquad(squad);
-            syncStarted?.Invoke();
+            squadListUpdated?.Invoke();
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace CloudSessions {
                 cleaner.DeleteSquadSessions(squad.DbID);
                 cleaner.DeleteSquad(squad.DbID);
             }
-            syncStarted?.Invoke();
+            squadListUpdated?.Invoke();
         }
 
         #endregion
@@ -242,7 +242,7 @@ namespace CloudSessions {
             lock (squadSync)
                 Summaries.Add(summary);
             SaveSummary(summary);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
             return summary;
         }
 
@@ -281,7 +281,7 @@ namespace CloudSessions {
 
         public void RenameSummary(string summaryName, string summaryUniqueID) {
             (FindSummaryByUniqueID(summaryUniqueID) ?? throw new KeyNotFoundException(summaryUniqueID)).SetName(summaryName);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace CloudSessions {
                 Summaries.Remove(summary);
             }
             Delete(summary);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
         }
 
         public void DeleteAllSummaries() {
@@ -307,7 +307,7 @@ namespace CloudSessions {
             }
             foreach (SessionSummary summary in summaries)
                 Delete(summary);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
         }
 
         private void Delete(SessionSummary summary) {

@@ -103,7 +103,7 @@ namespace CloudSessions {
         /// reference read is atomic, so copying this field into a local before invoking gives a
         /// complete list that later subscriptions cannot alter.
         /// </summary>
-        private Events.ChangeRecordHandler stateChanged;
+        private Events.ChangeRecordHandler versionUpdate;
         /// <summary>
         /// Every public event below repeats this accessor pattern with its own delegate type and
         /// backing field. Keep them alike so all events behave the same under concurrent
@@ -115,7 +115,7 @@ namespace CloudSessions {
     // CompareExchange stores it only if the field still holds the list this pass started from. If
     // another thread swapped in a different list first, CompareExchange returns that list and the
     // loop retries with it, so neither thread's handler is lost.
-    Events.ChangeRecordHandler current = stateChanged;
+    Events.ChangeRecordHandler current = versionUpdate;
     Events.ChangeRecordHandler previous;
     do {
         previous = current;
@@ -126,11 +126,11 @@ namespace CloudSessions {
         // The exchange took effect exactly when the returned value equals the snapshot. Every
         // failed pass means some other add or remove succeeded, so the loop keeps making progress
         // under contention.
-        current = Interlocked.CompareExchange(ref stateChanged, next, previous);
+        current = Interlocked.CompareExchange(ref versionUpdate, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.ChangeRecordHandler current = stateChanged;
+    Events.ChangeRecordHandler current = versionUpdate;
     Events.ChangeRecordHandler previous;
     do {
         previous = current;
@@ -139,70 +139,70 @@ namespace CloudSessions {
         // nothing. Removing the only handler yields null, so the field can be null again after
         // subscribers leave.
         Events.ChangeRecordHandler next = (Events.ChangeRecordHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref stateChanged, next, previous);
+        current = Interlocked.CompareExchange(ref versionUpdate, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SampleRecordHandler connectionOpened;
+        private Events.SampleRecordHandler cloudConnectDeactivated;
         public event Events.SampleRecordHandler CloudConnectDeactivated {
             add {
-    Events.SampleRecordHandler current = connectionOpened;
+    Events.SampleRecordHandler current = cloudConnectDeactivated;
     Events.SampleRecordHandler previous;
     do {
         previous = current;
         Events.SampleRecordHandler next = (Events.SampleRecordHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref connectionOpened, next, previous);
+        current = Interlocked.CompareExchange(ref cloudConnectDeactivated, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SampleRecordHandler current = connectionOpened;
+    Events.SampleRecordHandler current = cloudConnectDeactivated;
     Events.SampleRecordHandler previous;
     do {
         previous = current;
         Events.SampleRecordHandler next = (Events.SampleRecordHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref connectionOpened, next, previous);
+        current = Interlocked.CompareExchange(ref cloudConnectDeactivated, next, previous);
     } while (current != previous);
 }
         }
-        private Events.DataRecordHandler connectionClosed;
+        private Events.DataRecordHandler sidekickDiscoveryProgressUpdate;
         public event Events.DataRecordHandler SidekickDiscoveryProgressUpdateEvent {
             add {
-    Events.DataRecordHandler current = connectionClosed;
+    Events.DataRecordHandler current = sidekickDiscoveryProgressUpdate;
     Events.DataRecordHandler previous;
     do {
         previous = current;
         Events.DataRecordHandler next = (Events.DataRecordHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref connectionClosed, next, previous);
+        current = Interlocked.CompareExchange(ref sidekickDiscoveryProgressUpdate, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.DataRecordHandler current = connectionClosed;
+    Events.DataRecordHandler current = sidekickDiscoveryProgressUpdate;
     Events.DataRecordHandler previous;
     do {
         previous = current;
         Events.DataRecordHandler next = (Events.DataRecordHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref connectionClosed, next, previous);
+        current = Interlocked.CompareExchange(ref sidekickDiscoveryProgressUpdate, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SidekickCommandCompletedHandler messageReceived;
+        private Events.SidekickCommandCompletedHandler sidekickCommandCompleted;
         public event Events.SidekickCommandCompletedHandler SidekickCommandCompletedEvent {
             add {
-    Events.SidekickCommandCompletedHandler current = messageReceived;
+    Events.SidekickCommandCompletedHandler current = sidekickCommandCompleted;
     Events.SidekickCommandCompletedHandler previous;
     do {
         previous = current;
         Events.SidekickCommandCompletedHandler next = (Events.SidekickCommandCompletedHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref messageReceived, next, previous);
+        current = Interlocked.CompareExchange(ref sidekickCommandCompleted, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SidekickCommandCompletedHandler current = messageReceived;
+    Events.SidekickCommandCompletedHandler current = sidekickCommandCompleted;
     Events.SidekickCommandCompletedHandler previous;
     do {
         previous = current;
         Events.SidekickCommandCompletedHandler next = (Events.SidekickCommandCompletedHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref messageReceived, next, previous);
+        current = Interlocked.CompareExchange(ref sidekickCommandCompleted, next, previous);
     } while (current != previous);
 }
         }
@@ -269,45 +269,45 @@ namespace CloudSessions {
     } while (current != previous);
 }
         }
-        private Events.CollectorStatusChangedHandler settingChanged;
+        private Events.CollectorStatusChangedHandler collectionStatus;
         public event Events.CollectorStatusChangedHandler CollectionStatusEvent {
             add {
-    Events.CollectorStatusChangedHandler current = settingChanged;
+    Events.CollectorStatusChangedHandler current = collectionStatus;
     Events.CollectorStatusChangedHandler previous;
     do {
         previous = current;
         Events.CollectorStatusChangedHandler next = (Events.CollectorStatusChangedHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref settingChanged, next, previous);
+        current = Interlocked.CompareExchange(ref collectionStatus, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.CollectorStatusChangedHandler current = settingChanged;
+    Events.CollectorStatusChangedHandler current = collectionStatus;
     Events.CollectorStatusChangedHandler previous;
     do {
         previous = current;
         Events.CollectorStatusChangedHandler next = (Events.CollectorStatusChangedHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref settingChanged, next, previous);
+        current = Interlocked.CompareExchange(ref collectionStatus, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SettingsChangedHandler hubConnected;
+        private Events.SettingsChangedHandler settingsChanged;
         public event Events.SettingsChangedHandler SettingsChangedEvent {
             add {
-    Events.SettingsChangedHandler current = hubConnected;
+    Events.SettingsChangedHandler current = settingsChanged;
     Events.SettingsChangedHandler previous;
     do {
         previous = current;
         Events.SettingsChangedHandler next = (Events.SettingsChangedHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref hubConnected, next, previous);
+        current = Interlocked.CompareExchange(ref settingsChanged, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SettingsChangedHandler current = hubConnected;
+    Events.SettingsChangedHandler current = settingsChanged;
     Events.SettingsChangedHandler previous;
     do {
         previous = current;
         Events.SettingsChangedHandler next = (Events.SettingsChangedHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref hubConnected, next, previous);
+        current = Interlocked.CompareExchange(ref settingsChanged, next, previous);
     } while (current != previous);
 }
         }
@@ -395,234 +395,234 @@ namespace CloudSessions {
     } while (current != previous);
 }
         }
-        private Events.SessionPersistenceUpdateHandler syncCompleted;
+        private Events.SessionPersistenceUpdateHandler sessionPersistenceUpdated;
         public event Events.SessionPersistenceUpdateHandler SessionPersistenceUpdated {
             add {
-    Events.SessionPersistenceUpdateHandler current = syncCompleted;
+    Events.SessionPersistenceUpdateHandler current = sessionPersistenceUpdated;
     Events.SessionPersistenceUpdateHandler previous;
     do {
         previous = current;
         Events.SessionPersistenceUpdateHandler next = (Events.SessionPersistenceUpdateHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref syncCompleted, next, previous);
+        current = Interlocked.CompareExchange(ref sessionPersistenceUpdated, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SessionPersistenceUpdateHandler current = syncCompleted;
+    Events.SessionPersistenceUpdateHandler current = sessionPersistenceUpdated;
     Events.SessionPersistenceUpdateHandler previous;
     do {
         previous = current;
         Events.SessionPersistenceUpdateHandler next = (Events.SessionPersistenceUpdateHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref syncCompleted, next, previous);
+        current = Interlocked.CompareExchange(ref sessionPersistenceUpdated, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SimpleNoticeHandler syncStarted;
+        private Events.SimpleNoticeHandler squadListUpdated;
         public event Events.SimpleNoticeHandler SquadListUpdated {
             add {
-    Events.SimpleNoticeHandler current = syncStarted;
+    Events.SimpleNoticeHandler current = squadListUpdated;
     Events.SimpleNoticeHandler previous;
     do {
         previous = current;
         Events.SimpleNoticeHandler next = (Events.SimpleNoticeHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref syncStarted, next, previous);
+        current = Interlocked.CompareExchange(ref squadListUpdated, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SimpleNoticeHandler current = syncStarted;
+    Events.SimpleNoticeHandler current = squadListUpdated;
     Events.SimpleNoticeHandler previous;
     do {
         previous = current;
         Events.SimpleNoticeHandler next = (Events.SimpleNoticeHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref syncStarted, next, previous);
+        current = Interlocked.CompareExchange(ref squadListUpdated, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SquadHandler pageLoaded;
+        private Events.SquadHandler squadStartedRunning;
         public event Events.SquadHandler SquadStartedRunning {
             add {
-    Events.SquadHandler current = pageLoaded;
+    Events.SquadHandler current = squadStartedRunning;
     Events.SquadHandler previous;
     do {
         previous = current;
         Events.SquadHandler next = (Events.SquadHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref pageLoaded, next, previous);
+        current = Interlocked.CompareExchange(ref squadStartedRunning, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SquadHandler current = pageLoaded;
+    Events.SquadHandler current = squadStartedRunning;
     Events.SquadHandler previous;
     do {
         previous = current;
         Events.SquadHandler next = (Events.SquadHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref pageLoaded, next, previous);
+        current = Interlocked.CompareExchange(ref squadStartedRunning, next, previous);
     } while (current != previous);
 }
         }
-        private Events.ReadyHandler pageSaved;
+        private Events.ReadyHandler summaryListUpdated;
         public event Events.ReadyHandler SummaryListUpdated {
             add {
-    Events.ReadyHandler current = pageSaved;
+    Events.ReadyHandler current = summaryListUpdated;
     Events.ReadyHandler previous;
     do {
         previous = current;
         Events.ReadyHandler next = (Events.ReadyHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref pageSaved, next, previous);
+        current = Interlocked.CompareExchange(ref summaryListUpdated, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.ReadyHandler current = pageSaved;
+    Events.ReadyHandler current = summaryListUpdated;
     Events.ReadyHandler previous;
     do {
         previous = current;
         Events.ReadyHandler next = (Events.ReadyHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref pageSaved, next, previous);
+        current = Interlocked.CompareExchange(ref summaryListUpdated, next, previous);
     } while (current != previous);
 }
         }
-        private Events.DoneHandler pageCleared;
+        private Events.DoneHandler magnetoClientChanged;
         public event Events.DoneHandler MagnetoClientChanged {
             add {
-    Events.DoneHandler current = pageCleared;
+    Events.DoneHandler current = magnetoClientChanged;
     Events.DoneHandler previous;
     do {
         previous = current;
         Events.DoneHandler next = (Events.DoneHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref pageCleared, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoClientChanged, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.DoneHandler current = pageCleared;
+    Events.DoneHandler current = magnetoClientChanged;
     Events.DoneHandler previous;
     do {
         previous = current;
         Events.DoneHandler next = (Events.DoneHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref pageCleared, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoClientChanged, next, previous);
     } while (current != previous);
 }
         }
-        private Events.MagnetoConnectionChangedHandler progressChanged;
+        private Events.MagnetoConnectionChangedHandler magnetoConnectionChanged;
         public event Events.MagnetoConnectionChangedHandler MagnetoConnectionChanged {
             add {
-    Events.MagnetoConnectionChangedHandler current = progressChanged;
+    Events.MagnetoConnectionChangedHandler current = magnetoConnectionChanged;
     Events.MagnetoConnectionChangedHandler previous;
     do {
         previous = current;
         Events.MagnetoConnectionChangedHandler next = (Events.MagnetoConnectionChangedHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref progressChanged, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoConnectionChanged, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.MagnetoConnectionChangedHandler current = progressChanged;
+    Events.MagnetoConnectionChangedHandler current = magnetoConnectionChanged;
     Events.MagnetoConnectionChangedHandler previous;
     do {
         previous = current;
         Events.MagnetoConnectionChangedHandler next = (Events.MagnetoConnectionChangedHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref progressChanged, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoConnectionChanged, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SentinelConnectionChangedHandler operationCancelled;
+        private Events.SentinelConnectionChangedHandler sentinelConnectionChanged;
         public event Events.SentinelConnectionChangedHandler SentinelConnectionChanged {
             add {
-    Events.SentinelConnectionChangedHandler current = operationCancelled;
+    Events.SentinelConnectionChangedHandler current = sentinelConnectionChanged;
     Events.SentinelConnectionChangedHandler previous;
     do {
         previous = current;
         Events.SentinelConnectionChangedHandler next = (Events.SentinelConnectionChangedHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref operationCancelled, next, previous);
+        current = Interlocked.CompareExchange(ref sentinelConnectionChanged, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SentinelConnectionChangedHandler current = operationCancelled;
+    Events.SentinelConnectionChangedHandler current = sentinelConnectionChanged;
     Events.SentinelConnectionChangedHandler previous;
     do {
         previous = current;
         Events.SentinelConnectionChangedHandler next = (Events.SentinelConnectionChangedHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref operationCancelled, next, previous);
+        current = Interlocked.CompareExchange(ref sentinelConnectionChanged, next, previous);
     } while (current != previous);
 }
         }
-        private Events.MagnetoSentinelStatusHandler operationCompleted;
+        private Events.MagnetoSentinelStatusHandler magnetoSentinelOnlineStatusChanged;
         public event Events.MagnetoSentinelStatusHandler MagnetoSentinelOnlineStatusChanged {
             add {
-    Events.MagnetoSentinelStatusHandler current = operationCompleted;
+    Events.MagnetoSentinelStatusHandler current = magnetoSentinelOnlineStatusChanged;
     Events.MagnetoSentinelStatusHandler previous;
     do {
         previous = current;
         Events.MagnetoSentinelStatusHandler next = (Events.MagnetoSentinelStatusHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref operationCompleted, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoSentinelOnlineStatusChanged, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.MagnetoSentinelStatusHandler current = operationCompleted;
+    Events.MagnetoSentinelStatusHandler current = magnetoSentinelOnlineStatusChanged;
     Events.MagnetoSentinelStatusHandler previous;
     do {
         previous = current;
         Events.MagnetoSentinelStatusHandler next = (Events.MagnetoSentinelStatusHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref operationCompleted, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoSentinelOnlineStatusChanged, next, previous);
     } while (current != previous);
 }
         }
-        private Events.MagnetoClientConnectionHandler retrying;
+        private Events.MagnetoClientConnectionHandler magnetoClientConnectionChanged;
         public event Events.MagnetoClientConnectionHandler MagnetoClientConnectionChanged {
             add {
-    Events.MagnetoClientConnectionHandler current = retrying;
+    Events.MagnetoClientConnectionHandler current = magnetoClientConnectionChanged;
     Events.MagnetoClientConnectionHandler previous;
     do {
         previous = current;
         Events.MagnetoClientConnectionHandler next = (Events.MagnetoClientConnectionHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref retrying, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoClientConnectionChanged, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.MagnetoClientConnectionHandler current = retrying;
+    Events.MagnetoClientConnectionHandler current = magnetoClientConnectionChanged;
     Events.MagnetoClientConnectionHandler previous;
     do {
         previous = current;
         Events.MagnetoClientConnectionHandler next = (Events.MagnetoClientConnectionHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref retrying, next, previous);
+        current = Interlocked.CompareExchange(ref magnetoClientConnectionChanged, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SentinelClientConnectionHandler paused;
+        private Events.SentinelClientConnectionHandler sentinelClientConnectionChanged;
         public event Events.SentinelClientConnectionHandler SentinelClientConnectionChanged {
             add {
-    Events.SentinelClientConnectionHandler current = paused;
+    Events.SentinelClientConnectionHandler current = sentinelClientConnectionChanged;
     Events.SentinelClientConnectionHandler previous;
     do {
         previous = current;
         Events.SentinelClientConnectionHandler next = (Events.SentinelClientConnectionHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref paused, next, previous);
+        current = Interlocked.CompareExchange(ref sentinelClientConnectionChanged, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SentinelClientConnectionHandler current = paused;
+    Events.SentinelClientConnectionHandler current = sentinelClientConnectionChanged;
     Events.SentinelClientConnectionHandler previous;
     do {
         previous = current;
         Events.SentinelClientConnectionHandler next = (Events.SentinelClientConnectionHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref paused, next, previous);
+        current = Interlocked.CompareExchange(ref sentinelClientConnectionChanged, next, previous);
     } while (current != previous);
 }
         }
-        private Events.SentinelOfflineHandler resumed;
+        private Events.SentinelOfflineHandler sentinelOfflineNotification;
         public event Events.SentinelOfflineHandler SentinelOfflineNotification {
             add {
-    Events.SentinelOfflineHandler current = resumed;
+    Events.SentinelOfflineHandler current = sentinelOfflineNotification;
     Events.SentinelOfflineHandler previous;
     do {
         previous = current;
         Events.SentinelOfflineHandler next = (Events.SentinelOfflineHandler)Delegate.Combine(previous, value);
-        current = Interlocked.CompareExchange(ref resumed, next, previous);
+        current = Interlocked.CompareExchange(ref sentinelOfflineNotification, next, previous);
     } while (current != previous);
 }
             remove {
-    Events.SentinelOfflineHandler current = resumed;
+    Events.SentinelOfflineHandler current = sentinelOfflineNotification;
     Events.SentinelOfflineHandler previous;
     do {
         previous = current;
         Events.SentinelOfflineHandler next = (Events.SentinelOfflineHandler)Delegate.Remove(previous, value);
-        current = Interlocked.CompareExchange(ref resumed, next, previous);
+        current = Interlocked.CompareExchange(ref sentinelOfflineNotification, next, previous);
     } while (current != previous);
 }
         }
@@ -640,7 +640,7 @@ namespace CloudSessions {
         private Events.CloudConnectConfigUpdateHandler cloudConnectConfigUpdate;
         private Events.CloudConnectMessageHandler cloudConnectMessage;
         private Events.CloudConnectStatusBarHandler cloudConnectStatusBar;
-        private Events.ChangeSetHandler changeSet;
+        private Events.ChangeSetHandler sendSupportTicket;
         private Events.CloudConnectAccountUpdatedHandler cloudConnectAccountUpdated;
         /// <summary>
         /// Static, so one storage is shared by every instance of the service. By contrast, each
@@ -660,7 +660,7 @@ namespace CloudSessions {
         private Func<App.Exceptions.DiscoverySession> settingsSnapshotProvider;
         private Func<Sessions.DiscoveryService> syncContextProvider;
         private Sessions.DiscoveryService syncContext;
-        private Events.AggregationStateHandler licenseSink;
+        private Events.AggregationStateHandler aggregationProcessStateChanged;
         public MagHubClient.MagHubClientConnectionState connectionState;
         #endregion
     }
