@@ -189,10 +189,10 @@ namespace Seldevel.Tests
         {
             WithRecord(record =>
             {
-                Host target = record.M().TargetHost;
+                Host target = record.GetKnownHosts().TargetHost;
                 var route = new Metric(new[] { target });
                 DateTime t0 = new DateTime(2024, 1, 1, 10, 0, 0, DateTimeKind.Utc);
-                record.l().Samples().AddRange(new[]
+                record.GetStore().Samples().AddRange(new[]
                 {
                     Sample(route, t0.AddSeconds(10), 10f), Sample(route, t0.AddSeconds(30), 30f), Sample(route, t0.AddSeconds(50), 20f),
                     Sample(route, t0.AddSeconds(70), null), Sample(route, t0.AddSeconds(130), null, complete: false)
@@ -252,15 +252,15 @@ namespace Seldevel.Tests
         {
             WithRecord(record =>
             {
-                var route = new Metric(new[] { record.M().TargetHost });
+                var route = new Metric(new[] { record.GetKnownHosts().TargetHost });
                 DateTime t0 = DateTime.UtcNow.AddHours(-1);
                 for (int i = 0; i < 1500; i++)
-                    record.l().Samples().Add(Sample(route, t0.AddSeconds(i), 1f));
-                RouteSample oldestKept = record.l().Samples().Values()[500];
+                    record.GetStore().Samples().Add(Sample(route, t0.AddSeconds(i), 1f));
+                RouteSample oldestKept = record.GetStore().Samples().Values()[500];
 
                 Assert.Empty(TrimInFreeMode(record));
-                Assert.Equal(1001, record.l().Samples().Count);
-                Assert.Same(oldestKept, record.l().Samples().Values()[1]);
+                Assert.Equal(1001, record.GetStore().Samples().Count);
+                Assert.Same(oldestKept, record.GetStore().Samples().Values()[1]);
                 Assert.True(oldestKept.IsPartial());
             });
         }
@@ -270,18 +270,18 @@ namespace Seldevel.Tests
         {
             WithRecord(record =>
             {
-                var used = new Metric(new[] { record.M().TargetHost });
-                var unused = new Metric(new[] { record.M().TargetHost });
+                var used = new Metric(new[] { record.GetKnownHosts().TargetHost });
+                var unused = new Metric(new[] { record.GetKnownHosts().TargetHost });
                 used.SetId(1);
                 unused.SetId(2);
-                record.l().Routes().Add(used);
-                record.l().Routes().Add(unused);
+                record.GetStore().Routes().Add(used);
+                record.GetStore().Routes().Add(unused);
                 for (int i = 0; i < 10; i++)
-                    record.l().Samples().Add(Sample(used, DateTime.UtcNow.AddSeconds(i - 20), 1f));
+                    record.GetStore().Samples().Add(Sample(used, DateTime.UtcNow.AddSeconds(i - 20), 1f));
 
                 Assert.Empty(TrimInFreeMode(record));
-                Assert.Equal(10, record.l().Samples().Count);
-                Assert.Equal(new[] { used }, record.l().Routes().All());
+                Assert.Equal(10, record.GetStore().Samples().Count);
+                Assert.Equal(new[] { used }, record.GetStore().Routes().All());
             });
         }
 

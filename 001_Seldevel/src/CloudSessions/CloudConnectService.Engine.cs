@@ -327,7 +327,7 @@ namespace CloudSessions {
             if (persistenceContext != null)
                 return persistenceContext.GetSessionSizeAsync(sessionID);
             CollectorRecord record = entriesByKey.Values.FirstOrDefault(r => r.SessionID == sessionID);
-            return Task.FromResult(record == null ? 0L : (long)record.l().Samples().Count);
+            return Task.FromResult(record == null ? 0L : (long)record.GetStore().Samples().Count);
         }
 
         /// <summary>

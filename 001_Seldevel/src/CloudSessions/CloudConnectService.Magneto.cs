@@ -194,9 +194,9 @@ namespace CloudSessions
             {
                 // Runs even when the export throws, so pending items are cleared under their lock
                 // and the collector is trimmed back to the samples it keeps in memory.
-                lock (collector.abY)
+                lock (collector.sampleRequests)
                 {
-                    collector.abY.Clear();
+                    collector.sampleRequests.Clear();
                 }
                 storageAdapter.TrimCollector(collector);
             }

@@ -20,14 +20,15 @@ namespace CloudSessions
 {
 	/// <summary>
 	/// The per-target collector behind ICollector: a TraceCollector and the target's recording session.
-	/// The samples, routes and comments are held in the BucketStore l(), the hosts in M() and the
-	/// recording session, null while persistence is off, in h().
+	/// The samples, routes and comments are held in the BucketStore GetStore(), the hosts in
+	/// GetKnownHosts() and the recording session, null while persistence is off, in
+	/// GetRecordingSession().
 	/// </summary>
 	public partial class CollectorRecord : ICollector
 	{
 		/// <summary>
-		/// A range of samples asked for: requested at a(), needed from A(). The cleaner keeps the
-		/// samples such a request needs for two minutes.
+		/// A range of samples asked for: requested at RequestedAt(), needed from NeededFrom(). The
+		/// cleaner keeps the samples such a request needs for two minutes.
 		/// </summary>
 		public class SampleRequest
 		{
@@ -40,12 +41,12 @@ namespace CloudSessions
 				this.neededFrom = neededFrom;
 			}
 
-			public DateTime a()
+			public DateTime RequestedAt()
 			{
 				return requestedAt;
 			}
 
-			public DateTime A()
+			public DateTime NeededFrom()
 			{
 				return neededFrom;
 			}
@@ -96,13 +97,13 @@ namespace CloudSessions
 		/// <summary>
 		/// The pending sample requests; CollectorCleaner drops those older than two minutes.
 		/// </summary>
-		public readonly List<SampleRequest> abY = new List<SampleRequest>();
+		public readonly List<SampleRequest> sampleRequests = new List<SampleRequest>();
 
 		/// <summary>
 		/// The routes recently completed, which the TraceCollector matches new routes with; the
 		/// cleaner never removes them from the store.
 		/// </summary>
-		public readonly List<Metric> abk = new List<Metric>();
+		public readonly List<Metric> recentRoutes = new List<Metric>();
 
 		internal CollectorRecord(CloudConnectService engine, string collectorID, string sessionID, ICollectorSession session, string originalTarget, Host target, string configID, TimeSpan interval, CollectorMode mode, string sentinelID, string sentinelName, long hubSentinelID, bool finalHopOnly)
 		{
@@ -123,7 +124,7 @@ namespace CloudSessions
 				hosts.SetTargetHost(target);
 			else
 				session.ResetHost(store, hosts);
-			collector = new TraceCollector(store, hosts, abk, engine.GetSettingsSource(), collectorID, resolver,
+			collector = new TraceCollector(store, hosts, recentRoutes, engine.GetSettingsSource(), collectorID, resolver,
 				() => this.interval, () => status == CollectorStatus.Running ? status : CollectorStatus.Paused, () => engine.GetServerConfiguration(this.configID).Engine, () => false, CancellationToken.None);
 			collector.ErrorOccurred += engine.OnError;
 			collector.TraceRecorded += OnTraceRecorded;
@@ -190,22 +191,22 @@ namespace CloudSessions
 			traceHandlers -= handler;
 		}
 
-		public CollectorStatus k()
+		public CollectorStatus CurrentStatus()
 		{
 			return status;
 		}
 
-		public BucketStore l()
+		public BucketStore GetStore()
 		{
 			return store;
 		}
 
-		public Hosts M()
+		public Hosts GetKnownHosts()
 		{
 			return hosts;
 		}
 
-		public Sessions2.RecordingSession h()
+		public Sessions2.RecordingSession GetRecordingSession()
 		{
 			return session as Sessions2.RecordingSession;
 		}
@@ -556,8 +557,8 @@ namespace CloudSessions
 		/// </summary>
 		public void EnsureSampleRangeLoaded(DateTime startTime, DateTime endTime, int extraSamplesBefore, int maxSamplesToLoad)
 		{
-			lock (abY)
-				abY.Add(new SampleRequest(Clock.UtcNow, startTime));
+			lock (sampleRequests)
+				sampleRequests.Add(new SampleRequest(Clock.UtcNow, startTime));
 			session?.ExportRange(store, hosts, startTime, endTime, extraSamplesBefore, maxSamplesToLoad);
 		}
 
@@ -688,7 +689,7 @@ namespace CloudSessions
 		/// <summary>
 		/// The custom values of the hosts, for those that have any.
 		/// </summary>
-		public Dictionary<int, Dictionary<string, string>> A(IEnumerable<int> hostIDs)
+		public Dictionary<int, Dictionary<string, string>> GetCustomValues(IEnumerable<int> hostIDs)
 		{
 			lock (customValues)
 				return hostIDs.Distinct().Where(customValues.ContainsKey).ToDictionary(id => id, id => new Dictionary<string, string>(customValues[id]));
@@ -697,7 +698,7 @@ namespace CloudSessions
 		/// <summary>
 		/// The newest maxSamples samples (all for 0 or less), loaded from the session first.
 		/// </summary>
-		public IEnumerable<RouteSample> A(int maxSamples)
+		public IEnumerable<RouteSample> GetNewestSamples(int maxSamples)
 		{
 			EnsureSampleRangeLoaded(DateTime.MinValue, Clock.UtcNow, 0, maxSamples);
 			lock (store)
@@ -710,7 +711,7 @@ namespace CloudSessions
 		/// <summary>
 		/// The samples within the focus range, loaded from the session first.
 		/// </summary>
-		public IEnumerable<RouteSample> A(FocusRange focusRange, int maxSamples)
+		public IEnumerable<RouteSample> GetSamplesInRange(FocusRange focusRange, int maxSamples)
 		{
 			DateTime start = new DateTime(focusRange.A(), DateTimeKind.Utc);
 			DateTime end = new DateTime(focusRange.a(), DateTimeKind.Utc);
@@ -729,14 +730,14 @@ namespace CloudSessions
 			List<RouteSample> samples;
 			if (focusDateStart == 0L && focusDateEnd == 0L)
 			{
-				samples = A(0).ToList();
+				samples = GetNewestSamples(0).ToList();
 			}
 			else
 			{
 				var range = new FocusRange();
 				range.SetStart(focusDateStart);
 				range.SetEnd(focusDateEnd);
-				samples = A(range, 0).ToList();
+				samples = GetSamplesInRange(range, 0).ToList();
 			}
 			samples.RemoveAll(sample => !sample.C());
 			var csv = new StringBuilder();

@@ -79,12 +79,12 @@ namespace Collectors
             try
             {
                 RouteSample lastResult = null;
-                if (sentinel.k() == Seldevel.Controller.CollectorStatus.Closed)
+                if (sentinel.CurrentStatus() == Seldevel.Controller.CollectorStatus.Closed)
                     return;
 
                 // Waits at most 2 seconds for the lock; if another thread holds it, this collector
                 // is skipped until the next round.
-                if (!System.Threading.Monitor.TryEnter(sentinel.l(), TimeSpan.FromSeconds(2)))
+                if (!System.Threading.Monitor.TryEnter(sentinel.GetStore(), TimeSpan.FromSeconds(2)))
                     return;
                 try {
                     // Default cut-off: samples older than 600 seconds before now are eligible for
@@ -93,57 +93,57 @@ namespace Collectors
 
                     if (licenseModeSource() == LicenseStatusMode.Free)
                     {
-                        lock (sentinel.l().Samples())
+                        lock (sentinel.GetStore().Samples())
                         {
                             // In free mode only the newest 1000 samples are kept; with 1500
                             // samples, the cut-off becomes the time of sample 500.
-                            if (sentinel.l().Samples().Count > 1000)
+                            if (sentinel.GetStore().Samples().Count > 1000)
                             {
-                                lastResult = sentinel.l().Samples().Values()[sentinel.l().Samples().Count - 1000];
+                                lastResult = sentinel.GetStore().Samples().Values()[sentinel.GetStore().Samples().Count - 1000];
                                 if (!lastResult.IsPartial())
                                     lastResult.SetAfterGap(true);
 
-                                firstTime = sentinel.l().Samples().Keys()[sentinel.l().Samples().Count - 1000];
+                                firstTime = sentinel.GetStore().Samples().Keys()[sentinel.GetStore().Samples().Count - 1000];
 
-                                sentinel.h()?.RemoveRange(sentinel.l(), sentinel.M(), global::A.BucketTime.FromStamp(0), firstTime - TimeSpan.FromSeconds(1));
+                                sentinel.GetRecordingSession()?.RemoveRange(sentinel.GetStore(), sentinel.GetKnownHosts(), global::A.BucketTime.FromStamp(0), firstTime - TimeSpan.FromSeconds(1));
                             }
-                            else if (sentinel.l().Samples().Count > 0)
-                                firstTime = sentinel.l().Samples().Values()[0].GetTime();
+                            else if (sentinel.GetStore().Samples().Count > 0)
+                                firstTime = sentinel.GetStore().Samples().Values()[0].GetTime();
                         }
 
                         // Cleanup Requested Packets.
-                        lock (sentinel.abY)
+                        lock (sentinel.sampleRequests)
                         {
                             // In free mode every pending request is dropped each round, not only
                             // the timed-out ones.
-                            sentinel.abY.Clear();
+                            sentinel.sampleRequests.Clear();
                         }
                     }
                     else
                     {
                         // Clean Requested Packets. Where requested, but never replied.
-                        lock (sentinel.abY)
+                        lock (sentinel.sampleRequests)
                         {
                             // Requests older than 120 seconds are dropped; the oldest one left
                             // becomes the cut-off, so samples it may still need are kept.
-                            sentinel.abY.RemoveAll(x => (Clock.UtcNow - x.a() > TimeSpan.FromSeconds(RequestTimeoutSeconds)));
-                            if (sentinel.abY.Count > 0)
-                                firstTime = sentinel.abY.Min(x => x.A());
+                            sentinel.sampleRequests.RemoveAll(x => (Clock.UtcNow - x.RequestedAt() > TimeSpan.FromSeconds(RequestTimeoutSeconds)));
+                            if (sentinel.sampleRequests.Count > 0)
+                                firstTime = sentinel.sampleRequests.Min(x => x.NeededFrom());
                             else
                                 firstTime = Clock.UtcNow - TimeSpan.FromSeconds(RetentionSeconds);
                         }
                     }
 
-                    lock (sentinel.l())
+                    lock (sentinel.GetStore())
                     {
                         // Remove expired results
-                        int index = sentinel.l().Samples().BinarySearch(firstTime);
+                        int index = sentinel.GetStore().Samples().BinarySearch(firstTime);
                         if (index < 0)
                         {
                             // A negative result is the bitwise complement of the insertion point;
                             // one is subtracted to land on the last entry before the cut-off.
                             index = ~index - 1;
-                            if (index == sentinel.l().Samples().Count)
+                            if (index == sentinel.GetStore().Samples().Count)
                                 return;
                         }
 
@@ -153,18 +153,18 @@ namespace Collectors
                             // the first entry that fails the check.
                             while (--index > 0)
                             {
-                                RouteSample v = sentinel.l().Samples().Values()[index];
+                                RouteSample v = sentinel.GetStore().Samples().Values()[index];
                                 lastResult = v;
                                 if (v.GetId() != 0L && lastResult.C())
                                     continue;
                                 break;
                             }
                             // Removes the entries before index in one range call.
-                            sentinel.l().Samples().A(0, index);
+                            sentinel.GetStore().Samples().A(0, index);
                         }
-                        lock (sentinel.abk)
+                        lock (sentinel.recentRoutes)
                         {
-                            foreach (Metric req in global::A.G.A(sentinel.l().Routes().All()))
+                            foreach (Metric req in global::A.G.A(sentinel.GetStore().Routes().All()))
                             {
                                 // 0 entries MUST never be removed
                               if (req.GetId() == 0)
@@ -172,7 +172,7 @@ namespace Collectors
 
                                 // Never delete lockead-in requests
                                 bool isLocked = false;
-                                foreach (var req2 in sentinel.abk)
+                                foreach (var req2 in sentinel.recentRoutes)
                                 {
                                     if (req == req2)
                                     {
@@ -184,7 +184,7 @@ namespace Collectors
                                     continue;
 
                                 // Never delete replied-to requests
-                                foreach (var v in sentinel.l().Samples().Values())
+                                foreach (var v in sentinel.GetStore().Samples().Values())
                                 {
                                     if (req == v.Route())
                                     {
@@ -198,14 +198,14 @@ namespace Collectors
                                 // GetId() is never zero here, because zero entries were already
                                 // skipped above.
                                 if (req.GetId() != 0)
-                                    sentinel.l().Routes().A(req);
+                                    sentinel.GetStore().Routes().A(req);
                             }
                         }
                     }
                 } finally {
                     // Matches the successful TryEnter; the early returns above skip this try
                     // block, so there is no Exit without a lock.
-                    System.Threading.Monitor.Exit(sentinel.l());
+                    System.Threading.Monitor.Exit(sentinel.GetStore());
                 }
             }
             catch (Exception ex)

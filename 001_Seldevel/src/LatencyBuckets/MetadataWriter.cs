@@ -23,7 +23,7 @@ namespace LatencyBuckets
         /// </summary>
         public static void Export(CollectorRecord record, Stream stream, string checksumText, StatisticKind platform, string os, string build, int maxSamples, FocusRange focusRange = null)
         {
-            lock (record.l())
+            lock (record.GetStore())
             {
                 new MetadataWriter(record, stream, checksumText, platform, os, build, maxSamples, focusRange);
             }
@@ -34,12 +34,12 @@ namespace LatencyBuckets
             // An empty or null checksum text is written as 0 rather than hashed.
             this.checksum = ((string.IsNullOrEmpty(checksumText) ? 0U : Ca.a(Encoding.UTF8.GetBytes(checksumText))));
             this.CreateHeader();
-            this.CreateMetadata(record.M(), platform, os, build);
+            this.CreateMetadata(record.GetKnownHosts(), platform, os, build);
             this.CollectSamples(record, maxSamples, focusRange);
             // Custom column values are keyed by host id in the same order as hostEntries.
             if (record.IsUsingCustomColumnValues())
             {
-                this.metadata.HostsCustomValues = record.A(from entry in this.hostEntries
+                this.metadata.HostsCustomValues = record.GetCustomValues(from entry in this.hostEntries
                                                 select entry.HostId());
             }
             BinaryWriter binaryWriter = new BinaryWriter(stream, Encoding.UTF8, true);
@@ -163,7 +163,7 @@ namespace LatencyBuckets
             IEnumerable<RouteSample> source;
             if (focusRange != null)
             {
-                source = record.A(focusRange, maxSamples);
+                source = record.GetSamplesInRange(focusRange, maxSamples);
                 // Keeps only the newest maxSamples within the focus range; zero or negative means
                 // no limit.
                 if (maxSamples > 0 && source.Count<RouteSample>() > maxSamples)
@@ -173,7 +173,7 @@ namespace LatencyBuckets
             }
             else
             {
-                source = record.A(maxSamples);
+                source = record.GetNewestSamples(maxSamples);
             }
             if (source.Any<RouteSample>())
             {
@@ -192,12 +192,12 @@ namespace LatencyBuckets
 
         private void CollectComments(CollectorRecord record)
         {
-            foreach (Comment comment in record.l().Comments().A((Comment item) => !item.IsGlobal()))
+            foreach (Comment comment in record.GetStore().Comments().A((Comment item) => !item.IsGlobal()))
             {
                 EventEntry eventEntry = new EventEntry();
                 // A negative result is the bitwise complement of the insertion point, as with a
                 // binary search, so an unmatched comment lands at the next sample.
-                int index = record.l().Samples().BinarySearch(comment.GetDate());
+                int index = record.GetStore().Samples().BinarySearch(comment.GetDate());
                 if (index < 0)
                 {
                     index = ~index;
@@ -210,7 +210,7 @@ namespace LatencyBuckets
 
         private void BuildHopGroups(CollectorRecord record, IEnumerable<RouteSample> samples)
         {
-            Dictionary<string, int> entryIndexByKey = new Dictionary<string, int>(record.M().Count);
+            Dictionary<string, int> entryIndexByKey = new Dictionary<string, int>(record.GetKnownHosts().Count);
             RouteSample previous = null;
             HopGroup group = null;
             int position = 0;
@@ -230,7 +230,7 @@ namespace LatencyBuckets
                         newGroup.A(new int[lastHop]);
                         group = newGroup;
                         this.hopGroups.Add(group);
-                        this.RegisterHosts(record, sample, position, entryIndexByKey, record.l(), group, lastHop);
+                        this.RegisterHosts(record, sample, position, entryIndexByKey, record.GetStore(), group, lastHop);
                     }
                     // Samples for which IsPartial() holds, and the first sample, get an extra leading
                     // timestamp at GetTime() minus GetOffset(); after the first position this also consumes a
@@ -249,7 +249,7 @@ namespace LatencyBuckets
                     this.timestamps[timeIndex] = Cc.A(sample.GetTime());
                     timeIndex++;
                     position++;
-                    this.AddSampleValues(sample, position, entryIndexByKey, record.l(), record.M());
+                    this.AddSampleValues(sample, position, entryIndexByKey, record.GetStore(), record.GetKnownHosts());
                     previous = sample;
                 }
             }
@@ -269,7 +269,7 @@ namespace LatencyBuckets
                 if (!sample.Route().Hosts().TryGetHost((ushort)(hop + 1), out host))
                 {
                     // Hops with no host use the shared EmptyHost so every hop maps to an entry.
-                    host = record.M().EmptyHost;
+                    host = record.GetKnownHosts().EmptyHost;
                 }
                 int occurrence;
                 if (occurrences.TryGetValue(host, out occurrence))
