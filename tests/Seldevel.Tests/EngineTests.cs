@@ -220,7 +220,7 @@ namespace Seldevel.Tests
             Assert.Throws<NotSupportedException>(() => new ServerConnection(ServerConnectionType.TCP, null));
             ServerConnection connection = Connect();
             bool lost = false;
-            connection.A(() => lost = true);
+            connection.AddConnectionLostHandler(() => lost = true);
             ICollector collector = NewCollector(connection.PingServer);
             Assert.Equal(Licensing.LicenseStatusMode.Free, connection.License.Status);
 

@@ -49,8 +49,8 @@ namespace Notifications
                 {
                     if (manager?.PingServer != null)
                     {
-                        manager.Connection.a(new ConnectionHandler(NotifyAccountUpdated));
-                        manager.Connection.a(new ConnectionLostHandler(NotifyConnectionLost));
+                        manager.Connection.RemoveAccountUpdatedHandler(new ConnectionHandler(NotifyAccountUpdated));
+                        manager.Connection.RemoveConnectionLostHandler(new ConnectionLostHandler(NotifyConnectionLost));
                         manager.PingServer.SettingsChangedEvent -= NotifySettingsChanged;
                     }
                 }
@@ -59,9 +59,9 @@ namespace Notifications
                 manager = value;
                 if (manager?.PingServer != null)
                 {
-                    manager.Connection.A(new ConnectionHandler(NotifyAccountUpdated));
-                    manager.Connection.A(new ConnectionLostHandler(NotifyConnectionLost));
-                    manager.Connection.A(new TrialChangeHandler(NotifyTrialChanged));
+                    manager.Connection.AddAccountUpdatedHandler(new ConnectionHandler(NotifyAccountUpdated));
+                    manager.Connection.AddConnectionLostHandler(new ConnectionLostHandler(NotifyConnectionLost));
+                    manager.Connection.AddTrialChangedHandler(new TrialChangeHandler(NotifyTrialChanged));
                     manager.PingServer.SettingsChangedEvent += NotifySettingsChanged;
                 }
             }

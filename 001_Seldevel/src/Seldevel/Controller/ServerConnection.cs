@@ -16,7 +16,7 @@ namespace Seldevel.Controller
 	/// The program's connection to the engine and the licence service. Everything runs in one
 	/// process, so only a Local connection is made: the engine is created here on the settings and
 	/// takes its licence from the service. Disposing ends the engine, and the connection is lost.
-	/// Handlers are added with A and removed with a.
+	/// Handlers are added with the Add...Handler methods and removed with the Remove...Handler ones.
 	/// </summary>
 	public class ServerConnection : IDisposable
 	{
@@ -63,22 +63,22 @@ namespace Seldevel.Controller
 
 		public ColumnDefCollection SummaryColumnDefs { get; } = new ColumnDefCollection();
 
-		public void A(ConnectionLostHandler handler)
+		public void AddConnectionLostHandler(ConnectionLostHandler handler)
 		{
 			connectionLost += handler;
 		}
 
-		public void a(ConnectionLostHandler handler)
+		public void RemoveConnectionLostHandler(ConnectionLostHandler handler)
 		{
 			connectionLost -= handler;
 		}
 
-		public void A(ConnectionHandler handler)
+		public void AddAccountUpdatedHandler(ConnectionHandler handler)
 		{
 			accountUpdated += handler;
 		}
 
-		public void a(ConnectionHandler handler)
+		public void RemoveAccountUpdatedHandler(ConnectionHandler handler)
 		{
 			accountUpdated -= handler;
 		}
@@ -86,12 +86,12 @@ namespace Seldevel.Controller
 		/// <summary>
 		/// Nothing in the licence service reports a trial, so this handler is not called.
 		/// </summary>
-		public void A(TrialChangeHandler handler)
+		public void AddTrialChangedHandler(TrialChangeHandler handler)
 		{
 			trialChanged += handler;
 		}
 
-		public void a(TrialChangeHandler handler)
+		public void RemoveTrialChangedHandler(TrialChangeHandler handler)
 		{
 			trialChanged -= handler;
 		}

@@ -173,7 +173,7 @@ namespace App.Web.Dashboard
         {
             // Registered before the first refresh so a lost connection during setup still triggers
             // the summary and target cleanup.
-            this.Connection.A(new ConnectionLostHandler(this.OnConnectionLost));
+            this.Connection.AddConnectionLostHandler(new ConnectionLostHandler(this.OnConnectionLost));
             // The column definitions are copied with B() before widening, and the widths are
             // multiplied by 1.4, e.g. 100 becomes 140.
             this.TargetColumns = (ColumnDefCollection)this.Connection.TargetColumnDefs.B();
