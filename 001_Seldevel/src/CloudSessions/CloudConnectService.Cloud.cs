@@ -80,8 +80,8 @@ namespace CloudSessions {
         private CloudConnectionInfo GetConnectionInfo() {
             return new CloudConnectionInfo {
                 ConnectionState = connectionState,
-                OpenMagnetoSessions = entriesByKey.Values.Count(r => r.GetMode() == CollectorMode.Magneto),
-                OpenSentinelSessions = entriesByKey.Values.Count(r => r.GetMode() == CollectorMode.Sentinel)
+                OpenMagnetoSessions = collectors.Values.Count(r => r.GetMode() == CollectorMode.Magneto),
+                OpenSentinelSessions = collectors.Values.Count(r => r.GetMode() == CollectorMode.Sentinel)
             };
         }
 
@@ -204,7 +204,7 @@ namespace CloudSessions {
                 return;
             ServerSettings settings = Core.GetServerSettings();
             if (OpenSquad(settings.SentinelSquadGuid).Result.Status != OpenSquadResultStatus.SquadNotFound) {
-                ((Squad)squadStore).IsSentinelSquad = true;
+                ((Squad)runningSquad).IsSentinelSquad = true;
                 return;
             }
             var squad = (Squad)StartNewSquad(null).Result;

@@ -31,7 +31,7 @@ namespace CloudSessions {
         private ProgressInfo aggregationProcess;
 
         private ISettingsStore Core {
-            get { return readonlyStorage; }
+            get { return settingStorage; }
         }
 
         /// <summary>
@@ -41,9 +41,9 @@ namespace CloudSessions {
         /// fail to open; the engine then runs without persistence and IsPersistenceInitialized says so.
         /// </summary>
         public CloudConnectService(SettingStorage settings) {
-            readonlyStorage = settings;
-            entriesByKey = new ConcurrentDictionary<String, CollectorRecord>();
-            settingsSource = new PacketTypeKind();
+            settingStorage = settings;
+            collectors = new ConcurrentDictionary<String, CollectorRecord>();
+            packetGenerator = new PacketTypeKind();
             _magnetoClient = new MagHubService();
             timerSource = new TimerSource();
             string folder = GetCustomDataFolder();
@@ -54,8 +54,8 @@ namespace CloudSessions {
             catch (Exception e) {
                 OnError(e);
             }
-            storageAdapter = new CollectorCleaner(timerSource.Cancellation, timerSource.Tick, OnError,
-                () => licenseStatusProvider?.Invoke() ?? LicenseStatusMode.Free, () => entriesByKey.Values.ToArray());
+            collectorCleaner = new CollectorCleaner(timerSource.Cancellation, timerSource.Tick, OnError,
+                () => licenseStatusProvider?.Invoke() ?? LicenseStatusMode.Free, () => collectors.Values.ToArray());
             OpenLastSquad();
         }
 
@@ -66,7 +66,7 @@ namespace CloudSessions {
         public void Dispose() {
             CloseDownSquad();
             timerSource.Stop();
-            settingsSource.Stop();
+            packetGenerator.Stop();
             persistenceContext?.Dispose();
         }
 
@@ -79,7 +79,7 @@ namespace CloudSessions {
         }
 
         internal ServerConfiguration GetServerConfiguration(string configID) {
-            return readonlyStorage.GetServerConfiguration(configID);
+            return settingStorage.GetServerConfiguration(configID);
         }
 
         internal ProgressInfo GetProgressInfo(string loaderID) {
@@ -97,7 +97,7 @@ namespace CloudSessions {
         /// The database folder the settings name; null or empty when the data folder is used.
         /// </summary>
         public string GetCustomDataFolder() {
-            return readonlyStorage.GetServerSettings().DatabaseFolder;
+            return settingStorage.GetServerSettings().DatabaseFolder;
         }
 
         /// <summary>
@@ -132,16 +132,16 @@ namespace CloudSessions {
         }
 
         public void CloseCollectors() {
-            foreach (CollectorRecord record in entriesByKey.Values)
+            foreach (CollectorRecord record in collectors.Values)
                 record.Close(true);
-            entriesByKey.Clear();
+            collectors.Clear();
         }
 
         /// <summary>
         /// Closes the collectors of ad-hoc sessions.
         /// </summary>
         public void CloseAdHocsSessions() {
-            foreach (CollectorRecord record in entriesByKey.Values.Where(r => r.GetPersistenceMode() == SessionPersistenceMode.AdHoc).ToArray())
+            foreach (CollectorRecord record in collectors.Values.Where(r => r.GetPersistenceMode() == SessionPersistenceMode.AdHoc).ToArray())
                 CloseCollector(record.CollectorID);
         }
 
@@ -165,7 +165,7 @@ namespace CloudSessions {
         }
 
         public void PauseAllRunningCollectors() {
-            foreach (CollectorRecord record in entriesByKey.Values.Where(r => r.GetStatus() == CollectorStatus.Running))
+            foreach (CollectorRecord record in collectors.Values.Where(r => r.GetStatus() == CollectorStatus.Running))
                 record.Pause();
         }
 
@@ -173,7 +173,7 @@ namespace CloudSessions {
 
         private CollectorRecord GetCollector(string collectorID) {
             CollectorRecord record;
-            if (!entriesByKey.TryGetValue(collectorID, out record))
+            if (!collectors.TryGetValue(collectorID, out record))
                 throw new System.Collections.Generic.KeyNotFoundException(collectorID);
             return record;
         }
@@ -186,7 +186,7 @@ namespace CloudSessions {
             if (string.IsNullOrEmpty(sessionID))
                 sessionID = Guid.NewGuid().ToString();
             string collectorID = Guid.NewGuid().ToString();
-            configID = readonlyStorage.GetServerConfiguration(configID).ID;
+            configID = settingStorage.GetServerConfiguration(configID).ID;
             ICollectorSession session = persistenceContext?.CreateSession(sessionID, targetDescription, collectorID, targetDescription, hubSentinelID, hubSessionID, mode);
             var record = new CollectorRecord(this, collectorID, sessionID, session, targetDescription, new Host(targetHostname, targetIP, (string)null),
                 configID, traceInterval, mode, sentinelUniqueID, magnetoUniqueID, hubSentinelID, false);
@@ -194,7 +194,7 @@ namespace CloudSessions {
         }
 
         private CollectorRecord AddCollector(CollectorRecord record, bool autoStart) {
-            entriesByKey[record.CollectorID] = record;
+            collectors[record.CollectorID] = record;
             entryAdded?.Invoke(record);
             OnCollectorStatus(new CollectorStatusEventArgs { CollectorID = record.CollectorID, Action = CollectorAction.Initialized, NewStatus = record.GetStatus() });
             if (record.HasBeenPersisted())
@@ -224,7 +224,7 @@ namespace CloudSessions {
                 throw new InvalidOperationException(sessionID);
             ICollectorSession session = persistenceContext.OpenSession(sessionID, false);
             var record = new CollectorRecord(this, Guid.NewGuid().ToString(), sessionID, session, session.Summary, null,
-                readonlyStorage.GetServerConfiguration().ID, TimeSpan.Zero, session.Mode, null, null, 0L, false);
+                settingStorage.GetServerConfiguration().ID, TimeSpan.Zero, session.Mode, null, null, 0L, false);
             AddCollector(record, false);
             Task.Run(() => Aggregate(record));
             return record.CollectorID;
@@ -263,7 +263,7 @@ namespace CloudSessions {
 
         public ICollector GetCollectorByID(string collectorID) {
             CollectorRecord record;
-            return collectorID != null && entriesByKey.TryGetValue(collectorID, out record) ? record : null;
+            return collectorID != null && collectors.TryGetValue(collectorID, out record) ? record : null;
         }
 
         public Task<ICollector> GetCollectorByIDAsync(string collectorID) {
@@ -271,37 +271,37 @@ namespace CloudSessions {
         }
 
         public string GetCollectorIDBySessionID(string sessionID) {
-            return entriesByKey.Values.FirstOrDefault(r => r.SessionID == sessionID)?.CollectorID;
+            return collectors.Values.FirstOrDefault(r => r.SessionID == sessionID)?.CollectorID;
         }
 
         public bool ContainsCollectorKey(string collectorID) {
-            return entriesByKey.ContainsKey(collectorID);
+            return collectors.ContainsKey(collectorID);
         }
 
         public bool HasAnyCollectors() {
-            return !entriesByKey.IsEmpty;
+            return !collectors.IsEmpty;
         }
 
         public int CollectorCount() {
-            return entriesByKey.Count;
+            return collectors.Count;
         }
 
         public void CloseCollector(string collectorID) {
             CollectorRecord record;
-            if (entriesByKey.TryRemove(collectorID, out record))
+            if (collectors.TryRemove(collectorID, out record))
                 record.Close(false);
         }
 
         public int RunningCollectorCount() {
-            return entriesByKey.Values.Count(r => r.GetStatus() == CollectorStatus.Running);
+            return collectors.Values.Count(r => r.GetStatus() == CollectorStatus.Running);
         }
 
         public string[] GetRunningCollectorsIDs() {
-            return entriesByKey.Values.Where(r => r.GetStatus() == CollectorStatus.Running).Select(r => r.CollectorID).ToArray();
+            return collectors.Values.Where(r => r.GetStatus() == CollectorStatus.Running).Select(r => r.CollectorID).ToArray();
         }
 
         public ICollectorSessionData[] GetCollectorSessionData() {
-            return entriesByKey.Values.Select(r => (ICollectorSessionData)new CollectorSessionData { CollectorID = r.CollectorID, SessionID = r.SessionID }).ToArray();
+            return collectors.Values.Select(r => (ICollectorSessionData)new CollectorSessionData { CollectorID = r.CollectorID, SessionID = r.SessionID }).ToArray();
         }
 
         #endregion
@@ -326,7 +326,7 @@ namespace CloudSessions {
         public Task<long> GetSampleCountForSession(string sessionID) {
             if (persistenceContext != null)
                 return persistenceContext.GetSessionSizeAsync(sessionID);
-            CollectorRecord record = entriesByKey.Values.FirstOrDefault(r => r.SessionID == sessionID);
+            CollectorRecord record = collectors.Values.FirstOrDefault(r => r.SessionID == sessionID);
             return Task.FromResult(record == null ? 0L : (long)record.GetStore().Samples().Count);
         }
 
@@ -359,9 +359,9 @@ namespace CloudSessions {
         }
 
         public void StartFlexMigration(bool bEnabled) {
-            ServerSettings settings = readonlyStorage.GetServerSettings();
+            ServerSettings settings = settingStorage.GetServerSettings();
             settings.FlexMigrationEnabled = bEnabled;
-            readonlyStorage.SaveServerSettings(settings);
+            settingStorage.SaveServerSettings(settings);
         }
 
         #endregion
@@ -382,7 +382,7 @@ namespace CloudSessions {
             string collectorID = string.IsNullOrEmpty(newCollectorID) ? Guid.NewGuid().ToString() : newCollectorID;
             ICollectorSession session = importToDB ? persistenceContext?.CreateSession(sessionID, description, collectorID, description, 0L, 0L, CollectorMode.Local) : null;
             var record = new CollectorRecord(this, collectorID, sessionID, session, description, new Host(file.Metadata.TargetName, address, file.Metadata.OriginalTarget),
-                readonlyStorage.GetServerConfiguration().ID, TimeSpan.Zero, CollectorMode.Local, null, null, 0L, false);
+                settingStorage.GetServerConfiguration().ID, TimeSpan.Zero, CollectorMode.Local, null, null, 0L, false);
             record.Import(file, numOfSamples);
             AddCollector(record, false);
             if (importToDB)

@@ -26,7 +26,7 @@ namespace CloudSessions
 
         public async Task UseMagHubConfigUrl(string sessionConfigID, bool overrideMessaging = false)
         {
-            readonlyStorage.SaveServerSettings(readonlyStorage.GetServerSettings()); //Just to make sure nothing gets lost because it seems to happen a few times.
+            settingStorage.SaveServerSettings(settingStorage.GetServerSettings()); //Just to make sure nothing gets lost because it seems to happen a few times.
             var parsedArgs = QueryParser.Parse(sessionConfigID);
             if (parsedArgs.AllKeys.Contains(HttpParam.MagnetoUrl.MakeString()) == false)
                 throw new Exception(Localization.Strings.UnfortunatelyTheMagnetoUrlIsMissingFromThe);
@@ -69,7 +69,7 @@ namespace CloudSessions
                 // TimeoutException below so callers see a timeout rather than a cancelled task.
                 using var responseCancellationSource = new CancellationTokenSource(TimeSpan.FromSeconds(10f));
                 var responseCancellation = responseCancellationSource.Token;
-                var serverConfig = readonlyStorage.GetServerConfiguration(configID);
+                var serverConfig = settingStorage.GetServerConfiguration(configID);
              result = await _magnetoClient.MagnetoClient.SendMessageWithExpectedResponse<CreateNewSessionResultMessage>(responseCancellation,
                  new CreateNewSessionMessage
                     {
@@ -198,7 +198,7 @@ namespace CloudSessions
                 {
                     collector.sampleRequests.Clear();
                 }
-                storageAdapter.TrimCollector(collector);
+                collectorCleaner.TrimCollector(collector);
             }
         }
 

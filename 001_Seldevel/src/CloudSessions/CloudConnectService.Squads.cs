@@ -12,7 +12,7 @@ using Utils;
 
 namespace CloudSessions {
     /// <summary>
-    /// Squads (workspaces) and their summaries (target groups). One squad runs: squadStore; the
+    /// Squads (workspaces) and their summaries (target groups). One squad runs: runningSquad; the
     /// store's SessionCleaner keeps the squads, the sessions of each and its summaries. Without a
     /// store the running squad and its summaries live as long as the engine, and no other squad
     /// can be found.
@@ -28,7 +28,7 @@ namespace CloudSessions {
         /// The summaries of the running squad; used under squadSync.
         /// </summary>
         private List<SessionSummary> Summaries {
-            get { return pendingEntries ?? (pendingEntries = new List<SessionSummary>()); }
+            get { return squadSummaries ?? (squadSummaries = new List<SessionSummary>()); }
         }
 
         private SessionSummary[] SummaryArray() {
@@ -62,7 +62,7 @@ namespace CloudSessions {
         }
 
         public ISquad GetRunningSquad() {
-            return squadStore;
+            return runningSquad;
         }
 
         public Task<ISquad> GetRunningSquadAsync() {
@@ -70,7 +70,7 @@ namespace CloudSessions {
         }
 
         public bool IsRunningSquadUsingCustomHostValues() {
-            return entriesByKey.Values.Any(r => r.IsUsingCustomColumnValues());
+            return collectors.Values.Any(r => r.IsUsingCustomColumnValues());
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace CloudSessions {
             Guid guid;
             if (!Guid.TryParse(squadGuid, out guid))
                 return null;
-            ISquad running = squadStore;
+            ISquad running = runningSquad;
             return running != null && running.Guid == guid ? running : GetAllStoredSquads().FirstOrDefault(s => s.Guid == guid);
         }
 
@@ -98,7 +98,7 @@ namespace CloudSessions {
             squad.IsCurrentlyRunning = true;
             Cleaner?.SaveSquad(squad);
             lock (squadSync)
-                squadStore = squad;
+                runningSquad = squad;
             ServerSettings settings = Core.GetServerSettings();
             settings.LastSquadGuid = squad.Guid.ToString();
             Core.SaveServerSettings(settings);
@@ -107,7 +107,7 @@ namespace CloudSessions {
         }
 
         public void RenameSquad(string description) {
-            ISquad squad = squadStore;
+            ISquad squad = runningSquad;
             if (squad != null)
                 Rename(squad, description);
         }
@@ -130,7 +130,7 @@ namespace CloudSessions {
             ISquad squad = FindSquad(squadGuid);
             if (squad == null)
                 return Task.FromResult(new OpenSquadResult { Status = OpenSquadResultStatus.SquadNotFound });
-            if (squad == squadStore)
+            if (squad == runningSquad)
                 return Task.FromResult(new OpenSquadResult { Status = OpenSquadResultStatus.AlreadyOpen });
             CloseDownSquad();
             SessionCleaner cleaner = Cleaner;
@@ -166,15 +166,15 @@ namespace CloudSessions {
             ISquad squad;
             SessionSummary[] summaries;
             lock (squadSync) {
-                squad = squadStore;
-                squadStore = null;
+                squad = runningSquad;
+                runningSquad = null;
                 summaries = SummaryArray();
                 Summaries.Clear();
             }
             SessionCleaner cleaner = Cleaner;
             if (squad != null && cleaner != null) {
                 cleaner.DeleteSquadSessions(squad.DbID);
-                foreach (CollectorRecord record in entriesByKey.Values.Where(r => r.HasBeenPersisted()))
+                foreach (CollectorRecord record in collectors.Values.Where(r => r.HasBeenPersisted()))
                     cleaner.SaveSquadSession(new SquadSession { SessionID = record.SessionID, SquadDbID = squad.DbID, ConfigID = record.GetConfigurationID(),
                         TraceInterval = (int)record.GetTraceInterval().TotalMilliseconds, RunningState = (int)record.GetStatus(), SentinelID = record.SentinelID });
             }
@@ -196,7 +196,7 @@ namespace CloudSessions {
             ISquad squad = FindSquad(squadGuid);
             if (squad == null)
                 return;
-            if (squad == squadStore)
+            if (squad == runningSquad)
                 CloseDownSquad();
             SessionCleaner cleaner = Cleaner;
             if (cleaner != null) {
@@ -219,26 +219,26 @@ namespace CloudSessions {
         /// </summary>
         public ISummary GetAllTargetsSummary() {
             lock (squadSync) {
-                if (currentEntry == null) {
-                    currentEntry = new SessionSummary(this, null, true);
+                if (allTargetsSummary == null) {
+                    allTargetsSummary = new SessionSummary(this, null, true);
                     EntryAdded += OnCollectorAdded;
-                    foreach (CollectorRecord record in entriesByKey.Values)
+                    foreach (CollectorRecord record in collectors.Values)
                         OnCollectorAdded(record);
                 }
-                return currentEntry;
+                return allTargetsSummary;
             }
         }
 
         private void OnCollectorAdded(CollectorRecord record) {
             if (record.TargetHost != null)
-                currentEntry.AddHost(record.CollectorID, record.TargetHost.HostID);
+                allTargetsSummary.AddHost(record.CollectorID, record.TargetHost.HostID);
         }
 
         /// <summary>
         /// A new summary of the running squad.
         /// </summary>
         public ISummary CreateNewSummary(string description) {
-            var summary = new SessionSummary(this, description, false) { SquadDbID = squadStore?.DbID ?? 0 };
+            var summary = new SessionSummary(this, description, false) { SquadDbID = runningSquad?.DbID ?? 0 };
             lock (squadSync)
                 Summaries.Add(summary);
             SaveSummary(summary);
@@ -269,8 +269,8 @@ namespace CloudSessions {
 
         public ISummary FindSummaryByUniqueID(string summaryUniqueID) {
             lock (squadSync) {
-                if (currentEntry != null && currentEntry.UniqueID == summaryUniqueID)
-                    return currentEntry;
+                if (allTargetsSummary != null && allTargetsSummary.UniqueID == summaryUniqueID)
+                    return allTargetsSummary;
                 return Summaries.FirstOrDefault(s => s.UniqueID == summaryUniqueID);
             }
         }

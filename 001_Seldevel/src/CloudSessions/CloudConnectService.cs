@@ -61,9 +61,9 @@ namespace CloudSessions {
         public Boolean IsPersistenceInitialized() {
             return persistenceContext != null;
         }
-        private Seldevel.PacketGenerator.PacketTypeKind settingsSource;
-        public Seldevel.PacketGenerator.PacketTypeKind GetSettingsSource() {
-            return settingsSource;
+        private Seldevel.PacketGenerator.PacketTypeKind packetGenerator;
+        public Seldevel.PacketGenerator.PacketTypeKind GetPacketGenerator() {
+            return packetGenerator;
         }
         /// <summary>
         /// The setter accepts null. Anyone invoking the provider must check for null first, or the
@@ -75,17 +75,17 @@ namespace CloudSessions {
             set { licenseStatusProvider = value; }
         }
         /// <summary>
-        /// List&lt;T&gt; does not support concurrent writes. Unlike entriesByKey, any access to it
+        /// List&lt;T&gt; does not support concurrent writes. Unlike collectors, any access to it
         /// from several threads needs an outside lock.
         /// </summary>
-        private List<SessionSummary> pendingEntries;
-        private SessionSummary currentEntry;
-        private Seldevel.Persistence.ISquad squadStore;
+        private List<SessionSummary> squadSummaries;
+        private SessionSummary allTargetsSummary;
+        private Seldevel.Persistence.ISquad runningSquad;
         private Seldevel.Persistence.ISquad backupSquadStore;
         public Collectors.FileLock primarySink;
         public Collectors.FileLock secondarySink;
         /// <summary>
-        /// Readonly, like readonlyStorage and storageAdapter. These three are assigned only during
+        /// Readonly, like settingStorage and collectorCleaner. These three are assigned only during
         /// construction and keep the same instance for the service's lifetime.
         /// </summary>
         private readonly Collectors.TimerSource timerSource;
@@ -644,7 +644,7 @@ namespace CloudSessions {
         private Events.CloudConnectAccountUpdatedHandler cloudConnectAccountUpdated;
         /// <summary>
         /// Static, so one storage is shared by every instance of the service. By contrast, each
-        /// instance holds its own readonlyStorage.
+        /// instance holds its own settingStorage.
         /// </summary>
         private static Seldevel.Settings.SettingStorage sharedStorage;
         private Collectors.ICollectorFactory logWriter;
@@ -654,9 +654,9 @@ namespace CloudSessions {
         /// key throws ArgumentNullException, and adding an existing key replaces or keeps the old
         /// value depending on which method is used.
         /// </summary>
-        private ConcurrentDictionary<String, CollectorRecord> entriesByKey;
-        private readonly Seldevel.Settings.SettingStorage readonlyStorage;
-        private readonly Collectors.CollectorCleaner storageAdapter;
+        private ConcurrentDictionary<String, CollectorRecord> collectors;
+        private readonly Seldevel.Settings.SettingStorage settingStorage;
+        private readonly Collectors.CollectorCleaner collectorCleaner;
         private Func<App.Exceptions.DiscoverySession> settingsSnapshotProvider;
         private Func<Sessions.DiscoveryService> syncContextProvider;
         private Sessions.DiscoveryService syncContext;

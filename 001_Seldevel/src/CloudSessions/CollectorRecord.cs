@@ -124,13 +124,13 @@ namespace CloudSessions
 				hosts.SetTargetHost(target);
 			else
 				session.ResetHost(store, hosts);
-			collector = new TraceCollector(store, hosts, recentRoutes, engine.GetSettingsSource(), collectorID, resolver,
+			collector = new TraceCollector(store, hosts, recentRoutes, engine.GetPacketGenerator(), collectorID, resolver,
 				() => this.interval, () => status == CollectorStatus.Running ? status : CollectorStatus.Paused, () => engine.GetServerConfiguration(this.configID).Engine, () => false, CancellationToken.None);
 			collector.ErrorOccurred += engine.OnError;
 			collector.TraceRecorded += OnTraceRecorded;
 			collector.HopDataRecorded = OnHopDataRecorded;
 			collector.OutboundProbeSent = args => nextRoundScheduled = status == CollectorStatus.Running;
-			engine.GetSettingsSource().ReplyReceived += OnReplyReceived;
+			engine.GetPacketGenerator().ReplyReceived += OnReplyReceived;
 		}
 
 		public IHost TargetHost
@@ -319,7 +319,7 @@ namespace CloudSessions
 				status = CollectorStatus.Closed;
 			}
 			collector.Pause();
-			engine.GetSettingsSource().ReplyReceived -= OnReplyReceived;
+			engine.GetPacketGenerator().ReplyReceived -= OnReplyReceived;
 			try
 			{
 				session?.Shutdown();
