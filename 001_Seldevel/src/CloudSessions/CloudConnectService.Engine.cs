@@ -188,7 +188,7 @@ namespace CloudSessions {
             string collectorID = Guid.NewGuid().ToString();
             configID = settingStorage.GetServerConfiguration(configID).ID;
             ICollectorSession session = persistenceContext?.CreateSession(sessionID, targetDescription, collectorID, targetDescription, hubSentinelID, hubSessionID, mode);
-            var record = new CollectorRecord(this, collectorID, sessionID, session, targetDescription, new Host(targetHostname, targetIP, (string)null),
+            var record = new CollectorRecord(this, collectorID, sessionID, session, targetDescription, new Host(targetHostname, targetIP, null),
                 configID, traceInterval, mode, sentinelUniqueID, magnetoUniqueID, hubSentinelID, false);
             return AddCollector(record, autoStart);
         }
@@ -327,7 +327,7 @@ namespace CloudSessions {
             if (persistenceContext != null)
                 return persistenceContext.GetSessionSizeAsync(sessionID);
             CollectorRecord record = collectors.Values.FirstOrDefault(r => r.SessionID == sessionID);
-            return Task.FromResult(record == null ? 0L : (long)record.GetStore().Samples().Count);
+            return Task.FromResult(record == null ? 0L : record.GetStore().Samples().Count);
         }
 
         /// <summary>

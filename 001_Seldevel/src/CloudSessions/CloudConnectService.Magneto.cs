@@ -89,11 +89,9 @@ namespace CloudSessions
                 throw new TimeoutException(Localization.Strings.MagnetoCloudConnectionTimedOut);
             }
 
-            var pingServer = this;
-
             // The status bar refresh is started without awaiting, so a slow or failing limit query
             // never delays or fails the session start; any exception from it is discarded.
-            BackgroundTasks.Forget(Task.Run(new Func<Task>(pingServer.CheckStatusAndUpdateCloudConnectTraceBar)), ex => { });
+            BackgroundTasks.Forget(Task.Run(new Func<Task>(CheckStatusAndUpdateCloudConnectTraceBar)), ex => { });
          
             if (result.Successful)
             {

@@ -184,7 +184,7 @@ namespace CloudSessions
 			// Send the request to the sentinel
 
 			using var cancellation = new CancellationTokenSource(TimeSpan.FromSeconds(10));
-			var response = await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(cancellation.Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
+			await mc.SendMessageWithExpectedResponse<LndRequestAcceptedMessage>(cancellation.Token, request, responseMessage => responseMessage.RequestGuid == request.RequestGuid);
 			return true;
 		}
 
@@ -203,12 +203,9 @@ namespace CloudSessions
 				MagnetoUniqueID = mc.MagnetoUniqueID,
 				RequestGuid = uuid
 			};
-			var @out = mc.MagnetoMessageOutboxQueue;
 			// The result only says whether the outbox block accepted the message, not whether the
 			// sentinel received it.
-			var res = await @out.SendAsync(request); // fire and forget
-
-			return res;
+			return await mc.MagnetoMessageOutboxQueue.SendAsync(request); // fire and forget
 		}
 
 		public async Task UpdateSentinelName (string sentinelUniqueID, string newSentinelName)
@@ -242,12 +239,11 @@ namespace CloudSessions
 				throw new Exception (ErrorMessages.MagnetoClientUnavailable);
 			}
 			var (all, associated, si) = await _magnetoClient.MagnetoClient.GetSentinelInfo (remoteAgentID);
-			var swsc = new SentinelInfoWithSessionCounts {
+			return new SentinelInfoWithSessionCounts {
 				AllSessions = all,
 				AssociatedSessions = associated,
 				Info = ClientSentinelInfo.FromSentinelInfo (si)
 			};
-			return swsc;
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace CloudSessions
         /// A host whose names were stored as a set, keyed by where each name came from.
         /// </summary>
         public Host(string address, string hostName, Dictionary<string, string> names)
-            : this(hostName, ParseAddress(address), (string)null)
+            : this(hostName, ParseAddress(address), null)
         {
             this.names = names;
         }
