@@ -144,10 +144,10 @@ namespace CloudSessions
             {
                 (int sessionLimit, int runningSessions) limitTuple = await this.GetEntitledAndRunningSessionCountForMagnetosAccount();
                 // Copied to a local so the null check and the call use the same delegate.
-                var connectStatusChanged = cloudConnectStatusBar;
-                if (connectStatusChanged == null)
+                var statusBarHandler = cloudConnectStatusBar;
+                if (statusBarHandler == null)
                     return;
-                connectStatusChanged(new CloudConnectStatusBarArgs()
+                statusBarHandler(new CloudConnectStatusBarArgs()
                 {
                     SessionLimit = limitTuple.sessionLimit,
                     RunningSessions = limitTuple.runningSessions
@@ -183,7 +183,7 @@ namespace CloudSessions
                     sampleLimit = MaxExportSampleCount;
                 using (var buffer = new MemoryStream())
                 {
-                    await Task.Run(() => MetadataWriter.Export(collector, buffer, username, _agent.GetExportSettings(),
+                    await Task.Run(() => MetadataWriter.Export(collector, buffer, username, _agent.GetExportPlatform(),
                         _agent.GetExportHeader().GetTitle(), _agent.GetExportHeader().GetSubtitle(), sampleLimit, range));
                     return buffer.ToArray();
                 }

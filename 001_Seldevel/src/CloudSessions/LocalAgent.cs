@@ -51,7 +51,7 @@ namespace CloudSessions
 		/// <summary>
 		/// The platform kind an export is marked with, numbered as ProductOS.
 		/// </summary>
-		public StatisticKind GetExportSettings()
+		public StatisticKind GetExportPlatform()
 		{
 			return (StatisticKind)PlatformProvider.GetCurrent().GetProductOS();
 		}
