@@ -12,7 +12,7 @@ using Utils;
 
 namespace CloudSessions {
     /// <summary>
-    /// Squads (workspaces) and their summaries (target groups). One squad runs: squadStore; the
+    /// Squads (workspaces) and their summaries (target groups). One squad runs: runningSquad; the
     /// store's SessionCleaner keeps the squads, the sessions of each and its summaries. Without a
     /// store the running squad and its summaries live as long as the engine, and no other squad
     /// can be found.
@@ -28,7 +28,7 @@ namespace CloudSessions {
         /// The summaries of the running squad; used under squadSync.
         /// </summary>
         private List<SessionSummary> Summaries {
-            get { return pendingEntries ?? (pendingEntries = new List<SessionSummary>()); }
+            get { return squadSummaries ?? (squadSummaries = new List<SessionSummary>()); }
         }
 
         private SessionSummary[] SummaryArray() {
@@ -62,7 +62,7 @@ namespace CloudSessions {
         }
 
         public ISquad GetRunningSquad() {
-            return squadStore;
+            return runningSquad;
         }
 
         public Task<ISquad> GetRunningSquadAsync() {
@@ -70,7 +70,7 @@ namespace CloudSessions {
         }
 
         public bool IsRunningSquadUsingCustomHostValues() {
-            return entriesByKey.Values.Any(r => r.IsUsingCustomColumnValues());
+            return collectors.Values.Any(r => r.IsUsingCustomColumnValues());
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace CloudSessions {
             Guid guid;
             if (!Guid.TryParse(squadGuid, out guid))
                 return null;
-            ISquad running = squadStore;
+            ISquad running = runningSquad;
             return running != null && running.Guid == guid ? running : GetAllStoredSquads().FirstOrDefault(s => s.Guid == guid);
         }
 
@@ -98,16 +98,16 @@ namespace CloudSessions {
             squad.IsCurrentlyRunning = true;
             Cleaner?.SaveSquad(squad);
             lock (squadSync)
-                squadStore = squad;
+                runningSquad = squad;
             ServerSettings settings = Core.GetServerSettings();
             settings.LastSquadGuid = squad.Guid.ToString();
             Core.SaveServerSettings(settings);
-            syncStarted?.Invoke();
-            pageLoaded?.Invoke(squad);
+            squadListUpdated?.Invoke();
+            squadStartedRunning?.Invoke(squad);
         }
 
         public void RenameSquad(string description) {
-            ISquad squad = squadStore;
+            ISquad squad = runningSquad;
             if (squad != null)
                 Rename(squad, description);
         }
@@ -119,7 +119,7 @@ namespace CloudSessions {
         private void Rename(ISquad squad, string description) {
             squad.Description = description;
             Cleaner?.SaveSquad(squad);
-            syncStarted?.Invoke();
+            squadListUpdated?.Invoke();
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace CloudSessions {
             ISquad squad = FindSquad(squadGuid);
             if (squad == null)
                 return Task.FromResult(new OpenSquadResult { Status = OpenSquadResultStatus.SquadNotFound });
-            if (squad == squadStore)
+            if (squad == runningSquad)
                 return Task.FromResult(new OpenSquadResult { Status = OpenSquadResultStatus.AlreadyOpen });
             CloseDownSquad();
             SessionCleaner cleaner = Cleaner;
@@ -166,15 +166,15 @@ namespace CloudSessions {
             ISquad squad;
             SessionSummary[] summaries;
             lock (squadSync) {
-                squad = squadStore;
-                squadStore = null;
+                squad = runningSquad;
+                runningSquad = null;
                 summaries = SummaryArray();
                 Summaries.Clear();
             }
             SessionCleaner cleaner = Cleaner;
             if (squad != null && cleaner != null) {
                 cleaner.DeleteSquadSessions(squad.DbID);
-                foreach (CollectorRecord record in entriesByKey.Values.Where(r => r.HasBeenPersisted()))
+                foreach (CollectorRecord record in collectors.Values.Where(r => r.HasBeenPersisted()))
                     cleaner.SaveSquadSession(new SquadSession { SessionID = record.SessionID, SquadDbID = squad.DbID, ConfigID = record.GetConfigurationID(),
                         TraceInterval = (int)record.GetTraceInterval().TotalMilliseconds, RunningState = (int)record.GetStatus(), SentinelID = record.SentinelID });
             }
@@ -185,7 +185,7 @@ namespace CloudSessions {
                 return;
             squad.IsCurrentlyRunning = false;
             cleaner?.SaveSquad(squad);
-            syncStarted?.Invoke();
+            squadListUpdated?.Invoke();
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace CloudSessions {
             ISquad squad = FindSquad(squadGuid);
             if (squad == null)
                 return;
-            if (squad == squadStore)
+            if (squad == runningSquad)
                 CloseDownSquad();
             SessionCleaner cleaner = Cleaner;
             if (cleaner != null) {
@@ -207,7 +207,7 @@ namespace CloudSessions {
                 cleaner.DeleteSquadSessions(squad.DbID);
                 cleaner.DeleteSquad(squad.DbID);
             }
-            syncStarted?.Invoke();
+            squadListUpdated?.Invoke();
         }
 
         #endregion
@@ -219,30 +219,30 @@ namespace CloudSessions {
         /// </summary>
         public ISummary GetAllTargetsSummary() {
             lock (squadSync) {
-                if (currentEntry == null) {
-                    currentEntry = new SessionSummary(this, null, true);
+                if (allTargetsSummary == null) {
+                    allTargetsSummary = new SessionSummary(this, null, true);
                     EntryAdded += OnCollectorAdded;
-                    foreach (CollectorRecord record in entriesByKey.Values)
+                    foreach (CollectorRecord record in collectors.Values)
                         OnCollectorAdded(record);
                 }
-                return currentEntry;
+                return allTargetsSummary;
             }
         }
 
         private void OnCollectorAdded(CollectorRecord record) {
             if (record.TargetHost != null)
-                currentEntry.AddHost(record.CollectorID, record.TargetHost.HostID);
+                allTargetsSummary.AddHost(record.CollectorID, record.TargetHost.HostID);
         }
 
         /// <summary>
         /// A new summary of the running squad.
         /// </summary>
         public ISummary CreateNewSummary(string description) {
-            var summary = new SessionSummary(this, description, false) { SquadDbID = squadStore?.DbID ?? 0 };
+            var summary = new SessionSummary(this, description, false) { SquadDbID = runningSquad?.DbID ?? 0 };
             lock (squadSync)
                 Summaries.Add(summary);
             SaveSummary(summary);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
             return summary;
         }
 
@@ -269,8 +269,8 @@ namespace CloudSessions {
 
         public ISummary FindSummaryByUniqueID(string summaryUniqueID) {
             lock (squadSync) {
-                if (currentEntry != null && currentEntry.UniqueID == summaryUniqueID)
-                    return currentEntry;
+                if (allTargetsSummary != null && allTargetsSummary.UniqueID == summaryUniqueID)
+                    return allTargetsSummary;
                 return Summaries.FirstOrDefault(s => s.UniqueID == summaryUniqueID);
             }
         }
@@ -281,7 +281,7 @@ namespace CloudSessions {
 
         public void RenameSummary(string summaryName, string summaryUniqueID) {
             (FindSummaryByUniqueID(summaryUniqueID) ?? throw new KeyNotFoundException(summaryUniqueID)).SetName(summaryName);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace CloudSessions {
                 Summaries.Remove(summary);
             }
             Delete(summary);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
         }
 
         public void DeleteAllSummaries() {
@@ -307,7 +307,7 @@ namespace CloudSessions {
             }
             foreach (SessionSummary summary in summaries)
                 Delete(summary);
-            pageSaved?.Invoke();
+            summaryListUpdated?.Invoke();
         }
 
         private void Delete(SessionSummary summary) {

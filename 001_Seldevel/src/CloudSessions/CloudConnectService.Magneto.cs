@@ -26,7 +26,7 @@ namespace CloudSessions
 
         public async Task UseMagHubConfigUrl(string sessionConfigID, bool overrideMessaging = false)
         {
-            readonlyStorage.SaveServerSettings(readonlyStorage.GetServerSettings()); //Just to make sure nothing gets lost because it seems to happen a few times.
+            settingStorage.SaveServerSettings(settingStorage.GetServerSettings()); //Just to make sure nothing gets lost because it seems to happen a few times.
             var parsedArgs = QueryParser.Parse(sessionConfigID);
             if (parsedArgs.AllKeys.Contains(HttpParam.MagnetoUrl.MakeString()) == false)
                 throw new Exception(Localization.Strings.UnfortunatelyTheMagnetoUrlIsMissingFromThe);
@@ -69,7 +69,7 @@ namespace CloudSessions
                 // TimeoutException below so callers see a timeout rather than a cancelled task.
                 using var responseCancellationSource = new CancellationTokenSource(TimeSpan.FromSeconds(10f));
                 var responseCancellation = responseCancellationSource.Token;
-                var serverConfig = readonlyStorage.GetServerConfiguration(configID);
+                var serverConfig = settingStorage.GetServerConfiguration(configID);
              result = await _magnetoClient.MagnetoClient.SendMessageWithExpectedResponse<CreateNewSessionResultMessage>(responseCancellation,
                  new CreateNewSessionMessage
                     {
@@ -89,11 +89,9 @@ namespace CloudSessions
                 throw new TimeoutException(Localization.Strings.MagnetoCloudConnectionTimedOut);
             }
 
-            var pingServer = this;
-
             // The status bar refresh is started without awaiting, so a slow or failing limit query
             // never delays or fails the session start; any exception from it is discarded.
-            BackgroundTasks.Forget(Task.Run(new Func<Task>(pingServer.CheckStatusAndUpdateCloudConnectTraceBar)), ex => { });
+            BackgroundTasks.Forget(Task.Run(new Func<Task>(CheckStatusAndUpdateCloudConnectTraceBar)), ex => { });
          
             if (result.Successful)
             {
@@ -146,10 +144,10 @@ namespace CloudSessions
             {
                 (int sessionLimit, int runningSessions) limitTuple = await this.GetEntitledAndRunningSessionCountForMagnetosAccount();
                 // Copied to a local so the null check and the call use the same delegate.
-                var connectStatusChanged = cloudConnectStatusBar;
-                if (connectStatusChanged == null)
+                var statusBarHandler = cloudConnectStatusBar;
+                if (statusBarHandler == null)
                     return;
-                connectStatusChanged(new CloudConnectStatusBarArgs()
+                statusBarHandler(new CloudConnectStatusBarArgs()
                 {
                     SessionLimit = limitTuple.sessionLimit,
                     RunningSessions = limitTuple.runningSessions
@@ -185,7 +183,7 @@ namespace CloudSessions
                     sampleLimit = MaxExportSampleCount;
                 using (var buffer = new MemoryStream())
                 {
-                    await Task.Run(() => MetadataWriter.Export(collector, buffer, username, _agent.GetExportSettings(),
+                    await Task.Run(() => MetadataWriter.Export(collector, buffer, username, _agent.GetExportPlatform(),
                         _agent.GetExportHeader().GetTitle(), _agent.GetExportHeader().GetSubtitle(), sampleLimit, range));
                     return buffer.ToArray();
                 }
@@ -194,11 +192,11 @@ namespace CloudSessions
             {
                 // Runs even when the export throws, so pending items are cleared under their lock
                 // and the collector is trimmed back to the samples it keeps in memory.
-                lock (collector.abY)
+                lock (collector.sampleRequests)
                 {
-                    collector.abY.Clear();
+                    collector.sampleRequests.Clear();
                 }
-                storageAdapter.TrimCollector(collector);
+                collectorCleaner.TrimCollector(collector);
             }
         }
 
