@@ -26,28 +26,28 @@ namespace a
         internal RangeMode Mode { get; private set; } = RangeMode.Fixed;
         internal bool AutoRefresh { get; private set; }
 
-        public void a(TimeSpan focusPeriod) { FocusPeriod = focusPeriod; }
+        public void SetFocusPeriod(TimeSpan focusPeriod) { FocusPeriod = focusPeriod; }
 
-        public void A(TimeSpan viewPeriod) { ViewPeriod = viewPeriod; }
+        public void SetViewPeriod(TimeSpan viewPeriod) { ViewPeriod = viewPeriod; }
 
-        public void B(TimeSpan graphPeriod) { GraphPeriod = graphPeriod; }
+        public void SetGraphPeriod(TimeSpan graphPeriod) { GraphPeriod = graphPeriod; }
 
-        public void a(DateTime dataStart) { DataStart = dataStart; }
+        public void SetDataStart(DateTime dataStart) { DataStart = dataStart; }
 
-        public void A(DateTime dataEnd) { DataEnd = dataEnd; }
+        public void SetDataEnd(DateTime dataEnd) { DataEnd = dataEnd; }
 
-        public void B(DateTime focusEnd) { FocusEnd = focusEnd; }
+        public void SetFocusEnd(DateTime focusEnd) { FocusEnd = focusEnd; }
 
-        public void b(DateTime viewEnd) { ViewEnd = viewEnd; }
+        public void SetViewEnd(DateTime viewEnd) { ViewEnd = viewEnd; }
 
-        public void a(RangeMode mode) { Mode = mode; }
+        public void SetMode(RangeMode mode) { Mode = mode; }
 
-        public void A(bool autoRefresh) { AutoRefresh = autoRefresh; }
+        public void SetAutoRefresh(bool autoRefresh) { AutoRefresh = autoRefresh; }
 
         /// <summary>
         /// The range shown: the view period up to the view end.
         /// </summary>
-        public IDateTimeRange E()
+        public IDateTimeRange GetViewRange()
         {
             DateTime end = ViewEnd != default(DateTime) ? ViewEnd : DataEnd;
             return new DateTimeRange(end - ViewPeriod, end);

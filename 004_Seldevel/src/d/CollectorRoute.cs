@@ -60,8 +60,8 @@ namespace d
         public void A(ICollector collector, bool load)
         {
             this.collector = collector;
-            window.a(collector.GetDataTemporals().Start);
-            window.A(collector.GetDataTemporals().End);
+            window.SetDataStart(collector.GetDataTemporals().Start);
+            window.SetDataEnd(collector.GetDataTemporals().End);
             if (load)
                 data.RecalculateStats();
         }

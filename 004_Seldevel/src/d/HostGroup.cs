@@ -64,7 +64,7 @@ namespace d
                     continue;
                 list.Add(new HostStat(collector, collector.GetHost(item.HostID), window));
                 if (collector.GetDataTemporals().End > window.DataEnd)
-                    window.A(collector.GetDataTemporals().End);
+                    window.SetDataEnd(collector.GetDataTemporals().End);
             }
             hosts = list;
         }

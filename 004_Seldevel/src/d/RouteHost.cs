@@ -65,7 +65,7 @@ namespace d
         /// </summary>
         public void RecalculateStats(int hopIndex, ICollector context, HostInfo info)
         {
-            Seldevel.Common.IDateTimeRange range = window.E();
+            Seldevel.Common.IDateTimeRange range = window.GetViewRange();
             Calculate(range.Start, range.End);
         }
 

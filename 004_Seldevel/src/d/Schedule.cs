@@ -25,17 +25,17 @@ namespace d
 
         public void SetInterval(TimeSpan interval)
         {
-            window.A(interval);
+            window.SetViewPeriod(interval);
         }
 
         public DateTime GetStart()
         {
-            return window.E().Start;
+            return window.GetViewRange().Start;
         }
 
         public DateTime GetEnd()
         {
-            return window.E().End;
+            return window.GetViewRange().End;
         }
 
         public TimeSpan GetTaskPeriod()

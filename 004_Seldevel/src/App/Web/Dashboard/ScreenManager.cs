@@ -286,13 +286,13 @@ namespace App.Web.Dashboard
                 // All chart window periods and the focus period are set to five minutes, and the
                 // window follows the end of the collector's data.
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                route.BX.a(timeSpan);
-                route.BX.A(timeSpan);
-                route.BX.B(timeSpan);
+                route.BX.SetFocusPeriod(timeSpan);
+                route.BX.SetViewPeriod(timeSpan);
+                route.BX.SetGraphPeriod(timeSpan);
                 route.By.FocusPeriod = timeSpan;
-                route.BX.A(collector.GetDataTemporals().End);
-                route.BX.a(ChartWindow.RangeMode.Follow);
-                route.BX.A(true);
+                route.BX.SetDataEnd(collector.GetDataTemporals().End);
+                route.BX.SetMode(ChartWindow.RangeMode.Follow);
+                route.BX.SetAutoRefresh(true);
             }
 
             return route;
@@ -358,13 +358,13 @@ namespace App.Web.Dashboard
                 // I() is awaited before handlers and the chart window are set up.
                 await hostGroup.I();
                 hostGroup.A(new NotificationHandler(this.OnException));
-                hostGroup.BX.A(true);
-                hostGroup.BX.a(ChartWindow.RangeMode.Follow);
+                hostGroup.BX.SetAutoRefresh(true);
+                hostGroup.BX.SetMode(ChartWindow.RangeMode.Follow);
                 ChartWindow bx = hostGroup.BX;
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                bx.a(timeSpan);
-                bx.A(timeSpan);
-                bx.B(timeSpan);
+                bx.SetFocusPeriod(timeSpan);
+                bx.SetViewPeriod(timeSpan);
+                bx.SetGraphPeriod(timeSpan);
                 return hostGroup;
             }
             ISummary summary = this.PingServer.FindSummaryByUniqueID(uniqueid);
@@ -382,13 +382,13 @@ namespace App.Web.Dashboard
                     );
                 await hostGroup.I();
                 hostGroup.A(new NotificationHandler(this.HandleException));
-                hostGroup.BX.A(true);
-                hostGroup.BX.a(ChartWindow.RangeMode.Follow);
+                hostGroup.BX.SetAutoRefresh(true);
+                hostGroup.BX.SetMode(ChartWindow.RangeMode.Follow);
                 ChartWindow bx2 = hostGroup.BX;
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                bx2.a(timeSpan);
-                bx2.A(timeSpan);
-                bx2.B(timeSpan);
+                bx2.SetFocusPeriod(timeSpan);
+                bx2.SetViewPeriod(timeSpan);
+                bx2.SetGraphPeriod(timeSpan);
                 return hostGroup;
             }
             // Thrown when neither the all-targets summary nor any known summary has this ID.
@@ -496,22 +496,22 @@ namespace App.Web.Dashboard
             ChartWindow focusWindow = route.BX;
             // The focus window is widened to the requested span, e.g. 7 days for a 7-day request,
             // ending at endTime, while its outer bounds take the route's full data range.
-            focusWindow.a(by.FocusPeriod);
-            focusWindow.B(endTime - startTime);
-            focusWindow.A(endTime - startTime);
-            focusWindow.B(endTime);
-            focusWindow.b(endTime);
-            focusWindow.A(range.End);
-            focusWindow.a(range.Start);
+            focusWindow.SetFocusPeriod(by.FocusPeriod);
+            focusWindow.SetGraphPeriod(endTime - startTime);
+            focusWindow.SetViewPeriod(endTime - startTime);
+            focusWindow.SetFocusEnd(endTime);
+            focusWindow.SetViewEnd(endTime);
+            focusWindow.SetDataEnd(range.End);
+            focusWindow.SetDataStart(range.Start);
             IHost host = this.ResolveHost(route, summaryID);
             // Reuses the host's renderer if there is one, otherwise creates it.
             TargetRenderer targetRenderer = imageRenderer.A(host) ?? imageRenderer.B(host, route.h());
-            targetRenderer.A(focusWindow.E());
+            targetRenderer.A(focusWindow.GetViewRange());
             // The renderer is fetched again from the route before height and the flag are applied.
             targetRenderer = route.B(host);
             targetRenderer.a((int)height);
             targetRenderer.a(true);
-            route.j().a(range.End);
+            route.j().SetDataStart(range.End);
             ChartRenderer render = new ChartRenderer(route, route.j());
             IImageCanvas canvas = null;
             // The canvas is created inside the callback with the size the chart renderer chooses,

@@ -123,8 +123,8 @@ namespace Seldevel.WebInterface.Services
                 Seldevel.Common.IDateTimeRange data = collector.GetDataTemporals();
                 DisplaySettings display = _screenManager.GetDisplaySettings(collector.GetConfigurationID());
                 var window = new ChartWindow();
-                window.A(data.End);
-                window.A(display.FocusPeriod);
+                window.SetDataEnd(data.End);
+                window.SetViewPeriod(display.FocusPeriod);
                 var stats = new RouteHost(collector, host, member.Item3, window);
                 stats.RecalculateStats(member.Item3, collector, null);
                 var row = new TraceGraphRowDTO
@@ -141,8 +141,8 @@ namespace Seldevel.WebInterface.Services
                     GoodCount = stats.Count,
                     TotalCount = stats.Count + stats.Lost,
                     HopNum = member.Item3,
-                    Start = window.E().Start,
-                    End = window.E().End,
+                    Start = window.GetViewRange().Start,
+                    End = window.GetViewRange().End,
                     TraceStart = data.Start,
                     TraceEnd = data.End,
                     TraceInterval = collector.GetTraceInterval().TotalSeconds,
