@@ -26,7 +26,7 @@ namespace a
             this.window = window;
         }
 
-        public IImageCanvas A(double height, double width, ColumnDefCollection columns, RenderProgress progress, ChartRenderCallback createCanvas)
+        public IImageCanvas Render(double height, double width, ColumnDefCollection columns, RenderProgress progress, ChartRenderCallback createCanvas)
         {
             IImageCanvas canvas = createCanvas(width, height);
             progress?.Invoke(1f);

@@ -15,13 +15,13 @@ namespace a
         /// <summary>
         /// The host's renderer, or null when it has none yet.
         /// </summary>
-        public TargetRenderer A(IHost host)
+        public TargetRenderer GetRenderer(IHost host)
         {
             TargetRenderer renderer;
             return renderers.TryGetValue(host.HostID, out renderer) ? renderer : null;
         }
 
-        public TargetRenderer B(IHost host, DisplaySettings displaySettings)
+        public TargetRenderer CreateRenderer(IHost host, DisplaySettings displaySettings)
         {
             return renderers[host.HostID] = new TargetRenderer(host, displaySettings);
         }
@@ -44,10 +44,10 @@ namespace a
         internal int Height { get; private set; }
         internal bool Visible { get; private set; }
 
-        public void A(IDateTimeRange range) { Range = range; }
+        public void SetRange(IDateTimeRange range) { Range = range; }
 
-        public void a(int height) { Height = height; }
+        public void SetHeight(int height) { Height = height; }
 
-        public void a(bool visible) { Visible = visible; }
+        public void SetVisible(bool visible) { Visible = visible; }
     }
 }

@@ -12,7 +12,7 @@ using Seldevel.Settings;
 namespace d
 {
     /// <summary>
-    /// The view of one trace: its collector, the chart window (BX) and display settings (By) it is
+    /// The view of one trace: its collector, the chart window and display settings it is
     /// shown with, its hosts' statistics and their renderers.
     /// </summary>
     public class CollectorRoute
@@ -41,15 +41,13 @@ namespace d
             Schedule = new Schedule(window, () => data.GetHosts().Count());
         }
 
-        public ChartWindow BX { get { return window; } }
-
-        public DisplaySettings By { get { return DisplaySettings; } }
+        public ChartWindow Window { get { return window; } }
 
         public DisplaySettings DisplaySettings { get; set; }
 
         public Schedule Schedule { get; }
 
-        public void A(NotificationHandler handler)
+        public void SetNotificationHandler(NotificationHandler handler)
         {
             notificationHandler = handler;
         }
@@ -57,7 +55,7 @@ namespace d
         /// <summary>
         /// Shows the collector; with load its statistics are read at once.
         /// </summary>
-        public void A(ICollector collector, bool load)
+        public void SetCollector(ICollector collector, bool load)
         {
             this.collector = collector;
             window.SetDataStart(collector.GetDataTemporals().Start);
@@ -66,37 +64,32 @@ namespace d
                 data.RecalculateStats();
         }
 
-        public IHost c()
+        public IHost GetTargetHost()
         {
             return collector?.GetTargetHost();
         }
 
-        public IHost A(int hostID)
+        public IHost GetHost(int hostID)
         {
             return collector?.GetHost(hostID);
         }
 
-        public IDateTimeRange O()
+        public IDateTimeRange GetDataRange()
         {
             return collector.GetDataTemporals();
         }
 
-        public ImageRenderer B()
+        public ImageRenderer GetImageRenderer()
         {
             return images;
         }
 
-        public TargetRenderer B(IHost host)
+        public TargetRenderer GetTargetRenderer(IHost host)
         {
-            return images.A(host);
+            return images.GetRenderer(host);
         }
 
-        public DisplaySettings h()
-        {
-            return DisplaySettings;
-        }
-
-        public ChartWindow j()
+        public ChartWindow GetRenderWindow()
         {
             return renderWindow;
         }
@@ -118,7 +111,7 @@ namespace d
 
         public HostInfo GetClientInfo()
         {
-            return new HostInfo(c());
+            return new HostInfo(GetTargetHost());
         }
 
         public CollectorStatus GetClientStatus()
@@ -148,7 +141,7 @@ namespace d
 
         public IDateTimeRange GetModelStatsDateRange()
         {
-            return O();
+            return GetDataRange();
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace d
 {
     /// <summary>
     /// The view of a summary: its hosts, each in its own trace, with their statistics over the
-    /// group's chart window (BX). I() reads the hosts.
+    /// group's chart window. LoadAsync() reads the hosts.
     /// </summary>
     public class HostGroup
     {
@@ -37,7 +37,7 @@ namespace d
             Schedule = new Schedule(window, () => hosts.Count);
         }
 
-        public ChartWindow BX { get { return window; } }
+        public ChartWindow Window { get { return window; } }
 
         public DisplaySettings DisplaySettings { get; set; }
 
@@ -45,7 +45,7 @@ namespace d
 
         public Schedule Schedule { get; }
 
-        public Task I()
+        public Task LoadAsync()
         {
             return Task.Run(() => Load());
         }
@@ -69,14 +69,9 @@ namespace d
             hosts = list;
         }
 
-        public void A(NotificationHandler handler)
+        public void SetNotificationHandler(NotificationHandler handler)
         {
             notificationHandler = handler;
-        }
-
-        public string g()
-        {
-            return summary.UniqueID;
         }
 
         public string GetUniqueID()

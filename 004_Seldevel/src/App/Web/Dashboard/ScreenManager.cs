@@ -230,11 +230,11 @@ namespace App.Web.Dashboard
 
             // Iterates a copy so entries can be removed from Targets inside the loop. A target
             // stays only if its summary is still on the server after the refresh.
-            foreach (HostGroup g2 in this.Targets.Values.ToList<HostGroup>())
+            foreach (HostGroup group in this.Targets.Values.ToList<HostGroup>())
             {
-                if (list.FirstOrDefault((ISummaryDetails sd) => sd.UniqueID == g2.g()) == null)
+                if (list.FirstOrDefault((ISummaryDetails sd) => sd.UniqueID == group.GetUniqueID()) == null)
                 {
-                    this.Targets.Remove(g2.g());
+                    this.Targets.Remove(group.GetUniqueID());
                 }
             }
         }
@@ -276,23 +276,23 @@ namespace App.Web.Dashboard
                 new Throttler((action, interval) => action())
             );
 
-            route.A(new NotificationHandler(this.HandleException));
+            route.SetNotificationHandler(new NotificationHandler(this.HandleException));
 
             // With no collector for the session the route is returned without data or a chart
             // window setup.
             if (collector != null)
             {
-                route.A(collector, true);
+                route.SetCollector(collector, true);
                 // All chart window periods and the focus period are set to five minutes, and the
                 // window follows the end of the collector's data.
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                route.BX.SetFocusPeriod(timeSpan);
-                route.BX.SetViewPeriod(timeSpan);
-                route.BX.SetGraphPeriod(timeSpan);
-                route.By.FocusPeriod = timeSpan;
-                route.BX.SetDataEnd(collector.GetDataTemporals().End);
-                route.BX.SetMode(ChartWindow.RangeMode.Follow);
-                route.BX.SetAutoRefresh(true);
+                route.Window.SetFocusPeriod(timeSpan);
+                route.Window.SetViewPeriod(timeSpan);
+                route.Window.SetGraphPeriod(timeSpan);
+                route.DisplaySettings.FocusPeriod = timeSpan;
+                route.Window.SetDataEnd(collector.GetDataTemporals().End);
+                route.Window.SetMode(ChartWindow.RangeMode.Follow);
+                route.Window.SetAutoRefresh(true);
             }
 
             return route;
@@ -313,12 +313,12 @@ namespace App.Web.Dashboard
 
             if (array.Length == 1)
             {
-                host = f.c();
+                host = f.GetTargetHost();
             }
             else
             {
                 int targetID = int.Parse(array[1]);
-                host = f.A(targetID);
+                host = f.GetHost(targetID);
             }
             if (host == null)
             {
@@ -355,16 +355,15 @@ namespace App.Web.Dashboard
                         this.SummaryColumns.b(),
                         this.Connection.License.Status
                     );
-                // I() is awaited before handlers and the chart window are set up.
-                await hostGroup.I();
-                hostGroup.A(new NotificationHandler(this.OnException));
-                hostGroup.BX.SetAutoRefresh(true);
-                hostGroup.BX.SetMode(ChartWindow.RangeMode.Follow);
-                ChartWindow bx = hostGroup.BX;
+                // LoadAsync() is awaited before handlers and the chart window are set up.
+                await hostGroup.LoadAsync();
+                hostGroup.SetNotificationHandler(new NotificationHandler(this.OnException));
+                hostGroup.Window.SetAutoRefresh(true);
+                hostGroup.Window.SetMode(ChartWindow.RangeMode.Follow);
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                bx.SetFocusPeriod(timeSpan);
-                bx.SetViewPeriod(timeSpan);
-                bx.SetGraphPeriod(timeSpan);
+                hostGroup.Window.SetFocusPeriod(timeSpan);
+                hostGroup.Window.SetViewPeriod(timeSpan);
+                hostGroup.Window.SetGraphPeriod(timeSpan);
                 return hostGroup;
             }
             ISummary summary = this.PingServer.FindSummaryByUniqueID(uniqueid);
@@ -380,15 +379,14 @@ namespace App.Web.Dashboard
                         this.SummaryColumns.b(),
                         this.Connection.License.Status
                     );
-                await hostGroup.I();
-                hostGroup.A(new NotificationHandler(this.HandleException));
-                hostGroup.BX.SetAutoRefresh(true);
-                hostGroup.BX.SetMode(ChartWindow.RangeMode.Follow);
-                ChartWindow bx2 = hostGroup.BX;
+                await hostGroup.LoadAsync();
+                hostGroup.SetNotificationHandler(new NotificationHandler(this.HandleException));
+                hostGroup.Window.SetAutoRefresh(true);
+                hostGroup.Window.SetMode(ChartWindow.RangeMode.Follow);
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                bx2.SetFocusPeriod(timeSpan);
-                bx2.SetViewPeriod(timeSpan);
-                bx2.SetGraphPeriod(timeSpan);
+                hostGroup.Window.SetFocusPeriod(timeSpan);
+                hostGroup.Window.SetViewPeriod(timeSpan);
+                hostGroup.Window.SetGraphPeriod(timeSpan);
                 return hostGroup;
             }
             // Thrown when neither the all-targets summary nor any known summary has this ID.
@@ -490,13 +488,13 @@ namespace App.Web.Dashboard
                 throw new Exception(StringPool.GetString26());
             }
             CollectorRoute route = this.CreateSummaryScreen(summaryID);
-            DisplaySettings by = route.By;
-            IDateTimeRange range = route.O();
-            ImageRenderer imageRenderer = route.B();
-            ChartWindow focusWindow = route.BX;
+            DisplaySettings displaySettings = route.DisplaySettings;
+            IDateTimeRange range = route.GetDataRange();
+            ImageRenderer imageRenderer = route.GetImageRenderer();
+            ChartWindow focusWindow = route.Window;
             // The focus window is widened to the requested span, e.g. 7 days for a 7-day request,
             // ending at endTime, while its outer bounds take the route's full data range.
-            focusWindow.SetFocusPeriod(by.FocusPeriod);
+            focusWindow.SetFocusPeriod(displaySettings.FocusPeriod);
             focusWindow.SetGraphPeriod(endTime - startTime);
             focusWindow.SetViewPeriod(endTime - startTime);
             focusWindow.SetFocusEnd(endTime);
@@ -505,18 +503,18 @@ namespace App.Web.Dashboard
             focusWindow.SetDataStart(range.Start);
             IHost host = this.ResolveHost(route, summaryID);
             // Reuses the host's renderer if there is one, otherwise creates it.
-            TargetRenderer targetRenderer = imageRenderer.A(host) ?? imageRenderer.B(host, route.h());
-            targetRenderer.A(focusWindow.GetViewRange());
+            TargetRenderer targetRenderer = imageRenderer.GetRenderer(host) ?? imageRenderer.CreateRenderer(host, route.DisplaySettings);
+            targetRenderer.SetRange(focusWindow.GetViewRange());
             // The renderer is fetched again from the route before height and the flag are applied.
-            targetRenderer = route.B(host);
-            targetRenderer.a((int)height);
-            targetRenderer.a(true);
-            route.j().SetDataStart(range.End);
-            ChartRenderer render = new ChartRenderer(route, route.j());
+            targetRenderer = route.GetTargetRenderer(host);
+            targetRenderer.SetHeight((int)height);
+            targetRenderer.SetVisible(true);
+            route.GetRenderWindow().SetDataStart(range.End);
+            ChartRenderer render = new ChartRenderer(route, route.GetRenderWindow());
             IImageCanvas canvas = null;
             // The canvas is created inside the callback with the size the chart renderer chooses,
             // so it is only set once rendering has run.
-            render.A(height, width, this.TargetColumns, (RenderProgress)null, new ChartRenderer.ChartRenderCallback((canvasWidth, canvasHeight) =>
+            render.Render(height, width, this.TargetColumns, null, new ChartRenderer.ChartRenderCallback((canvasWidth, canvasHeight) =>
             {
                 canvas = this.canvasCreationHolder.CanvasCreation(new Size(canvasWidth, canvasHeight));
                 return canvas;
