@@ -19,7 +19,7 @@ namespace C
         /// <summary>
         /// Decodes an ID made by Encode; throws FormatException for text Encode cannot have made.
         /// </summary>
-        public static string A(string encoded)
+        public static string Decode(string encoded)
         {
             string text = encoded.Replace('-', '+').Replace('_', '/');
             text = text.PadRight(text.Length + (4 - text.Length % 4) % 4, '=');

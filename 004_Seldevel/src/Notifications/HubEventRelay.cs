@@ -172,7 +172,7 @@ namespace Notifications
         private void ForwardTraceToSummary(ITraceEventArgs c, string d)
         {
             // d must hold at least four characters or Remove throws.
-            string d2 = IdEncoder.A(d.Remove(0, 4));
+            string d2 = IdEncoder.Decode(d.Remove(0, 4));
             ISummary summary = null;
             // ContainsKey then TryAdd is not atomic; two threads can both resolve the summary, and
             // only the first add wins while the other instance keeps its handler.
@@ -257,7 +257,7 @@ namespace Notifications
         internal void Subscribe(string c)
         {
             string key = c;
-            string d = IdEncoder.A(key.Remove(0, 4));
+            string d = IdEncoder.Decode(key.Remove(0, 4));
             ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d);
             if (summary == null)
             {
@@ -297,7 +297,7 @@ namespace Notifications
             // subscription holds has its callback detached.
             foreach (KeyValuePair<string, SummarySubscription> item in subscriptions)
             {
-                string d = IdEncoder.A(item.Key.Remove(0, 4));
+                string d = IdEncoder.Decode(item.Key.Remove(0, 4));
                 ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d) ?? item.Value.Summary;
                 if (summary != null)
                 {

@@ -337,7 +337,7 @@ namespace App.Web.Dashboard
 
             if (!string.IsNullOrEmpty(uniqueid))
             {
-                uniqueid = IdEncoder.A(uniqueid);
+                uniqueid = IdEncoder.Decode(uniqueid);
             }
 
             ISummary allTargetsSummary = this.PingServer.GetAllTargetsSummary();

@@ -60,7 +60,7 @@ namespace Seldevel.WebInterface.Services
 
         private ISummary FindSummary(string webId)
         {
-            ISummary summary = webId != null && webId.Length >= 4 ? PingServer.FindSummaryByUniqueID(IdEncoder.A(webId.Remove(0, 4))) : null;
+            ISummary summary = webId != null && webId.Length >= 4 ? PingServer.FindSummaryByUniqueID(IdEncoder.Decode(webId.Remove(0, 4))) : null;
             if (summary == null)
                 throw new LinkNotFoundException(webId);
             return summary;
@@ -79,7 +79,7 @@ namespace Seldevel.WebInterface.Services
         /// </summary>
         public ColumnDefDTO[] GetColumnDefs(string uniqueID)
         {
-            bool isSummary = uniqueID != null && uniqueID.Length >= 4 && PingServer.FindSummaryByUniqueID(IdEncoder.A(uniqueID.Remove(0, 4))) != null;
+            bool isSummary = uniqueID != null && uniqueID.Length >= 4 && PingServer.FindSummaryByUniqueID(IdEncoder.Decode(uniqueID.Remove(0, 4))) != null;
             ColumnDefCollection columns = isSummary ? _screenManager.SummaryColumns : _screenManager.TargetColumns;
             return columns.Select(ColumnDefDTO.FromColumnDef).ToArray();
         }
