@@ -134,7 +134,7 @@ namespace Notifications
                     IHubContext<MainHub> iHubContext = obj;
                     // Send failures are swallowed by the empty handler so a failed push cannot
                     // fault the trace event source.
-                    FireAndForgetHelper.A(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, c.B().ToLocalTime()), ex => { });
+                    FireAndForgetHelper.Forget(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, c.B().ToLocalTime()), ex => { });
                 }
                 // A null D() counts as empty, so the group notification fires only when D() has at
                 // least one element.

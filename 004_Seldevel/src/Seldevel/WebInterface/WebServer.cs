@@ -289,7 +289,7 @@ namespace Seldevel.WebInterface
                 services.AddSingleton<ICertificateRenewalLifecycleHook>(new StartupConfiguration(exHandler, () =>
                 {
                     Stop();
-                    FireAndForgetHelper.A(Start(serverConnection, settingStorage, canvasCreationDelegate, staticResourceDir, dataFolder, exHandler, _isService), exHandler);
+                    FireAndForgetHelper.Forget(Start(serverConnection, settingStorage, canvasCreationDelegate, staticResourceDir, dataFolder, exHandler, _isService), exHandler);
                 }));
             }
 

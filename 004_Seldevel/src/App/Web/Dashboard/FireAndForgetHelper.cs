@@ -9,7 +9,7 @@ namespace App.Web.Dashboard
     /// </summary>
     public static class FireAndForgetHelper
     {
-        public static void A(Task task, Action<Exception> handler)
+        public static void Forget(Task task, Action<Exception> handler)
         {
             task.ContinueWith(t => handler(t.Exception.InnerException ?? t.Exception), TaskContinuationOptions.OnlyOnFaulted);
         }

@@ -32,7 +32,7 @@ namespace App.Web.Dashboard
 
         public Task OnRenewalSucceededAsync()
         {
-            FireAndForgetHelper.A(Task.Run(_restart), _exHandler);
+            FireAndForgetHelper.Forget(Task.Run(_restart), _exHandler);
             return Task.CompletedTask;
         }
 
