@@ -107,28 +107,28 @@ namespace App.Web.Dashboard
         /// <summary>
         /// Returns the cached display name of a collector, asking the ping server when it is not cached yet.
         /// </summary>
-        /// <param name="f">The ID of the collector.</param>
-        public string ResolveCollectorKey(string f)
+        /// <param name="collectorID">The ID of the collector.</param>
+        public string ResolveCollectorKey(string collectorID)
         {
             // The lock makes lookup and insert one step, so concurrent callers ask the ping server
             // at most once per missing ID while the lock is held.
             lock (this.collectorDisplayNames)
             {
                 string text;
-                if (this.collectorDisplayNames.TryGetValue(f, out text))
+                if (this.collectorDisplayNames.TryGetValue(collectorID, out text))
                 {
                     return text;
                 }
                 ICollector collector;
-                collector = this.PingServer.GetCollectorByID(f);
+                collector = this.PingServer.GetCollectorByID(collectorID);
 
                 // An unknown collector ID is an error, not a cached miss: nothing is stored, so a
                 // later call asks the ping server again.
                 if (collector == null)
                 {
-                    throw new Exception(StringPool.GetString17() + f + StringPool.GetString18());
+                    throw new Exception(StringPool.GetString17() + collectorID + StringPool.GetString18());
                 }
-                this.collectorDisplayNames[f] = collector.SessionID;
+                this.collectorDisplayNames[collectorID] = collector.SessionID;
                 return collector.SessionID;
             }
         }
@@ -145,27 +145,27 @@ namespace App.Web.Dashboard
         /// <summary>
         /// Passes an exception on to the exception handler service.
         /// </summary>
-        /// <param name="f">The exception.</param>
-        private void HandleException(Exception f)
+        /// <param name="exception">The exception.</param>
+        private void HandleException(Exception exception)
         {
-            this.exceptionHandler.HandleException(f);
+            this.exceptionHandler.HandleException(exception);
         }
 
         /// <summary>
         /// Constructor. We dependency inject the server connection, settings, exception handler and signalR hub.
         /// </summary>
-        /// <param name="f">Dependency injected ServerConnection.</param>
-        /// <param name="g">Dependency injected SettingStorage.</param>
-        /// <param name="h">Dependency injected ExceptionHandlerService.</param>
-        /// <param name="i">Dependency injected IHubContext of type MainHub.</param>
-        /// <param name="j">Holder of the canvas factory used for image rendering. Defaults to null.</param>
-        public ScreenManager(ServerConnection f, SettingStorage g, ExceptionHandlerService h, IHubContext<MainHub> i, CanvasCreationHolder j = null)
+        /// <param name="connection">Dependency injected ServerConnection.</param>
+        /// <param name="settings">Dependency injected SettingStorage.</param>
+        /// <param name="exceptionHandler">Dependency injected ExceptionHandlerService.</param>
+        /// <param name="hubContext">Dependency injected IHubContext of type MainHub.</param>
+        /// <param name="canvasCreationHolder">Holder of the canvas factory used for image rendering. Defaults to null.</param>
+        public ScreenManager(ServerConnection connection, SettingStorage settings, ExceptionHandlerService exceptionHandler, IHubContext<MainHub> hubContext, CanvasCreationHolder canvasCreationHolder = null)
         {
-            this.canvasCreationHolder = j;
-            this.exceptionHandler = h;
-            this.hubContext = i;
-            this.Connection = f;
-            this.Settings = g;
+            this.canvasCreationHolder = canvasCreationHolder;
+            this.exceptionHandler = exceptionHandler;
+            this.hubContext = hubContext;
+            this.Connection = connection;
+            this.Settings = settings;
             this.Initialize();
         }
 
@@ -182,9 +182,9 @@ namespace App.Web.Dashboard
                 columnDef.Width = (float)(columnDef.Width * 1.4);
             }
             this.SummaryColumns = (ColumnDefCollection)this.Connection.SummaryColumnDefs.B();
-            foreach (ColumnDef columnDef2 in this.SummaryColumns)
+            foreach (ColumnDef columnDef in this.SummaryColumns)
             {
-                columnDef2.Width = (float)(columnDef2.Width * 1.4);
+                columnDef.Width = (float)(columnDef.Width * 1.4);
             }
             this.RefreshSummaries();
         }
@@ -211,13 +211,13 @@ namespace App.Web.Dashboard
                 }
                 // Collected with ToList first because the dictionary cannot be changed while it is
                 // being enumerated.
-                List<KeyValuePair<string, ISummary>> list2 = this.summaries
+                List<KeyValuePair<string, ISummary>> staleSummaries = this.summaries
                     .Where(kvp => !list.Exists(sd => sd.UniqueID == kvp.Key))
                     .ToList();
-                foreach (KeyValuePair<string, ISummary> kvp2 in list2)
+                foreach (KeyValuePair<string, ISummary> stale in staleSummaries)
                 {
-                    kvp2.Value.SummaryRenamed -= this.NotifyPageUpdate;
-                    this.summaries.Remove(kvp2.Key);
+                    stale.Value.SummaryRenamed -= this.NotifyPageUpdate;
+                    this.summaries.Remove(stale.Key);
                 }
             }
 
@@ -243,26 +243,26 @@ namespace App.Web.Dashboard
         /// The ID may carry a suffix after the separator; only the part before it names the
         /// session. An empty ID is passed on as null.
         /// </summary>
-        public CollectorRoute CreateSummaryScreen(string f)
+        public CollectorRoute CreateSummaryScreen(string id)
         {
-            string[] array = f.Split(new string[]
+            string[] array = id.Split(new string[]
             {
                 StringPool.GetString19()
             }, StringSplitOptions.RemoveEmptyEntries);
 
             if (array.Length > 1)
             {
-                f = array[0];
+                id = array[0];
             }
 
-            string text = null;
+            string sessionID = null;
 
-            if (!string.IsNullOrEmpty(f))
+            if (!string.IsNullOrEmpty(id))
             {
-                text = f;
+                sessionID = id;
             }
 
-            string collectorIDBySessionID = this.PingServer.GetCollectorIDBySessionID(text);
+            string collectorIDBySessionID = this.PingServer.GetCollectorIDBySessionID(sessionID);
             ICollector collector = this.PingServer.GetCollectorByID(collectorIDBySessionID);
 
             // The throttler runs each action at once, so screen updates are not delayed.
@@ -302,9 +302,9 @@ namespace App.Web.Dashboard
         /// A single part selects the route's default host; otherwise the second part is parsed as
         /// an integer target ID, and int.Parse throws if it is not a number.
         /// </summary>
-        public IHost ResolveHost(CollectorRoute f, string g)
+        public IHost ResolveHost(CollectorRoute route, string id)
         {
-            string[] array = g.Split(new string[]
+            string[] array = id.Split(new string[]
             {
                 StringPool.GetString19()
             }, StringSplitOptions.RemoveEmptyEntries);
@@ -313,16 +313,16 @@ namespace App.Web.Dashboard
 
             if (array.Length == 1)
             {
-                host = f.GetTargetHost();
+                host = route.GetTargetHost();
             }
             else
             {
                 int targetID = int.Parse(array[1]);
-                host = f.GetHost(targetID);
+                host = route.GetHost(targetID);
             }
             if (host == null)
             {
-                throw new Exception(g + StringPool.GetString21());
+                throw new Exception(id + StringPool.GetString21());
             }
 
             return host;
@@ -397,39 +397,39 @@ namespace App.Web.Dashboard
         /// Pushes a change to clients through the hub, keyed by a fixed prefix plus the encoded
         /// summary ID.
         /// </summary>
-        private void NotifyPageUpdate(string f, string g)
+        private void NotifyPageUpdate(string uniqueID, string newName)
         {
-            MainHub.Callbacks.BroadcastMessage(StringPool.GetString22() + IdEncoder.Encode(f), g);
+            MainHub.Callbacks.BroadcastMessage(StringPool.GetString22() + IdEncoder.Encode(uniqueID), newName);
         }
 
         /// <summary>
         /// Falls back to default display settings when the configuration is missing or has none.
         /// </summary>
-        public DisplaySettings GetDisplaySettings(string f) {
-            DisplaySettings ds = this.Settings.GetClientConfiguration(f)?.DisplaySettings;
+        public DisplaySettings GetDisplaySettings(string configurationID) {
+            DisplaySettings ds = this.Settings.GetClientConfiguration(configurationID)?.DisplaySettings;
             if (ds == null) {
                 return DisplaySettings.GetDefaults();
             }
             return ds;
         }
 
-        internal IScreenResponse RenderPage(string f, dynamic requestParams, dynamic workingState)
+        internal IScreenResponse RenderPage(string page, dynamic requestParams, dynamic workingState)
         {
             ScreenRequest screenRequest = new ScreenRequest {
-                Page = f,
+                Page = page,
                 RequestParams = requestParams,
                 WorkingStateData = workingState
             };
             return this.Connection.ScreenService.GetPage(screenRequest);
         }
 
-        internal IScreenResponse GetSettingsPage(string f, string g)
+        internal IScreenResponse GetSettingsPage(string pageName, string g)
         {
             SettingsViewModel settingsViewModel = new SettingsViewModel(new Func<ILicense>(this.GetCurrentLicense), this.PingServer, this.Settings);
             settingsViewModel.Load();
             ScreenRequest screenRequest = new ScreenRequest
             {
-                Page = f,
+                Page = pageName,
                 RequestParams = new ExpandoObject()
             };
             ((IDictionary<string, object>)screenRequest.RequestParams)[StringPool.GetString23()] = settingsViewModel.GetPingType();
@@ -526,9 +526,9 @@ namespace App.Web.Dashboard
             return memoryStream;
         }
 
-        private void OnException(Exception f)
+        private void OnException(Exception exception)
         {
-            this.HandleException(f);
+            this.HandleException(exception);
         }
 
         private ILicense GetCurrentLicense()
