@@ -67,7 +67,7 @@ namespace Notifications
             }
         }
 
-        private void NotifyAccountUpdated(ICloudConnectAccountUpdatedDelegateArgs c)
+        private void NotifyAccountUpdated(ICloudConnectAccountUpdatedDelegateArgs args)
         {
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
@@ -89,7 +89,7 @@ namespace Notifications
             iHubContext.Clients.All.SendAsync(StringPool.GetString100());
         }
 
-        public void NotifySettingsChanged(ISettingsChangedEventArgs c)
+        public void NotifySettingsChanged(ISettingsChangedEventArgs args)
         {
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
@@ -100,7 +100,7 @@ namespace Notifications
             iHubContext.Clients.All.SendAsync(StringPool.GetString101());
         }
 
-        public void NotifyTrialChanged(ITrialChangedEventArgs c)
+        public void NotifyTrialChanged(ITrialChangedEventArgs args)
         {
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
@@ -111,50 +111,50 @@ namespace Notifications
             iHubContext.Clients.All.SendAsync(StringPool.GetString102());
         }
 
-        internal void NotifyTraceEvent(ITraceEventArgs c)
+        internal void NotifyTraceEvent(ITraceEventArgs args)
         {
             // Also guards the PingServer call below, which would throw without a manager.
             if (Manager == null)
             {
                 return;
             }
-            if (c == null)
+            if (args == null)
             {
                 return;
             }
-            ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.A());
+            ICollector collectorByID = Manager.PingServer.GetCollectorByID(args.A());
             if (collectorByID != null)
             {
-                // Names the collector's sample as collector B() plus a separator plus c.a(), sent
+                // Names the collector's sample as collector B() plus a separator plus args.a(), sent
                 // as the payload while the group itself is just B().
-                string groupName = collectorByID.SessionID + StringPool.GetString19() + c.a().ToString();
+                string groupName = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
                 IHubContext<MainHub> obj = hubContext;
                 if (obj != null)
                 {
                     IHubContext<MainHub> iHubContext = obj;
                     // Send failures are swallowed by the empty handler so a failed push cannot
                     // fault the trace event source.
-                    FireAndForgetHelper.Forget(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, c.B().ToLocalTime()), ex => { });
+                    FireAndForgetHelper.Forget(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, args.B().ToLocalTime()), ex => { });
                 }
                 // A null D() counts as empty, so the group notification fires only when D() has at
                 // least one element.
-                if ((c.D()?.Length ?? 0) > 0)
+                if ((args.D()?.Length ?? 0) > 0)
                 {
                     NotifyGroup(collectorByID.SessionID);
                 }
             }
         }
 
-        public void NotifyGroup(string c)
+        public void NotifyGroup(string sessionID)
         {
-            string groupName = c + StringPool.GetString104();
+            string groupName = sessionID + StringPool.GetString104();
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
             {
                 return;
             }
             IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.Group(c).SendAsync(StringPool.GetString105(), groupName);
+            iHubContext.Clients.Group(sessionID).SendAsync(StringPool.GetString105(), groupName);
         }
 
         private ConcurrentDictionary<string, ISummary> SummaryCache
@@ -169,40 +169,40 @@ namespace Notifications
             }
         }
 
-        private void ForwardTraceToSummary(ITraceEventArgs c, string d)
+        private void ForwardTraceToSummary(ITraceEventArgs args, string key)
         {
-            // d must hold at least four characters or Remove throws.
-            string d2 = IdEncoder.Decode(d.Remove(0, 4));
+            // key must hold at least four characters or Remove throws.
+            string summaryID = IdEncoder.Decode(key.Remove(0, 4));
             ISummary summary = null;
             // ContainsKey then TryAdd is not atomic; two threads can both resolve the summary, and
             // only the first add wins while the other instance keeps its handler.
-            if (!SummaryCache.ContainsKey(d2))
+            if (!SummaryCache.ContainsKey(summaryID))
             {
-                summary = Manager.PingServer.FindSummaryByUniqueID(d2);
+                summary = Manager.PingServer.FindSummaryByUniqueID(summaryID);
                 if (summary != null)
                 {
                     // Removing before adding keeps NotifySummaryChanged attached exactly once even
                     // if it was already registered.
                     summary.SummaryChanged -= NotifySummaryChanged;
                     summary.SummaryChanged += NotifySummaryChanged;
-                    SummaryCache.TryAdd(d2, summary);
+                    SummaryCache.TryAdd(summaryID, summary);
                 }
             }
             // Reached when the ID was already cached or the add lost the race; a failed lookup
             // leaves summary null and nothing is sent.
             if (summary == null)
             {
-                SummaryCache.TryGetValue(d2, out summary);
+                SummaryCache.TryGetValue(summaryID, out summary);
             }
             if (summary != null)
             {
-                ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.A());
+                ICollector collectorByID = Manager.PingServer.GetCollectorByID(args.A());
                 // With no matching collector the sample name goes out empty instead of the message
                 // being skipped.
                 string text = string.Empty;
                 if (collectorByID != null)
                 {
-                    text = collectorByID.SessionID + StringPool.GetString19() + c.a().ToString();
+                    text = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
                 }
                 IHubContext<MainHub> obj = hubContext;
                 if (obj == null)
@@ -212,13 +212,13 @@ namespace Notifications
                 IHubContext<MainHub> iHubContext = obj;
                 // Sent to the group named by the undecoded key, the same key the subscription was
                 // stored under.
-                iHubContext.Clients.Group(d).SendAsync(StringPool.GetString106(), d, text, c.B().ToLocalTime());
+                iHubContext.Clients.Group(key).SendAsync(StringPool.GetString106(), key, text, args.B().ToLocalTime());
             }
         }
 
-        public void NotifySummaryChanged(ISummaryChangedEventArgs c)
+        public void NotifySummaryChanged(ISummaryChangedEventArgs args)
         {
-            string groupName = StringPool.GetString22() + IdEncoder.Encode(c.b());
+            string groupName = StringPool.GetString22() + IdEncoder.Encode(args.b());
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
             {
@@ -228,7 +228,7 @@ namespace Notifications
             iHubContext.Clients.Groups(groupName).SendAsync(StringPool.GetString107(), groupName);
         }
 
-        public void BroadcastMessage(string c, string d)
+        public void BroadcastMessage(string id, string message)
         {
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
@@ -236,10 +236,10 @@ namespace Notifications
                 return;
             }
             IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.All.SendAsync(StringPool.GetString108(), c, d);
+            iHubContext.Clients.All.SendAsync(StringPool.GetString108(), id, message);
         }
 
-        public void NotifyUser(string c)
+        public void NotifyUser(string userName)
         {
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
@@ -247,18 +247,17 @@ namespace Notifications
                 return;
             }
             IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.Users(c).SendAsync(StringPool.GetString109());
+            iHubContext.Clients.Users(userName).SendAsync(StringPool.GetString109());
         }
 
         /// <summary>
-        /// c must start with a four-character prefix; an unknown summary throws, and a key already
+        /// key must start with a four-character prefix; an unknown summary throws, and a key already
         /// present is ignored so the callback is attached only once.
         /// </summary>
-        internal void Subscribe(string c)
+        internal void Subscribe(string key)
         {
-            string key = c;
-            string d = IdEncoder.Decode(key.Remove(0, 4));
-            ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d);
+            string summaryID = IdEncoder.Decode(key.Remove(0, 4));
+            ISummary summary = Manager.PingServer.FindSummaryByUniqueID(summaryID);
             if (summary == null)
             {
                 throw new Exception(StringPool.GetString110());
@@ -282,10 +281,10 @@ namespace Notifications
         /// <summary>
         /// Detaches the callback Subscribe attached for the key; an unknown key is ignored.
         /// </summary>
-        internal void Unsubscribe(string c)
+        internal void Unsubscribe(string key)
         {
             SummarySubscription subscription;
-            if (subscriptions.TryRemove(c, out subscription))
+            if (subscriptions.TryRemove(key, out subscription))
             {
                 subscription.Summary.TraceHopEvent -= subscription.Subscription;
             }
@@ -297,8 +296,8 @@ namespace Notifications
             // subscription holds has its callback detached.
             foreach (KeyValuePair<string, SummarySubscription> item in subscriptions)
             {
-                string d = IdEncoder.Decode(item.Key.Remove(0, 4));
-                ISummary summary = Manager.PingServer.FindSummaryByUniqueID(d) ?? item.Value.Summary;
+                string summaryID = IdEncoder.Decode(item.Key.Remove(0, 4));
+                ISummary summary = Manager.PingServer.FindSummaryByUniqueID(summaryID) ?? item.Value.Summary;
                 if (summary != null)
                 {
                     summary.TraceHopEvent -= item.Value.Subscription;
