@@ -69,46 +69,42 @@ namespace Notifications
 
         private void NotifyAccountUpdated(ICloudConnectAccountUpdatedDelegateArgs args)
         {
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.All.SendAsync(StringPool.GetString99());
+            context.Clients.All.SendAsync(StringPool.GetString99());
         }
 
         private void NotifyConnectionLost()
         {
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.All.SendAsync(StringPool.GetString100());
+            context.Clients.All.SendAsync(StringPool.GetString100());
         }
 
         public void NotifySettingsChanged(ISettingsChangedEventArgs args)
         {
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.All.SendAsync(StringPool.GetString101());
+            context.Clients.All.SendAsync(StringPool.GetString101());
         }
 
         public void NotifyTrialChanged(ITrialChangedEventArgs args)
         {
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.All.SendAsync(StringPool.GetString102());
+            context.Clients.All.SendAsync(StringPool.GetString102());
         }
 
         internal void NotifyTraceEvent(ITraceEventArgs args)
@@ -128,13 +124,12 @@ namespace Notifications
                 // Names the collector's sample as collector B() plus a separator plus args.a(), sent
                 // as the payload while the group itself is just B().
                 string groupName = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
-                IHubContext<MainHub> obj = hubContext;
-                if (obj != null)
+                IHubContext<MainHub> context = hubContext;
+                if (context != null)
                 {
-                    IHubContext<MainHub> iHubContext = obj;
                     // Send failures are swallowed by the empty handler so a failed push cannot
                     // fault the trace event source.
-                    FireAndForgetHelper.Forget(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, args.B().ToLocalTime()), ex => { });
+                    FireAndForgetHelper.Forget(context.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, args.B().ToLocalTime()), ex => { });
                 }
                 // A null D() counts as empty, so the group notification fires only when D() has at
                 // least one element.
@@ -148,13 +143,12 @@ namespace Notifications
         public void NotifyGroup(string sessionID)
         {
             string groupName = sessionID + StringPool.GetString104();
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.Group(sessionID).SendAsync(StringPool.GetString105(), groupName);
+            context.Clients.Group(sessionID).SendAsync(StringPool.GetString105(), groupName);
         }
 
         private ConcurrentDictionary<string, ISummary> SummaryCache
@@ -204,50 +198,46 @@ namespace Notifications
                 {
                     text = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
                 }
-                IHubContext<MainHub> obj = hubContext;
-                if (obj == null)
+                IHubContext<MainHub> context = hubContext;
+                if (context == null)
                 {
                     return;
                 }
-                IHubContext<MainHub> iHubContext = obj;
                 // Sent to the group named by the undecoded key, the same key the subscription was
                 // stored under.
-                iHubContext.Clients.Group(key).SendAsync(StringPool.GetString106(), key, text, args.B().ToLocalTime());
+                context.Clients.Group(key).SendAsync(StringPool.GetString106(), key, text, args.B().ToLocalTime());
             }
         }
 
         public void NotifySummaryChanged(ISummaryChangedEventArgs args)
         {
             string groupName = StringPool.GetString22() + IdEncoder.Encode(args.b());
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.Groups(groupName).SendAsync(StringPool.GetString107(), groupName);
+            context.Clients.Groups(groupName).SendAsync(StringPool.GetString107(), groupName);
         }
 
         public void BroadcastMessage(string id, string message)
         {
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.All.SendAsync(StringPool.GetString108(), id, message);
+            context.Clients.All.SendAsync(StringPool.GetString108(), id, message);
         }
 
         public void NotifyUser(string userName)
         {
-            IHubContext<MainHub> obj = hubContext;
-            if (obj == null)
+            IHubContext<MainHub> context = hubContext;
+            if (context == null)
             {
                 return;
             }
-            IHubContext<MainHub> iHubContext = obj;
-            iHubContext.Clients.Users(userName).SendAsync(StringPool.GetString109());
+            context.Clients.Users(userName).SendAsync(StringPool.GetString109());
         }
 
         /// <summary>
