@@ -31,9 +31,9 @@ namespace Seldevel.WebInterface.Hubs
         /// instance supplies the hub context and ping service for every later one. A relay assigned
         /// through the static setter keeps whatever it already has.
         /// </summary>
-        public MainHub(ScreenManager pingServerService, IHubContext<MainHub> hubContext, WebDataService webDataService, IServiceProvider serviceProvider)
+        public MainHub(ScreenManager screenManager, IHubContext<MainHub> hubContext, WebDataService webDataService, IServiceProvider serviceProvider)
         {
-            _pingServerService = pingServerService;
+            _screenManager = screenManager;
             _webDataService    = webDataService;
             // The static field is initialised at type load, so this branch runs only if the setter
             // was given null.
@@ -47,7 +47,7 @@ namespace Seldevel.WebInterface.Hubs
             }
             if (Callbacks.Manager == null)
             {
-                Callbacks.Manager = pingServerService;
+                Callbacks.Manager = screenManager;
             }
             _serviceProvider = serviceProvider;
         }
@@ -86,15 +86,15 @@ namespace Seldevel.WebInterface.Hubs
         /// </summary>
         public async Task RegisterForNewSamples(String collector_host_ID)
         {
-            String[] c = { StringPool.GetString19() };
-            var IDs = collector_host_ID.Split(c, StringSplitOptions.RemoveEmptyEntries);
+            String[] separators = { StringPool.GetString19() };
+            var IDs = collector_host_ID.Split(separators, StringSplitOptions.RemoveEmptyEntries);
             if (IDs.Length >= 1)
             {
                 var id = IDs[0];
                 // The first piece is looked up as a session ID and mapped to its collector. If no
                 // collector is found, the call returns without joining any group.
-                String collectorID = _pingServerService.PingServer.GetCollectorIDBySessionID(id);
-                Seldevel.Controller.ICollector collector = _pingServerService.PingServer.GetCollectorByID(collectorID);
+                String collectorID = _screenManager.PingServer.GetCollectorIDBySessionID(id);
+                Seldevel.Controller.ICollector collector = _screenManager.PingServer.GetCollectorByID(collectorID);
                 if (collector != null)
                 {
                     // Minus one marks "no host given". TryParse sets zero on failure, so a
@@ -181,7 +181,7 @@ namespace Seldevel.WebInterface.Hubs
             // A null or empty config ID falls back to the server's default configuration.
             if (string.IsNullOrEmpty(configId))
             {
-                configId = _pingServerService.PingServer.GetDefaultConfigID();
+                configId = _screenManager.PingServer.GetDefaultConfigID();
             }
 
             return _webDataService.GetDisplaySettings(configId);
@@ -278,7 +278,7 @@ namespace Seldevel.WebInterface.Hubs
 
         readonly IServiceProvider _serviceProvider;
         readonly WebDataService _webDataService;
-        private ScreenManager _pingServerService;
+        private ScreenManager _screenManager;
         private static HubEventRelay callbacks = new HubEventRelay();
     }
 }
