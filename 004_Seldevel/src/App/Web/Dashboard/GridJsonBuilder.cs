@@ -18,11 +18,11 @@ namespace App.Web.Dashboard
 {
     public class GridJsonBuilder
     {
-        private readonly ScreenManager _Controller;
+        private readonly ScreenManager _screenManager;
 
         public GridJsonBuilder(ScreenManager manager)
         {
-            _Controller = manager;
+            _screenManager = manager;
         }
 
         private JObject SerializeRouteModelInfo(HostGroup group)
@@ -283,7 +283,7 @@ namespace App.Web.Dashboard
                 // With no route and no group given, the summary flagged as covering all targets is
                 // loaded. If no summary has that flag, the ID passed is the prefix plus the
                 // encoding of a null ID.
-                source = await _Controller.GetTargetAsync(StringPool.GetString22() + IdEncoder.Encode(_Controller.PingServer.GetAllSummaryDetails().FirstOrDefault(c => c.IsAllTargets)?.UniqueID));
+                source = await _screenManager.GetTargetAsync(StringPool.GetString22() + IdEncoder.Encode(_screenManager.PingServer.GetAllSummaryDetails().FirstOrDefault(c => c.IsAllTargets)?.UniqueID));
             }
 
             if (source != null)
@@ -309,7 +309,7 @@ namespace App.Web.Dashboard
                 JObject jsonSummary = new JObject();
                 // The all-targets summary is listed first and the rest are sorted by name. A null
                 // name is replaced with a fixed string, and a null host list counts as zero.
-                foreach (var summary in _Controller.PingServer.GetAllSummaryDetails().OrderByDescending(c => c.IsAllTargets).ThenBy(c => c.Name))
+                foreach (var summary in _screenManager.PingServer.GetAllSummaryDetails().OrderByDescending(c => c.IsAllTargets).ThenBy(c => c.Name))
                 {
                     jsonSummary = new JObject();
                     jsonSummary[StringPool.GetString35()] = StringPool.GetString22() + IdEncoder.Encode(summary.UniqueID);
@@ -359,7 +359,7 @@ namespace App.Web.Dashboard
 
             if (request.Query[StringPool.GetString173()].Any())
             {
-                var configs = _Controller.PingServer.GetConfigurations();
+                var configs = _screenManager.PingServer.GetConfigurations();
                 var configArray = new JArray();
                 // Each configuration is sent as a two-element array of ID and name.
                 for (int i = 0; i < configs.Count(); i++)
@@ -371,13 +371,13 @@ namespace App.Web.Dashboard
 
             if (request.Query[StringPool.GetString175()].Any())
             {
-                var sentinels = await _Controller.PingServer.GetSentinels();
+                var sentinels = await _screenManager.PingServer.GetSentinels();
                 if (sentinels != null)
                 {
                     var jsonSentinels = new JArray();
                     // When auto refresh is on, an extra first entry is added for the local
                     // machine, with the same fixed ID used for the missing-flag fallback.
-                    if (_Controller.AutoRefreshEnabled)
+                    if (_screenManager.AutoRefreshEnabled)
                     {
                         jsonSentinels.Add(new JArray(new string[] { StringPool.GetString58(), $"{StringPool.GetString176()}{Environment.MachineName}{StringPool.GetString177()}" }));
                     }
