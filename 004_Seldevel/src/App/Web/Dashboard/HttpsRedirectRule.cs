@@ -26,16 +26,16 @@ namespace App.Web.Dashboard
             set { this.statusCode = value; }
         }
 
-        public virtual void ApplyRule(RewriteContext b)
+        public virtual void ApplyRule(RewriteContext context)
         {
-            if (!b.HttpContext.Request.IsHttps)
+            if (!context.HttpContext.Request.IsHttps)
             {
                 // Paths under this prefix are left on HTTP and passed through unchanged.
-                if (b.HttpContext.Request.Path.StartsWithSegments(StringPool.GetString27(), StringComparison.OrdinalIgnoreCase))
+                if (context.HttpContext.Request.Path.StartsWithSegments(StringPool.GetString27(), StringComparison.OrdinalIgnoreCase))
                 {
                     return;
                 }
-                HostString hostString = b.HttpContext.Request.Host;
+                HostString hostString = context.HttpContext.Request.Host;
                 // A missing or non-positive port drops the port, so the default HTTPS port is
                 // used.
                 if (this.HttpsPort.HasValue && this.HttpsPort.Value > 0)
@@ -46,21 +46,21 @@ namespace App.Web.Dashboard
                 {
                     hostString = new HostString(hostString.Host);
                 }
-                var request = b.HttpContext.Request;
+                var request = context.HttpContext.Request;
                 StringBuilder location = new StringBuilder()
                     .Append(StringPool.GetString28())
                     .Append(hostString)
                     .Append((string)request.PathBase)
                     .Append((string)request.Path)
                     .Append(request.QueryString);
-                var response = b.HttpContext.Response;
+                var response = context.HttpContext.Response;
                 // StatusCode is not checked here; it must be set to a redirect code for clients to
                 // follow the location header.
                 response.StatusCode = this.StatusCode;
                 response.Headers[StringPool.GetString29()] = location.ToString();
                 // Ends the response so no later middleware runs.
-                b.Result = RuleResult.EndResponse;
-                ILogger logger = b.Logger;
+                context.Result = RuleResult.EndResponse;
+                ILogger logger = context.Logger;
                 if (logger == null)
                 {
                     return;
