@@ -163,8 +163,8 @@ namespace Seldevel.WebInterface
                 {
                     if (string.IsNullOrEmpty(webServerSettings.CertificatePath) || !System.IO.File.Exists(webServerSettings.CertificatePath))
                     {
-                        var pathToger = SelfSignedCertificateFactory.CreateCertificateFile(dataFolder, StringPool.GetString148());
-                        webServerSettings.CertificatePath = pathToger;
+                        var certificatePath = SelfSignedCertificateFactory.CreateCertificateFile(dataFolder, StringPool.GetString148());
+                        webServerSettings.CertificatePath = certificatePath;
                         webServerSettings.CertificatePassword = StringPool.GetString8();
 
                         settingStorage.SaveServerSettings(serverSettings);

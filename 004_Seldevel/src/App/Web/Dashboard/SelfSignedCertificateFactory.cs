@@ -30,14 +30,14 @@ namespace App.Web.Dashboard
         {
             // The output always goes to a fixed file name in dataFolder and overwrites any
             // existing file; certificateName is not used.
-            var pathToger = Path.Combine(dataFolder, StringPool.GetString7());
+            var certificatePath = Path.Combine(dataFolder, StringPool.GetString7());
 
-            if (File.Exists(pathToger))
-                File.Delete(pathToger);
+            if (File.Exists(certificatePath))
+                File.Delete(certificatePath);
 
-            File.WriteAllBytes(pathToger, CreateCertificateBytes());
+            File.WriteAllBytes(certificatePath, CreateCertificateBytes());
 
-            return pathToger;
+            return certificatePath;
         }
 
         private static byte[] CreateCertificateBytes()
