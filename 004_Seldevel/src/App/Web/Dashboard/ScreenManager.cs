@@ -245,14 +245,14 @@ namespace App.Web.Dashboard
         /// </summary>
         public CollectorRoute CreateSummaryScreen(string id)
         {
-            string[] array = id.Split(new string[]
+            string[] parts = id.Split(new string[]
             {
                 StringPool.GetString19()
             }, StringSplitOptions.RemoveEmptyEntries);
 
-            if (array.Length > 1)
+            if (parts.Length > 1)
             {
-                id = array[0];
+                id = parts[0];
             }
 
             string sessionID = null;
@@ -304,20 +304,20 @@ namespace App.Web.Dashboard
         /// </summary>
         public IHost ResolveHost(CollectorRoute route, string id)
         {
-            string[] array = id.Split(new string[]
+            string[] parts = id.Split(new string[]
             {
                 StringPool.GetString19()
             }, StringSplitOptions.RemoveEmptyEntries);
 
             IHost host;
 
-            if (array.Length == 1)
+            if (parts.Length == 1)
             {
                 host = route.GetTargetHost();
             }
             else
             {
-                int targetID = int.Parse(array[1]);
+                int targetID = int.Parse(parts[1]);
                 host = route.GetHost(targetID);
             }
             if (host == null)
