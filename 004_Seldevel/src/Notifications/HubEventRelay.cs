@@ -193,10 +193,10 @@ namespace Notifications
                 ICollector collectorByID = Manager.PingServer.GetCollectorByID(args.A());
                 // With no matching collector the sample name goes out empty instead of the message
                 // being skipped.
-                string text = string.Empty;
+                string sampleName = string.Empty;
                 if (collectorByID != null)
                 {
-                    text = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
+                    sampleName = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
                 }
                 IHubContext<MainHub> context = hubContext;
                 if (context == null)
@@ -205,7 +205,7 @@ namespace Notifications
                 }
                 // Sent to the group named by the undecoded key, the same key the subscription was
                 // stored under.
-                context.Clients.Group(key).SendAsync(StringPool.GetString106(), key, text, args.B().ToLocalTime());
+                context.Clients.Group(key).SendAsync(StringPool.GetString106(), key, sampleName, args.B().ToLocalTime());
             }
         }
 
