@@ -58,15 +58,15 @@ namespace Seldevel.WebInterface.Identity
 
 		public async Task<bool> ChangePassword(string currentPassword, string newPassword)
 		{
-			var result = await GetUser();
+			var user = await GetUser();
 
 			// Root users are synthetic and have no stored password, so changing it is refused.
-			if(result.IsRoot)
+			if(user.IsRoot)
 			{
 				throw new Exception(GetString192());
 			}
 
-			var changeResult = await _userManager.ChangePasswordAsync(result, currentPassword, newPassword);
+			var changeResult = await _userManager.ChangePasswordAsync(user, currentPassword, newPassword);
 
 			if (!changeResult.Succeeded)
 			{
