@@ -163,8 +163,8 @@ namespace Seldevel.WebInterface
                 {
                     if (string.IsNullOrEmpty(webServerSettings.CertificatePath) || !System.IO.File.Exists(webServerSettings.CertificatePath))
                     {
-                        var pathToger = SelfSignedCertificateFactory.CreateCertificateFile(dataFolder, StringPool.GetString148());
-                        webServerSettings.CertificatePath = pathToger;
+                        var certificatePath = SelfSignedCertificateFactory.CreateCertificateFile(dataFolder, StringPool.GetString148());
+                        webServerSettings.CertificatePath = certificatePath;
                         webServerSettings.CertificatePassword = StringPool.GetString8();
 
                         settingStorage.SaveServerSettings(serverSettings);
@@ -289,7 +289,7 @@ namespace Seldevel.WebInterface
                 services.AddSingleton<ICertificateRenewalLifecycleHook>(new StartupConfiguration(exHandler, () =>
                 {
                     Stop();
-                    FireAndForgetHelper.A(Start(serverConnection, settingStorage, canvasCreationDelegate, staticResourceDir, dataFolder, exHandler, _isService), exHandler);
+                    FireAndForgetHelper.Forget(Start(serverConnection, settingStorage, canvasCreationDelegate, staticResourceDir, dataFolder, exHandler, _isService), exHandler);
                 }));
             }
 

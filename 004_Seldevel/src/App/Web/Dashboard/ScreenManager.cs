@@ -107,28 +107,28 @@ namespace App.Web.Dashboard
         /// <summary>
         /// Returns the cached display name of a collector, asking the ping server when it is not cached yet.
         /// </summary>
-        /// <param name="f">The ID of the collector.</param>
-        public string ResolveCollectorKey(string f)
+        /// <param name="collectorID">The ID of the collector.</param>
+        public string ResolveCollectorKey(string collectorID)
         {
             // The lock makes lookup and insert one step, so concurrent callers ask the ping server
             // at most once per missing ID while the lock is held.
             lock (this.collectorDisplayNames)
             {
                 string text;
-                if (this.collectorDisplayNames.TryGetValue(f, out text))
+                if (this.collectorDisplayNames.TryGetValue(collectorID, out text))
                 {
                     return text;
                 }
                 ICollector collector;
-                collector = this.PingServer.GetCollectorByID(f);
+                collector = this.PingServer.GetCollectorByID(collectorID);
 
                 // An unknown collector ID is an error, not a cached miss: nothing is stored, so a
                 // later call asks the ping server again.
                 if (collector == null)
                 {
-                    throw new Exception(StringPool.GetString17() + f + StringPool.GetString18());
+                    throw new Exception(StringPool.GetString17() + collectorID + StringPool.GetString18());
                 }
-                this.collectorDisplayNames[f] = collector.SessionID;
+                this.collectorDisplayNames[collectorID] = collector.SessionID;
                 return collector.SessionID;
             }
         }
@@ -145,27 +145,27 @@ namespace App.Web.Dashboard
         /// <summary>
         /// Passes an exception on to the exception handler service.
         /// </summary>
-        /// <param name="f">The exception.</param>
-        private void HandleException(Exception f)
+        /// <param name="exception">The exception.</param>
+        private void HandleException(Exception exception)
         {
-            this.exceptionHandler.HandleException(f);
+            this.exceptionHandler.HandleException(exception);
         }
 
         /// <summary>
         /// Constructor. We dependency inject the server connection, settings, exception handler and signalR hub.
         /// </summary>
-        /// <param name="f">Dependency injected ServerConnection.</param>
-        /// <param name="g">Dependency injected SettingStorage.</param>
-        /// <param name="h">Dependency injected ExceptionHandlerService.</param>
-        /// <param name="i">Dependency injected IHubContext of type MainHub.</param>
-        /// <param name="j">Holder of the canvas factory used for image rendering. Defaults to null.</param>
-        public ScreenManager(ServerConnection f, SettingStorage g, ExceptionHandlerService h, IHubContext<MainHub> i, CanvasCreationHolder j = null)
+        /// <param name="connection">Dependency injected ServerConnection.</param>
+        /// <param name="settings">Dependency injected SettingStorage.</param>
+        /// <param name="exceptionHandler">Dependency injected ExceptionHandlerService.</param>
+        /// <param name="hubContext">Dependency injected IHubContext of type MainHub.</param>
+        /// <param name="canvasCreationHolder">Holder of the canvas factory used for image rendering. Defaults to null.</param>
+        public ScreenManager(ServerConnection connection, SettingStorage settings, ExceptionHandlerService exceptionHandler, IHubContext<MainHub> hubContext, CanvasCreationHolder canvasCreationHolder = null)
         {
-            this.canvasCreationHolder = j;
-            this.exceptionHandler = h;
-            this.hubContext = i;
-            this.Connection = f;
-            this.Settings = g;
+            this.canvasCreationHolder = canvasCreationHolder;
+            this.exceptionHandler = exceptionHandler;
+            this.hubContext = hubContext;
+            this.Connection = connection;
+            this.Settings = settings;
             this.Initialize();
         }
 
@@ -182,9 +182,9 @@ namespace App.Web.Dashboard
                 columnDef.Width = (float)(columnDef.Width * 1.4);
             }
             this.SummaryColumns = (ColumnDefCollection)this.Connection.SummaryColumnDefs.B();
-            foreach (ColumnDef columnDef2 in this.SummaryColumns)
+            foreach (ColumnDef columnDef in this.SummaryColumns)
             {
-                columnDef2.Width = (float)(columnDef2.Width * 1.4);
+                columnDef.Width = (float)(columnDef.Width * 1.4);
             }
             this.RefreshSummaries();
         }
@@ -211,13 +211,13 @@ namespace App.Web.Dashboard
                 }
                 // Collected with ToList first because the dictionary cannot be changed while it is
                 // being enumerated.
-                List<KeyValuePair<string, ISummary>> list2 = this.summaries
+                List<KeyValuePair<string, ISummary>> staleSummaries = this.summaries
                     .Where(kvp => !list.Exists(sd => sd.UniqueID == kvp.Key))
                     .ToList();
-                foreach (KeyValuePair<string, ISummary> kvp2 in list2)
+                foreach (KeyValuePair<string, ISummary> stale in staleSummaries)
                 {
-                    kvp2.Value.SummaryRenamed -= this.NotifyPageUpdate;
-                    this.summaries.Remove(kvp2.Key);
+                    stale.Value.SummaryRenamed -= this.NotifyPageUpdate;
+                    this.summaries.Remove(stale.Key);
                 }
             }
 
@@ -230,11 +230,11 @@ namespace App.Web.Dashboard
 
             // Iterates a copy so entries can be removed from Targets inside the loop. A target
             // stays only if its summary is still on the server after the refresh.
-            foreach (HostGroup g2 in this.Targets.Values.ToList<HostGroup>())
+            foreach (HostGroup group in this.Targets.Values.ToList<HostGroup>())
             {
-                if (list.FirstOrDefault((ISummaryDetails sd) => sd.UniqueID == g2.g()) == null)
+                if (list.FirstOrDefault((ISummaryDetails sd) => sd.UniqueID == group.GetUniqueID()) == null)
                 {
-                    this.Targets.Remove(g2.g());
+                    this.Targets.Remove(group.GetUniqueID());
                 }
             }
         }
@@ -243,26 +243,26 @@ namespace App.Web.Dashboard
         /// The ID may carry a suffix after the separator; only the part before it names the
         /// session. An empty ID is passed on as null.
         /// </summary>
-        public CollectorRoute CreateSummaryScreen(string f)
+        public CollectorRoute CreateSummaryScreen(string id)
         {
-            string[] array = f.Split(new string[]
+            string[] parts = id.Split(new string[]
             {
                 StringPool.GetString19()
             }, StringSplitOptions.RemoveEmptyEntries);
 
-            if (array.Length > 1)
+            if (parts.Length > 1)
             {
-                f = array[0];
+                id = parts[0];
             }
 
-            string text = null;
+            string sessionID = null;
 
-            if (!string.IsNullOrEmpty(f))
+            if (!string.IsNullOrEmpty(id))
             {
-                text = f;
+                sessionID = id;
             }
 
-            string collectorIDBySessionID = this.PingServer.GetCollectorIDBySessionID(text);
+            string collectorIDBySessionID = this.PingServer.GetCollectorIDBySessionID(sessionID);
             ICollector collector = this.PingServer.GetCollectorByID(collectorIDBySessionID);
 
             // The throttler runs each action at once, so screen updates are not delayed.
@@ -276,23 +276,23 @@ namespace App.Web.Dashboard
                 new Throttler((action, interval) => action())
             );
 
-            route.A(new NotificationHandler(this.HandleException));
+            route.SetNotificationHandler(new NotificationHandler(this.HandleException));
 
             // With no collector for the session the route is returned without data or a chart
             // window setup.
             if (collector != null)
             {
-                route.A(collector, true);
+                route.SetCollector(collector, true);
                 // All chart window periods and the focus period are set to five minutes, and the
                 // window follows the end of the collector's data.
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                route.BX.a(timeSpan);
-                route.BX.A(timeSpan);
-                route.BX.B(timeSpan);
-                route.By.FocusPeriod = timeSpan;
-                route.BX.A(collector.GetDataTemporals().End);
-                route.BX.a(ChartWindow.RangeMode.Follow);
-                route.BX.A(true);
+                route.Window.SetFocusPeriod(timeSpan);
+                route.Window.SetViewPeriod(timeSpan);
+                route.Window.SetGraphPeriod(timeSpan);
+                route.DisplaySettings.FocusPeriod = timeSpan;
+                route.Window.SetDataEnd(collector.GetDataTemporals().End);
+                route.Window.SetMode(ChartWindow.RangeMode.Follow);
+                route.Window.SetAutoRefresh(true);
             }
 
             return route;
@@ -302,27 +302,27 @@ namespace App.Web.Dashboard
         /// A single part selects the route's default host; otherwise the second part is parsed as
         /// an integer target ID, and int.Parse throws if it is not a number.
         /// </summary>
-        public IHost ResolveHost(CollectorRoute f, string g)
+        public IHost ResolveHost(CollectorRoute route, string id)
         {
-            string[] array = g.Split(new string[]
+            string[] parts = id.Split(new string[]
             {
                 StringPool.GetString19()
             }, StringSplitOptions.RemoveEmptyEntries);
 
             IHost host;
 
-            if (array.Length == 1)
+            if (parts.Length == 1)
             {
-                host = f.c();
+                host = route.GetTargetHost();
             }
             else
             {
-                int targetID = int.Parse(array[1]);
-                host = f.A(targetID);
+                int targetID = int.Parse(parts[1]);
+                host = route.GetHost(targetID);
             }
             if (host == null)
             {
-                throw new Exception(g + StringPool.GetString21());
+                throw new Exception(id + StringPool.GetString21());
             }
 
             return host;
@@ -337,7 +337,7 @@ namespace App.Web.Dashboard
 
             if (!string.IsNullOrEmpty(uniqueid))
             {
-                uniqueid = IdEncoder.A(uniqueid);
+                uniqueid = IdEncoder.Decode(uniqueid);
             }
 
             ISummary allTargetsSummary = this.PingServer.GetAllTargetsSummary();
@@ -355,16 +355,15 @@ namespace App.Web.Dashboard
                         this.SummaryColumns.b(),
                         this.Connection.License.Status
                     );
-                // I() is awaited before handlers and the chart window are set up.
-                await hostGroup.I();
-                hostGroup.A(new NotificationHandler(this.OnException));
-                hostGroup.BX.A(true);
-                hostGroup.BX.a(ChartWindow.RangeMode.Follow);
-                ChartWindow bx = hostGroup.BX;
+                // LoadAsync() is awaited before handlers and the chart window are set up.
+                await hostGroup.LoadAsync();
+                hostGroup.SetNotificationHandler(new NotificationHandler(this.OnException));
+                hostGroup.Window.SetAutoRefresh(true);
+                hostGroup.Window.SetMode(ChartWindow.RangeMode.Follow);
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                bx.a(timeSpan);
-                bx.A(timeSpan);
-                bx.B(timeSpan);
+                hostGroup.Window.SetFocusPeriod(timeSpan);
+                hostGroup.Window.SetViewPeriod(timeSpan);
+                hostGroup.Window.SetGraphPeriod(timeSpan);
                 return hostGroup;
             }
             ISummary summary = this.PingServer.FindSummaryByUniqueID(uniqueid);
@@ -380,15 +379,14 @@ namespace App.Web.Dashboard
                         this.SummaryColumns.b(),
                         this.Connection.License.Status
                     );
-                await hostGroup.I();
-                hostGroup.A(new NotificationHandler(this.HandleException));
-                hostGroup.BX.A(true);
-                hostGroup.BX.a(ChartWindow.RangeMode.Follow);
-                ChartWindow bx2 = hostGroup.BX;
+                await hostGroup.LoadAsync();
+                hostGroup.SetNotificationHandler(new NotificationHandler(this.HandleException));
+                hostGroup.Window.SetAutoRefresh(true);
+                hostGroup.Window.SetMode(ChartWindow.RangeMode.Follow);
                 TimeSpan timeSpan = TimeSpan.FromMinutes(5.0);
-                bx2.a(timeSpan);
-                bx2.A(timeSpan);
-                bx2.B(timeSpan);
+                hostGroup.Window.SetFocusPeriod(timeSpan);
+                hostGroup.Window.SetViewPeriod(timeSpan);
+                hostGroup.Window.SetGraphPeriod(timeSpan);
                 return hostGroup;
             }
             // Thrown when neither the all-targets summary nor any known summary has this ID.
@@ -399,39 +397,39 @@ namespace App.Web.Dashboard
         /// Pushes a change to clients through the hub, keyed by a fixed prefix plus the encoded
         /// summary ID.
         /// </summary>
-        private void NotifyPageUpdate(string f, string g)
+        private void NotifyPageUpdate(string uniqueID, string newName)
         {
-            MainHub.Callbacks.BroadcastMessage(StringPool.GetString22() + IdEncoder.Encode(f), g);
+            MainHub.Callbacks.BroadcastMessage(StringPool.GetString22() + IdEncoder.Encode(uniqueID), newName);
         }
 
         /// <summary>
         /// Falls back to default display settings when the configuration is missing or has none.
         /// </summary>
-        public DisplaySettings GetDisplaySettings(string f) {
-            DisplaySettings ds = this.Settings.GetClientConfiguration(f)?.DisplaySettings;
+        public DisplaySettings GetDisplaySettings(string configurationID) {
+            DisplaySettings ds = this.Settings.GetClientConfiguration(configurationID)?.DisplaySettings;
             if (ds == null) {
                 return DisplaySettings.GetDefaults();
             }
             return ds;
         }
 
-        internal IScreenResponse RenderPage(string f, dynamic requestParams, dynamic workingState)
+        internal IScreenResponse RenderPage(string page, dynamic requestParams, dynamic workingState)
         {
             ScreenRequest screenRequest = new ScreenRequest {
-                Page = f,
+                Page = page,
                 RequestParams = requestParams,
                 WorkingStateData = workingState
             };
             return this.Connection.ScreenService.GetPage(screenRequest);
         }
 
-        internal IScreenResponse GetSettingsPage(string f, string g)
+        internal IScreenResponse GetSettingsPage(string pageName, string g)
         {
             SettingsViewModel settingsViewModel = new SettingsViewModel(new Func<ILicense>(this.GetCurrentLicense), this.PingServer, this.Settings);
             settingsViewModel.Load();
             ScreenRequest screenRequest = new ScreenRequest
             {
-                Page = f,
+                Page = pageName,
                 RequestParams = new ExpandoObject()
             };
             ((IDictionary<string, object>)screenRequest.RequestParams)[StringPool.GetString23()] = settingsViewModel.GetPingType();
@@ -490,33 +488,33 @@ namespace App.Web.Dashboard
                 throw new Exception(StringPool.GetString26());
             }
             CollectorRoute route = this.CreateSummaryScreen(summaryID);
-            DisplaySettings by = route.By;
-            IDateTimeRange range = route.O();
-            ImageRenderer imageRenderer = route.B();
-            ChartWindow focusWindow = route.BX;
+            DisplaySettings displaySettings = route.DisplaySettings;
+            IDateTimeRange range = route.GetDataRange();
+            ImageRenderer imageRenderer = route.GetImageRenderer();
+            ChartWindow focusWindow = route.Window;
             // The focus window is widened to the requested span, e.g. 7 days for a 7-day request,
             // ending at endTime, while its outer bounds take the route's full data range.
-            focusWindow.a(by.FocusPeriod);
-            focusWindow.B(endTime - startTime);
-            focusWindow.A(endTime - startTime);
-            focusWindow.B(endTime);
-            focusWindow.b(endTime);
-            focusWindow.A(range.End);
-            focusWindow.a(range.Start);
+            focusWindow.SetFocusPeriod(displaySettings.FocusPeriod);
+            focusWindow.SetGraphPeriod(endTime - startTime);
+            focusWindow.SetViewPeriod(endTime - startTime);
+            focusWindow.SetFocusEnd(endTime);
+            focusWindow.SetViewEnd(endTime);
+            focusWindow.SetDataEnd(range.End);
+            focusWindow.SetDataStart(range.Start);
             IHost host = this.ResolveHost(route, summaryID);
             // Reuses the host's renderer if there is one, otherwise creates it.
-            TargetRenderer targetRenderer = imageRenderer.A(host) ?? imageRenderer.B(host, route.h());
-            targetRenderer.A(focusWindow.E());
+            TargetRenderer targetRenderer = imageRenderer.GetRenderer(host) ?? imageRenderer.CreateRenderer(host, route.DisplaySettings);
+            targetRenderer.SetRange(focusWindow.GetViewRange());
             // The renderer is fetched again from the route before height and the flag are applied.
-            targetRenderer = route.B(host);
-            targetRenderer.a((int)height);
-            targetRenderer.a(true);
-            route.j().a(range.End);
-            ChartRenderer render = new ChartRenderer(route, route.j());
+            targetRenderer = route.GetTargetRenderer(host);
+            targetRenderer.SetHeight((int)height);
+            targetRenderer.SetVisible(true);
+            route.GetRenderWindow().SetDataStart(range.End);
+            ChartRenderer render = new ChartRenderer(route, route.GetRenderWindow());
             IImageCanvas canvas = null;
             // The canvas is created inside the callback with the size the chart renderer chooses,
             // so it is only set once rendering has run.
-            render.A(height, width, this.TargetColumns, (RenderProgress)null, new ChartRenderer.ChartRenderCallback((canvasWidth, canvasHeight) =>
+            render.Render(height, width, this.TargetColumns, null, new ChartRenderer.ChartRenderCallback((canvasWidth, canvasHeight) =>
             {
                 canvas = this.canvasCreationHolder.CanvasCreation(new Size(canvasWidth, canvasHeight));
                 return canvas;
@@ -528,9 +526,9 @@ namespace App.Web.Dashboard
             return memoryStream;
         }
 
-        private void OnException(Exception f)
+        private void OnException(Exception exception)
         {
-            this.HandleException(f);
+            this.HandleException(exception);
         }
 
         private ILicense GetCurrentLicense()
