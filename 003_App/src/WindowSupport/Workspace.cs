@@ -19,7 +19,7 @@ namespace WindowSupport
 	{
 		private static string Folder()
 		{
-			return Path.Combine(Fq.d(), nameof(WorkspaceState));
+			return Path.Combine(AppFolders.DataFolder(), nameof(WorkspaceState));
 		}
 
 		public static void A(ISquad squad, WindowStatesLayout layout)

@@ -97,7 +97,7 @@ namespace App.Shell
 				return Task.CompletedTask;
 			});
 			await Step(() => RefreshAsync());
-			await Step(() => WebServer.Start(connection, connection.Settings, size => Platforms.Current.CreateImageCanvas(size, 1.0, true), Path.Combine(AppContext.BaseDirectory, "wwwroot"), Fq.d(), ErrorReporter.b().b, false));
+			await Step(() => WebServer.Start(connection, connection.Settings, size => Platforms.Current.CreateImageCanvas(size, 1.0, true), Path.Combine(AppContext.BaseDirectory, "wwwroot"), AppFolders.DataFolder(), ErrorReporter.b().b, false));
 			launchCompletion.TrySetResult(true);
 		}
 

@@ -440,13 +440,13 @@ namespace App.Shell
                 modalController.Show();
                 var configurationProtectionTask = Task.Run(() =>
                 {
-                    string path = Fq.a(Seldevel.Common.Config.ConfigurationPackageFileExtension);
+                    string path = AppFolders.BackupFile(Seldevel.Common.Config.ConfigurationPackageFileExtension);
                     B().ExportConfigurationPackage(path);
 
                     var securedConfiguration = B().GetSecuredConfiguration();
                     if (securedConfiguration != null)
                     {
-                        string path2 = Fq.a(B().GetSecuredConfigurationType().MainFileExtension);
+                        string path2 = AppFolders.BackupFile(B().GetSecuredConfigurationType().MainFileExtension);
                         securedConfiguration.Save(path2);
                     }
                 });
@@ -1009,7 +1009,7 @@ namespace App.Shell
 
             // The platform settings must be assigned before this, because the file is built around
             // the object it supplies.
-            settingsFile = new Seldevel.Common.SettingsFile(Fq.d(), Seldevel.Common.SettingsFile.DefaultFileName, new Seldevel.Common.SerializableSettings[] {
+            settingsFile = new Seldevel.Common.SettingsFile(AppFolders.DataFolder(), Seldevel.Common.SettingsFile.DefaultFileName, new Seldevel.Common.SerializableSettings[] {
                 h()
             });
             // The handler is attached before Load so parse errors raised during loading are

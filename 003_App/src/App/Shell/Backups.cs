@@ -16,11 +16,11 @@ namespace App.Shell
 		{
 			return Task.Run(() =>
 			{
-				string folder = Fq.d();
+				string folder = AppFolders.DataFolder();
 				string[] logs = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.log") : new string[0];
 				for (int i = 0; i < logs.Length; i++)
 				{
-					File.Copy(logs[i], Fq.a(Path.GetFileName(logs[i])), true);
+					File.Copy(logs[i], AppFolders.BackupFile(Path.GetFileName(logs[i])), true);
 					progress(i + 1, logs.Length);
 				}
 			}, new CancellationTokenSource(timeout).Token);
@@ -36,7 +36,7 @@ namespace App.Shell
 		public static void ExportAll(Action<int, int> progress, int maximum)
 		{
 			IBaseConfiguration[] configurations = AppDelegate.B().GetConfigurations().Take(maximum).ToArray();
-			using (var writer = new StreamWriter(Fq.a(".csv")))
+			using (var writer = new StreamWriter(AppFolders.BackupFile(".csv")))
 			{
 				for (int i = 0; i < configurations.Length; i++)
 				{

@@ -76,7 +76,7 @@ namespace App.Shell
 		/// </summary>
 		public static string LoadSource(this IPingServer server, string key)
 		{
-			string path = Path.Combine(Fq.d(), key);
+			string path = Path.Combine(AppFolders.DataFolder(), key);
 			return File.Exists(path) ? File.ReadAllText(path) : null;
 		}
 

@@ -8,9 +8,9 @@ namespace App.Shell
 	/// The app's folders: its data and settings folder in the user's application data, named
 	/// after the bundle.
 	/// </summary>
-	public static class Fq
+	public static class AppFolders
 	{
-		public static string d()
+		public static string DataFolder()
 		{
 			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), NSBundle.MainBundle.BundleIdentifier);
 		}
@@ -18,9 +18,9 @@ namespace App.Shell
 		/// <summary>
 		/// The backup file kept for one file extension; each backup replaces the last.
 		/// </summary>
-		public static string a(string extension)
+		public static string BackupFile(string extension)
 		{
-			return Path.Combine(d(), nameof(Fq) + extension);
+			return Path.Combine(DataFolder(), "Fq" + extension);
 		}
 	}
 }
