@@ -1247,7 +1247,7 @@ namespace App.Shell
             // The list is cleared before the await, so it stays empty while the request runs and
             // also if the request fails.
             ClientSentinels.Clear();
-            ClientSentinels.AddRange(await QE.A().GetApprovedSentinels(licenseKey));
+            ClientSentinels.AddRange(await HubSentinels.Instance().GetApprovedSentinels(licenseKey));
         }
 
         public List<IClientSentinelInfo> GetClientSentinels()

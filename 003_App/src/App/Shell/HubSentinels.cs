@@ -10,12 +10,12 @@ namespace App.Shell
 	/// The cloud hub's agents approved for a licence, asked through the hub client. Without a
 	/// connected client the request fails as against an unreachable server.
 	/// </summary>
-	public class QE
+	public class HubSentinels
 	{
-		private static readonly QE instance = new QE();
+		private static readonly HubSentinels instance = new HubSentinels();
 		private readonly MagHubService hub = new MagHubService();
 
-		public static QE A()
+		public static HubSentinels Instance()
 		{
 			return instance;
 		}
