@@ -71,10 +71,10 @@ namespace Seldevel.Tests
 
         // Types the target into the window's search field, as the user would, with a default
         // interval chosen (the engine's own default comes with issue 10).
-        private static hb Trace(string target)
+        private static SingleTargetWindowController Trace(string target)
         {
             AppDelegate.h().DefaultTraceInterval = 1000;
-            hb window = AppFixture.OnMain(() => AppDelegate.f().Single());
+            SingleTargetWindowController window = AppFixture.OnMain(() => AppDelegate.f().Single());
             AppFixture.OnMain(() =>
             {
                 var field = window.GetTraceGridView().TargetSearchView.axq;
@@ -99,7 +99,7 @@ namespace Seldevel.Tests
         [Fact]
         public void SearchFieldStartsATraceInItsWindow()
         {
-            hb window = Trace("127.0.0.1");
+            SingleTargetWindowController window = Trace("127.0.0.1");
             var collector = AppFixture.OnMain(() => window.ViewModel.Collectors.Single(k => k.OriginalTarget == "127.0.0.1"));
             Assert.Contains(collector.CollectorID, AppDelegate.B().GetRunningCollectorsIDs());
             Assert.Equal(collector.SessionID, window.ViewModel.Properties.UniqueID);
@@ -137,8 +137,8 @@ namespace Seldevel.Tests
         [Fact]
         public void FreeModeKeepsOneTraceWindow()
         {
-            hb first = AppFixture.OnMain(() => AppDelegate.f().Single());
-            hb second = AppFixture.OnMain(AppDelegate.CreateTraceWindow);
+            SingleTargetWindowController first = AppFixture.OnMain(() => AppDelegate.f().Single());
+            SingleTargetWindowController second = AppFixture.OnMain(AppDelegate.CreateTraceWindow);
             Assert.NotSame(first, second);
             Assert.Same(second, AppFixture.OnMain(() => AppDelegate.f().Single()));
             Assert.False(first.Window.IsVisible);
@@ -181,7 +181,7 @@ namespace Seldevel.Tests
         [Fact]
         public void WorkspaceKeepsTheTraceWindowsSession()
         {
-            hb window = Trace("127.0.0.2");
+            SingleTargetWindowController window = Trace("127.0.0.2");
             var squad = new Squad();
             string session = window.ViewModel.Properties.UniqueID;
             gX.A(squad, AppFixture.OnMain(AppDelegate.BuildWindowStates));

@@ -60,7 +60,7 @@ namespace LicenseCore
         /// <summary>
         /// Shows the collector in this window and follows it.
         /// </summary>
-        public virtual void A(Seldevel.Controller.ICollector collector)
+        public virtual void FollowCollector(Seldevel.Controller.ICollector collector)
         {
             I().E().A(collector.OriginalTarget);
             GetTraceSession().Bind(collector, true);

@@ -29,7 +29,7 @@ namespace ModalWindows
 		/// <summary>
 		/// Adds the collector's target as a row and follows it.
 		/// </summary>
-		public override void A(ICollector collector)
+		public override void FollowCollector(ICollector collector)
 		{
 			if (Properties.Rows.All(k => k.UniqueID != collector.CollectorID))
 			{
@@ -54,7 +54,7 @@ namespace ModalWindows
 				ICollector collector = row.Collector ?? AppDelegate.B().GetCollectorByID(row.UniqueID);
 				if (collector != null)
 				{
-					A(collector);
+					FollowCollector(collector);
 				}
 			}
 		}
@@ -77,7 +77,7 @@ namespace ModalWindows
 				ICollector collector = AppDelegate.B().GetCollectorByID(collectorID);
 				if (collector != null)
 				{
-					A(collector);
+					FollowCollector(collector);
 				}
 			}
 		}

@@ -50,18 +50,18 @@ namespace App.Shell
 				{
 					// A null window means none could be focused or created; the url is then
 					// dropped.
-					hb traceWindow = AppDelegate.FocusOrCreateTraceWindow();
+					SingleTargetWindowController traceWindow = AppDelegate.FocusOrCreateTraceWindow();
 					if (traceWindow != null)
 					{
-						traceWindow.b(url);
+						traceWindow.OpenTraceLink(url);
 					}
 				}
 				else if (url.Contains(StringTable.FE()))
 				{
-					hb otherWindow = AppDelegate.FocusOrCreateTraceWindow();
+					SingleTargetWindowController otherWindow = AppDelegate.FocusOrCreateTraceWindow();
 					if (otherWindow != null)
 					{
-						otherWindow.C(url);
+						otherWindow.OpenSessionLink(url);
 					}
 				}
 				else if (url.Contains(StringTable.Fe()))

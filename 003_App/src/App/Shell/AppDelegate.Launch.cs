@@ -146,9 +146,9 @@ namespace App.Shell
 			return windows;
 		}
 
-		public static List<hb> f()
+		public static List<SingleTargetWindowController> f()
 		{
-			return windows.OfType<hb>().ToList();
+			return windows.OfType<SingleTargetWindowController>().ToList();
 		}
 
 		public static List<TraceWindowController> G()

@@ -637,7 +637,7 @@ namespace App.Shell
             return G().FirstOrDefault(k => k != null);
         }
 
-        public static hb FindTraceWindow(bool allowNotResponding = false)
+        public static SingleTargetWindowController FindTraceWindow(bool allowNotResponding = false)
         {
             var mwc = f().FirstOrDefault(k => k != null);
             if (mwc != null)
@@ -690,7 +690,7 @@ namespace App.Shell
 
                 foreach (var window in convertableWindows)
                 {
-                    window.A(collector);
+                    window.FollowCollector(collector);
                 }
             }
 
@@ -719,7 +719,7 @@ namespace App.Shell
             Dialogs.HD.A(null);
         }
 
-        public static hb FocusOrCreateTraceWindow()
+        public static SingleTargetWindowController FocusOrCreateTraceWindow()
         {
             var tw = f().FirstOrDefault(k => k != null);
             if (tw != null)
@@ -737,7 +737,7 @@ namespace App.Shell
         /// This does create new trace window
         /// </summary>
         /// <returns></returns>
-        public static hb CreateTraceWindow()
+        public static SingleTargetWindowController CreateTraceWindow()
         {
             try
             {
@@ -783,7 +783,7 @@ namespace App.Shell
                 }
 
                 var target = GetSelectedTargetName();
-                var win = new hb();
+                var win = new SingleTargetWindowController();
                 // The save callback and the closed handler are wired before the window joins the
                 // list, so closing always removes it and saves the layout.
                 win.Window.Delegate.B(SaveWorkspaceSafely);
@@ -828,7 +828,7 @@ namespace App.Shell
             WindowSupport.gx.a(win);
         }
 
-        public static hb OpenTraceWindow(string sessionId, Seldevel.ViewModel.TraceWindowDetails windowDetails = null, bool doListening = true)
+        public static SingleTargetWindowController OpenTraceWindow(string sessionId, Seldevel.ViewModel.TraceWindowDetails windowDetails = null, bool doListening = true)
         {
             // Windows are matched by the session they show, so reopening a session focuses its
             // window instead of creating a duplicate.
@@ -854,7 +854,7 @@ namespace App.Shell
                     }
 
                     var collector = B().GetCollectorByID(collectId) ?? throw new Exception(StringTable.T());
-                    tw.B(collector);
+                    tw.ShowCollector(collector);
 
                     if (collector.HubSentinelID >= 0)
                     {
@@ -875,7 +875,7 @@ namespace App.Shell
                     {
                         try
                         {
-                            tw.A(windowDetails);
+                            tw.Restore(windowDetails);
                         }
                         catch (Exception ex)
                         {
@@ -1182,7 +1182,7 @@ namespace App.Shell
         {
             var mvc = await OpenSummaryWindowAsync(path);
             string collectorId = B().LoadPP2(System.IO.File.ReadAllBytes(path), null, 0, false, Guid.NewGuid().ToString(), System.IO.Path.GetFileName(path));
-            mvc.A(B().GetCollectorByID(collectorId));
+            mvc.FollowCollector(B().GetCollectorByID(collectorId));
         }
 
         public async void OnWindowClosing(BaseWindowController ignoreWin, bool validation = true)

@@ -25,7 +25,7 @@ namespace App.Shell
 	{
 		/// <summary>
 		/// The canvas is created lazily by the view model through vcDelegate; if the controller is
-		/// neither hb nor TraceWindowController, vm stays null and the call below throws.
+		/// neither SingleTargetWindowController nor TraceWindowController, vm stays null and the call below throws.
 		/// </summary>
 		public static void RenderImage(BaseWindowController controller, Stream output)
 		{
@@ -41,7 +41,7 @@ namespace App.Shell
 			};
 			aG vm = null;
 			TargetHistoryStore columnStates = null;
-			hb pRWindow = controller as hb;
+			SingleTargetWindowController pRWindow = controller as SingleTargetWindowController;
 			if (pRWindow != null)
 			{
 				vm = new aG(pRWindow.ViewModel, pRWindow.ViewModel.j());
@@ -72,7 +72,7 @@ namespace App.Shell
 			ret.GetImage().SaveAsPng(output);
 		}
 
-		public static async Task SaveWatermarkedPngAsync(hb prWindow)
+		public static async Task SaveWatermarkedPngAsync(SingleTargetWindowController prWindow)
 		{
 			MainWindow window = prWindow.Window;
 			CGRect rect = window.ContentView.Bounds;

@@ -11,9 +11,9 @@ namespace ModalWindows
 	/// <summary>
 	/// A trace window: one target, its route in the grid and its time graph below.
 	/// </summary>
-	public class hb : BaseWindowController
+	public class SingleTargetWindowController : BaseWindowController
 	{
-		public hb()
+		public SingleTargetWindowController()
 		{
 			SetTraceSession(new a.TraceSession());
 			SetUpWindow(Seldevel.Model.GridType.SingleTarget);
@@ -26,7 +26,7 @@ namespace ModalWindows
 		/// <summary>
 		/// Shows the collector's session in this window, without following it yet.
 		/// </summary>
-		public void B(ICollector collector)
+		public void ShowCollector(ICollector collector)
 		{
 			I().E().A(collector.OriginalTarget);
 			ViewModel.Bind(collector, true);
@@ -35,7 +35,7 @@ namespace ModalWindows
 		/// <summary>
 		/// Restores the window's saved frame, then follows its session.
 		/// </summary>
-		public void A(TraceWindowDetails details)
+		public void Restore(TraceWindowDetails details)
 		{
 			if (details.Anchor.Width > 0 && details.Anchor.Height > 0)
 			{
@@ -48,7 +48,7 @@ namespace ModalWindows
 		/// <summary>
 		/// A trace link: the host it names is traced in this window.
 		/// </summary>
-		public async void b(string url)
+		public async void OpenTraceLink(string url)
 		{
 			try
 			{
@@ -63,11 +63,11 @@ namespace ModalWindows
 		/// <summary>
 		/// A session link: the session its last segment names is shown in this window.
 		/// </summary>
-		public void C(string url)
+		public void OpenSessionLink(string url)
 		{
 			string sessionID = new Uri(url).Segments.Last().Trim('/');
 			string collectorID = AppDelegate.B().GetCollectorIDBySessionID(sessionID) ?? AppDelegate.B().LoadSession(sessionID);
-			A(AppDelegate.B().GetCollectorByID(collectorID));
+			FollowCollector(AppDelegate.B().GetCollectorByID(collectorID));
 		}
 
 		public override void ApplyConfiguration()
