@@ -43,7 +43,7 @@ namespace ModalWindows
 		/// <summary>
 		/// Takes the saved details: the rows whose collectors still exist come back.
 		/// </summary>
-		public void B(SummaryWindowDetails details)
+		public void Restore(SummaryWindowDetails details)
 		{
 			var rows = details.Rows.ToList();
 			details.Rows.Clear();
@@ -62,7 +62,7 @@ namespace ModalWindows
 		/// <summary>
 		/// Shows the engine's summary with this ID: each of its hosts' collectors becomes a row.
 		/// </summary>
-		public void B(string uniqueID)
+		public void ShowSummary(string uniqueID)
 		{
 			ISummary summary = AppDelegate.B().FindSummaryByUniqueID(uniqueID);
 			if (summary == null)
@@ -85,7 +85,7 @@ namespace ModalWindows
 		/// <summary>
 		/// Shows the window and lists it with the app's windows until it closes.
 		/// </summary>
-		public Task A()
+		public Task OpenAsync()
 		{
 			ShowWindow(this);
 			AppDelegate.F().Add(this);

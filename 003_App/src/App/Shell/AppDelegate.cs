@@ -539,7 +539,7 @@ namespace App.Shell
                             async () =>
                             {
                                 var sui = await OpenSummaryWindowAsync(null, socketerryWindow);
-                                sui.B(socketerryWindow.UniqueID);
+                                sui.ShowSummary(socketerryWindow.UniqueID);
                             }
                         );
                     }
@@ -904,7 +904,7 @@ namespace App.Shell
             {
                 try
                 {
-                    mvc.B(windowDetails);
+                    mvc.Restore(windowDetails);
                     // If restoring fails, the window is closed before the exception is rethrown,
                     // so no half-built window stays open.
                     mvc.Window.SetFrame(windowDetails.Anchor.ToCGRect(), true);
@@ -926,7 +926,7 @@ namespace App.Shell
             // other windows exist.
             PlaceNewWindow(mvc.Window);
 
-            await mvc.A();
+            await mvc.OpenAsync();
 
             return mvc;
         }

@@ -50,7 +50,7 @@ namespace App.Shell
 		public async void A(string summaryID)
 		{
 			var window = await AppDelegate.OpenSummaryWindowAsync(null);
-			window.B(summaryID);
+			window.ShowSummary(summaryID);
 		}
 	}
 
