@@ -664,7 +664,7 @@ namespace App.Shell
         public async static Task<ICollector> StartCollectorAsync(string target, List<BaseWindowController> convertableWindows)
         {
             var persistentId = Guid.NewGuid().ToString();
-            var converterModel = AA.A();
+            var converterModel = CollectorModel.Create();
             converterModel.Target = target;
 
             // Unless the stored source is of the Internal type, the external configuration it
@@ -941,7 +941,7 @@ namespace App.Shell
         {
             TraceWindowController win = null;
 
-            ISummary item = BP.A().SelectedGlobal;
+            ISummary item = SummarySelection.Instance().SelectedGlobal;
             if (item != null)
             {
                 // ConfigureAwait(true) keeps the continuation on the calling context, since the
@@ -1047,7 +1047,7 @@ namespace App.Shell
                     if (item != null)
                     {
                         BeginInvokeOnMainThread(
-                            () => { WR.B().A(item); }
+                            () => { SummaryOpener.Instance().Open(item); }
                         );
 
                         return shouldReopen;

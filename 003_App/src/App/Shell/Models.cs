@@ -9,25 +9,25 @@ namespace App.Shell
 	/// <summary>
 	/// What a new collector is created from: its target and, when one is chosen, its configuration.
 	/// </summary>
-	public class AA
+	public class CollectorModel
 	{
 		public string Target { get; set; }
 		public IBaseConfiguration Configuration { get; set; }
 
-		public static AA A()
+		public static CollectorModel Create()
 		{
-			return new AA();
+			return new CollectorModel();
 		}
 	}
 
 	/// <summary>
 	/// The summary selected for the whole app.
 	/// </summary>
-	public class BP
+	public class SummarySelection
 	{
-		private static readonly BP instance = new BP();
+		private static readonly SummarySelection instance = new SummarySelection();
 
-		public static BP A()
+		public static SummarySelection Instance()
 		{
 			return instance;
 		}
@@ -38,16 +38,16 @@ namespace App.Shell
 	/// <summary>
 	/// Opens summaries in windows.
 	/// </summary>
-	public class WR
+	public class SummaryOpener
 	{
-		private static readonly WR instance = new WR();
+		private static readonly SummaryOpener instance = new SummaryOpener();
 
-		public static WR B()
+		public static SummaryOpener Instance()
 		{
 			return instance;
 		}
 
-		public async void A(string summaryID)
+		public async void Open(string summaryID)
 		{
 			var window = await AppDelegate.OpenSummaryWindowAsync(null);
 			window.ShowSummary(summaryID);

@@ -20,7 +20,7 @@ namespace App.Shell
 		/// Starts tracing the target in a new session with that ID, with the model's configuration
 		/// and the user's default interval, or else the engine's defaults.
 		/// </summary>
-		public static ICollector CreateCollector(this IPingServer server, string sessionID, string target, AA model)
+		public static ICollector CreateCollector(this IPingServer server, string sessionID, string target, CollectorModel model)
 		{
 			string hostName = null;
 			if (!IPAddress.TryParse(target, out IPAddress address))
