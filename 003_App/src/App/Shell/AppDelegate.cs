@@ -223,7 +223,7 @@ namespace App.Shell
 
         private static async Task InitializeAsync()
         {
-            await new UU().A();
+            await new EngineConnector().ConnectAsync();
         }
 
         /// <summary>
