@@ -66,13 +66,13 @@ namespace Dialogs
             // 0.4, 0.9 and 1.3 s open the alert. Later fast clicks reopen it.
             if (DateTime.UtcNow - firstClick <= TimeSpan.FromSeconds(1.5))
             {
-                string info = string.Concat(StringTable.BJ(), Fu.J());
+                string info = string.Concat(StringTable.BJ(), AppVersion.Get());
                 info += StringTable.GN();
                 info += string.Join(Environment.NewLine, AppDelegate.b().GetDebugInfo(true, true));
                 // Removes separator characters and newlines at both ends that come from joining
                 // the parts.
                 info = info.Trim('=', '\n');
-                AlertDialog.A(StringTable.Bj(), info, NSAlertStyle.Informational);
+                AlertDialog.Show(StringTable.Bj(), info, NSAlertStyle.Informational);
             }
         }
     }

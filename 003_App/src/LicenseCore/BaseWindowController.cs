@@ -460,7 +460,7 @@ namespace LicenseCore
         public async System.Threading.Tasks.Task<System.Net.IPAddress> ResolveAddressAsync(c.TargetAddress target)
         {
             System.Threading.CancellationTokenSource cancellationToken = new System.Threading.CancellationTokenSource();
-            var lookupTask = global::a.DnsResolver.B((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.aqu, target);
+            var lookupTask = global::a.DnsResolver.B((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.LookupMode, target);
             var lookupNotification = this.ShowDnsLookupAlertAsync(cancellationToken, target.B());
             System.Net.IPAddress result = null;
             var completedTask = await System.Threading.Tasks.Task.WhenAny(lookupTask, lookupNotification);
@@ -475,7 +475,7 @@ namespace LicenseCore
         }
         private System.Threading.Tasks.Task<bool> ShowDnsLookupAlertAsync(System.Threading.CancellationTokenSource cancellation, string target)
         {
-            System.Threading.Tasks.Task<bool> result = global::App.Shell.AlertDialog.A<bool>(System.TimeSpan.FromMilliseconds(500), Window, cancellation, AppKit.NSAlertStyle.Informational, LocalizationResources.Strings.DnsLookingUpTitle, LocalizationResources.Strings.DnsLookingUpMessage + target, global::App.Shell.DialogButton<bool>.A(LocalizationResources.Strings.DnsCancelLookup, true));
+            System.Threading.Tasks.Task<bool> result = global::App.Shell.AlertDialog.ShowDelayedAsync<bool>(System.TimeSpan.FromMilliseconds(500), Window, cancellation, AppKit.NSAlertStyle.Informational, LocalizationResources.Strings.DnsLookingUpTitle, LocalizationResources.Strings.DnsLookingUpMessage + target, global::App.Shell.DialogButton<bool>.Create(LocalizationResources.Strings.DnsCancelLookup, true));
             return result;
         }
 
@@ -568,7 +568,7 @@ namespace LicenseCore
             {
                 if (this is ModalWindows.TraceWindowController control)
                 {
-                    global::App.Shell.ViewRefresher.A(control.GetTraceGridTableView());
+                    global::App.Shell.ViewRefresher.Refresh(control.GetTraceGridTableView());
                 }
 
                 var targetSearchView = sender as Dialogs.SearchField;

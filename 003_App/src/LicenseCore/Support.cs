@@ -31,7 +31,7 @@ namespace LicenseCore
 		public void A(Exception exception, bool fatal)
 		{
 			b(exception);
-			AlertDialog.A(AppDelegate.a(), exception.Message, fatal ? NSAlertStyle.Critical : NSAlertStyle.Informational);
+			AlertDialog.Show(AppDelegate.a(), exception.Message, fatal ? NSAlertStyle.Critical : NSAlertStyle.Informational);
 		}
 
 		public void A(Exception exception, bool fatal, NSWindow window, object p3, object p4)

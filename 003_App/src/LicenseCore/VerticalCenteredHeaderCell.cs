@@ -27,7 +27,7 @@ namespace LicenseCore
                     return;
                 }
 
-                global::App.Shell.ViewRefresher.A(view);
+                global::App.Shell.ViewRefresher.Refresh(view);
             }
         }
 

@@ -94,11 +94,11 @@ namespace App.Shell
 				Stream stream;
 				if (saveToFile)
 				{
-					Fz dialog = new Fz(LocalizationResources.Strings.ImageExportDialogTitle, source.GetWindowIdentifier(), new string[]
+					SaveFileDialog dialog = new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, source.GetWindowIdentifier(), new string[]
 					{
 						StringTable.FF()
 					});
-					string path = await dialog.a();
+					string path = await dialog.GetPathAsync();
 					// FileMode.Create truncates an existing file at the chosen path.
 					stream = File.Open(path, FileMode.Create);
 				}

@@ -777,7 +777,7 @@ namespace App.Shell
 
                 if (licenseStatus == LicenseStatusMode.Standard && f().Count >= 2)
                 {
-                    AlertDialog.A(a(), LocalizationResources.Strings.StandardLimitationSimultaneousTargets, LocalizationResources.Strings.DialogOkayButton, NSAlertStyle.Critical);
+                    AlertDialog.ShowWithButton(a(), LocalizationResources.Strings.StandardLimitationSimultaneousTargets, LocalizationResources.Strings.DialogOkayButton, NSAlertStyle.Critical);
 
                     return null;
                 }
@@ -1212,7 +1212,7 @@ namespace App.Shell
                     var validationResult = AllConfigurations.ValidateItems(source as TraceIntervalItem);
                     if (validationResult.Count > 0)
                     {
-                        FM.HandleValidationTypeErrors((from r in validationResult where !r.IsValid() select r.ErrorMessage()).ToArray(), "file", StringTable.V(), () => { });
+                        FileMessages.HandleValidationTypeErrors((from r in validationResult where !r.IsValid() select r.ErrorMessage()).ToArray(), "file", StringTable.V(), () => { });
                     }
                 }
             }
@@ -1220,7 +1220,7 @@ namespace App.Shell
 
         public async Task OpenUrlAsync(string path)
         {
-            await FM.A(StringTable.W(), $"{InfoMessage.RestoreSettingsBackupHasBeenDetected}", path);
+            await FileMessages.ShowAsync(StringTable.W(), $"{InfoMessage.RestoreSettingsBackupHasBeenDetected}", path);
         }
 
         public static ISummary CreateSummaryFor(IClientSentinelInfo sentinel)

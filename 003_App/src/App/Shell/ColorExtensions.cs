@@ -7,8 +7,8 @@ namespace App.Shell
 	{
 		public static NSColor ToNSColor(this cU color)
 		{
-			// Goes through Fm.A's CGColor conversion so both colour paths share one mapping.
-			return NSColor.FromCGColor(Fm.A(color));
+			// Goes through ColorConversion.ToCGColor so both colour paths share one mapping.
+			return NSColor.FromCGColor(ColorConversion.ToCGColor(color));
 		}
 	}
 }

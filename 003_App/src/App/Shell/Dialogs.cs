@@ -21,12 +21,12 @@ namespace App.Shell
 			return Run(title, message, NSAlertStyle.Informational, LocalizationResources.Strings.DialogOkayButton, LocalizationResources.Strings.DialogCancelButton) == 0;
 		}
 
-		public static void A(string title, string message, NSAlertStyle style)
+		public static void Show(string title, string message, NSAlertStyle style)
 		{
 			Run(title, message, style, LocalizationResources.Strings.DialogOkayButton);
 		}
 
-		public static void A(string title, string message, string button, NSAlertStyle style)
+		public static void ShowWithButton(string title, string message, string button, NSAlertStyle style)
 		{
 			Run(title, message, style, button);
 		}
@@ -35,7 +35,7 @@ namespace App.Shell
 		/// Shows the alert on the window once the delay has passed, unless cancelled first; the
 		/// result is the value of the button clicked.
 		/// </summary>
-		public static async Task<T> A<T>(TimeSpan delay, NSWindow window, CancellationTokenSource cancellation, NSAlertStyle style, string title, string message, params DialogButton<T>[] buttons)
+		public static async Task<T> ShowDelayedAsync<T>(TimeSpan delay, NSWindow window, CancellationTokenSource cancellation, NSAlertStyle style, string title, string message, params DialogButton<T>[] buttons)
 		{
 			await Task.Delay(delay, cancellation.Token);
 			int clicked = Run(title, message, style, buttons.Select(k => k.Title).ToArray());
@@ -59,7 +59,7 @@ namespace App.Shell
 		public string Title { get; private set; }
 		public T Value { get; private set; }
 
-		public static DialogButton<T> A(string title, T value)
+		public static DialogButton<T> Create(string title, T value)
 		{
 			return new DialogButton<T> { Title = title, Value = value };
 		}
@@ -67,7 +67,7 @@ namespace App.Shell
 
 	public static class ViewRefresher
 	{
-		public static void A(NSView view)
+		public static void Refresh(NSView view)
 		{
 			view.NeedsDisplay = true;
 		}
@@ -76,9 +76,9 @@ namespace App.Shell
 	/// <summary>
 	/// Messages about files.
 	/// </summary>
-	public static class FM
+	public static class FileMessages
 	{
-		public static Task A(string title, string message, string path)
+		public static Task ShowAsync(string title, string message, string path)
 		{
 			return MessageBoxWindow.ShowMessageAsync(title, message + Environment.NewLine + path, LocalizationResources.Strings.DialogOkayButton).ContinueWith(k => { });
 		}
@@ -87,7 +87,7 @@ namespace App.Shell
 		{
 			if (errors.Length > 0)
 			{
-				AlertDialog.A(title, kind + Environment.NewLine + string.Join(Environment.NewLine, errors), NSAlertStyle.Critical);
+				AlertDialog.Show(title, kind + Environment.NewLine + string.Join(Environment.NewLine, errors), NSAlertStyle.Critical);
 			}
 
 			done();
@@ -97,16 +97,16 @@ namespace App.Shell
 	/// <summary>
 	/// A save panel; the result is the chosen path, and cancelling throws OperationCanceledException.
 	/// </summary>
-	public class Fz
+	public class SaveFileDialog
 	{
 		private readonly NSSavePanel panel;
 
-		public Fz(string title, string fileName, string[] fileTypes)
+		public SaveFileDialog(string title, string fileName, string[] fileTypes)
 		{
 			panel = new NSSavePanel { Title = title, NameFieldStringValue = fileName, AllowedFileTypes = fileTypes };
 		}
 
-		public Task<string> a()
+		public Task<string> GetPathAsync()
 		{
 			if (panel.RunModal() != (nint)1)
 			{
@@ -120,52 +120,52 @@ namespace App.Shell
 	/// <summary>
 	/// Draws text in one font.
 	/// </summary>
-	public class FK
+	public class TextDrawer
 	{
 		private static bool drawing;
 		private readonly CTFont font;
 
-		public FK(CTFont font)
+		public TextDrawer(CTFont font)
 		{
 			this.font = font;
 		}
 
-		public static void A(bool begin)
+		public static void SetDrawing(bool begin)
 		{
 			drawing = begin;
 		}
 
-		public CGSize A(string text)
+		public CGSize Measure(string text)
 		{
 			return new Foundation.NSAttributedString(text, new NSStringAttributes()).Size;
 		}
 
-		public void a(CGContext context, string text, nfloat x, nfloat y, nfloat height, CGColor color)
+		public void Draw(CGContext context, string text, nfloat x, nfloat y, nfloat height, CGColor color)
 		{
 			context.SetFillColor(color);
-			new Foundation.NSAttributedString(text, new NSStringAttributes()).DrawString(new CGRect(x, y, A(text).Width, height));
+			new Foundation.NSAttributedString(text, new NSStringAttributes()).DrawString(new CGRect(x, y, Measure(text).Width, height));
 		}
 	}
 
-	public static class Fm
+	public static class ColorConversion
 	{
-		public static CGColor A(cU color)
+		public static CGColor ToCGColor(cU color)
 		{
 			return color.ToCGColor();
 		}
 	}
 
-	public static class Fu
+	public static class AppVersion
 	{
-		public static string J()
+		public static string Get()
 		{
-			return typeof(Fu).Assembly.GetName().Version.ToString();
+			return typeof(AppVersion).Assembly.GetName().Version.ToString();
 		}
 	}
 
 	public static class PublicDnsProvider
 	{
-		public const int aqu = (int)DnsLookupMode.System;
+		public const int LookupMode = (int)DnsLookupMode.System;
 	}
 
 	/// <summary>

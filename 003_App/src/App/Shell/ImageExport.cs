@@ -76,24 +76,24 @@ namespace App.Shell
 		{
 			MainWindow window = prWindow.Window;
 			CGRect rect = window.ContentView.Bounds;
-			FK drawer = new FK(new CTFont(StringTable.FH(), 11f));
+			TextDrawer drawer = new TextDrawer(new CTFont(StringTable.FH(), 11f));
 			string WatermarkSizeString = LocalizationResources.Strings.ImageExportWatermark;
 			string buildString = cc.A().a().ToString();
 			string formattedString = string.Format(WatermarkSizeString, buildString);
-			CGSize WatermarkSize = drawer.A(formattedString);
+			CGSize WatermarkSize = drawer.Measure(formattedString);
 			// If the text is wider than the content view, a line break is appended after the build
 			// string and the text measured again.
 			if (WatermarkSize.Width > window.ContentView.Bounds.Width)
 			{
 				formattedString = string.Format(WatermarkSizeString, buildString + Environment.NewLine);
-				WatermarkSize = drawer.A(formattedString);
+				WatermarkSize = drawer.Measure(formattedString);
 			}
 			// 6 points of padding. Inflate grows the rect by the watermark height at both top and
 			// bottom.
 			WatermarkSize.Height += 6f;
 			rect.Inflate(0f, WatermarkSize.Height);
 			NSGraphicsContext.GlobalSaveGraphicsState();
-			FK.A(true);
+			TextDrawer.SetDrawing(true);
 			NSBitmapImageRep nsbitmapImageRep = new NSBitmapImageRep(IntPtr.Zero, (nint)rect.Width, (nint)rect.Height, 8, 4, true, false, NSColorSpace.DeviceRGB, NSBitmapFormat.AlphaFirst, 0, 0);
 			NSGraphicsContext ctx = NSGraphicsContext.FromBitmap(nsbitmapImageRep);
 			NSGraphicsContext.CurrentContext = ctx;
@@ -112,18 +112,18 @@ namespace App.Shell
 			window.ContentView.TimeGraphHolder.WantsLayer = true;
 			window.ContentView.TimeGraphHolder.Layer.RenderInContext(context);
 			context.RestoreState();
-			drawer.a(context, formattedString, rect.Width / 2f - WatermarkSize.Width / 2f, rect.Height - WatermarkSize.Height * 2f, WatermarkSize.Height / 2f + 3f, Fm.A(cU.a()));
-			FK.A(false);
+			drawer.Draw(context, formattedString, rect.Width / 2f - WatermarkSize.Width / 2f, rect.Height - WatermarkSize.Height * 2f, WatermarkSize.Height / 2f + 3f, ColorConversion.ToCGColor(cU.a()));
+			TextDrawer.SetDrawing(false);
 			NSGraphicsContext.GlobalRestoreGraphicsState();
 			NSData data = nsbitmapImageRep.RepresentationUsingTypeProperties(NSBitmapImageFileType.Png, null);
 			try
 			{
 				// Cancelling the save dialog throws OperationCanceledException, which is swallowed
 				// so no file is written.
-				string str = await new Fz(LocalizationResources.Strings.ImageExportDialogTitle, prWindow.ViewModel.c().PreferredName, new string[]
+				string str = await new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, prWindow.ViewModel.c().PreferredName, new string[]
 				{
 					StringTable.FF()
-				}).a();
+				}).GetPathAsync();
 				data.Save(str, true);
 			}
 			catch (OperationCanceledException)
