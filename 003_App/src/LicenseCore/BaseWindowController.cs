@@ -376,13 +376,13 @@ namespace LicenseCore
         protected void AddTargetToHistory(c.TargetAddress target)
         {
             System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.h().TargetHistoryList;
-            int num = list.FindIndex((x) => x.Equals(target.B(), System.StringComparison.InvariantCultureIgnoreCase));
+            int num = list.FindIndex((x) => x.Equals(target.GetText(), System.StringComparison.InvariantCultureIgnoreCase));
             if (num > -1)
             {
                 list.RemoveAt(num);
             }
 
-            list.Insert(0, target.B());
+            list.Insert(0, target.GetText());
             global::App.Shell.AppDelegate.h().TargetHistoryList = list;
             global::App.Shell.AppDelegate.SaveSettings();
         }
@@ -460,8 +460,8 @@ namespace LicenseCore
         public async System.Threading.Tasks.Task<System.Net.IPAddress> ResolveAddressAsync(c.TargetAddress target)
         {
             System.Threading.CancellationTokenSource cancellationToken = new System.Threading.CancellationTokenSource();
-            var lookupTask = global::a.DnsResolver.B((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.LookupMode, target);
-            var lookupNotification = this.ShowDnsLookupAlertAsync(cancellationToken, target.B());
+            var lookupTask = global::a.DnsResolver.ResolveAsync((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.LookupMode, target);
+            var lookupNotification = this.ShowDnsLookupAlertAsync(cancellationToken, target.GetText());
             System.Net.IPAddress result = null;
             var completedTask = await System.Threading.Tasks.Task.WhenAny(lookupTask, lookupNotification);
             if (completedTask == lookupTask)

@@ -9,9 +9,9 @@ namespace a
 	/// <summary>
 	/// The rows of a grid as they are drawn into an image.
 	/// </summary>
-	public class aQ
+	public class GridImageData
 	{
-		public aQ(TraceSession session, TargetHistoryStore columns, IEnumerable<TraceHostItem> rows, IDateTimeRange range)
+		public GridImageData(TraceSession session, TargetHistoryStore columns, IEnumerable<TraceHostItem> rows, IDateTimeRange range)
 		{
 			Rows = rows.ToList();
 		}
@@ -22,35 +22,35 @@ namespace a
 	/// <summary>
 	/// The display state of a grid's columns.
 	/// </summary>
-	public class aD
+	public class ColumnDisplayStates
 	{
 	}
 
 	/// <summary>
 	/// Draws a window's grid and time graph into an image canvas that its caller makes.
 	/// </summary>
-	public class aG
+	public class GridImage
 	{
 		public const double RowHeight = 20.0;
 
-		public aG(TraceSession session, aQ data)
+		public GridImage(TraceSession session, GridImageData data)
 		{
 			Data = data;
 		}
 
-		internal aQ Data { get; }
+		internal GridImageData Data { get; }
 
-		public delegate IImageCanvas A(double width, double height);
+		public delegate IImageCanvas CanvasFactory(double width, double height);
 	}
 
-	public static class aGRenderer
+	public static class GridImageRenderer
 	{
 		/// <summary>
 		/// Asks for a canvas tall enough for a header row, every grid row and the time graph.
 		/// </summary>
-		public static IImageCanvas A(this aG grid, double width, double heightOffset, TargetHistoryStore columns, aD columnStates, aG.A createCanvas)
+		public static IImageCanvas Render(this GridImage grid, double width, double heightOffset, TargetHistoryStore columns, ColumnDisplayStates columnStates, GridImage.CanvasFactory createCanvas)
 		{
-			return createCanvas(width, (grid.Data.Rows.Count + 1) * aG.RowHeight + heightOffset);
+			return createCanvas(width, (grid.Data.Rows.Count + 1) * GridImage.RowHeight + heightOffset);
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace c
 			this.text = text;
 		}
 
-		public string B()
+		public string GetText()
 		{
 			return text;
 		}
@@ -27,16 +27,16 @@ namespace c
 	/// <summary>
 	/// A colour by hue, saturation, brightness and alpha.
 	/// </summary>
-	public class cU
+	public class HsbaColor
 	{
 		public float Hue, Saturation, Brightness, Alpha = 1f;
 
 		/// <summary>
 		/// The colour of text drawn over images.
 		/// </summary>
-		public static cU a()
+		public static HsbaColor ImageTextColor()
 		{
-			return new cU { Brightness = 0.4f };
+			return new HsbaColor { Brightness = 0.4f };
 		}
 
 		public CGColor ToCGColor()
@@ -58,27 +58,27 @@ namespace C
 	/// <summary>
 	/// The app's build.
 	/// </summary>
-	public class cc
+	public class AppBuild
 	{
-		private static readonly cc instance = new cc();
+		private static readonly AppBuild instance = new AppBuild();
 
-		public static cc A()
+		public static AppBuild Instance()
 		{
 			return instance;
 		}
 
-		public int a()
+		public int Number()
 		{
-			return typeof(cc).Assembly.GetName().Version.Build;
+			return typeof(AppBuild).Assembly.GetName().Version.Build;
 		}
 	}
 
 	/// <summary>
 	/// The program's end: the web server stops and the engine is closed.
 	/// </summary>
-	public static class Cm
+	public static class ProgramEnd
 	{
-		public static void a()
+		public static void Run()
 		{
 			App.Shell.AppDelegate.Shutdown();
 		}

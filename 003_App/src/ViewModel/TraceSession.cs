@@ -167,9 +167,9 @@ namespace a
 			}
 		}
 
-		public aQ j()
+		public GridImageData j()
 		{
-			return new aQ(this, columns, Items(), N());
+			return new GridImageData(this, columns, Items(), N());
 		}
 
 		public IHost c()
@@ -358,14 +358,14 @@ namespace a
 	/// </summary>
 	public static class DnsResolver
 	{
-		public static async System.Threading.Tasks.Task<System.Net.IPAddress> B(c.DnsLookupMode mode, c.TargetAddress target)
+		public static async System.Threading.Tasks.Task<System.Net.IPAddress> ResolveAsync(c.DnsLookupMode mode, c.TargetAddress target)
 		{
-			if (System.Net.IPAddress.TryParse(target.B(), out System.Net.IPAddress address))
+			if (System.Net.IPAddress.TryParse(target.GetText(), out System.Net.IPAddress address))
 			{
 				return address;
 			}
 
-			return (await System.Net.Dns.GetHostAddressesAsync(target.B())).FirstOrDefault();
+			return (await System.Net.Dns.GetHostAddressesAsync(target.GetText())).FirstOrDefault();
 		}
 	}
 }

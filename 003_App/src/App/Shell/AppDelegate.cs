@@ -1121,7 +1121,7 @@ namespace App.Shell
             catch { }
 
             // This runs even when ending the activity throws, because that failure is swallowed.
-            global::C.Cm.a();
+            global::C.ProgramEnd.Run();
 
             if (terminateAction != null)
             {

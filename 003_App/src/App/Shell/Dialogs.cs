@@ -149,7 +149,7 @@ namespace App.Shell
 
 	public static class ColorConversion
 	{
-		public static CGColor ToCGColor(cU color)
+		public static CGColor ToCGColor(HsbaColor color)
 		{
 			return color.ToCGColor();
 		}

@@ -30,7 +30,7 @@ namespace App.Shell
 		public static void RenderImage(BaseWindowController controller, Stream output)
 		{
 			IImageCanvas ret = null;
-			aG.A vcDelegate = delegate(double width, double height)
+			GridImage.CanvasFactory vcDelegate = delegate(double width, double height)
 			{
 				// Renders at twice the logical size; a 400x300 window gives an 800x600 canvas,
 				// with the scale applied so drawing code uses logical units.
@@ -39,12 +39,12 @@ namespace App.Shell
 				CanvasEx.Scale(ret, (double)num);
 				return ret;
 			};
-			aG vm = null;
+			GridImage vm = null;
 			TargetHistoryStore columnStates = null;
 			SingleTargetWindowController pRWindow = controller as SingleTargetWindowController;
 			if (pRWindow != null)
 			{
-				vm = new aG(pRWindow.ViewModel, pRWindow.ViewModel.j());
+				vm = new GridImage(pRWindow.ViewModel, pRWindow.ViewModel.j());
 				columnStates = ((TraceSession)pRWindow.ViewModel).b();
 			}
 			else
@@ -54,8 +54,8 @@ namespace App.Shell
 				{
 					IEnumerable<TraceHostItem> rows = from row in ((BaseWindowController)summaryWindow).GetTraceGridTableView().Rows
 					select row.i();
-					aQ data = new aQ(summaryWindow.ViewModel, ((TraceSession)summaryWindow.ViewModel).b(), rows, summaryWindow.ViewModel.N());
-					vm = new aG(summaryWindow.ViewModel, data);
+					GridImageData data = new GridImageData(summaryWindow.ViewModel, ((TraceSession)summaryWindow.ViewModel).b(), rows, summaryWindow.ViewModel.N());
+					vm = new GridImage(summaryWindow.ViewModel, data);
 					columnStates = ((TraceSession)summaryWindow.ViewModel).b();
 				}
 			}
@@ -67,8 +67,8 @@ namespace App.Shell
 			{
 				heightOffset = (double)timeGraphController.View.Frame.Height;
 			}
-			aD columnDisplayStates = controller.GetTraceGridTableView().GetColumnDisplayStates();
-			vm.A((double)width2, heightOffset, columnStates, columnDisplayStates, vcDelegate);
+			ColumnDisplayStates columnDisplayStates = controller.GetTraceGridTableView().GetColumnDisplayStates();
+			vm.Render((double)width2, heightOffset, columnStates, columnDisplayStates, vcDelegate);
 			ret.GetImage().SaveAsPng(output);
 		}
 
@@ -78,7 +78,7 @@ namespace App.Shell
 			CGRect rect = window.ContentView.Bounds;
 			TextDrawer drawer = new TextDrawer(new CTFont(StringTable.FH(), 11f));
 			string WatermarkSizeString = LocalizationResources.Strings.ImageExportWatermark;
-			string buildString = cc.A().a().ToString();
+			string buildString = AppBuild.Instance().Number().ToString();
 			string formattedString = string.Format(WatermarkSizeString, buildString);
 			CGSize WatermarkSize = drawer.Measure(formattedString);
 			// If the text is wider than the content view, a line break is appended after the build
@@ -112,7 +112,7 @@ namespace App.Shell
 			window.ContentView.TimeGraphHolder.WantsLayer = true;
 			window.ContentView.TimeGraphHolder.Layer.RenderInContext(context);
 			context.RestoreState();
-			drawer.Draw(context, formattedString, rect.Width / 2f - WatermarkSize.Width / 2f, rect.Height - WatermarkSize.Height * 2f, WatermarkSize.Height / 2f + 3f, ColorConversion.ToCGColor(cU.a()));
+			drawer.Draw(context, formattedString, rect.Width / 2f - WatermarkSize.Width / 2f, rect.Height - WatermarkSize.Height * 2f, WatermarkSize.Height / 2f + 3f, ColorConversion.ToCGColor(HsbaColor.ImageTextColor()));
 			TextDrawer.SetDrawing(false);
 			NSGraphicsContext.GlobalRestoreGraphicsState();
 			NSData data = nsbitmapImageRep.RepresentationUsingTypeProperties(NSBitmapImageFileType.Png, null);

@@ -62,9 +62,9 @@ namespace PingPlotter.Mac
 			NeedsDisplay = true;
 		}
 
-		public a.aD GetColumnDisplayStates()
+		public a.ColumnDisplayStates GetColumnDisplayStates()
 		{
-			return new a.aD();
+			return new a.ColumnDisplayStates();
 		}
 
 		public void UpdateAgentColumn()
