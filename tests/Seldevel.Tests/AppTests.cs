@@ -184,8 +184,8 @@ namespace Seldevel.Tests
             SingleTargetWindowController window = Trace("127.0.0.2");
             var squad = new Squad();
             string session = window.ViewModel.Properties.UniqueID;
-            gX.A(squad, AppFixture.OnMain(AppDelegate.BuildWindowStates));
-            var restored = gX.A(gX.A(squad)).TraceWindows.Single();
+            Workspaces.Save(squad, AppFixture.OnMain(AppDelegate.BuildWindowStates));
+            var restored = Workspaces.ToLayout(Workspaces.Load(squad)).TraceWindows.Single();
             Assert.Equal(session, restored.UniqueID);
             Assert.Same(window, AppFixture.OnMain(() => AppDelegate.OpenTraceWindow(restored.UniqueID, restored)));
         }

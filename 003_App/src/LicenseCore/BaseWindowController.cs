@@ -343,7 +343,7 @@ namespace LicenseCore
         protected void RedrawLatencyCells()
         {
             this.GetTraceGridTableView().RedrawLatencyCellBackgrounds();
-            this.GetGridView().B();
+            this.GetGridView().Redraw();
         }
 
         protected void RefreshTargetHistory()
@@ -492,7 +492,7 @@ namespace LicenseCore
 
         protected virtual void OnTraceIntervalSelected(WindowSupport.TraceIntervalItem item)
         {
-            GetTraceSession().A(item.a());
+            GetTraceSession().A(item.GetConfigurationID());
         }
 
         private void UpdateMenuState()
@@ -617,7 +617,7 @@ namespace LicenseCore
         }
         private int GetActiveCount()
         {
-            return (int)this.GetMainWindow().A().a().A().A();
+            return (int)this.GetMainWindow().A().a().GetView().GetGraphCount();
         }
 
         public void BeginFullScreenMonitor()
@@ -672,7 +672,7 @@ namespace LicenseCore
         {
             GetControlPanel().e().A();
             this.GetTraceGridTableView().RedrawLatencyCellBackgrounds();
-            this.GetGridView().a();
+            this.GetGridView().Refresh();
         }
 
         public void ShowTimeGraphHistoryNotice()

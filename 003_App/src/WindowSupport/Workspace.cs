@@ -15,14 +15,14 @@ namespace WindowSupport
 	/// <summary>
 	/// The workspaces: the window layout of each squad, kept in the app's workspace folder.
 	/// </summary>
-	public static class gX
+	public static class Workspaces
 	{
 		private static string Folder()
 		{
 			return Path.Combine(AppFolders.DataFolder(), nameof(WorkspaceState));
 		}
 
-		public static void A(ISquad squad, WindowStatesLayout layout)
+		public static void Save(ISquad squad, WindowStatesLayout layout)
 		{
 			WorkspaceState.Create(squad, JObject.FromObject(layout)).Save(Folder());
 		}
@@ -30,12 +30,12 @@ namespace WindowSupport
 		/// <summary>
 		/// The layout saved for the squad, or null.
 		/// </summary>
-		public static JObject A(ISquad squad)
+		public static JObject Load(ISquad squad)
 		{
 			return WorkspaceState.FindForSquad(squad, Folder(), ErrorReporter.b().b)?.Layout;
 		}
 
-		public static WindowStatesLayout A(JObject layout)
+		public static WindowStatesLayout ToLayout(JObject layout)
 		{
 			return layout.ToObject<WindowStatesLayout>();
 		}
@@ -43,10 +43,10 @@ namespace WindowSupport
 		/// <summary>
 		/// Opens the trace windows of the workspace file the url names.
 		/// </summary>
-		public static void A(string url)
+		public static void OpenTraceWindows(string url)
 		{
 			WorkspaceState state = WorkspaceState.FromJson(File.ReadAllText(new Uri(url).LocalPath));
-			foreach (TraceWindowDetails details in A(state.Layout).TraceWindows)
+			foreach (TraceWindowDetails details in ToLayout(state.Layout).TraceWindows)
 			{
 				AppDelegate.OpenTraceWindow(details.UniqueID, details);
 			}
@@ -56,11 +56,11 @@ namespace WindowSupport
 	/// <summary>
 	/// Cascades a new window from the frame it was given.
 	/// </summary>
-	public static class gx
+	public static class WindowCascade
 	{
 		public const int Offset = 22;
 
-		public static void a(NSWindow window)
+		public static void Cascade(NSWindow window)
 		{
 			CGRect frame = window.Frame;
 			window.SetFrame(new CGRect(frame.X + Offset, frame.Y - Offset, frame.Width, frame.Height), true);
@@ -70,17 +70,17 @@ namespace WindowSupport
 	/// <summary>
 	/// Where the program is, for a relaunch.
 	/// </summary>
-	public static class gg
+	public static class ProgramLocation
 	{
-		public static Func<string> A()
+		public static Func<string> Folder()
 		{
 			return () => AppContext.BaseDirectory;
 		}
 	}
 
-	public static class gP
+	public static class ConfigSource
 	{
-		public static class A
+		public static class Keys
 		{
 			public const string PersistentId = nameof(PersistentId);
 			public const string ConfigSourceType = nameof(ConfigSourceType);
@@ -102,7 +102,7 @@ namespace WindowSupport
 		/// <summary>
 		/// The configuration's ID.
 		/// </summary>
-		public string a()
+		public string GetConfigurationID()
 		{
 			return Configuration.ID;
 		}
@@ -130,12 +130,12 @@ namespace WindowSupport
 			set { base.View = value; }
 		}
 
-		public GridView A()
+		public GridView GetView()
 		{
 			return View;
 		}
 
-		public System.Collections.Generic.IEnumerable<App.Shell.TimeGraphController> B()
+		public System.Collections.Generic.IEnumerable<App.Shell.TimeGraphController> GetTimeGraphs()
 		{
 			return graphs;
 		}
@@ -153,17 +153,17 @@ namespace WindowSupport
 		/// <summary>
 		/// The number of graphs shown.
 		/// </summary>
-		public nint A()
+		public nint GetGraphCount()
 		{
-			return controller.B().Count();
+			return controller.GetTimeGraphs().Count();
 		}
 
-		public void a()
+		public void Refresh()
 		{
 			NeedsDisplay = true;
 		}
 
-		public void B()
+		public void Redraw()
 		{
 			NeedsDisplay = true;
 		}

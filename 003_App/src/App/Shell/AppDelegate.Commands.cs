@@ -66,7 +66,7 @@ namespace App.Shell
 				}
 				else if (url.Contains(StringTable.Fe()))
 				{
-					gX.A(url);
+					Workspaces.OpenTraceWindows(url);
 				}
 			});
 		}

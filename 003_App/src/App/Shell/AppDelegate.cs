@@ -332,7 +332,7 @@ namespace App.Shell
             }
 
             CloseAllWindows();
-            LetsMove.Relaunch(WindowSupport.gg.A().Invoke());
+            LetsMove.Relaunch(WindowSupport.ProgramLocation.Folder().Invoke());
             TerminateApplication();
         }
 
@@ -562,7 +562,7 @@ namespace App.Shell
                 // An empty layout is never stored, and nothing is stored when no squad is running.
                 if (layout.SummaryWindows.Any() || layout.TraceWindows.Any())
                 {
-                    WindowSupport.gX.A(squad, layout);
+                    WindowSupport.Workspaces.Save(squad, layout);
                 }
             }
         }
@@ -669,11 +669,11 @@ namespace App.Shell
 
             // Unless the stored source is of the Internal type, the external configuration it
             // names is attached. With no stored source the model keeps its defaults.
-            string jsonConfigObject = B().LoadSource(WindowSupport.gP.A.PersistentId);
+            string jsonConfigObject = B().LoadSource(WindowSupport.ConfigSource.Keys.PersistentId);
             if (jsonConfigObject != null)
             {
                 JObject jObject = JObject.Parse(jsonConfigObject);
-                var useSourceOfType = (SourceType)jObject[WindowSupport.gP.A.ConfigSourceType].ToObject<int>();
+                var useSourceOfType = (SourceType)jObject[WindowSupport.ConfigSource.Keys.ConfigSourceType].ToObject<int>();
                 if (useSourceOfType != SourceType.Internal)
                 {
                     var configuration = B().GetConfiguration(jObject[Keys.ExternalConfigurationFile].ToObject<string>());
@@ -825,7 +825,7 @@ namespace App.Shell
             var anchorRect = F().Select(k => k.Window as MainWindow).OrderByDescending(k => k.IsKeyWindow).Last().Frame;
             win.SetFrame(anchorRect, true);
 
-            WindowSupport.gx.a(win);
+            WindowSupport.WindowCascade.Cascade(win);
         }
 
         public static SingleTargetWindowController OpenTraceWindow(string sessionId, Seldevel.ViewModel.TraceWindowDetails windowDetails = null, bool doListening = true)
@@ -864,10 +864,10 @@ namespace App.Shell
                     if (windowDetails == null)
                     {
                         var squad = B().GetRunningSquad();
-                        var layout = WindowSupport.gX.A(squad);
+                        var layout = WindowSupport.Workspaces.Load(squad);
                         if (layout != null)
                         {
-                            windowDetails = WindowSupport.gX.A(layout).TraceWindows.FirstOrDefault(k => k.UniqueID == sessionId);
+                            windowDetails = WindowSupport.Workspaces.ToLayout(layout).TraceWindows.FirstOrDefault(k => k.UniqueID == sessionId);
                         }
                     }
 

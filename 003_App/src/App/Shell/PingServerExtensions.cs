@@ -82,8 +82,8 @@ namespace App.Shell
 
 		private static WindowStatesLayout SavedLayout(IPingServer server)
 		{
-			var layout = gX.A(server.GetRunningSquad());
-			return layout == null ? null : gX.A(layout);
+			var layout = Workspaces.Load(server.GetRunningSquad());
+			return layout == null ? null : Workspaces.ToLayout(layout);
 		}
 	}
 
