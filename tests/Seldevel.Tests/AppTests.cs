@@ -77,7 +77,7 @@ namespace Seldevel.Tests
             SingleTargetWindowController window = AppFixture.OnMain(() => AppDelegate.f().Single());
             AppFixture.OnMain(() =>
             {
-                var field = window.GetTraceGridView().TargetSearchView.axq;
+                var field = window.GetTraceGridView().TargetSearchView.SearchField;
                 field.StringValue = target;
                 window.OnSearchTextChanged(field);
                 return 0;

@@ -53,34 +53,34 @@ namespace Dialogs
 	}
 
 	/// <summary>
-	/// The search field of a trace grid; axS runs when the search is dismissed.
+	/// The search field of a trace grid; Dismissed runs when the search is dismissed.
 	/// </summary>
 	public class SearchField : NSSearchField
 	{
-		public Action axS;
+		public Action Dismissed;
 	}
 
 	/// <summary>
 	/// The main window: the first trace window, made when there is none.
 	/// </summary>
-	public class HU
+	public class MainTraceWindow
 	{
-		private static readonly HU instance = new HU();
+		private static readonly MainTraceWindow instance = new MainTraceWindow();
 
-		public static HU a()
+		public static MainTraceWindow Instance()
 		{
 			return instance;
 		}
 
-		public void C()
+		public void Show()
 		{
 			global::App.Shell.AppDelegate.FocusOrCreateTraceWindow();
 		}
 	}
 
-	public static class HD
+	public static class AboutBox
 	{
-		public static void A(object sender)
+		public static void Show(object sender)
 		{
 			AboutWindow.Create();
 		}

@@ -201,10 +201,10 @@ namespace LicenseCore
                 };
                 Window.ContentView.AddSubview(Window.ContentView.TimeSliderView);
             }
-            this.GetTraceGridView().TargetSearchView.axq.Target = this;
-            this.GetTraceGridView().TargetSearchView.axq.Action = new ObjCRuntime.Selector(global::App.Strings.StringTable.cK());
-            this.GetTraceGridView().TargetSearchView.axq.SendsWholeSearchString = true;
-            this.GetTraceGridView().TargetSearchView.axq.axS += OnSearchDismissed;
+            this.GetTraceGridView().TargetSearchView.SearchField.Target = this;
+            this.GetTraceGridView().TargetSearchView.SearchField.Action = new ObjCRuntime.Selector(global::App.Strings.StringTable.cK());
+            this.GetTraceGridView().TargetSearchView.SearchField.SendsWholeSearchString = true;
+            this.GetTraceGridView().TargetSearchView.SearchField.Dismissed += OnSearchDismissed;
             // Forces a layout pass so the added subviews are positioned before the panel is
             // initialised.
             Window.ContentView.Layout();
@@ -275,7 +275,7 @@ namespace LicenseCore
             this.GetTraceGridTableView().RowSelectionChanged -= this.ReloadHosts;
             this.GetTraceGridTableView().RowDoubleClicked -= this.OnHostChanged;
             Window.ContentView.PP2DragDropped -= this.OnTargetDropped;
-            this.GetTraceGridView().TargetSearchView.axq.axS = null;
+            this.GetTraceGridView().TargetSearchView.SearchField.Dismissed = null;
             Window.Delegate.a(OnWindowWillClose);
             GetTraceSession().Dispose();
             windowClosed?.Invoke(this);

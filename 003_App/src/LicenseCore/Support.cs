@@ -121,11 +121,11 @@ namespace LicenseCore
 	/// <summary>
 	/// The preferences window, one at a time.
 	/// </summary>
-	public static class GZ
+	public static class Preferences
 	{
 		private static PingPlotter.Mac.BetterModalController open;
 
-		public static void A(object sender)
+		public static void Show(object sender)
 		{
 			if (open == null || !open.IsOpen)
 			{

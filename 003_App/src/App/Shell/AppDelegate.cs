@@ -61,7 +61,7 @@ namespace App.Shell
 
         private void OpenMainWindow()
         {
-            Dialogs.HU.a().C();
+            Dialogs.MainTraceWindow.Instance().Show();
         }
 
         /// <summary>
@@ -711,12 +711,12 @@ namespace App.Shell
 
         public static void OpenPreferences(object sender)
         {
-            LicenseCore.GZ.A(null);
+            LicenseCore.Preferences.Show(null);
         }
 
         public static void OpenAbout(object sender)
         {
-            Dialogs.HD.A(null);
+            Dialogs.AboutBox.Show(null);
         }
 
         public static SingleTargetWindowController FocusOrCreateTraceWindow()

@@ -30,11 +30,11 @@ namespace PingPlotter.Mac
 
 	public class TargetSearchView : NSView
 	{
-		public readonly Dialogs.SearchField axq = new Dialogs.SearchField();
+		public readonly Dialogs.SearchField SearchField = new Dialogs.SearchField();
 
 		public TargetSearchView()
 		{
-			AddSubview(axq);
+			AddSubview(SearchField);
 		}
 	}
 
