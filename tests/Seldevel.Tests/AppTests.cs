@@ -35,8 +35,8 @@ namespace Seldevel.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
             main = new Thread(() => MainClass.Main(new string[0]));
             main.Start();
-            SpinWait.SpinUntil(() => AppDelegate.A() != null, 10000);
-            AppDelegate.A().launchCompletion.Task.Wait(60000);
+            SpinWait.SpinUntil(() => AppDelegate.Shared() != null, 10000);
+            AppDelegate.Shared().launchCompletion.Task.Wait(60000);
         }
 
         public static T OnMain<T>(Func<T> work)
@@ -73,8 +73,8 @@ namespace Seldevel.Tests
         // interval chosen (the engine's own default comes with issue 10).
         private static SingleTargetWindowController Trace(string target)
         {
-            AppDelegate.h().DefaultTraceInterval = 1000;
-            SingleTargetWindowController window = AppFixture.OnMain(() => AppDelegate.f().Single());
+            AppDelegate.GetPlatformSettings().DefaultTraceInterval = 1000;
+            SingleTargetWindowController window = AppFixture.OnMain(() => AppDelegate.GetTraceWindows().Single());
             AppFixture.OnMain(() =>
             {
                 var field = window.GetTraceGridView().TargetSearchView.SearchField;
@@ -90,10 +90,10 @@ namespace Seldevel.Tests
         [Fact]
         public void LaunchConnectsChecksLicenceAndOpensOneTraceWindow()
         {
-            Assert.True(AppDelegate.A().i());
-            Assert.NotNull(AppDelegate.B());
+            Assert.True(AppDelegate.Shared().IsLaunched());
+            Assert.NotNull(AppDelegate.GetPingServer());
             Assert.True(AppDelegate.D().IsFreeMode());
-            Assert.Single(AppFixture.OnMain(AppDelegate.f));
+            Assert.Single(AppFixture.OnMain(AppDelegate.GetTraceWindows));
         }
 
         [Fact]
@@ -101,14 +101,14 @@ namespace Seldevel.Tests
         {
             SingleTargetWindowController window = Trace("127.0.0.1");
             var collector = AppFixture.OnMain(() => window.ViewModel.Collectors.Single(k => k.OriginalTarget == "127.0.0.1"));
-            Assert.Contains(collector.CollectorID, AppDelegate.B().GetRunningCollectorsIDs());
+            Assert.Contains(collector.CollectorID, AppDelegate.GetPingServer().GetRunningCollectorsIDs());
             Assert.Equal(collector.SessionID, window.ViewModel.Properties.UniqueID);
         }
 
         [Fact]
         public void UdpTraceSendsToTheGeneratorsPortRange()
         {
-            var server = AppDelegate.B();
+            var server = AppDelegate.GetPingServer();
             var meta = (MetaUI.MetaSettings)server.GetPacketTypeMeta(server.PacketGenerators().Single(g => g.GenericPacketType == GenericPacketType.UDP).ID);
             Assert.NotNull(meta.GetSetting(nameof(UnixUdpPacketGenSettings.TargetPortStart), null));
             Assert.NotNull(meta.GetSetting(nameof(UnixUdpPacketGenSettings.TargetPortEnd), null));
@@ -137,10 +137,10 @@ namespace Seldevel.Tests
         [Fact]
         public void FreeModeKeepsOneTraceWindow()
         {
-            SingleTargetWindowController first = AppFixture.OnMain(() => AppDelegate.f().Single());
+            SingleTargetWindowController first = AppFixture.OnMain(() => AppDelegate.GetTraceWindows().Single());
             SingleTargetWindowController second = AppFixture.OnMain(AppDelegate.CreateTraceWindow);
             Assert.NotSame(first, second);
-            Assert.Same(second, AppFixture.OnMain(() => AppDelegate.f().Single()));
+            Assert.Same(second, AppFixture.OnMain(() => AppDelegate.GetTraceWindows().Single()));
             Assert.False(first.Window.IsVisible);
         }
 

@@ -161,7 +161,7 @@ namespace LicenseCore
         /// </summary>
         protected void SetUpWindow(Seldevel.Model.GridType gridType)
         {
-            global::App.Shell.AppDelegate.A().AddStateChanged(this.OnDataRefreshed);
+            global::App.Shell.AppDelegate.Shared().AddStateChanged(this.OnDataRefreshed);
             Window = new MainWindow();
             Window.Delegate = new MainWindowDelegate();
             Window.Delegate.C(HandleWindowClosing);
@@ -213,7 +213,7 @@ namespace LicenseCore
             // This runs only when the application delegate reports that the state is already
             // available. The initial refresh is then done straight away instead of waiting for the
             // next state change.
-            if (global::App.Shell.AppDelegate.A().k())
+            if (global::App.Shell.AppDelegate.Shared().HasAgentState())
             {
                 this.OnDataRefreshed();
                 GetControlPanel().A(GetTraceSession().E());
@@ -251,7 +251,7 @@ namespace LicenseCore
         protected virtual void OnWindowWillClose()
         {
             isShutDown = true;
-            global::App.Shell.AppDelegate.A().RemoveStateChanged(this.OnDataRefreshed);
+            global::App.Shell.AppDelegate.Shared().RemoveStateChanged(this.OnDataRefreshed);
             Window.Delegate.c(HandleWindowClosing);
             Window.Delegate.a(OnWindowWillClose);
             GetControlPanel().a(this.OnTargetTextChanged);
@@ -292,7 +292,7 @@ namespace LicenseCore
                 Seldevel.Settings.ClientConfiguration configuration = global::App.Shell.AppDelegate.g().GetClientConfiguration(GetTraceSession().A());
                 if (configuration == null)
                 {
-                    GetTraceSession().A(global::App.Shell.AppDelegate.B().GetDefaultConfigID());
+                    GetTraceSession().A(global::App.Shell.AppDelegate.GetPingServer().GetDefaultConfigID());
                 }
 
                 SyncConfigurationId();
@@ -348,7 +348,7 @@ namespace LicenseCore
 
         protected void RefreshTargetHistory()
         {
-            System.Collections.Generic.List<string > history = global::App.Shell.AppDelegate.h().TargetHistoryList;
+            System.Collections.Generic.List<string > history = global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList;
             GetControlPanel().b().A(history);
         }
 
@@ -357,13 +357,13 @@ namespace LicenseCore
         /// </summary>
         protected void RemoveTargetFromHistory(string target)
         {
-            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.h().TargetHistoryList;
+            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList;
             int num = list.FindIndex((x) => x.Equals(target, System.StringComparison.InvariantCultureIgnoreCase));
             if (num > -1)
             {
                 list.RemoveAt(num);
                 GetControlPanel().b().A(list);
-                global::App.Shell.AppDelegate.h().TargetHistoryList = list;
+                global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList = list;
                 global::App.Shell.AppDelegate.SaveSettings();
             }
         }
@@ -375,7 +375,7 @@ namespace LicenseCore
         /// </summary>
         protected void AddTargetToHistory(c.TargetAddress target)
         {
-            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.h().TargetHistoryList;
+            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList;
             int num = list.FindIndex((x) => x.Equals(target.GetText(), System.StringComparison.InvariantCultureIgnoreCase));
             if (num > -1)
             {
@@ -383,7 +383,7 @@ namespace LicenseCore
             }
 
             list.Insert(0, target.GetText());
-            global::App.Shell.AppDelegate.h().TargetHistoryList = list;
+            global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList = list;
             global::App.Shell.AppDelegate.SaveSettings();
         }
 
@@ -487,7 +487,7 @@ namespace LicenseCore
         protected virtual void SaveDefaultTraceInterval()
         {
             GetTraceSession().A(GetControlPanel().g());
-            global::App.Shell.AppDelegate.h().DefaultTraceInterval = GetControlPanel().g();
+            global::App.Shell.AppDelegate.GetPlatformSettings().DefaultTraceInterval = GetControlPanel().g();
         }
 
         protected virtual void OnTraceIntervalSelected(WindowSupport.TraceIntervalItem item)
@@ -693,7 +693,7 @@ namespace LicenseCore
                 return;
             }
 
-            if (global::App.Shell.AppDelegate.A().k())
+            if (global::App.Shell.AppDelegate.Shared().HasAgentState())
             {
                 GetControlPanel().h();
                 this.OnDataRefreshed();

@@ -36,7 +36,7 @@ namespace LicenseCore
 
 		public string A(int index)
 		{
-			List<string> history = global::App.Shell.AppDelegate.h()?.TargetHistoryList;
+			List<string> history = global::App.Shell.AppDelegate.GetPlatformSettings()?.TargetHistoryList;
 			return history != null && index >= 0 && index < history.Count ? history[index] : text;
 		}
 

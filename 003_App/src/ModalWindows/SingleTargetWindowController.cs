@@ -66,8 +66,8 @@ namespace ModalWindows
 		public void OpenSessionLink(string url)
 		{
 			string sessionID = new Uri(url).Segments.Last().Trim('/');
-			string collectorID = AppDelegate.B().GetCollectorIDBySessionID(sessionID) ?? AppDelegate.B().LoadSession(sessionID);
-			FollowCollector(AppDelegate.B().GetCollectorByID(collectorID));
+			string collectorID = AppDelegate.GetPingServer().GetCollectorIDBySessionID(sessionID) ?? AppDelegate.GetPingServer().LoadSession(sessionID);
+			FollowCollector(AppDelegate.GetPingServer().GetCollectorByID(collectorID));
 		}
 
 		public override void ApplyConfiguration()
@@ -77,12 +77,12 @@ namespace ModalWindows
 
 		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, true);
+			AppDelegate.Shared().ExportImage(this, true);
 		}
 
 		protected override void OnSecondaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, false);
+			AppDelegate.Shared().ExportImage(this, false);
 		}
 
 		public override void OnWindowShown()

@@ -51,7 +51,7 @@ namespace ModalWindows
 			I().I = details;
 			foreach (PRTableViewRowDetails row in rows)
 			{
-				ICollector collector = row.Collector ?? AppDelegate.B().GetCollectorByID(row.UniqueID);
+				ICollector collector = row.Collector ?? AppDelegate.GetPingServer().GetCollectorByID(row.UniqueID);
 				if (collector != null)
 				{
 					FollowCollector(collector);
@@ -64,7 +64,7 @@ namespace ModalWindows
 		/// </summary>
 		public void ShowSummary(string uniqueID)
 		{
-			ISummary summary = AppDelegate.B().FindSummaryByUniqueID(uniqueID);
+			ISummary summary = AppDelegate.GetPingServer().FindSummaryByUniqueID(uniqueID);
 			if (summary == null)
 			{
 				return;
@@ -74,7 +74,7 @@ namespace ModalWindows
 			Properties.Name = summary.Name;
 			foreach (string collectorID in summary.Hosts.Select(k => k.CollectorID).Distinct())
 			{
-				ICollector collector = AppDelegate.B().GetCollectorByID(collectorID);
+				ICollector collector = AppDelegate.GetPingServer().GetCollectorByID(collectorID);
 				if (collector != null)
 				{
 					FollowCollector(collector);
@@ -88,8 +88,8 @@ namespace ModalWindows
 		public Task OpenAsync()
 		{
 			ShowWindow(this);
-			AppDelegate.F().Add(this);
-			AddWindowClosed(k => AppDelegate.F().Remove(k));
+			AppDelegate.GetWindows().Add(this);
+			AddWindowClosed(k => AppDelegate.GetWindows().Remove(k));
 			OnWindowShown();
 			return Task.CompletedTask;
 		}
@@ -101,12 +101,12 @@ namespace ModalWindows
 
 		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, true);
+			AppDelegate.Shared().ExportImage(this, true);
 		}
 
 		protected override void OnSecondaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, false);
+			AppDelegate.Shared().ExportImage(this, false);
 		}
 
 		public override void OnWindowShown()

@@ -75,7 +75,7 @@ namespace App.Shell
 		{
 			// The sentinel list is refreshed only after creation completes, so it includes the new
 			// entry.
-			ClientSentinelInfo c = await AppDelegate.B().CreateSentinel(sentinelName);
+			ClientSentinelInfo c = await AppDelegate.GetPingServer().CreateSentinel(sentinelName);
 			await this.RefreshClientsAsync();
 		}
 
@@ -136,7 +136,7 @@ namespace App.Shell
 
 		public async Task DeleteSentinelAsync(string sentinelName)
 		{
-			IEnumerable<ClientSentinelInfo> sentinels = await AppDelegate.B().GetSentinels();
+			IEnumerable<ClientSentinelInfo> sentinels = await AppDelegate.GetPingServer().GetSentinels();
 			if (AlertDialog.A(StringTable.Ff(), string.Concat(new string[]
 			{
 				StringTable.FG(),
@@ -146,14 +146,14 @@ namespace App.Shell
 			{
 				// FirstOrDefault returns null if no sentinel has this exact, case-sensitive name.
 				ClientSentinelInfo e = sentinels.FirstOrDefault((ClientSentinelInfo l) => l.Name.Equals(sentinelName));
-				await AppDelegate.B().DeleteSentinel(e.UniqueID, false);
+				await AppDelegate.GetPingServer().DeleteSentinel(e.UniqueID, false);
 				await this.RefreshClientsAsync();
 			}
 		}
 
 		public async Task RefreshSentinelsAsync()
 		{
-			IEnumerable<ClientSentinelInfo> list = await AppDelegate.B().GetSentinels();
+			IEnumerable<ClientSentinelInfo> list = await AppDelegate.GetPingServer().GetSentinels();
 			if (list != null)
 			{
 				// The list is rebuilt only when the fetch returned data; the aRy and aRZ entries

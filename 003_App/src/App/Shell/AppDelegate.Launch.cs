@@ -75,7 +75,7 @@ namespace App.Shell
 				license = check.License;
 				await ValidateLicenseAsync(license);
 				b().LicenseApplied += applied => license = applied;
-				IPingServer server = B();
+				IPingServer server = GetPingServer();
 				server.AgentEnablementChanged += OnAgentEnablementChanged;
 				server.CloudConnectExceptionEvent += OnCloudConnectError;
 				server.MagnetoClientConnectionChanged += args => OnConnectionStateChanged((MagHubClientConnectionState)args.State);
@@ -113,7 +113,7 @@ namespace App.Shell
 			}
 		}
 
-		public static AppDelegate A()
+		public static AppDelegate Shared()
 		{
 			return shared;
 		}
@@ -123,7 +123,7 @@ namespace App.Shell
 			return NSBundle.MainBundle.BundleIdentifier;
 		}
 
-		public static IPingServer B()
+		public static IPingServer GetPingServer()
 		{
 			return connection?.PingServer;
 		}
@@ -141,17 +141,17 @@ namespace App.Shell
 			return license;
 		}
 
-		public static List<BaseWindowController> F()
+		public static List<BaseWindowController> GetWindows()
 		{
 			return windows;
 		}
 
-		public static List<SingleTargetWindowController> f()
+		public static List<SingleTargetWindowController> GetTraceWindows()
 		{
 			return windows.OfType<SingleTargetWindowController>().ToList();
 		}
 
-		public static List<TraceWindowController> G()
+		public static List<TraceWindowController> GetSummaryWindows()
 		{
 			return windows.OfType<TraceWindowController>().ToList();
 		}
@@ -166,42 +166,42 @@ namespace App.Shell
 			return g().GetClientSettings();
 		}
 
-		public static PlatformSettings h()
+		public static PlatformSettings GetPlatformSettings()
 		{
 			return platformSettings;
 		}
 
-		public void A(PlatformSettings settings)
+		public void SetPlatformSettings(PlatformSettings settings)
 		{
 			platformSettings = settings;
 		}
 
-		public MagHubClientConnectionState O()
+		public MagHubClientConnectionState GetConnectionState()
 		{
 			return connectionState;
 		}
 
-		public void A(MagHubClientConnectionState state)
+		public void SetConnectionState(MagHubClientConnectionState state)
 		{
 			connectionState = state;
 		}
 
-		public NSObject I()
+		public NSObject GetActivity()
 		{
 			return activity;
 		}
 
-		public void A(NSObject activityToken)
+		public void SetActivity(NSObject activityToken)
 		{
 			activity = activityToken;
 		}
 
-		public void B(bool enabled)
+		public void SetMagnetoEnabled(bool enabled)
 		{
 			magnetoEnabled = enabled;
 		}
 
-		public void b(bool enabled)
+		public void SetSentinelEnabled(bool enabled)
 		{
 			sentinelEnabled = enabled;
 		}
@@ -209,7 +209,7 @@ namespace App.Shell
 		/// <summary>
 		/// The launch has completed.
 		/// </summary>
-		public bool i()
+		public bool IsLaunched()
 		{
 			return launchCompletion.Task.Status == TaskStatus.RanToCompletion;
 		}
@@ -217,24 +217,24 @@ namespace App.Shell
 		/// <summary>
 		/// The engine is connected.
 		/// </summary>
-		public bool J()
+		public bool IsConnected()
 		{
 			return connection != null;
 		}
 
-		public bool k()
+		public bool HasAgentState()
 		{
-			return J();
+			return IsConnected();
 		}
 
 		/// <summary>
 		/// After a settings change: the configurations are read again and each window applies its
 		/// own.
 		/// </summary>
-		private void aP()
+		private void ApplySettingsChange()
 		{
 			ReloadConfigurations();
-			foreach (var window in F().ToList())
+			foreach (var window in GetWindows().ToList())
 			{
 				window.ReloadClientConfiguration();
 			}
@@ -247,9 +247,9 @@ namespace App.Shell
 		{
 			return Task.Run(() =>
 			{
-				foreach (string id in B().GetRunningCollectorsIDs())
+				foreach (string id in GetPingServer().GetRunningCollectorsIDs())
 				{
-					ICollector collector = B().GetCollectorByID(id);
+					ICollector collector = GetPingServer().GetCollectorByID(id);
 					foreach (int hostID in collector?.GetHostIDs() ?? new int[0])
 					{
 						collector.ReResolveDnsName(hostID);
@@ -262,7 +262,7 @@ namespace App.Shell
 		/// The importable sources of the given kinds: the trace configurations loaded from the
 		/// engine.
 		/// </summary>
-		public Task<IEnumerable<object>> A(List<ImportOperationResults> kinds)
+		public Task<IEnumerable<object>> GetImportSources(List<ImportOperationResults> kinds)
 		{
 			return Task.FromResult<IEnumerable<object>>(Configurations.ToList());
 		}

@@ -31,7 +31,7 @@ namespace App.Shell
     {
         private void OnAgentEnablementChanged(IAgentEnablementChangedArgs args)
         {
-            b(args.Enabled);
+            SetSentinelEnabled(args.Enabled);
             if (args.Enabled)
             {
                 OpenMainWindow();
@@ -106,9 +106,9 @@ namespace App.Shell
         /// </summary>
         private void OnConnectionStateChanged(MagHubClientConnectionState state)
         {
-            if (O() != state)
+            if (GetConnectionState() != state)
             {
-                A(state);
+                SetConnectionState(state);
                 // Null-conditional call because the handler list is null whenever nothing is
                 // subscribed.
                 stateChangedHandlers?.Invoke();
@@ -158,7 +158,7 @@ namespace App.Shell
 
         private void ReloadConfigurations()
         {
-            List<TraceIntervalItem> sources = B().GetConfigurations().Select(k => new TraceIntervalItem(k)).ToList();
+            List<TraceIntervalItem> sources = GetPingServer().GetConfigurations().Select(k => new TraceIntervalItem(k)).ToList();
             Configurations.Clear();
             Configurations.AddRange(sources);
         }
@@ -169,17 +169,17 @@ namespace App.Shell
         /// </summary>
         private void OnCloudConnectConfigChanged(ICloudConnectConfigChangedArgs configurationChangedArgs)
         {
-            B(B().IsMagnetoEnabled());
-            b(B().IsSentinelEnabled());
+            SetMagnetoEnabled(GetPingServer().IsMagnetoEnabled());
+            SetSentinelEnabled(GetPingServer().IsSentinelEnabled());
         }
 
         private void OnSettingsChanged(ISettingsChangedEventArgs eventArgs)
         {
-            b(B().IsSentinelEnabled());
-            B(B().IsMagnetoEnabled());
+            SetSentinelEnabled(GetPingServer().IsSentinelEnabled());
+            SetMagnetoEnabled(GetPingServer().IsMagnetoEnabled());
 
             // Further refresh work is queued to the main thread after the flags are updated.
-            base.BeginInvokeOnMainThread(((Action)aP));
+            base.BeginInvokeOnMainThread(ApplySettingsChange);
         }
 
 
@@ -207,13 +207,13 @@ namespace App.Shell
         public static void CloseAllWindows()
         {
             BetterModalController.CloseAll();
-            while (F().Any())
+            while (GetWindows().Any())
             {
-                var win = F().FirstOrDefault();
+                var win = GetWindows().FirstOrDefault();
                 if (win != null)
                 {
                     win.Close();
-                    if (F().Contains(win))
+                    if (GetWindows().Contains(win))
                     {
                         throw new Exception(StringTable.Q() + win.GetType());
                     }
@@ -234,21 +234,21 @@ namespace App.Shell
         {
             SetDockIconVisible(true);
             NSApplication.SharedApplication.ActivateIgnoringOtherApps(true);
-            var traceWindows = F();
+            var traceWindows = GetWindows();
             foreach (var traceWindow in traceWindows)
             {
-                traceWindow.Window.MakeKeyAndOrderFront(A());
+                traceWindow.Window.MakeKeyAndOrderFront(Shared());
             }
         }
 
         public static void HideApplication()
         {
-            NSApplication.SharedApplication.Hide(A());
+            NSApplication.SharedApplication.Hide(Shared());
         }
 
         public static void HideOtherApplications()
         {
-            NSApplication.SharedApplication.HideOtherApplications(A());
+            NSApplication.SharedApplication.HideOtherApplications(Shared());
         }
 
         public static void ToggleActivationPolicy()
@@ -291,7 +291,7 @@ namespace App.Shell
             try
             {
                 SaveWorkspace();
-                foreach (var window in F())
+                foreach (var window in GetWindows())
                 {
                     window.Window.Delegate.b(SaveWorkspaceSafely);
                 }
@@ -303,7 +303,7 @@ namespace App.Shell
 
             try
             {
-                B().Dispose();
+                GetPingServer().Dispose();
             }
             catch (Exception ex)
             {
@@ -367,8 +367,8 @@ namespace App.Shell
 
             try
             {
-                B().CloseCollectors();
-                B().DeleteAllSummaries();
+                GetPingServer().CloseCollectors();
+                GetPingServer().DeleteAllSummaries();
             }
             catch (Exception ex)
             {
@@ -383,7 +383,7 @@ namespace App.Shell
         public static void TerminateApplication()
         {
             isTerminating = true;
-            NSApplication.SharedApplication.Terminate(A());
+            NSApplication.SharedApplication.Terminate(Shared());
         }
 
         public static async Task<(ILicense License, Boolean IsInitialStart)> CheckLicenseAsync(LicenseCore.Ge.pa progress)
@@ -414,9 +414,9 @@ namespace App.Shell
         private void BeginActivity()
         {
             // Starts the activity at most once. The token is ended in WillTerminate.
-            if (I() == null)
+            if (GetActivity() == null)
             {
-                A(NSProcessInfo.ProcessInfo.BeginActivity(NSActivityOptions.UserInitiated | NSActivityOptions.LatencyCritical, StringTable.S()));
+                SetActivity(NSProcessInfo.ProcessInfo.BeginActivity(NSActivityOptions.UserInitiated | NSActivityOptions.LatencyCritical, StringTable.S()));
             }
         }
 
@@ -441,12 +441,12 @@ namespace App.Shell
                 var configurationProtectionTask = Task.Run(() =>
                 {
                     string path = AppFolders.BackupFile(Seldevel.Common.Config.ConfigurationPackageFileExtension);
-                    B().ExportConfigurationPackage(path);
+                    GetPingServer().ExportConfigurationPackage(path);
 
-                    var securedConfiguration = B().GetSecuredConfiguration();
+                    var securedConfiguration = GetPingServer().GetSecuredConfiguration();
                     if (securedConfiguration != null)
                     {
-                        string path2 = AppFolders.BackupFile(B().GetSecuredConfigurationType().MainFileExtension);
+                        string path2 = AppFolders.BackupFile(GetPingServer().GetSecuredConfigurationType().MainFileExtension);
                         securedConfiguration.Save(path2);
                     }
                 });
@@ -477,7 +477,7 @@ namespace App.Shell
 
             try
             {
-                var sessionIds = B().GetCollectorSessionData().Select(k => k.SessionID).ToArray();
+                var sessionIds = GetPingServer().GetCollectorSessionData().Select(k => k.SessionID).ToArray();
                 // With no persisted sessions, one empty trace window is created so the app never
                 // comes back with none.
                 if (sessionIds.Length > 0)
@@ -506,7 +506,7 @@ namespace App.Shell
                 ErrorReporter.b().b(ex);
             }
 
-            var summaryServiceLinks = B().GetSummaryDetails();
+            var summaryServiceLinks = GetPingServer().GetSummaryDetails();
             if (summaryServiceLinks.Count == 0)
             {
                 NSApplication.SharedApplication.BeginInvokeOnMainThread(async () => await CreateSummaryWindowAsync());
@@ -519,7 +519,7 @@ namespace App.Shell
                 if (socketerryWindow != null)
                 {
                     bool foundOne = false;
-                    foreach (var win in G())
+                    foreach (var win in GetSummaryWindows())
                     {
                         if (win.I().I != null)
                         {
@@ -553,9 +553,9 @@ namespace App.Shell
         {
             // Nothing is written when there is no controller or no open window. This keeps a quit
             // path with no windows from overwriting the saved layout with an empty one.
-            if (B() == null || F().Count == 0) return;
+            if (GetPingServer() == null || GetWindows().Count == 0) return;
 
-            ISquad squad = B().GetRunningSquad();
+            ISquad squad = GetPingServer().GetRunningSquad();
             WindowStatesLayout layout = BuildWindowStates();
             if (squad != null)
             {
@@ -572,8 +572,8 @@ namespace App.Shell
             var flsra = new WindowStatesLayout();
             // Only trace windows whose view model is a TraceSession with properties are kept. The
             // rest are dropped silently.
-            flsra.TraceWindows = f().Select(k => (k.ViewModel as TraceSession)?.Properties).Where(k => k != null).ToArray();
-            flsra.SummaryWindows = G().Select(k => k.Properties).Where(k => k != null).ToArray();
+            flsra.TraceWindows = GetTraceWindows().Select(k => (k.ViewModel as TraceSession)?.Properties).Where(k => k != null).ToArray();
+            flsra.SummaryWindows = GetSummaryWindows().Select(k => k.Properties).Where(k => k != null).ToArray();
             return flsra;
         }
 
@@ -634,12 +634,12 @@ namespace App.Shell
 
         public static TraceWindowController FindSummaryWindow()
         {
-            return G().FirstOrDefault(k => k != null);
+            return GetSummaryWindows().FirstOrDefault(k => k != null);
         }
 
         public static SingleTargetWindowController FindTraceWindow(bool allowNotResponding = false)
         {
-            var mwc = f().FirstOrDefault(k => k != null);
+            var mwc = GetTraceWindows().FirstOrDefault(k => k != null);
             if (mwc != null)
             {
                 // With allowNotResponding false the first window is always returned. With true it
@@ -658,7 +658,7 @@ namespace App.Shell
 
         public static BaseWindowController FindActiveWindow()
         {
-            return F().FirstOrDefault(k => k != null);
+            return GetWindows().FirstOrDefault(k => k != null);
         }
 
         public async static Task<ICollector> StartCollectorAsync(string target, List<BaseWindowController> convertableWindows)
@@ -669,19 +669,19 @@ namespace App.Shell
 
             // Unless the stored source is of the Internal type, the external configuration it
             // names is attached. With no stored source the model keeps its defaults.
-            string jsonConfigObject = B().LoadSource(WindowSupport.ConfigSource.Keys.PersistentId);
+            string jsonConfigObject = GetPingServer().LoadSource(WindowSupport.ConfigSource.Keys.PersistentId);
             if (jsonConfigObject != null)
             {
                 JObject jObject = JObject.Parse(jsonConfigObject);
                 var useSourceOfType = (SourceType)jObject[WindowSupport.ConfigSource.Keys.ConfigSourceType].ToObject<int>();
                 if (useSourceOfType != SourceType.Internal)
                 {
-                    var configuration = B().GetConfiguration(jObject[Keys.ExternalConfigurationFile].ToObject<string>());
+                    var configuration = GetPingServer().GetConfiguration(jObject[Keys.ExternalConfigurationFile].ToObject<string>());
                     converterModel.Configuration = configuration;
                 }
             }
 
-            var collector = B().CreateCollector(persistentId, target, converterModel);
+            var collector = GetPingServer().CreateCollector(persistentId, target, converterModel);
             if (collector != null)
             {
                 // The session is persisted before windows are bound to the collector, so a restore
@@ -701,12 +701,12 @@ namespace App.Shell
         {
             // With no windows the system appearance decides. Otherwise it is dark if any window
             // uses the dark scheme.
-            if (F().Count == 0)
+            if (GetWindows().Count == 0)
             {
                 return NSAppearance.CurrentAppearance.Name.Contains(StringTable.s());
             }
 
-            return F().Any(k => k.I().E().Properties.ColorScheme == ColorSchemeName.Dark);
+            return GetWindows().Any(k => k.I().E().Properties.ColorScheme == ColorSchemeName.Dark);
         }
 
         public static void OpenPreferences(object sender)
@@ -721,10 +721,10 @@ namespace App.Shell
 
         public static SingleTargetWindowController FocusOrCreateTraceWindow()
         {
-            var tw = f().FirstOrDefault(k => k != null);
+            var tw = GetTraceWindows().FirstOrDefault(k => k != null);
             if (tw != null)
             {
-                tw.Window.MakeKeyAndOrderFront(A());
+                tw.Window.MakeKeyAndOrderFront(Shared());
                 return tw;
             }
 
@@ -750,12 +750,12 @@ namespace App.Shell
                 }
 
                 var licenseStatus = D().Status;
-                if (licenseStatus == LicenseStatusMode.Free && f().Count >= 1)
+                if (licenseStatus == LicenseStatusMode.Free && GetTraceWindows().Count >= 1)
                 {
                     var result = AlertDialog.A(a(), LocalizationResources.Strings.FreeLimitationSimultaneousTargets);
                     if (result)
                     {
-                        var lastTw = f().First();
+                        var lastTw = GetTraceWindows().First();
                         try
                         {
                             lastTw.ViewModel.a(true);
@@ -767,7 +767,7 @@ namespace App.Shell
                         lastTw.Close();
                         // Removed here explicitly as well as through the closed handler, so the
                         // count is correct before the new window is added.
-                        F().Remove(lastTw);
+                        GetWindows().Remove(lastTw);
                     }
                     else
                     {
@@ -775,7 +775,7 @@ namespace App.Shell
                     }
                 }
 
-                if (licenseStatus == LicenseStatusMode.Standard && f().Count >= 2)
+                if (licenseStatus == LicenseStatusMode.Standard && GetTraceWindows().Count >= 2)
                 {
                     AlertDialog.ShowWithButton(a(), LocalizationResources.Strings.StandardLimitationSimultaneousTargets, LocalizationResources.Strings.DialogOkayButton, NSAlertStyle.Critical);
 
@@ -794,11 +794,11 @@ namespace App.Shell
                 // first window gets the default centred frame.
                 PlaceNewWindow(win.Window);
 
-                win.Window.MakeKeyAndOrderFront(A());
+                win.Window.MakeKeyAndOrderFront(Shared());
 
                 win.AddWindowClosed(RemoveWindow);
 
-                F().Add(win);
+                GetWindows().Add(win);
 
                 return win;
             }
@@ -812,7 +812,7 @@ namespace App.Shell
 
         private static void PlaceNewWindow(NSWindow win)
         {
-            if (F().Count == 0)
+            if (GetWindows().Count == 0)
             {
                 win.SetFrame(GetDefaultWindowFrame(), true);
 
@@ -822,7 +822,7 @@ namespace App.Shell
             // Sorting by IsKeyWindow descending puts the key window first, so Last() takes a
             // non-key window whenever one exists. The new frame copies that window's frame and is
             // then adjusted.
-            var anchorRect = F().Select(k => k.Window as MainWindow).OrderByDescending(k => k.IsKeyWindow).Last().Frame;
+            var anchorRect = GetWindows().Select(k => k.Window as MainWindow).OrderByDescending(k => k.IsKeyWindow).Last().Frame;
             win.SetFrame(anchorRect, true);
 
             WindowSupport.WindowCascade.Cascade(win);
@@ -832,10 +832,10 @@ namespace App.Shell
         {
             // Windows are matched by the session they show, so reopening a session focuses its
             // window instead of creating a duplicate.
-            var tw = f().FirstOrDefault(k => k.ViewModel.Properties.UniqueID == sessionId);
+            var tw = GetTraceWindows().FirstOrDefault(k => k.ViewModel.Properties.UniqueID == sessionId);
             if (tw != null)
             {
-                tw.Window.MakeKeyAndOrderFront(A());
+                tw.Window.MakeKeyAndOrderFront(Shared());
             }
             else
             {
@@ -845,7 +845,7 @@ namespace App.Shell
                 {
                     // try to reuse connection from collector unique id, in case
                     // the window, that should be restored, does no longer exist.
-                    var collectId = B().GetCollectorIDBySessionID(sessionId) ?? B().LoadSession(sessionId);
+                    var collectId = GetPingServer().GetCollectorIDBySessionID(sessionId) ?? GetPingServer().LoadSession(sessionId);
                     // The window is already listed when this throws, so callers such as
                     // RefreshAsync are left with an empty trace window.
                     if (string.IsNullOrEmpty(collectId))
@@ -853,7 +853,7 @@ namespace App.Shell
                         throw new Exception(StringTable.T());
                     }
 
-                    var collector = B().GetCollectorByID(collectId) ?? throw new Exception(StringTable.T());
+                    var collector = GetPingServer().GetCollectorByID(collectId) ?? throw new Exception(StringTable.T());
                     tw.ShowCollector(collector);
 
                     if (collector.HubSentinelID >= 0)
@@ -863,7 +863,7 @@ namespace App.Shell
 
                     if (windowDetails == null)
                     {
-                        var squad = B().GetRunningSquad();
+                        var squad = GetPingServer().GetRunningSquad();
                         var layout = WindowSupport.Workspaces.Load(squad);
                         if (layout != null)
                         {
@@ -971,10 +971,10 @@ namespace App.Shell
                 };
                 // Every row is tagged with the first workspace. Hosts whose collector no longer
                 // exists are skipped.
-                var workSpaceName = B().GetAllStoredSquads().Select(k => k.Description).FirstOrDefault();
+                var workSpaceName = GetPingServer().GetAllStoredSquads().Select(k => k.Description).FirstOrDefault();
                 foreach (var host in summary.Hosts)
                 {
-                    var collector = B().GetCollectorByID(host.CollectorID);
+                    var collector = GetPingServer().GetCollectorByID(host.CollectorID);
                     if (collector != null)
                     {
                         summaryWindowDetails.Rows.Add(new PRTableViewRowDetails
@@ -995,7 +995,7 @@ namespace App.Shell
 
         private static void RemoveWindow(BaseWindowController path)
         {
-            F().Remove(path);
+            GetWindows().Remove(path);
         }
 
 
@@ -1005,12 +1005,12 @@ namespace App.Shell
         /// </summary>
         private void LoadSettings()
         {
-            A(new PlatformSettings());
+            SetPlatformSettings(new PlatformSettings());
 
             // The platform settings must be assigned before this, because the file is built around
             // the object it supplies.
             settingsFile = new Seldevel.Common.SettingsFile(AppFolders.DataFolder(), Seldevel.Common.SettingsFile.DefaultFileName, new Seldevel.Common.SerializableSettings[] {
-                h()
+                GetPlatformSettings()
             });
             // The handler is attached before Load so parse errors raised during loading are
             // reported.
@@ -1039,11 +1039,11 @@ namespace App.Shell
             // When reopened with no visible windows, a Pro mode install reopens its first
             // first-class summary. Otherwise it restores every collector session, or creates a
             // single trace window when there are none.
-            if (i() && !hasVisibleWindows)
+            if (IsLaunched() && !hasVisibleWindows)
             {
                 if (D().IsProMode())
                 {
-                    var item = B().GetAllSummaryDetails().FirstOrDefault(k => k.Is1stClass)?.UniqueID;
+                    var item = GetPingServer().GetAllSummaryDetails().FirstOrDefault(k => k.Is1stClass)?.UniqueID;
                     if (item != null)
                     {
                         BeginInvokeOnMainThread(
@@ -1054,7 +1054,7 @@ namespace App.Shell
                     }
                 }
 
-                var sessions = B().GetCollectorSessionData();
+                var sessions = GetPingServer().GetCollectorSessionData();
                 if (sessions.Any())
                 {
                     // A session that cannot be restored is reported; the others are still
@@ -1113,9 +1113,9 @@ namespace App.Shell
         {
             try
             {
-                if (I() != null)
+                if (GetActivity() != null)
                 {
-                    NSProcessInfo.ProcessInfo.EndActivity(I());
+                    NSProcessInfo.ProcessInfo.EndActivity(GetActivity());
                 }
             }
             catch { }
@@ -1145,9 +1145,9 @@ namespace App.Shell
 
             try
             {
-                if (J())
+                if (IsConnected())
                 {
-                    B().CloseAdHocsSessions();
+                    GetPingServer().CloseAdHocsSessions();
                 }
             }
             catch (Exception ex)
@@ -1157,10 +1157,10 @@ namespace App.Shell
 
             // With windows open, the app saves, disposes, and re-issues Terminate, which then
             // returns Now through the flag. This call answers Later, and no reply is ever sent.
-            if (F().Any())
+            if (GetWindows().Any())
             {
                 SaveWorkspace();
-                B().Dispose();
+                GetPingServer().Dispose();
 
                 TerminateApplication();
 
@@ -1181,8 +1181,8 @@ namespace App.Shell
         public async Task OpenFileAsync(string path)
         {
             var mvc = await OpenSummaryWindowAsync(path);
-            string collectorId = B().LoadPP2(System.IO.File.ReadAllBytes(path), null, 0, false, Guid.NewGuid().ToString(), System.IO.Path.GetFileName(path));
-            mvc.FollowCollector(B().GetCollectorByID(collectorId));
+            string collectorId = GetPingServer().LoadPP2(System.IO.File.ReadAllBytes(path), null, 0, false, Guid.NewGuid().ToString(), System.IO.Path.GetFileName(path));
+            mvc.FollowCollector(GetPingServer().GetCollectorByID(collectorId));
         }
 
         public async void OnWindowClosing(BaseWindowController ignoreWin, bool validation = true)
@@ -1197,7 +1197,7 @@ namespace App.Shell
             ops.Add(ImportOperationResults.AsAccount);
             ops.Add(ImportOperationResults.AsWebCredentials);
 
-            var sources = await A(ops);
+            var sources = await GetImportSources(ops);
 
             foreach (var source in sources)
             {
@@ -1225,11 +1225,11 @@ namespace App.Shell
 
         public static ISummary CreateSummaryFor(IClientSentinelInfo sentinel)
         {
-            ISummary summary = B().CreateNewSummary(sentinel.Name);
-            var runningCollectorsIDs = B().GetRunningCollectorsIDs();
+            ISummary summary = GetPingServer().CreateNewSummary(sentinel.Name);
+            var runningCollectorsIDs = GetPingServer().GetRunningCollectorsIDs();
             foreach (var runningCollectorsID in runningCollectorsIDs)
             {
-                ICollector collector = B().GetCollectorByID(runningCollectorsID);
+                ICollector collector = GetPingServer().GetCollectorByID(runningCollectorsID);
                 // Only running collectors tied to this sentinel's ID join the summary. With none,
                 // the summary is returned empty.
                 if (collector.HubSentinelID.Equals(sentinel.ID))

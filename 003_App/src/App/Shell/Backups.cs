@@ -35,7 +35,7 @@ namespace App.Shell
 	{
 		public static void ExportAll(Action<int, int> progress, int maximum)
 		{
-			IBaseConfiguration[] configurations = AppDelegate.B().GetConfigurations().Take(maximum).ToArray();
+			IBaseConfiguration[] configurations = AppDelegate.GetPingServer().GetConfigurations().Take(maximum).ToArray();
 			using (var writer = new StreamWriter(AppFolders.BackupFile(".csv")))
 			{
 				for (int i = 0; i < configurations.Length; i++)

@@ -122,7 +122,7 @@ namespace App.Shell
 
 		public static List<Result> ValidateItems(params TraceIntervalItem[] items)
 		{
-			return items.Select(item => new Result(AppDelegate.B().GetConfiguration(item.Configuration.ID) != null, item.Configuration.Name)).ToList();
+			return items.Select(item => new Result(AppDelegate.GetPingServer().GetConfiguration(item.Configuration.ID) != null, item.Configuration.Name)).ToList();
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace App.Shell
 				address = Dns.GetHostAddresses(target).FirstOrDefault();
 			}
 
-			string collectorID = server.CreateNewTrace(target, address, hostName, model.Configuration?.ID, TimeSpan.FromMilliseconds(AppDelegate.h().DefaultTraceInterval), sessionID, true);
+			string collectorID = server.CreateNewTrace(target, address, hostName, model.Configuration?.ID, TimeSpan.FromMilliseconds(AppDelegate.GetPlatformSettings().DefaultTraceInterval), sessionID, true);
 			return server.GetCollectorByID(collectorID);
 		}
 

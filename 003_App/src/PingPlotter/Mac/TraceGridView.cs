@@ -69,7 +69,7 @@ namespace PingPlotter.Mac
 
 		public void UpdateAgentColumn()
 		{
-			AgentColumnShown = global::App.Shell.AppDelegate.A().k();
+			AgentColumnShown = global::App.Shell.AppDelegate.Shared().HasAgentState();
 		}
 
 		internal void SetRows(IEnumerable<a.TraceHostItem> items)
