@@ -178,7 +178,7 @@ namespace LicenseCore
             GetControlPanel().a().Menu.c().Activated += OnSecondaryMenuActivated;
             ((ApplicationMenu)GetControlPanel().a().Menu).a().A(UpdateMenuState);
             GetControlPanel().A(GetTraceSession().a);
-            GetTraceSession().A(new D.ExceptionHandler(ErrorReporter.b().b));
+            GetTraceSession().A(new D.ExceptionHandler(ErrorReporter.Instance().Log));
             GetControlPanel().b().A(RefreshTargetHistory);
             GetControlPanel().b().B(this.RemoveTargetFromHistory);
             SyncConfigurationId();
@@ -264,7 +264,7 @@ namespace LicenseCore
             GetControlPanel().a().Menu.c().Activated -= OnSecondaryMenuActivated;
             ((ApplicationMenu)GetControlPanel().a().Menu).a().a(UpdateMenuState);
             GetControlPanel().a(GetTraceSession().a);
-            GetTraceSession().a(new D.ExceptionHandler(ErrorReporter.b().b));
+            GetTraceSession().a(new D.ExceptionHandler(ErrorReporter.Instance().Log));
             GetControlPanel().b().a(RefreshTargetHistory);
             GetControlPanel().b().b(this.RemoveTargetFromHistory);
             // The service gets a count provider that always returns 0, so it no longer reaches
@@ -612,7 +612,7 @@ namespace LicenseCore
             }
             catch (System.Exception e)
             {
-                ErrorReporter.b().b(e);
+                ErrorReporter.Instance().Log(e);
             }
         }
         private int GetActiveCount()

@@ -640,7 +640,7 @@ namespace ModalWindows {
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().A(ex, false, (NSWindow)GetWindow(), null, null);
+                ErrorReporter.Instance().AlertOnWindow(ex, false, (NSWindow)GetWindow(), null, null);
             }
         }
     }

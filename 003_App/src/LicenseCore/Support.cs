@@ -7,36 +7,37 @@ using Seldevel.Licensing;
 namespace LicenseCore
 {
 	/// <summary>
-	/// Reports errors: each is logged; the a/A forms also tell the user, A on the window given.
+	/// Reports errors: each is logged; Report, Alert and AlertOnWindow also tell the user, the last on
+	/// the window given.
 	/// </summary>
 	public class ErrorReporter
 	{
 		private static readonly ErrorReporter instance = new ErrorReporter();
 
-		public static ErrorReporter b()
+		public static ErrorReporter Instance()
 		{
 			return instance;
 		}
 
-		public void b(Exception exception)
+		public void Log(Exception exception)
 		{
 			ConsoleLogger.Log(exception.ToString());
 		}
 
-		public void a(Exception exception)
+		public void Report(Exception exception)
 		{
-			A(exception, false);
+			Alert(exception, false);
 		}
 
-		public void A(Exception exception, bool fatal)
+		public void Alert(Exception exception, bool fatal)
 		{
-			b(exception);
+			Log(exception);
 			AlertDialog.Show(AppDelegate.a(), exception.Message, fatal ? NSAlertStyle.Critical : NSAlertStyle.Informational);
 		}
 
-		public void A(Exception exception, bool fatal, NSWindow window, object p3, object p4)
+		public void AlertOnWindow(Exception exception, bool fatal, NSWindow window, object p3, object p4)
 		{
-			b(exception);
+			Log(exception);
 			NSAlert.WithMessage(exception.Message, LocalizationResources.Strings.DialogOkayButton, null, null, string.Empty).BeginSheet(window);
 		}
 	}

@@ -56,7 +56,7 @@ namespace ModalWindows
 			}
 			catch (Exception ex)
 			{
-				ErrorReporter.b().b(ex);
+				ErrorReporter.Instance().Log(ex);
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace WindowSupport
 		/// </summary>
 		public static JObject Load(ISquad squad)
 		{
-			return WorkspaceState.FindForSquad(squad, Folder(), ErrorReporter.b().b)?.Layout;
+			return WorkspaceState.FindForSquad(squad, Folder(), ErrorReporter.Instance().Log)?.Layout;
 		}
 
 		public static WindowStatesLayout ToLayout(JObject layout)

@@ -35,7 +35,7 @@ namespace App.Shell
 				catch (Exception e)
 				{
 					this.azw = false;
-					ErrorReporter.b().b(e);
+					ErrorReporter.Instance().Log(e);
 				}
 			}
 		}
@@ -130,7 +130,7 @@ namespace App.Shell
 			}
 			catch (Exception e2)
 			{
-				ErrorReporter.b().A(e2, false, source.Window, null, null);
+				ErrorReporter.Instance().AlertOnWindow(e2, false, source.Window, null, null);
 			}
 		}
 

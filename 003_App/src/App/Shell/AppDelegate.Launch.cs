@@ -86,7 +86,7 @@ namespace App.Shell
 			}
 			catch (Exception ex)
 			{
-				ErrorReporter.b().b(ex);
+				ErrorReporter.Instance().Log(ex);
 				launchCompletion.TrySetException(ex);
 				return;
 			}
@@ -97,7 +97,7 @@ namespace App.Shell
 				return Task.CompletedTask;
 			});
 			await Step(() => RefreshAsync());
-			await Step(() => WebServer.Start(connection, connection.Settings, size => Platforms.Current.CreateImageCanvas(size, 1.0, true), Path.Combine(AppContext.BaseDirectory, "wwwroot"), AppFolders.DataFolder(), ErrorReporter.b().b, false));
+			await Step(() => WebServer.Start(connection, connection.Settings, size => Platforms.Current.CreateImageCanvas(size, 1.0, true), Path.Combine(AppContext.BaseDirectory, "wwwroot"), AppFolders.DataFolder(), ErrorReporter.Instance().Log, false));
 			launchCompletion.TrySetResult(true);
 		}
 
@@ -109,7 +109,7 @@ namespace App.Shell
 			}
 			catch (Exception ex)
 			{
-				ErrorReporter.b().b(ex);
+				ErrorReporter.Instance().Log(ex);
 			}
 		}
 
@@ -271,7 +271,7 @@ namespace App.Shell
 		{
 			foreach (Exception ex in exceptions)
 			{
-				ErrorReporter.b().b(ex);
+				ErrorReporter.Instance().Log(ex);
 			}
 		}
 

@@ -195,7 +195,7 @@ namespace App.Shell
             }
             catch (Exception e)
             {
-                ErrorReporter.b().b(e);
+                ErrorReporter.Instance().Log(e);
             }
         }
 
@@ -298,7 +298,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().A(ex, true);
+                ErrorReporter.Instance().Alert(ex, true);
             }
 
             try
@@ -307,7 +307,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().A(ex, true);
+                ErrorReporter.Instance().Alert(ex, true);
             }
 
             TerminateApplication();
@@ -328,7 +328,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().a(ex);
+                ErrorReporter.Instance().Report(ex);
             }
 
             CloseAllWindows();
@@ -353,7 +353,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
 
             try
@@ -362,7 +362,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
 
             try
@@ -372,7 +372,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
         }
 
@@ -468,7 +468,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
             finally
             {
@@ -492,7 +492,7 @@ namespace App.Shell
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                     }
                 }
@@ -503,7 +503,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
 
             var summaryServiceLinks = GetPingServer().GetSummaryDetails();
@@ -762,7 +762,7 @@ namespace App.Shell
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                         lastTw.Close();
                         // Removed here explicitly as well as through the closed handler, so the
@@ -804,7 +804,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
 
                 return null;
             }
@@ -879,7 +879,7 @@ namespace App.Shell
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                     }
 
@@ -911,7 +911,7 @@ namespace App.Shell
                 }
                 catch (Exception ex)
                 {
-                    ErrorReporter.b().b(ex);
+                    ErrorReporter.Instance().Log(ex);
                     mvc.Close();
                     throw;
                 }
@@ -1028,7 +1028,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
         }
 
@@ -1067,7 +1067,7 @@ namespace App.Shell
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                     }
                 }
@@ -1152,7 +1152,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().a(ex);
+                ErrorReporter.Instance().Report(ex);
             }
 
             // With windows open, the app saves, disposes, and re-issues Terminate, which then
