@@ -164,8 +164,8 @@ namespace LicenseCore
             global::App.Shell.AppDelegate.Shared().AddStateChanged(this.OnDataRefreshed);
             Window = new MainWindow();
             Window.Delegate = new MainWindowDelegate();
-            Window.Delegate.C(HandleWindowClosing);
-            Window.Delegate.A(OnWindowWillClose);
+            Window.Delegate.AddShouldCloseHandler(HandleWindowClosing);
+            Window.Delegate.AddWillCloseHandler(OnWindowWillClose);
             this.SetTitlebarAccessory(new TitlebarAccessoryController(gridType, DisplayOptions, GetTraceSettings()));
             this.SetControlPanel(this.GetTitlebarAccessory().A());
             GetControlPanel().A(this.OnTargetTextChanged);
@@ -252,8 +252,8 @@ namespace LicenseCore
         {
             isShutDown = true;
             global::App.Shell.AppDelegate.Shared().RemoveStateChanged(this.OnDataRefreshed);
-            Window.Delegate.c(HandleWindowClosing);
-            Window.Delegate.a(OnWindowWillClose);
+            Window.Delegate.RemoveShouldCloseHandler(HandleWindowClosing);
+            Window.Delegate.RemoveWillCloseHandler(OnWindowWillClose);
             GetControlPanel().a(this.OnTargetTextChanged);
             GetControlPanel().a(this.OnStateReset);
             GetControlPanel().b(RedrawLatencyCells);
@@ -276,7 +276,7 @@ namespace LicenseCore
             this.GetTraceGridTableView().RowDoubleClicked -= this.OnHostChanged;
             Window.ContentView.PP2DragDropped -= this.OnTargetDropped;
             this.GetTraceGridView().TargetSearchView.SearchField.Dismissed = null;
-            Window.Delegate.a(OnWindowWillClose);
+            Window.Delegate.RemoveWillCloseHandler(OnWindowWillClose);
             GetTraceSession().Dispose();
             windowClosed?.Invoke(this);
         }
@@ -524,8 +524,8 @@ namespace LicenseCore
                 return;
             }
 
-            Window.Delegate.A(true);
-            Window.Delegate.c(HandleWindowClosing);
+            Window.Delegate.SetClosed(true);
+            Window.Delegate.RemoveShouldCloseHandler(HandleWindowClosing);
             this.OnWindowClosed();
             Window.Close();
             base.Close();
@@ -555,7 +555,7 @@ namespace LicenseCore
                 throw new System.Exception(global::App.Strings.StringTable.ck() + GetType());
             }
 
-            if (!Window.Delegate.a())
+            if (!Window.Delegate.IsClosed())
             {
                 throw new System.Exception(global::App.Strings.StringTable.cL() + GetType());
             }

@@ -64,8 +64,8 @@ namespace LicenseCore
 	}
 
 	/// <summary>
-	/// Handlers of a window's closing: should-close (C/c), will-close (A/a) and the saves to run
-	/// once it has closed (B/b). With a should-close handler, the handler does the closing.
+	/// Handlers of a window's closing: should-close, will-close and the saves to run once it has
+	/// closed. With a should-close handler, the handler does the closing.
 	/// </summary>
 	public class MainWindowDelegate : NSWindowDelegate
 	{
@@ -74,22 +74,22 @@ namespace LicenseCore
 		private Action save;
 		private bool closed;
 
-		public void A(Action handler) { willClose += handler; }
-		public void a(Action handler) { willClose -= handler; }
-		public void B(Action handler) { save += handler; }
-		public void b(Action handler) { save -= handler; }
-		public void C(Action handler) { shouldClose += handler; }
-		public void c(Action handler) { shouldClose -= handler; }
+		public void AddWillCloseHandler(Action handler) { willClose += handler; }
+		public void RemoveWillCloseHandler(Action handler) { willClose -= handler; }
+		public void AddSaveHandler(Action handler) { save += handler; }
+		public void RemoveSaveHandler(Action handler) { save -= handler; }
+		public void AddShouldCloseHandler(Action handler) { shouldClose += handler; }
+		public void RemoveShouldCloseHandler(Action handler) { shouldClose -= handler; }
 
 		/// <summary>
 		/// Marks the window as closed by its own close path.
 		/// </summary>
-		public void A(bool value)
+		public void SetClosed(bool value)
 		{
 			closed = value;
 		}
 
-		public bool a()
+		public bool IsClosed()
 		{
 			return closed;
 		}

@@ -293,7 +293,7 @@ namespace App.Shell
                 SaveWorkspace();
                 foreach (var window in GetWindows())
                 {
-                    window.Window.Delegate.b(SaveWorkspaceSafely);
+                    window.Window.Delegate.RemoveSaveHandler(SaveWorkspaceSafely);
                 }
             }
             catch (Exception ex)
@@ -786,7 +786,7 @@ namespace App.Shell
                 var win = new SingleTargetWindowController();
                 // The save callback and the closed handler are wired before the window joins the
                 // list, so closing always removes it and saves the layout.
-                win.Window.Delegate.B(SaveWorkspaceSafely);
+                win.Window.Delegate.AddSaveHandler(SaveWorkspaceSafely);
 
                 ((BaseWindowController)win).I().E().A(target);
 
