@@ -168,26 +168,26 @@ namespace LicenseCore
             Window.Delegate.AddWillCloseHandler(OnWindowWillClose);
             this.SetTitlebarAccessory(new TitlebarAccessoryController(gridType, DisplayOptions, GetTraceSettings()));
             this.SetControlPanel(this.GetTitlebarAccessory().A());
-            GetControlPanel().A(this.OnTargetTextChanged);
-            GetControlPanel().A(this.OnStateReset);
-            GetControlPanel().B(RedrawLatencyCells);
-            GetControlPanel().C(this.SaveDefaultTraceInterval);
-            GetControlPanel().A(this.OnTraceIntervalSelected);
-            GetControlPanel().a().Menu.b().Activated += OnPreferencesActivated;
-            GetControlPanel().a().Menu.a().Activated += OnPrimaryMenuActivated;
-            GetControlPanel().a().Menu.c().Activated += OnSecondaryMenuActivated;
-            ((ApplicationMenu)GetControlPanel().a().Menu).a().A(UpdateMenuState);
-            GetControlPanel().A(GetTraceSession().a);
+            GetControlPanel().AddTargetChangedHandler(this.OnTargetTextChanged);
+            GetControlPanel().AddStateResetHandler(this.OnStateReset);
+            GetControlPanel().AddRedrawHandler(RedrawLatencyCells);
+            GetControlPanel().AddSaveIntervalHandler(this.SaveDefaultTraceInterval);
+            GetControlPanel().AddConfigurationSelectedHandler(this.OnTraceIntervalSelected);
+            GetControlPanel().GetActionButton().Menu.GetPreferencesItem().Activated += OnPreferencesActivated;
+            GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Activated += OnPrimaryMenuActivated;
+            GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Activated += OnSecondaryMenuActivated;
+            ((ApplicationMenu)GetControlPanel().GetActionButton().Menu).GetOpening().AddHandler(UpdateMenuState);
+            GetControlPanel().AddPauseToggledHandler(GetTraceSession().a);
             GetTraceSession().A(new D.ExceptionHandler(ErrorReporter.Instance().Log));
-            GetControlPanel().b().A(RefreshTargetHistory);
-            GetControlPanel().b().B(this.RemoveTargetFromHistory);
+            GetControlPanel().GetHistory().AddRefreshHandler(RefreshTargetHistory);
+            GetControlPanel().GetHistory().AddEntryRemovedHandler(this.RemoveTargetFromHistory);
             SyncConfigurationId();
             GetTraceService().A(GetActiveCount);
             // Everything below needs the content controller: the grid, the table view and the
             // search field.
             Window.ContentViewController = new MainContentViewController(gridType, DisplayOptions, GetHistoryStore(), GetSecondaryHistoryStore(), GetTraceService());
             Window.AddTitlebarAccessoryViewController(this.GetTitlebarAccessory());
-            GetControlPanel().F().A(this.OnPanelToggled);
+            GetControlPanel().GetPanelToggle().AddToggledHandler(this.OnPanelToggled);
             Window.ContentViewController.aVp += OnLayoutRequested;
             this.GetTraceGridTableView().RowSelectionChanged += this.ReloadHosts;
             this.GetTraceGridTableView().RowDoubleClicked += this.OnHostChanged;
@@ -208,15 +208,15 @@ namespace LicenseCore
             // Forces a layout pass so the added subviews are positioned before the panel is
             // initialised.
             Window.ContentView.Layout();
-            GetControlPanel().I();
-            GetControlPanel().a(GetTraceSession().a());
+            GetControlPanel().Populate();
+            GetControlPanel().SetPaused(GetTraceSession().a());
             // This runs only when the application delegate reports that the state is already
             // available. The initial refresh is then done straight away instead of waiting for the
             // next state change.
             if (global::App.Shell.AppDelegate.Shared().HasAgentState())
             {
                 this.OnDataRefreshed();
-                GetControlPanel().A(GetTraceSession().E());
+                GetControlPanel().SetInterval(GetTraceSession().E());
             }
         }
 
@@ -254,23 +254,23 @@ namespace LicenseCore
             global::App.Shell.AppDelegate.Shared().RemoveStateChanged(this.OnDataRefreshed);
             Window.Delegate.RemoveShouldCloseHandler(HandleWindowClosing);
             Window.Delegate.RemoveWillCloseHandler(OnWindowWillClose);
-            GetControlPanel().a(this.OnTargetTextChanged);
-            GetControlPanel().a(this.OnStateReset);
-            GetControlPanel().b(RedrawLatencyCells);
-            GetControlPanel().c(this.SaveDefaultTraceInterval);
-            GetControlPanel().a(this.OnTraceIntervalSelected);
-            GetControlPanel().a().Menu.b().Activated -= OnPreferencesActivated;
-            GetControlPanel().a().Menu.a().Activated -= OnPrimaryMenuActivated;
-            GetControlPanel().a().Menu.c().Activated -= OnSecondaryMenuActivated;
-            ((ApplicationMenu)GetControlPanel().a().Menu).a().a(UpdateMenuState);
-            GetControlPanel().a(GetTraceSession().a);
+            GetControlPanel().RemoveTargetChangedHandler(this.OnTargetTextChanged);
+            GetControlPanel().RemoveStateResetHandler(this.OnStateReset);
+            GetControlPanel().RemoveRedrawHandler(RedrawLatencyCells);
+            GetControlPanel().RemoveSaveIntervalHandler(this.SaveDefaultTraceInterval);
+            GetControlPanel().RemoveConfigurationSelectedHandler(this.OnTraceIntervalSelected);
+            GetControlPanel().GetActionButton().Menu.GetPreferencesItem().Activated -= OnPreferencesActivated;
+            GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Activated -= OnPrimaryMenuActivated;
+            GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Activated -= OnSecondaryMenuActivated;
+            ((ApplicationMenu)GetControlPanel().GetActionButton().Menu).GetOpening().RemoveHandler(UpdateMenuState);
+            GetControlPanel().RemovePauseToggledHandler(GetTraceSession().a);
             GetTraceSession().a(new D.ExceptionHandler(ErrorReporter.Instance().Log));
-            GetControlPanel().b().a(RefreshTargetHistory);
-            GetControlPanel().b().b(this.RemoveTargetFromHistory);
+            GetControlPanel().GetHistory().RemoveRefreshHandler(RefreshTargetHistory);
+            GetControlPanel().GetHistory().RemoveEntryRemovedHandler(this.RemoveTargetFromHistory);
             // The service gets a count provider that always returns 0, so it no longer reaches
             // into this closed window.
             GetTraceService().A(() => 0);
-            GetControlPanel().F().a(this.OnPanelToggled);
+            GetControlPanel().GetPanelToggle().RemoveToggledHandler(this.OnPanelToggled);
             Window.ContentViewController.aVp = null;
             this.GetTraceGridTableView().RowSelectionChanged -= this.ReloadHosts;
             this.GetTraceGridTableView().RowDoubleClicked -= this.OnHostChanged;
@@ -332,12 +332,12 @@ namespace LicenseCore
 
         public void SyncConfigurationId()
         {
-            GetControlPanel().E().A(GetTraceSession().A());
+            GetControlPanel().GetConfigurations().SetSelected(GetTraceSession().A());
         }
 
         public void SetTraceInterval(long interval)
         {
-            GetControlPanel().A(interval);
+            GetControlPanel().SetInterval(interval);
         }
 
         protected void RedrawLatencyCells()
@@ -349,7 +349,7 @@ namespace LicenseCore
         protected void RefreshTargetHistory()
         {
             System.Collections.Generic.List<string > history = global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList;
-            GetControlPanel().b().A(history);
+            GetControlPanel().GetHistory().SetItems(history);
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace LicenseCore
             if (num > -1)
             {
                 list.RemoveAt(num);
-                GetControlPanel().b().A(list);
+                GetControlPanel().GetHistory().SetItems(list);
                 global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList = list;
                 global::App.Shell.AppDelegate.SaveSettings();
             }
@@ -486,8 +486,8 @@ namespace LicenseCore
 
         protected virtual void SaveDefaultTraceInterval()
         {
-            GetTraceSession().A(GetControlPanel().g());
-            global::App.Shell.AppDelegate.GetPlatformSettings().DefaultTraceInterval = GetControlPanel().g();
+            GetTraceSession().A(GetControlPanel().GetInterval());
+            global::App.Shell.AppDelegate.GetPlatformSettings().DefaultTraceInterval = GetControlPanel().GetInterval();
         }
 
         protected virtual void OnTraceIntervalSelected(WindowSupport.TraceIntervalItem item)
@@ -497,8 +497,8 @@ namespace LicenseCore
 
         private void UpdateMenuState()
         {
-            GetControlPanel().a().Menu.a().Enabled = this.CanEnableMenus();
-            GetControlPanel().a().Menu.c().Enabled = this.CanEnableMenus();
+            GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Enabled = this.CanEnableMenus();
+            GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Enabled = this.CanEnableMenus();
         }
 
         protected virtual bool CanEnableMenus()
@@ -670,7 +670,7 @@ namespace LicenseCore
 
         public void RefreshLatencyView()
         {
-            GetControlPanel().e().A();
+            GetControlPanel().GetLegend().Refresh();
             this.GetTraceGridTableView().RedrawLatencyCellBackgrounds();
             this.GetGridView().Refresh();
         }
@@ -695,12 +695,12 @@ namespace LicenseCore
 
             if (global::App.Shell.AppDelegate.Shared().HasAgentState())
             {
-                GetControlPanel().h();
+                GetControlPanel().ShowAgent();
                 this.OnDataRefreshed();
             }
             else
             {
-                GetControlPanel().H();
+                GetControlPanel().HideAgent();
             }
 
             GetTraceGridTableView().UpdateAgentColumn();

@@ -138,13 +138,13 @@ namespace LicenseCore
 	}
 
 	/// <summary>
-	/// The menu of a window's control panel; a() holds the handlers of its opening.
+	/// The menu of a window's control panel; GetOpening() holds the handlers of its opening.
 	/// </summary>
 	public class ApplicationMenu : PingPlotter.Mac.ControlPanelMenu
 	{
 		private readonly MenuOpening opening = new MenuOpening();
 
-		public new MenuOpening a()
+		public MenuOpening GetOpening()
 		{
 			return opening;
 		}
@@ -153,8 +153,8 @@ namespace LicenseCore
 		{
 			private Action handlers;
 
-			public void A(Action handler) { handlers += handler; }
-			public void a(Action handler) { handlers -= handler; }
+			public void AddHandler(Action handler) { handlers += handler; }
+			public void RemoveHandler(Action handler) { handlers -= handler; }
 		}
 	}
 }

@@ -7,8 +7,8 @@ namespace PingPlotter.Mac
 {
 	/// <summary>
 	/// A window's control panel: the target field, the configuration and interval choices, the
-	/// pause button, the target history and the menu. The window hands it its handlers (upper
-	/// case adds, lower case removes) and sets what it shows.
+	/// pause button, the target history and the menu. The window hands it its handlers (Add
+	/// adds, Remove removes) and sets what it shows.
 	/// </summary>
 	public class ControlPanelController : NSViewController
 	{
@@ -34,68 +34,68 @@ namespace PingPlotter.Mac
 
 		internal bool AgentShown { get; private set; }
 
-		public void A(Action<string> handler) { targetChanged += handler; }
-		public void a(Action<string> handler) { targetChanged -= handler; }
-		public void A(Action handler) { stateReset += handler; }
-		public void a(Action handler) { stateReset -= handler; }
-		public void B(Action handler) { redrawRequested += handler; }
-		public void b(Action handler) { redrawRequested -= handler; }
-		public void C(Action handler) { saveIntervalRequested += handler; }
-		public void c(Action handler) { saveIntervalRequested -= handler; }
-		public void A(Action<TraceIntervalItem> handler) { configurationSelected += handler; }
-		public void a(Action<TraceIntervalItem> handler) { configurationSelected -= handler; }
-		public void A(Action<bool> handler) { pauseToggled += handler; }
-		public void a(Action<bool> handler) { pauseToggled -= handler; }
+		public void AddTargetChangedHandler(Action<string> handler) { targetChanged += handler; }
+		public void RemoveTargetChangedHandler(Action<string> handler) { targetChanged -= handler; }
+		public void AddStateResetHandler(Action handler) { stateReset += handler; }
+		public void RemoveStateResetHandler(Action handler) { stateReset -= handler; }
+		public void AddRedrawHandler(Action handler) { redrawRequested += handler; }
+		public void RemoveRedrawHandler(Action handler) { redrawRequested -= handler; }
+		public void AddSaveIntervalHandler(Action handler) { saveIntervalRequested += handler; }
+		public void RemoveSaveIntervalHandler(Action handler) { saveIntervalRequested -= handler; }
+		public void AddConfigurationSelectedHandler(Action<TraceIntervalItem> handler) { configurationSelected += handler; }
+		public void RemoveConfigurationSelectedHandler(Action<TraceIntervalItem> handler) { configurationSelected -= handler; }
+		public void AddPauseToggledHandler(Action<bool> handler) { pauseToggled += handler; }
+		public void RemovePauseToggledHandler(Action<bool> handler) { pauseToggled -= handler; }
 
 		/// <summary>
 		/// The interval shown, in milliseconds.
 		/// </summary>
-		public void A(long milliseconds)
+		public void SetInterval(long milliseconds)
 		{
 			interval = milliseconds;
 		}
 
-		public long g()
+		public long GetInterval()
 		{
 			return interval;
 		}
 
-		public void a(bool paused)
+		public void SetPaused(bool paused)
 		{
 			Paused = paused;
 		}
 
-		public ActionButton a()
+		public ActionButton GetActionButton()
 		{
 			return actionButton;
 		}
 
-		public HistoryBox b()
+		public HistoryBox GetHistory()
 		{
 			return history;
 		}
 
-		public ConfigurationBox E()
+		public ConfigurationBox GetConfigurations()
 		{
 			return configurations;
 		}
 
-		public LatencyLegend e()
+		public LatencyLegend GetLegend()
 		{
 			return legend;
 		}
 
-		public PanelToggle F()
+		public PanelToggle GetPanelToggle()
 		{
 			return toggle;
 		}
 
-		public void h()
+		public void ShowAgent()
 		{
 			AgentShown = true;
 		}
 
-		public void H()
+		public void HideAgent()
 		{
 			AgentShown = false;
 		}
@@ -103,7 +103,7 @@ namespace PingPlotter.Mac
 		/// <summary>
 		/// Fills the panel once the window is laid out: its history is asked for.
 		/// </summary>
-		public void I()
+		public void Populate()
 		{
 			history.RequestRefresh();
 		}
@@ -120,12 +120,12 @@ namespace PingPlotter.Mac
 
 			internal List<string> Items { get; private set; } = new List<string>();
 
-			public void A(Action handler) { refreshRequested += handler; }
-			public void a(Action handler) { refreshRequested -= handler; }
-			public void B(Action<string> handler) { removeRequested += handler; }
-			public void b(Action<string> handler) { removeRequested -= handler; }
+			public void AddRefreshHandler(Action handler) { refreshRequested += handler; }
+			public void RemoveRefreshHandler(Action handler) { refreshRequested -= handler; }
+			public void AddEntryRemovedHandler(Action<string> handler) { removeRequested += handler; }
+			public void RemoveEntryRemovedHandler(Action<string> handler) { removeRequested -= handler; }
 
-			public void A(List<string> items)
+			public void SetItems(List<string> items)
 			{
 				Items = new List<string>(items);
 			}
@@ -140,7 +140,7 @@ namespace PingPlotter.Mac
 		{
 			internal string Selected { get; private set; }
 
-			public void A(string configurationID)
+			public void SetSelected(string configurationID)
 			{
 				Selected = configurationID;
 			}
@@ -148,7 +148,7 @@ namespace PingPlotter.Mac
 
 		public class LatencyLegend
 		{
-			public void A()
+			public void Refresh()
 			{
 			}
 		}
@@ -157,8 +157,8 @@ namespace PingPlotter.Mac
 		{
 			private Action<bool> toggled;
 
-			public void A(Action<bool> handler) { toggled += handler; }
-			public void a(Action<bool> handler) { toggled -= handler; }
+			public void AddToggledHandler(Action<bool> handler) { toggled += handler; }
+			public void RemoveToggledHandler(Action<bool> handler) { toggled -= handler; }
 		}
 	}
 
@@ -168,8 +168,8 @@ namespace PingPlotter.Mac
 		private readonly NSMenuItem preferences = new NSMenuItem();
 		private readonly NSMenuItem secondary = new NSMenuItem();
 
-		public NSMenuItem a() { return primary; }
-		public NSMenuItem b() { return preferences; }
-		public NSMenuItem c() { return secondary; }
+		public NSMenuItem GetPrimaryItem() { return primary; }
+		public NSMenuItem GetPreferencesItem() { return preferences; }
+		public NSMenuItem GetSecondaryItem() { return secondary; }
 	}
 }
