@@ -64,7 +64,7 @@ namespace LicenseCore
         {
             I().E().A(collector.OriginalTarget);
             GetTraceSession().Bind(collector, true);
-            GetTraceSession().l();
+            GetTraceSession().StartListening();
         }
 
         public abstract void ApplyConfiguration();
@@ -117,19 +117,19 @@ namespace LicenseCore
 
         protected a.TraceService GetTraceService()
         {
-            return GetTraceSession().B();
+            return GetTraceSession().GetTraceService();
         }
         protected a.TraceSettings GetTraceSettings()
         {
-            return GetTraceSession().BX;
+            return GetTraceSession().Settings;
         }
         protected C.TargetHistoryStore GetHistoryStore()
         {
-            return GetTraceSession().b();
+            return GetTraceSession().GetColumns();
         }
         protected C.TargetHistoryStore GetSecondaryHistoryStore()
         {
-            return GetTraceSession().C();
+            return GetTraceSession().GetSecondaryColumns();
         }
         /// <summary>
         /// When true, the next ReloadHosts call skips its refresh. That call then clears the flag,
@@ -177,8 +177,8 @@ namespace LicenseCore
             GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Activated += OnPrimaryMenuActivated;
             GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Activated += OnSecondaryMenuActivated;
             ((ApplicationMenu)GetControlPanel().GetActionButton().Menu).GetOpening().AddHandler(UpdateMenuState);
-            GetControlPanel().AddPauseToggledHandler(GetTraceSession().a);
-            GetTraceSession().A(new D.ExceptionHandler(ErrorReporter.Instance().Log));
+            GetControlPanel().AddPauseToggledHandler(GetTraceSession().SetPaused);
+            GetTraceSession().AddExceptionHandler(new D.ExceptionHandler(ErrorReporter.Instance().Log));
             GetControlPanel().GetHistory().AddRefreshHandler(RefreshTargetHistory);
             GetControlPanel().GetHistory().AddEntryRemovedHandler(this.RemoveTargetFromHistory);
             SyncConfigurationId();
@@ -209,14 +209,14 @@ namespace LicenseCore
             // initialised.
             Window.ContentView.Layout();
             GetControlPanel().Populate();
-            GetControlPanel().SetPaused(GetTraceSession().a());
+            GetControlPanel().SetPaused(GetTraceSession().IsPaused());
             // This runs only when the application delegate reports that the state is already
             // available. The initial refresh is then done straight away instead of waiting for the
             // next state change.
             if (global::App.Shell.AppDelegate.Shared().HasAgentState())
             {
                 this.OnDataRefreshed();
-                GetControlPanel().SetInterval(GetTraceSession().E());
+                GetControlPanel().SetInterval(GetTraceSession().GetTraceInterval());
             }
         }
 
@@ -263,8 +263,8 @@ namespace LicenseCore
             GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Activated -= OnPrimaryMenuActivated;
             GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Activated -= OnSecondaryMenuActivated;
             ((ApplicationMenu)GetControlPanel().GetActionButton().Menu).GetOpening().RemoveHandler(UpdateMenuState);
-            GetControlPanel().RemovePauseToggledHandler(GetTraceSession().a);
-            GetTraceSession().a(new D.ExceptionHandler(ErrorReporter.Instance().Log));
+            GetControlPanel().RemovePauseToggledHandler(GetTraceSession().SetPaused);
+            GetTraceSession().RemoveExceptionHandler(new D.ExceptionHandler(ErrorReporter.Instance().Log));
             GetControlPanel().GetHistory().RemoveRefreshHandler(RefreshTargetHistory);
             GetControlPanel().GetHistory().RemoveEntryRemovedHandler(this.RemoveTargetFromHistory);
             // The service gets a count provider that always returns 0, so it no longer reaches
@@ -287,12 +287,12 @@ namespace LicenseCore
         /// </summary>
         public virtual void ReloadClientConfiguration()
         {
-            if (GetTraceSession().A() != null)
+            if (GetTraceSession().GetConfigurationID() != null)
             {
-                Seldevel.Settings.ClientConfiguration configuration = global::App.Shell.AppDelegate.g().GetClientConfiguration(GetTraceSession().A());
+                Seldevel.Settings.ClientConfiguration configuration = global::App.Shell.AppDelegate.g().GetClientConfiguration(GetTraceSession().GetConfigurationID());
                 if (configuration == null)
                 {
-                    GetTraceSession().A(global::App.Shell.AppDelegate.GetPingServer().GetDefaultConfigID());
+                    GetTraceSession().SetConfigurationID(global::App.Shell.AppDelegate.GetPingServer().GetDefaultConfigID());
                 }
 
                 SyncConfigurationId();
@@ -332,7 +332,7 @@ namespace LicenseCore
 
         public void SyncConfigurationId()
         {
-            GetControlPanel().GetConfigurations().SetSelected(GetTraceSession().A());
+            GetControlPanel().GetConfigurations().SetSelected(GetTraceSession().GetConfigurationID());
         }
 
         public void SetTraceInterval(long interval)
@@ -486,13 +486,13 @@ namespace LicenseCore
 
         protected virtual void SaveDefaultTraceInterval()
         {
-            GetTraceSession().A(GetControlPanel().GetInterval());
+            GetTraceSession().SetTraceInterval(GetControlPanel().GetInterval());
             global::App.Shell.AppDelegate.GetPlatformSettings().DefaultTraceInterval = GetControlPanel().GetInterval();
         }
 
         protected virtual void OnTraceIntervalSelected(WindowSupport.TraceIntervalItem item)
         {
-            GetTraceSession().A(item.GetConfigurationID());
+            GetTraceSession().SetConfigurationID(item.GetConfigurationID());
         }
 
         private void UpdateMenuState()
@@ -574,7 +574,7 @@ namespace LicenseCore
                 var targetSearchView = sender as Dialogs.SearchField;
                 System.Collections.Generic.List<BaseWindowController> list = new System.Collections.Generic.List<BaseWindowController> { this };
                 Seldevel.Controller.ICollector collector;
-                GetTraceSession().A(targetSearchView.StringValue, out collector);
+                GetTraceSession().FindCollector(targetSearchView.StringValue, out collector);
                 if (collector == null)
                 {
                     collector = await global::App.Shell.AppDelegate.StartCollectorAsync(targetSearchView.StringValue, list);
@@ -585,7 +585,7 @@ namespace LicenseCore
                         windowController.ShowWindow(null);
                         if (windowController is ModalWindows.TraceWindowController control2)
                         {
-                            var viewModel = control2.ViewModel.C();
+                            var viewModel = control2.ViewModel.GetSecondaryColumns();
                             var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
                             int rowIndex = control2.GetTraceGridTableView().Rows.IndexOf(result);
                             control2.GetTraceGridTableView().SelectRow(rowIndex, false);
@@ -603,7 +603,7 @@ namespace LicenseCore
                 }
                 else if (this is ModalWindows.TraceWindowController control3)
                 {
-                    var viewModel = control3.ViewModel.C();
+                    var viewModel = control3.ViewModel.GetSecondaryColumns();
                     var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
                     int rowIndex = control3.GetTraceGridTableView().Rows.IndexOf(result);
                     control3.GetTraceGridTableView().SelectRow(rowIndex, false);

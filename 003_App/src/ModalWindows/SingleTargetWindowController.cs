@@ -42,7 +42,7 @@ namespace ModalWindows
 				Window.SetFrame(AppDelegate.ClampRectSize(details.Anchor).ToCGRect(), true);
 			}
 
-			ViewModel.l();
+			ViewModel.StartListening();
 		}
 
 		/// <summary>
@@ -72,7 +72,7 @@ namespace ModalWindows
 
 		public override void ApplyConfiguration()
 		{
-			ViewModel.A(ViewModel.A());
+			ViewModel.SetConfigurationID(ViewModel.GetConfigurationID());
 		}
 
 		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)
@@ -97,7 +97,7 @@ namespace ModalWindows
 
 		public override string GetWindowIdentifier()
 		{
-			return ViewModel.c()?.PreferredName ?? AppDelegate.a();
+			return ViewModel.GetTargetHost()?.PreferredName ?? AppDelegate.a();
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace ModalWindows
 			}
 
 			ViewModel.Bind(collector, false);
-			ViewModel.l();
+			ViewModel.StartListening();
 		}
 
 		/// <summary>
@@ -96,7 +96,7 @@ namespace ModalWindows
 
 		public override void ApplyConfiguration()
 		{
-			ViewModel.A(ViewModel.A());
+			ViewModel.SetConfigurationID(ViewModel.GetConfigurationID());
 		}
 
 		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)

@@ -16,7 +16,7 @@ namespace a
 	/// </summary>
 	public class TraceSession : IDisposable
 	{
-		public readonly TraceSettings BX = new TraceSettings();
+		public readonly TraceSettings Settings = new TraceSettings();
 		private readonly List<ICollector> collectors = new List<ICollector>();
 		private readonly TraceService service;
 		private readonly TargetHistoryStore columns = new TargetHistoryStore();
@@ -57,27 +57,27 @@ namespace a
 			}
 		}
 
-		public TraceService B()
+		public TraceService GetTraceService()
 		{
 			return service;
 		}
 
-		public TargetHistoryStore b()
+		public TargetHistoryStore GetColumns()
 		{
 			return columns;
 		}
 
-		public TargetHistoryStore C()
+		public TargetHistoryStore GetSecondaryColumns()
 		{
 			return secondary;
 		}
 
-		public string A()
+		public string GetConfigurationID()
 		{
 			return configID;
 		}
 
-		public void A(string configurationID)
+		public void SetConfigurationID(string configurationID)
 		{
 			configID = configurationID;
 			ForEach(k => k.SetConfiguration(configurationID));
@@ -86,12 +86,12 @@ namespace a
 		/// <summary>
 		/// The trace interval in milliseconds.
 		/// </summary>
-		public long E()
+		public long GetTraceInterval()
 		{
 			return interval;
 		}
 
-		public void A(long milliseconds)
+		public void SetTraceInterval(long milliseconds)
 		{
 			interval = milliseconds;
 			if (milliseconds > 0)
@@ -100,12 +100,12 @@ namespace a
 			}
 		}
 
-		public bool a()
+		public bool IsPaused()
 		{
 			return paused;
 		}
 
-		public void a(bool pause)
+		public void SetPaused(bool pause)
 		{
 			paused = pause;
 			ForEach(k =>
@@ -124,17 +124,17 @@ namespace a
 		/// <summary>
 		/// The cloud agent the traces run on.
 		/// </summary>
-		public void a(long hubSentinelID)
+		public void SetHubSentinelID(long hubSentinelID)
 		{
 			sentinelID = hubSentinelID;
 		}
 
-		public void A(D.ExceptionHandler handler)
+		public void AddExceptionHandler(D.ExceptionHandler handler)
 		{
 			exceptionHandlers += handler;
 		}
 
-		public void a(D.ExceptionHandler handler)
+		public void RemoveExceptionHandler(D.ExceptionHandler handler)
 		{
 			exceptionHandlers -= handler;
 		}
@@ -142,7 +142,7 @@ namespace a
 		/// <summary>
 		/// The collector of this window that traces the target, if any.
 		/// </summary>
-		public void A(string target, out ICollector collector)
+		public void FindCollector(string target, out ICollector collector)
 		{
 			collector = collectors.FirstOrDefault(k => string.Equals(k.OriginalTarget, target, StringComparison.OrdinalIgnoreCase));
 		}
@@ -150,7 +150,7 @@ namespace a
 		/// <summary>
 		/// The session is live: not disposed and none of its collectors closed.
 		/// </summary>
-		public bool f()
+		public bool IsLive()
 		{
 			return !disposed && collectors.All(k => k.GetStatus() != CollectorStatus.Closed);
 		}
@@ -158,7 +158,7 @@ namespace a
 		/// <summary>
 		/// Starts following the collectors' traces and status; repeated calls do nothing more.
 		/// </summary>
-		public void l()
+		public void StartListening()
 		{
 			if (!listening)
 			{
@@ -167,12 +167,12 @@ namespace a
 			}
 		}
 
-		public GridImageData j()
+		public GridImageData GetGridImageData()
 		{
-			return new GridImageData(this, columns, Items(), N());
+			return new GridImageData(this, columns, Items(), GetTimeRange());
 		}
 
-		public IHost c()
+		public IHost GetTargetHost()
 		{
 			return collectors.FirstOrDefault()?.TargetHost;
 		}
@@ -180,7 +180,7 @@ namespace a
 		/// <summary>
 		/// The time span of the data shown.
 		/// </summary>
-		public IDateTimeRange N()
+		public IDateTimeRange GetTimeRange()
 		{
 			return collectors.FirstOrDefault()?.GetDataTemporals();
 		}

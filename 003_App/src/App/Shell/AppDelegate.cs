@@ -644,7 +644,7 @@ namespace App.Shell
             {
                 // With allowNotResponding false the first window is always returned. With true it
                 // is returned only when its view model's check passes.
-                if (!allowNotResponding || mwc.ViewModel.f())
+                if (!allowNotResponding || mwc.ViewModel.IsLive())
                 {
                     return mwc;
                 }
@@ -758,7 +758,7 @@ namespace App.Shell
                         var lastTw = GetTraceWindows().First();
                         try
                         {
-                            lastTw.ViewModel.a(true);
+                            lastTw.ViewModel.SetPaused(true);
                         }
                         catch (Exception ex)
                         {
@@ -858,7 +858,7 @@ namespace App.Shell
 
                     if (collector.HubSentinelID >= 0)
                     {
-                        ((TraceSession)tw.ViewModel).a(collector.HubSentinelID);
+                        tw.ViewModel.SetHubSentinelID(collector.HubSentinelID);
                     }
 
                     if (windowDetails == null)
@@ -887,7 +887,7 @@ namespace App.Shell
                     // window keeps the state applied from its details.
                     if (windowDetails == null && doListening)
                     {
-                        tw.ViewModel.l();
+                        tw.ViewModel.StartListening();
                     }
                 }
             }

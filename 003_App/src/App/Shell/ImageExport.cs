@@ -44,8 +44,8 @@ namespace App.Shell
 			SingleTargetWindowController pRWindow = controller as SingleTargetWindowController;
 			if (pRWindow != null)
 			{
-				vm = new GridImage(pRWindow.ViewModel, pRWindow.ViewModel.j());
-				columnStates = ((TraceSession)pRWindow.ViewModel).b();
+				vm = new GridImage(pRWindow.ViewModel, pRWindow.ViewModel.GetGridImageData());
+				columnStates = pRWindow.ViewModel.GetColumns();
 			}
 			else
 			{
@@ -54,9 +54,9 @@ namespace App.Shell
 				{
 					IEnumerable<TraceHostItem> rows = from row in ((BaseWindowController)summaryWindow).GetTraceGridTableView().Rows
 					select row.i();
-					GridImageData data = new GridImageData(summaryWindow.ViewModel, ((TraceSession)summaryWindow.ViewModel).b(), rows, summaryWindow.ViewModel.N());
+					GridImageData data = new GridImageData(summaryWindow.ViewModel, summaryWindow.ViewModel.GetColumns(), rows, summaryWindow.ViewModel.GetTimeRange());
 					vm = new GridImage(summaryWindow.ViewModel, data);
-					columnStates = ((TraceSession)summaryWindow.ViewModel).b();
+					columnStates = summaryWindow.ViewModel.GetColumns();
 				}
 			}
 			nfloat width2 = controller.Window.ContentView.Frame.Width;
@@ -120,7 +120,7 @@ namespace App.Shell
 			{
 				// Cancelling the save dialog throws OperationCanceledException, which is swallowed
 				// so no file is written.
-				string str = await new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, prWindow.ViewModel.c().PreferredName, new string[]
+				string str = await new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, prWindow.ViewModel.GetTargetHost().PreferredName, new string[]
 				{
 					StringTable.FF()
 				}).GetPathAsync();
