@@ -585,7 +585,6 @@ namespace LicenseCore
                         windowController.ShowWindow(null);
                         if (windowController is ModalWindows.TraceWindowController control2)
                         {
-                            var viewModel = control2.ViewModel.GetSecondaryColumns();
                             var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
                             int rowIndex = control2.GetTraceGridTableView().Rows.IndexOf(result);
                             control2.GetTraceGridTableView().SelectRow(rowIndex, false);
@@ -603,7 +602,6 @@ namespace LicenseCore
                 }
                 else if (this is ModalWindows.TraceWindowController control3)
                 {
-                    var viewModel = control3.ViewModel.GetSecondaryColumns();
                     var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
                     int rowIndex = control3.GetTraceGridTableView().Rows.IndexOf(result);
                     control3.GetTraceGridTableView().SelectRow(rowIndex, false);
