@@ -52,7 +52,7 @@ namespace LicenseCore
         }
 
         private readonly WindowTarget target = new WindowTarget();
-        public WindowTarget I()
+        public WindowTarget GetWindowTarget()
         {
             return target;
         }
@@ -62,7 +62,7 @@ namespace LicenseCore
         /// </summary>
         public virtual void FollowCollector(Seldevel.Controller.ICollector collector)
         {
-            I().E().A(collector.OriginalTarget);
+            GetWindowTarget().GetTargetBox().SetText(collector.OriginalTarget);
             GetTraceSession().Bind(collector, true);
             GetTraceSession().StartListening();
         }

@@ -9,9 +9,9 @@ namespace LicenseCore
 	{
 		private readonly TargetBox box = new TargetBox();
 
-		public Seldevel.ViewModel.SummaryWindowDetails I { get; set; }
+		public Seldevel.ViewModel.SummaryWindowDetails SummaryDetails { get; set; }
 
-		public TargetBox E()
+		public TargetBox GetTargetBox()
 		{
 			return box;
 		}
@@ -29,12 +29,12 @@ namespace LicenseCore
 
 		public DisplayProperties Properties { get; } = new DisplayProperties();
 
-		public void A(string value)
+		public void SetText(string value)
 		{
 			text = value ?? string.Empty;
 		}
 
-		public string A(int index)
+		public string GetTarget(int index)
 		{
 			List<string> history = global::App.Shell.AppDelegate.GetPlatformSettings()?.TargetHistoryList;
 			return history != null && index >= 0 && index < history.Count ? history[index] : text;

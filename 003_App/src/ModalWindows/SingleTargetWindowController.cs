@@ -28,7 +28,7 @@ namespace ModalWindows
 		/// </summary>
 		public void ShowCollector(ICollector collector)
 		{
-			I().E().A(collector.OriginalTarget);
+			GetWindowTarget().GetTargetBox().SetText(collector.OriginalTarget);
 			ViewModel.Bind(collector, true);
 		}
 

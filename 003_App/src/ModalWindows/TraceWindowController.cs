@@ -18,7 +18,7 @@ namespace ModalWindows
 		{
 			SetTraceSession(new a.TraceSession());
 			SetUpWindow(GridType.Summary);
-			I().I = Properties;
+			GetWindowTarget().SummaryDetails = Properties;
 			ViewModel.Changed += OnDataRefreshed;
 		}
 
@@ -48,7 +48,7 @@ namespace ModalWindows
 			var rows = details.Rows.ToList();
 			details.Rows.Clear();
 			Properties = details;
-			I().I = details;
+			GetWindowTarget().SummaryDetails = details;
 			foreach (PRTableViewRowDetails row in rows)
 			{
 				ICollector collector = row.Collector ?? AppDelegate.GetPingServer().GetCollectorByID(row.UniqueID);

@@ -521,9 +521,9 @@ namespace App.Shell
                     bool foundOne = false;
                     foreach (var win in GetSummaryWindows())
                     {
-                        if (win.I().I != null)
+                        if (win.GetWindowTarget().SummaryDetails != null)
                         {
-                            if (win.I().I.UniqueID == socketerryWindow.UniqueID)
+                            if (win.GetWindowTarget().SummaryDetails.UniqueID == socketerryWindow.UniqueID)
                             {
                                 foundOne = true;
                                 break;
@@ -609,7 +609,7 @@ namespace App.Shell
             var mwc = FindTraceWindow(false);
             if (mwc != null)
             {
-                target = mwc.I().E().A((int)mwc.I().E().SelectedIndex);
+                target = mwc.GetWindowTarget().GetTargetBox().GetTarget((int)mwc.GetWindowTarget().GetTargetBox().SelectedIndex);
             }
 
             if (string.IsNullOrEmpty(target))
@@ -617,14 +617,14 @@ namespace App.Shell
                 var sui = FindSummaryWindow();
                 if (sui != null)
                 {
-                    target = sui.I().E().A((int)sui.I().E().SelectedIndex);
+                    target = sui.GetWindowTarget().GetTargetBox().GetTarget((int)sui.GetWindowTarget().GetTargetBox().SelectedIndex);
                 }
                 else
                 {
                     var anyMainWindowController = FindActiveWindow();
                     if (anyMainWindowController != null)
                     {
-                        target = anyMainWindowController.I().E().A((int)anyMainWindowController.I().E().SelectedIndex);
+                        target = anyMainWindowController.GetWindowTarget().GetTargetBox().GetTarget((int)anyMainWindowController.GetWindowTarget().GetTargetBox().SelectedIndex);
                     }
                 }
             }
@@ -706,7 +706,7 @@ namespace App.Shell
                 return NSAppearance.CurrentAppearance.Name.Contains(StringTable.s());
             }
 
-            return GetWindows().Any(k => k.I().E().Properties.ColorScheme == ColorSchemeName.Dark);
+            return GetWindows().Any(k => k.GetWindowTarget().GetTargetBox().Properties.ColorScheme == ColorSchemeName.Dark);
         }
 
         public static void OpenPreferences(object sender)
@@ -788,7 +788,7 @@ namespace App.Shell
                 // list, so closing always removes it and saves the layout.
                 win.Window.Delegate.AddSaveHandler(SaveWorkspaceSafely);
 
-                ((BaseWindowController)win).I().E().A(target);
+                win.GetWindowTarget().GetTargetBox().SetText(target);
 
                 // Placement reads the window list, which does not yet include this window, so the
                 // first window gets the default centred frame.
@@ -898,7 +898,7 @@ namespace App.Shell
         public async static Task<TraceWindowController> OpenSummaryWindowAsync(string target, SummaryWindowDetails windowDetails = null)
         {
             var mvc = new TraceWindowController();
-            mvc.I().E().A(target);
+            mvc.GetWindowTarget().GetTargetBox().SetText(target);
 
             if (windowDetails != null)
             {
