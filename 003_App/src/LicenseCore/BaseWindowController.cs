@@ -70,19 +70,19 @@ namespace LicenseCore
         public abstract void ApplyConfiguration();
         public PingPlotter.Mac.TraceGridView GetTraceGridView()
         {
-            return Window.ContentViewController.A().View;
+            return Window.ContentViewController.GetTraceGridController().View;
         }
         public PingPlotter.Mac.TraceGridTableView GetTraceGridTableView()
         {
-            return Window.ContentViewController.A().View.TableView;
+            return Window.ContentViewController.GetTraceGridController().View.TableView;
         }
         public WindowSupport.GridController GetGridController()
         {
-            return Window.ContentViewController.a();
+            return Window.ContentViewController.GetGridController();
         }
         public WindowSupport.GridView GetGridView()
         {
-            return Window.ContentViewController.a().View;
+            return Window.ContentViewController.GetGridController().View;
         }
         protected TitlebarAccessoryController GetTitlebarAccessory()
         {
@@ -167,7 +167,7 @@ namespace LicenseCore
             Window.Delegate.AddShouldCloseHandler(HandleWindowClosing);
             Window.Delegate.AddWillCloseHandler(OnWindowWillClose);
             this.SetTitlebarAccessory(new TitlebarAccessoryController(gridType, DisplayOptions, GetTraceSettings()));
-            this.SetControlPanel(this.GetTitlebarAccessory().A());
+            this.SetControlPanel(this.GetTitlebarAccessory().GetControlPanel());
             GetControlPanel().AddTargetChangedHandler(this.OnTargetTextChanged);
             GetControlPanel().AddStateResetHandler(this.OnStateReset);
             GetControlPanel().AddRedrawHandler(RedrawLatencyCells);
@@ -188,7 +188,7 @@ namespace LicenseCore
             Window.ContentViewController = new MainContentViewController(gridType, DisplayOptions, GetHistoryStore(), GetSecondaryHistoryStore(), GetTraceService());
             Window.AddTitlebarAccessoryViewController(this.GetTitlebarAccessory());
             GetControlPanel().GetPanelToggle().AddToggledHandler(this.OnPanelToggled);
-            Window.ContentViewController.aVp += OnLayoutRequested;
+            Window.ContentViewController.LayoutRequested += OnLayoutRequested;
             this.GetTraceGridTableView().RowSelectionChanged += this.ReloadHosts;
             this.GetTraceGridTableView().RowDoubleClicked += this.OnHostChanged;
             Window.ContentView.PP2DragDropped += this.OnTargetDropped;
@@ -224,11 +224,11 @@ namespace LicenseCore
         {
             if (visible)
             {
-                Window.ContentViewController.D();
+                Window.ContentViewController.ShowPanel();
                 return;
             }
 
-            Window.ContentViewController.d();
+            Window.ContentViewController.HidePanel();
         }
 
         private void OnLayoutRequested()
@@ -271,7 +271,7 @@ namespace LicenseCore
             // into this closed window.
             GetTraceService().A(() => 0);
             GetControlPanel().GetPanelToggle().RemoveToggledHandler(this.OnPanelToggled);
-            Window.ContentViewController.aVp = null;
+            Window.ContentViewController.LayoutRequested = null;
             this.GetTraceGridTableView().RowSelectionChanged -= this.ReloadHosts;
             this.GetTraceGridTableView().RowDoubleClicked -= this.OnHostChanged;
             Window.ContentView.PP2DragDropped -= this.OnTargetDropped;
@@ -615,7 +615,7 @@ namespace LicenseCore
         }
         private int GetActiveCount()
         {
-            return (int)this.GetMainWindow().A().a().GetView().GetGraphCount();
+            return (int)this.GetMainWindow().GetContentViewController().GetGridController().GetView().GetGraphCount();
         }
 
         public void BeginFullScreenMonitor()
@@ -623,7 +623,7 @@ namespace LicenseCore
             if (fullScreenMonitor == null)
             {
                 fullScreenMonitor = new FullScreenMonitor();
-                fullScreenMonitor.A(Window);
+                fullScreenMonitor.Start(Window);
             }
         }
 
@@ -632,7 +632,7 @@ namespace LicenseCore
         {
             if (fullScreenMonitor != null)
             {
-                fullScreenMonitor.A();
+                fullScreenMonitor.Stop();
                 fullScreenMonitor = null;
             }
         }

@@ -32,8 +32,8 @@ namespace LicenseCore
 			set
 			{
 				base.ContentViewController = value;
-				ContentView.TraceGrid = value.A().View;
-				ContentView.TimeGraphHolder = value.a().View;
+				ContentView.TraceGrid = value.GetTraceGridController().View;
+				ContentView.TimeGraphHolder = value.GetGridController().View;
 				ContentView.AddSubview(ContentView.TraceGrid);
 				ContentView.AddSubview(ContentView.TimeGraphHolder);
 			}
@@ -45,7 +45,7 @@ namespace LicenseCore
 			set { base.Delegate = value; }
 		}
 
-		public MainContentViewController A()
+		public MainContentViewController GetContentViewController()
 		{
 			return ContentViewController;
 		}
@@ -114,13 +114,13 @@ namespace LicenseCore
 
 	/// <summary>
 	/// A window's content: the trace grid above, the graph area below and, between them, the
-	/// control panel when shown. aVp asks the window for a layout pass.
+	/// control panel when shown. LayoutRequested asks the window for a layout pass.
 	/// </summary>
 	public class MainContentViewController : NSViewController
 	{
 		private readonly TraceGridController traceGrid;
 		private readonly GridController grid;
-		public Action aVp;
+		public Action LayoutRequested;
 
 		public MainContentViewController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, C.TargetHistoryStore columns, C.TargetHistoryStore secondary, a.TraceService service)
 		{
@@ -131,26 +131,26 @@ namespace LicenseCore
 
 		internal bool PanelShown { get; private set; }
 
-		public TraceGridController A()
+		public TraceGridController GetTraceGridController()
 		{
 			return traceGrid;
 		}
 
-		public GridController a()
+		public GridController GetGridController()
 		{
 			return grid;
 		}
 
-		public void D()
+		public void ShowPanel()
 		{
 			PanelShown = true;
-			aVp?.Invoke();
+			LayoutRequested?.Invoke();
 		}
 
-		public void d()
+		public void HidePanel()
 		{
 			PanelShown = false;
-			aVp?.Invoke();
+			LayoutRequested?.Invoke();
 		}
 	}
 
@@ -181,7 +181,7 @@ namespace LicenseCore
 			View = controlPanel.View;
 		}
 
-		public ControlPanelController A()
+		public ControlPanelController GetControlPanel()
 		{
 			return controlPanel;
 		}
@@ -194,12 +194,12 @@ namespace LicenseCore
 	{
 		private NSWindow window;
 
-		public void A(NSWindow monitored)
+		public void Start(NSWindow monitored)
 		{
 			window = monitored;
 		}
 
-		public void A()
+		public void Stop()
 		{
 			window = null;
 		}

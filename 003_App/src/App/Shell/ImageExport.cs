@@ -60,7 +60,7 @@ namespace App.Shell
 				}
 			}
 			nfloat width2 = controller.Window.ContentView.Frame.Width;
-			TimeGraphController timeGraphController = controller.Window.ContentViewController.a().GetTimeGraphs().FirstOrDefault<TimeGraphController>();
+			TimeGraphController timeGraphController = controller.Window.ContentViewController.GetGridController().GetTimeGraphs().FirstOrDefault<TimeGraphController>();
 			// Without a time graph the offset is 0.
 			double heightOffset = 0.0;
 			if (timeGraphController != null)
