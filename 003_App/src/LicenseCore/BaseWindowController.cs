@@ -182,7 +182,7 @@ namespace LicenseCore
             GetControlPanel().GetHistory().AddRefreshHandler(RefreshTargetHistory);
             GetControlPanel().GetHistory().AddEntryRemovedHandler(this.RemoveTargetFromHistory);
             SyncConfigurationId();
-            GetTraceService().A(GetActiveCount);
+            GetTraceService().SetGraphCountSource(GetActiveCount);
             // Everything below needs the content controller: the grid, the table view and the
             // search field.
             Window.ContentViewController = new MainContentViewController(gridType, DisplayOptions, GetHistoryStore(), GetSecondaryHistoryStore(), GetTraceService());
@@ -269,7 +269,7 @@ namespace LicenseCore
             GetControlPanel().GetHistory().RemoveEntryRemovedHandler(this.RemoveTargetFromHistory);
             // The service gets a count provider that always returns 0, so it no longer reaches
             // into this closed window.
-            GetTraceService().A(() => 0);
+            GetTraceService().SetGraphCountSource(() => 0);
             GetControlPanel().GetPanelToggle().RemoveToggledHandler(this.OnPanelToggled);
             Window.ContentViewController.LayoutRequested = null;
             this.GetTraceGridTableView().RowSelectionChanged -= this.ReloadHosts;
@@ -403,15 +403,15 @@ namespace LicenseCore
         protected void OnHostChanged(a.TraceHostItem item)
         {
             // A host ID of 0 is never applied.
-            if (item.A().HostID != 0)
+            if (item.GetHost().HostID != 0)
             {
-                this.SetHostAddress(item.A(), item.i().CollectorID);
+                this.SetHostAddress(item.GetHost(), item.GetCollector().CollectorID);
             }
         }
 
         protected virtual void SetHostAddress(Seldevel.Model.IHost host, string address)
         {
-            GetTraceService().a(host, address);
+            GetTraceService().SetFocus(host, address);
         }
 
         protected virtual bool CanUseHost(Seldevel.Model.IHost host)
@@ -430,12 +430,12 @@ namespace LicenseCore
             {
                 foreach (a.TraceHostItem item in items)
                 {
-                    var result = GetTraceService().A(item.A());
+                    var result = GetTraceService().GetHostView(item.GetHost());
                     if (result != null)
                     {
                         // Toggling false then true makes the host's result refresh.
-                        result.A(false);
-                        result.A(true);
+                        result.SetShown(false);
+                        result.SetShown(true);
                     }
                 }
             }
@@ -585,7 +585,7 @@ namespace LicenseCore
                         windowController.ShowWindow(null);
                         if (windowController is ModalWindows.TraceWindowController control2)
                         {
-                            var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
+                            var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.GetItem().GetCollector().CollectorID == collector.CollectorID);
                             int rowIndex = control2.GetTraceGridTableView().Rows.IndexOf(result);
                             control2.GetTraceGridTableView().SelectRow(rowIndex, false);
                             control2.GetTraceGridTableView().ScrollRowToVisible(rowIndex);
@@ -602,7 +602,7 @@ namespace LicenseCore
                 }
                 else if (this is ModalWindows.TraceWindowController control3)
                 {
-                    var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
+                    var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.GetItem().GetCollector().CollectorID == collector.CollectorID);
                     int rowIndex = control3.GetTraceGridTableView().Rows.IndexOf(result);
                     control3.GetTraceGridTableView().SelectRow(rowIndex, false);
                     control3.GetTraceGridTableView().ScrollRowToVisible(rowIndex);

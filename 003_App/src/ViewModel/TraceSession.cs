@@ -282,12 +282,12 @@ namespace a
 			this.collector = collector;
 		}
 
-		public IHost A()
+		public IHost GetHost()
 		{
 			return host;
 		}
 
-		public ICollector i()
+		public ICollector GetCollector()
 		{
 			return collector;
 		}
@@ -312,12 +312,12 @@ namespace a
 
 		internal string FocusedCollectorID { get; private set; }
 
-		public void A(Func<int> count)
+		public void SetGraphCountSource(Func<int> count)
 		{
 			graphCount = count;
 		}
 
-		public void a(IHost host, string collectorID)
+		public void SetFocus(IHost host, string collectorID)
 		{
 			FocusedHost = host;
 			FocusedCollectorID = collectorID;
@@ -326,9 +326,9 @@ namespace a
 		/// <summary>
 		/// The view of one host of the session; null for a host it does not show.
 		/// </summary>
-		public HostView A(IHost host)
+		public HostView GetHostView(IHost host)
 		{
-			if (!session.Items().Any(k => k.A().HostID == host.HostID))
+			if (!session.Items().Any(k => k.GetHost().HostID == host.HostID))
 			{
 				return null;
 			}
@@ -345,7 +345,7 @@ namespace a
 		{
 			internal bool Shown { get; private set; }
 
-			public void A(bool shown)
+			public void SetShown(bool shown)
 			{
 				Shown = shown;
 			}

@@ -53,7 +53,7 @@ namespace App.Shell
 				if (summaryWindow != null)
 				{
 					IEnumerable<TraceHostItem> rows = from row in ((BaseWindowController)summaryWindow).GetTraceGridTableView().Rows
-					select row.i();
+					select row.GetItem();
 					GridImageData data = new GridImageData(summaryWindow.ViewModel, summaryWindow.ViewModel.GetColumns(), rows, summaryWindow.ViewModel.GetTimeRange());
 					vm = new GridImage(summaryWindow.ViewModel, data);
 					columnStates = summaryWindow.ViewModel.GetColumns();

@@ -54,7 +54,7 @@ namespace PingPlotter.Mac
 		public new void SelectRow(nint row, bool byExtendingSelection)
 		{
 			base.SelectRow(row, byExtendingSelection);
-			RowSelectionChanged?.Invoke(Rows.Where((k, i) => i == (long)row).Select(k => k.i()).ToList());
+			RowSelectionChanged?.Invoke(Rows.Where((k, i) => i == (long)row).Select(k => k.GetItem()).ToList());
 		}
 
 		public void RedrawLatencyCellBackgrounds()
@@ -88,7 +88,7 @@ namespace PingPlotter.Mac
 			this.item = item;
 		}
 
-		public a.TraceHostItem i()
+		public a.TraceHostItem GetItem()
 		{
 			return item;
 		}
