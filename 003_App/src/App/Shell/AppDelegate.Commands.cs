@@ -30,7 +30,7 @@ namespace App.Shell
 			{
 				try
 				{
-					await AppDelegate.OpenSummaryWindowAsync(this.azX, null);
+					await AppDelegate.OpenSummaryWindowAsync(this.target, null);
 				}
 				catch (Exception e)
 				{
@@ -75,7 +75,7 @@ namespace App.Shell
 		{
 			// The sentinel list is refreshed only after creation completes, so it includes the new
 			// entry.
-			ClientSentinelInfo c = await AppDelegate.GetPingServer().CreateSentinel(sentinelName);
+			await AppDelegate.GetPingServer().CreateSentinel(sentinelName);
 			await this.RefreshClientsAsync();
 		}
 
@@ -145,8 +145,8 @@ namespace App.Shell
 			})))
 			{
 				// FirstOrDefault returns null if no sentinel has this exact, case-sensitive name.
-				ClientSentinelInfo e = sentinels.FirstOrDefault((ClientSentinelInfo l) => l.Name.Equals(sentinelName));
-				await AppDelegate.GetPingServer().DeleteSentinel(e.UniqueID, false);
+				ClientSentinelInfo sentinel = sentinels.FirstOrDefault((ClientSentinelInfo l) => l.Name.Equals(sentinelName));
+				await AppDelegate.GetPingServer().DeleteSentinel(sentinel.UniqueID, false);
 				await this.RefreshClientsAsync();
 			}
 		}

@@ -292,7 +292,7 @@ namespace App.Shell
 
 		private sealed partial class SummaryCommand
 		{
-			internal string azX;
+			internal string target;
 			internal bool azw;
 		}
 	}

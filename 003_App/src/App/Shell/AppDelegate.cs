@@ -515,15 +515,15 @@ namespace App.Shell
             {
                 // Only the first summary with a non-negative port is reopened, and only if no open
                 // summary window already shows its UniqueID.
-                var socketerryWindow = summaryServiceLinks.FirstOrDefault(r => r.Port >= 0);
-                if (socketerryWindow != null)
+                var summaryDetails = summaryServiceLinks.FirstOrDefault(r => r.Port >= 0);
+                if (summaryDetails != null)
                 {
                     bool foundOne = false;
                     foreach (var win in GetSummaryWindows())
                     {
                         if (win.GetWindowTarget().SummaryDetails != null)
                         {
-                            if (win.GetWindowTarget().SummaryDetails.UniqueID == socketerryWindow.UniqueID)
+                            if (win.GetWindowTarget().SummaryDetails.UniqueID == summaryDetails.UniqueID)
                             {
                                 foundOne = true;
                                 break;
@@ -538,8 +538,8 @@ namespace App.Shell
                         NSApplication.SharedApplication.BeginInvokeOnMainThread(
                             async () =>
                             {
-                                var sui = await OpenSummaryWindowAsync(null, socketerryWindow);
-                                sui.ShowSummary(socketerryWindow.UniqueID);
+                                var sui = await OpenSummaryWindowAsync(null, summaryDetails);
+                                sui.ShowSummary(summaryDetails.UniqueID);
                             }
                         );
                     }
@@ -569,12 +569,12 @@ namespace App.Shell
 
         public static WindowStatesLayout BuildWindowStates()
         {
-            var flsra = new WindowStatesLayout();
+            var layout = new WindowStatesLayout();
             // Only trace windows whose view model is a TraceSession with properties are kept. The
             // rest are dropped silently.
-            flsra.TraceWindows = GetTraceWindows().Select(k => (k.ViewModel as TraceSession)?.Properties).Where(k => k != null).ToArray();
-            flsra.SummaryWindows = GetSummaryWindows().Select(k => k.Properties).Where(k => k != null).ToArray();
-            return flsra;
+            layout.TraceWindows = GetTraceWindows().Select(k => (k.ViewModel as TraceSession)?.Properties).Where(k => k != null).ToArray();
+            layout.SummaryWindows = GetSummaryWindows().Select(k => k.Properties).Where(k => k != null).ToArray();
+            return layout;
         }
 
         public static Seldevel.Common.SeldevelRect ClampRectSize(Seldevel.Common.SeldevelRect defaultRect)
