@@ -41,11 +41,11 @@ namespace App.Shell
 			};
 			GridImage vm = null;
 			TargetHistoryStore columnStates = null;
-			SingleTargetWindowController pRWindow = controller as SingleTargetWindowController;
-			if (pRWindow != null)
+			SingleTargetWindowController traceWindow = controller as SingleTargetWindowController;
+			if (traceWindow != null)
 			{
-				vm = new GridImage(pRWindow.ViewModel, pRWindow.ViewModel.GetGridImageData());
-				columnStates = pRWindow.ViewModel.GetColumns();
+				vm = new GridImage(traceWindow.ViewModel, traceWindow.ViewModel.GetGridImageData());
+				columnStates = traceWindow.ViewModel.GetColumns();
 			}
 			else
 			{
@@ -72,9 +72,9 @@ namespace App.Shell
 			ret.GetImage().SaveAsPng(output);
 		}
 
-		public static async Task SaveWatermarkedPngAsync(SingleTargetWindowController prWindow)
+		public static async Task SaveWatermarkedPngAsync(SingleTargetWindowController traceWindow)
 		{
-			MainWindow window = prWindow.Window;
+			MainWindow window = traceWindow.Window;
 			CGRect rect = window.ContentView.Bounds;
 			TextDrawer drawer = new TextDrawer(new CTFont(StringTable.FH(), 11f));
 			string WatermarkSizeString = LocalizationResources.Strings.ImageExportWatermark;
@@ -120,7 +120,7 @@ namespace App.Shell
 			{
 				// Cancelling the save dialog throws OperationCanceledException, which is swallowed
 				// so no file is written.
-				string str = await new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, prWindow.ViewModel.GetTargetHost().PreferredName, new string[]
+				string str = await new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, traceWindow.ViewModel.GetTargetHost().PreferredName, new string[]
 				{
 					StringTable.FF()
 				}).GetPathAsync();
