@@ -35,8 +35,8 @@ namespace Seldevel.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
             main = new Thread(() => MainClass.Main(new string[0]));
             main.Start();
-            SpinWait.SpinUntil(() => AppDelegate.A() != null, 10000);
-            AppDelegate.A().launchCompletion.Task.Wait(60000);
+            SpinWait.SpinUntil(() => AppDelegate.Shared() != null, 10000);
+            AppDelegate.Shared().launchCompletion.Task.Wait(60000);
         }
 
         public static T OnMain<T>(Func<T> work)
@@ -71,13 +71,13 @@ namespace Seldevel.Tests
 
         // Types the target into the window's search field, as the user would, with a default
         // interval chosen (the engine's own default comes with issue 10).
-        private static hb Trace(string target)
+        private static SingleTargetWindowController Trace(string target)
         {
-            AppDelegate.h().DefaultTraceInterval = 1000;
-            hb window = AppFixture.OnMain(() => AppDelegate.f().Single());
+            AppDelegate.GetPlatformSettings().DefaultTraceInterval = 1000;
+            SingleTargetWindowController window = AppFixture.OnMain(() => AppDelegate.GetTraceWindows().Single());
             AppFixture.OnMain(() =>
             {
-                var field = window.GetTraceGridView().TargetSearchView.axq;
+                var field = window.GetTraceGridView().TargetSearchView.SearchField;
                 field.StringValue = target;
                 window.OnSearchTextChanged(field);
                 return 0;
@@ -90,25 +90,25 @@ namespace Seldevel.Tests
         [Fact]
         public void LaunchConnectsChecksLicenceAndOpensOneTraceWindow()
         {
-            Assert.True(AppDelegate.A().i());
-            Assert.NotNull(AppDelegate.B());
+            Assert.True(AppDelegate.Shared().IsLaunched());
+            Assert.NotNull(AppDelegate.GetPingServer());
             Assert.True(AppDelegate.D().IsFreeMode());
-            Assert.Single(AppFixture.OnMain(AppDelegate.f));
+            Assert.Single(AppFixture.OnMain(AppDelegate.GetTraceWindows));
         }
 
         [Fact]
         public void SearchFieldStartsATraceInItsWindow()
         {
-            hb window = Trace("127.0.0.1");
+            SingleTargetWindowController window = Trace("127.0.0.1");
             var collector = AppFixture.OnMain(() => window.ViewModel.Collectors.Single(k => k.OriginalTarget == "127.0.0.1"));
-            Assert.Contains(collector.CollectorID, AppDelegate.B().GetRunningCollectorsIDs());
+            Assert.Contains(collector.CollectorID, AppDelegate.GetPingServer().GetRunningCollectorsIDs());
             Assert.Equal(collector.SessionID, window.ViewModel.Properties.UniqueID);
         }
 
         [Fact]
         public void UdpTraceSendsToTheGeneratorsPortRange()
         {
-            var server = AppDelegate.B();
+            var server = AppDelegate.GetPingServer();
             var meta = (MetaUI.MetaSettings)server.GetPacketTypeMeta(server.PacketGenerators().Single(g => g.GenericPacketType == GenericPacketType.UDP).ID);
             Assert.NotNull(meta.GetSetting(nameof(UnixUdpPacketGenSettings.TargetPortStart), null));
             Assert.NotNull(meta.GetSetting(nameof(UnixUdpPacketGenSettings.TargetPortEnd), null));
@@ -137,10 +137,10 @@ namespace Seldevel.Tests
         [Fact]
         public void FreeModeKeepsOneTraceWindow()
         {
-            hb first = AppFixture.OnMain(() => AppDelegate.f().Single());
-            hb second = AppFixture.OnMain(AppDelegate.CreateTraceWindow);
+            SingleTargetWindowController first = AppFixture.OnMain(() => AppDelegate.GetTraceWindows().Single());
+            SingleTargetWindowController second = AppFixture.OnMain(AppDelegate.CreateTraceWindow);
             Assert.NotSame(first, second);
-            Assert.Same(second, AppFixture.OnMain(() => AppDelegate.f().Single()));
+            Assert.Same(second, AppFixture.OnMain(() => AppDelegate.GetTraceWindows().Single()));
             Assert.False(first.Window.IsVisible);
         }
 
@@ -181,11 +181,11 @@ namespace Seldevel.Tests
         [Fact]
         public void WorkspaceKeepsTheTraceWindowsSession()
         {
-            hb window = Trace("127.0.0.2");
+            SingleTargetWindowController window = Trace("127.0.0.2");
             var squad = new Squad();
             string session = window.ViewModel.Properties.UniqueID;
-            gX.A(squad, AppFixture.OnMain(AppDelegate.BuildWindowStates));
-            var restored = gX.A(gX.A(squad)).TraceWindows.Single();
+            Workspaces.Save(squad, AppFixture.OnMain(AppDelegate.BuildWindowStates));
+            var restored = Workspaces.ToLayout(Workspaces.Load(squad)).TraceWindows.Single();
             Assert.Equal(session, restored.UniqueID);
             Assert.Same(window, AppFixture.OnMain(() => AppDelegate.OpenTraceWindow(restored.UniqueID, restored)));
         }

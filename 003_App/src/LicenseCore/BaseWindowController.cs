@@ -52,7 +52,7 @@ namespace LicenseCore
         }
 
         private readonly WindowTarget target = new WindowTarget();
-        public WindowTarget I()
+        public WindowTarget GetWindowTarget()
         {
             return target;
         }
@@ -60,29 +60,29 @@ namespace LicenseCore
         /// <summary>
         /// Shows the collector in this window and follows it.
         /// </summary>
-        public virtual void A(Seldevel.Controller.ICollector collector)
+        public virtual void FollowCollector(Seldevel.Controller.ICollector collector)
         {
-            I().E().A(collector.OriginalTarget);
+            GetWindowTarget().GetTargetBox().SetText(collector.OriginalTarget);
             GetTraceSession().Bind(collector, true);
-            GetTraceSession().l();
+            GetTraceSession().StartListening();
         }
 
         public abstract void ApplyConfiguration();
         public PingPlotter.Mac.TraceGridView GetTraceGridView()
         {
-            return Window.ContentViewController.A().View;
+            return Window.ContentViewController.GetTraceGridController().View;
         }
         public PingPlotter.Mac.TraceGridTableView GetTraceGridTableView()
         {
-            return Window.ContentViewController.A().View.TableView;
+            return Window.ContentViewController.GetTraceGridController().View.TableView;
         }
         public WindowSupport.GridController GetGridController()
         {
-            return Window.ContentViewController.a();
+            return Window.ContentViewController.GetGridController();
         }
         public WindowSupport.GridView GetGridView()
         {
-            return Window.ContentViewController.a().View;
+            return Window.ContentViewController.GetGridController().View;
         }
         protected TitlebarAccessoryController GetTitlebarAccessory()
         {
@@ -117,19 +117,19 @@ namespace LicenseCore
 
         protected a.TraceService GetTraceService()
         {
-            return GetTraceSession().B();
+            return GetTraceSession().GetTraceService();
         }
         protected a.TraceSettings GetTraceSettings()
         {
-            return GetTraceSession().BX;
+            return GetTraceSession().Settings;
         }
         protected C.TargetHistoryStore GetHistoryStore()
         {
-            return GetTraceSession().b();
+            return GetTraceSession().GetColumns();
         }
         protected C.TargetHistoryStore GetSecondaryHistoryStore()
         {
-            return GetTraceSession().C();
+            return GetTraceSession().GetSecondaryColumns();
         }
         /// <summary>
         /// When true, the next ReloadHosts call skips its refresh. That call then clears the flag,
@@ -161,34 +161,34 @@ namespace LicenseCore
         /// </summary>
         protected void SetUpWindow(Seldevel.Model.GridType gridType)
         {
-            global::App.Shell.AppDelegate.A().AddStateChanged(this.OnDataRefreshed);
+            global::App.Shell.AppDelegate.Shared().AddStateChanged(this.OnDataRefreshed);
             Window = new MainWindow();
             Window.Delegate = new MainWindowDelegate();
-            Window.Delegate.C(HandleWindowClosing);
-            Window.Delegate.A(OnWindowWillClose);
+            Window.Delegate.AddShouldCloseHandler(HandleWindowClosing);
+            Window.Delegate.AddWillCloseHandler(OnWindowWillClose);
             this.SetTitlebarAccessory(new TitlebarAccessoryController(gridType, DisplayOptions, GetTraceSettings()));
-            this.SetControlPanel(this.GetTitlebarAccessory().A());
-            GetControlPanel().A(this.OnTargetTextChanged);
-            GetControlPanel().A(this.OnStateReset);
-            GetControlPanel().B(RedrawLatencyCells);
-            GetControlPanel().C(this.SaveDefaultTraceInterval);
-            GetControlPanel().A(this.OnTraceIntervalSelected);
-            GetControlPanel().a().Menu.b().Activated += OnPreferencesActivated;
-            GetControlPanel().a().Menu.a().Activated += OnPrimaryMenuActivated;
-            GetControlPanel().a().Menu.c().Activated += OnSecondaryMenuActivated;
-            ((ApplicationMenu)GetControlPanel().a().Menu).a().A(UpdateMenuState);
-            GetControlPanel().A(GetTraceSession().a);
-            GetTraceSession().A(new D.ExceptionHandler(ErrorReporter.b().b));
-            GetControlPanel().b().A(RefreshTargetHistory);
-            GetControlPanel().b().B(this.RemoveTargetFromHistory);
+            this.SetControlPanel(this.GetTitlebarAccessory().GetControlPanel());
+            GetControlPanel().AddTargetChangedHandler(this.OnTargetTextChanged);
+            GetControlPanel().AddStateResetHandler(this.OnStateReset);
+            GetControlPanel().AddRedrawHandler(RedrawLatencyCells);
+            GetControlPanel().AddSaveIntervalHandler(this.SaveDefaultTraceInterval);
+            GetControlPanel().AddConfigurationSelectedHandler(this.OnTraceIntervalSelected);
+            GetControlPanel().GetActionButton().Menu.GetPreferencesItem().Activated += OnPreferencesActivated;
+            GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Activated += OnPrimaryMenuActivated;
+            GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Activated += OnSecondaryMenuActivated;
+            ((ApplicationMenu)GetControlPanel().GetActionButton().Menu).GetOpening().AddHandler(UpdateMenuState);
+            GetControlPanel().AddPauseToggledHandler(GetTraceSession().SetPaused);
+            GetTraceSession().AddExceptionHandler(new D.ExceptionHandler(ErrorReporter.Instance().Log));
+            GetControlPanel().GetHistory().AddRefreshHandler(RefreshTargetHistory);
+            GetControlPanel().GetHistory().AddEntryRemovedHandler(this.RemoveTargetFromHistory);
             SyncConfigurationId();
-            GetTraceService().A(GetActiveCount);
+            GetTraceService().SetGraphCountSource(GetActiveCount);
             // Everything below needs the content controller: the grid, the table view and the
             // search field.
             Window.ContentViewController = new MainContentViewController(gridType, DisplayOptions, GetHistoryStore(), GetSecondaryHistoryStore(), GetTraceService());
             Window.AddTitlebarAccessoryViewController(this.GetTitlebarAccessory());
-            GetControlPanel().F().A(this.OnPanelToggled);
-            Window.ContentViewController.aVp += OnLayoutRequested;
+            GetControlPanel().GetPanelToggle().AddToggledHandler(this.OnPanelToggled);
+            Window.ContentViewController.LayoutRequested += OnLayoutRequested;
             this.GetTraceGridTableView().RowSelectionChanged += this.ReloadHosts;
             this.GetTraceGridTableView().RowDoubleClicked += this.OnHostChanged;
             Window.ContentView.PP2DragDropped += this.OnTargetDropped;
@@ -201,22 +201,22 @@ namespace LicenseCore
                 };
                 Window.ContentView.AddSubview(Window.ContentView.TimeSliderView);
             }
-            this.GetTraceGridView().TargetSearchView.axq.Target = this;
-            this.GetTraceGridView().TargetSearchView.axq.Action = new ObjCRuntime.Selector(global::App.Strings.StringTable.cK());
-            this.GetTraceGridView().TargetSearchView.axq.SendsWholeSearchString = true;
-            this.GetTraceGridView().TargetSearchView.axq.axS += OnSearchDismissed;
+            this.GetTraceGridView().TargetSearchView.SearchField.Target = this;
+            this.GetTraceGridView().TargetSearchView.SearchField.Action = new ObjCRuntime.Selector(global::App.Strings.StringTable.cK());
+            this.GetTraceGridView().TargetSearchView.SearchField.SendsWholeSearchString = true;
+            this.GetTraceGridView().TargetSearchView.SearchField.Dismissed += OnSearchDismissed;
             // Forces a layout pass so the added subviews are positioned before the panel is
             // initialised.
             Window.ContentView.Layout();
-            GetControlPanel().I();
-            GetControlPanel().a(GetTraceSession().a());
+            GetControlPanel().Populate();
+            GetControlPanel().SetPaused(GetTraceSession().IsPaused());
             // This runs only when the application delegate reports that the state is already
             // available. The initial refresh is then done straight away instead of waiting for the
             // next state change.
-            if (global::App.Shell.AppDelegate.A().k())
+            if (global::App.Shell.AppDelegate.Shared().HasAgentState())
             {
                 this.OnDataRefreshed();
-                GetControlPanel().A(GetTraceSession().E());
+                GetControlPanel().SetInterval(GetTraceSession().GetTraceInterval());
             }
         }
 
@@ -224,11 +224,11 @@ namespace LicenseCore
         {
             if (visible)
             {
-                Window.ContentViewController.D();
+                Window.ContentViewController.ShowPanel();
                 return;
             }
 
-            Window.ContentViewController.d();
+            Window.ContentViewController.HidePanel();
         }
 
         private void OnLayoutRequested()
@@ -251,32 +251,32 @@ namespace LicenseCore
         protected virtual void OnWindowWillClose()
         {
             isShutDown = true;
-            global::App.Shell.AppDelegate.A().RemoveStateChanged(this.OnDataRefreshed);
-            Window.Delegate.c(HandleWindowClosing);
-            Window.Delegate.a(OnWindowWillClose);
-            GetControlPanel().a(this.OnTargetTextChanged);
-            GetControlPanel().a(this.OnStateReset);
-            GetControlPanel().b(RedrawLatencyCells);
-            GetControlPanel().c(this.SaveDefaultTraceInterval);
-            GetControlPanel().a(this.OnTraceIntervalSelected);
-            GetControlPanel().a().Menu.b().Activated -= OnPreferencesActivated;
-            GetControlPanel().a().Menu.a().Activated -= OnPrimaryMenuActivated;
-            GetControlPanel().a().Menu.c().Activated -= OnSecondaryMenuActivated;
-            ((ApplicationMenu)GetControlPanel().a().Menu).a().a(UpdateMenuState);
-            GetControlPanel().a(GetTraceSession().a);
-            GetTraceSession().a(new D.ExceptionHandler(ErrorReporter.b().b));
-            GetControlPanel().b().a(RefreshTargetHistory);
-            GetControlPanel().b().b(this.RemoveTargetFromHistory);
+            global::App.Shell.AppDelegate.Shared().RemoveStateChanged(this.OnDataRefreshed);
+            Window.Delegate.RemoveShouldCloseHandler(HandleWindowClosing);
+            Window.Delegate.RemoveWillCloseHandler(OnWindowWillClose);
+            GetControlPanel().RemoveTargetChangedHandler(this.OnTargetTextChanged);
+            GetControlPanel().RemoveStateResetHandler(this.OnStateReset);
+            GetControlPanel().RemoveRedrawHandler(RedrawLatencyCells);
+            GetControlPanel().RemoveSaveIntervalHandler(this.SaveDefaultTraceInterval);
+            GetControlPanel().RemoveConfigurationSelectedHandler(this.OnTraceIntervalSelected);
+            GetControlPanel().GetActionButton().Menu.GetPreferencesItem().Activated -= OnPreferencesActivated;
+            GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Activated -= OnPrimaryMenuActivated;
+            GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Activated -= OnSecondaryMenuActivated;
+            ((ApplicationMenu)GetControlPanel().GetActionButton().Menu).GetOpening().RemoveHandler(UpdateMenuState);
+            GetControlPanel().RemovePauseToggledHandler(GetTraceSession().SetPaused);
+            GetTraceSession().RemoveExceptionHandler(new D.ExceptionHandler(ErrorReporter.Instance().Log));
+            GetControlPanel().GetHistory().RemoveRefreshHandler(RefreshTargetHistory);
+            GetControlPanel().GetHistory().RemoveEntryRemovedHandler(this.RemoveTargetFromHistory);
             // The service gets a count provider that always returns 0, so it no longer reaches
             // into this closed window.
-            GetTraceService().A(() => 0);
-            GetControlPanel().F().a(this.OnPanelToggled);
-            Window.ContentViewController.aVp = null;
+            GetTraceService().SetGraphCountSource(() => 0);
+            GetControlPanel().GetPanelToggle().RemoveToggledHandler(this.OnPanelToggled);
+            Window.ContentViewController.LayoutRequested = null;
             this.GetTraceGridTableView().RowSelectionChanged -= this.ReloadHosts;
             this.GetTraceGridTableView().RowDoubleClicked -= this.OnHostChanged;
             Window.ContentView.PP2DragDropped -= this.OnTargetDropped;
-            this.GetTraceGridView().TargetSearchView.axq.axS = null;
-            Window.Delegate.a(OnWindowWillClose);
+            this.GetTraceGridView().TargetSearchView.SearchField.Dismissed = null;
+            Window.Delegate.RemoveWillCloseHandler(OnWindowWillClose);
             GetTraceSession().Dispose();
             windowClosed?.Invoke(this);
         }
@@ -287,12 +287,12 @@ namespace LicenseCore
         /// </summary>
         public virtual void ReloadClientConfiguration()
         {
-            if (GetTraceSession().A() != null)
+            if (GetTraceSession().GetConfigurationID() != null)
             {
-                Seldevel.Settings.ClientConfiguration configuration = global::App.Shell.AppDelegate.g().GetClientConfiguration(GetTraceSession().A());
+                Seldevel.Settings.ClientConfiguration configuration = global::App.Shell.AppDelegate.g().GetClientConfiguration(GetTraceSession().GetConfigurationID());
                 if (configuration == null)
                 {
-                    GetTraceSession().A(global::App.Shell.AppDelegate.B().GetDefaultConfigID());
+                    GetTraceSession().SetConfigurationID(global::App.Shell.AppDelegate.GetPingServer().GetDefaultConfigID());
                 }
 
                 SyncConfigurationId();
@@ -332,24 +332,24 @@ namespace LicenseCore
 
         public void SyncConfigurationId()
         {
-            GetControlPanel().E().A(GetTraceSession().A());
+            GetControlPanel().GetConfigurations().SetSelected(GetTraceSession().GetConfigurationID());
         }
 
         public void SetTraceInterval(long interval)
         {
-            GetControlPanel().A(interval);
+            GetControlPanel().SetInterval(interval);
         }
 
         protected void RedrawLatencyCells()
         {
             this.GetTraceGridTableView().RedrawLatencyCellBackgrounds();
-            this.GetGridView().B();
+            this.GetGridView().Redraw();
         }
 
         protected void RefreshTargetHistory()
         {
-            System.Collections.Generic.List<string > history = global::App.Shell.AppDelegate.h().TargetHistoryList;
-            GetControlPanel().b().A(history);
+            System.Collections.Generic.List<string > history = global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList;
+            GetControlPanel().GetHistory().SetItems(history);
         }
 
         /// <summary>
@@ -357,13 +357,13 @@ namespace LicenseCore
         /// </summary>
         protected void RemoveTargetFromHistory(string target)
         {
-            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.h().TargetHistoryList;
+            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList;
             int num = list.FindIndex((x) => x.Equals(target, System.StringComparison.InvariantCultureIgnoreCase));
             if (num > -1)
             {
                 list.RemoveAt(num);
-                GetControlPanel().b().A(list);
-                global::App.Shell.AppDelegate.h().TargetHistoryList = list;
+                GetControlPanel().GetHistory().SetItems(list);
+                global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList = list;
                 global::App.Shell.AppDelegate.SaveSettings();
             }
         }
@@ -375,15 +375,15 @@ namespace LicenseCore
         /// </summary>
         protected void AddTargetToHistory(c.TargetAddress target)
         {
-            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.h().TargetHistoryList;
-            int num = list.FindIndex((x) => x.Equals(target.B(), System.StringComparison.InvariantCultureIgnoreCase));
+            System.Collections.Generic.List<string> list = global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList;
+            int num = list.FindIndex((x) => x.Equals(target.GetText(), System.StringComparison.InvariantCultureIgnoreCase));
             if (num > -1)
             {
                 list.RemoveAt(num);
             }
 
-            list.Insert(0, target.B());
-            global::App.Shell.AppDelegate.h().TargetHistoryList = list;
+            list.Insert(0, target.GetText());
+            global::App.Shell.AppDelegate.GetPlatformSettings().TargetHistoryList = list;
             global::App.Shell.AppDelegate.SaveSettings();
         }
 
@@ -403,15 +403,15 @@ namespace LicenseCore
         protected void OnHostChanged(a.TraceHostItem item)
         {
             // A host ID of 0 is never applied.
-            if (item.A().HostID != 0)
+            if (item.GetHost().HostID != 0)
             {
-                this.SetHostAddress(item.A(), item.i().CollectorID);
+                this.SetHostAddress(item.GetHost(), item.GetCollector().CollectorID);
             }
         }
 
         protected virtual void SetHostAddress(Seldevel.Model.IHost host, string address)
         {
-            GetTraceService().a(host, address);
+            GetTraceService().SetFocus(host, address);
         }
 
         protected virtual bool CanUseHost(Seldevel.Model.IHost host)
@@ -430,12 +430,12 @@ namespace LicenseCore
             {
                 foreach (a.TraceHostItem item in items)
                 {
-                    var result = GetTraceService().A(item.A());
+                    var result = GetTraceService().GetHostView(item.GetHost());
                     if (result != null)
                     {
                         // Toggling false then true makes the host's result refresh.
-                        result.A(false);
-                        result.A(true);
+                        result.SetShown(false);
+                        result.SetShown(true);
                     }
                 }
             }
@@ -460,8 +460,8 @@ namespace LicenseCore
         public async System.Threading.Tasks.Task<System.Net.IPAddress> ResolveAddressAsync(c.TargetAddress target)
         {
             System.Threading.CancellationTokenSource cancellationToken = new System.Threading.CancellationTokenSource();
-            var lookupTask = global::a.DnsResolver.B((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.aqu, target);
-            var lookupNotification = this.ShowDnsLookupAlertAsync(cancellationToken, target.B());
+            var lookupTask = global::a.DnsResolver.ResolveAsync((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.LookupMode, target);
+            var lookupNotification = this.ShowDnsLookupAlertAsync(cancellationToken, target.GetText());
             System.Net.IPAddress result = null;
             var completedTask = await System.Threading.Tasks.Task.WhenAny(lookupTask, lookupNotification);
             if (completedTask == lookupTask)
@@ -475,7 +475,7 @@ namespace LicenseCore
         }
         private System.Threading.Tasks.Task<bool> ShowDnsLookupAlertAsync(System.Threading.CancellationTokenSource cancellation, string target)
         {
-            System.Threading.Tasks.Task<bool> result = global::App.Shell.AlertDialog.A<bool>(System.TimeSpan.FromMilliseconds(500), Window, cancellation, AppKit.NSAlertStyle.Informational, LocalizationResources.Strings.DnsLookingUpTitle, LocalizationResources.Strings.DnsLookingUpMessage + target, global::App.Shell.DialogButton<bool>.A(LocalizationResources.Strings.DnsCancelLookup, true));
+            System.Threading.Tasks.Task<bool> result = global::App.Shell.AlertDialog.ShowDelayedAsync<bool>(System.TimeSpan.FromMilliseconds(500), Window, cancellation, AppKit.NSAlertStyle.Informational, LocalizationResources.Strings.DnsLookingUpTitle, LocalizationResources.Strings.DnsLookingUpMessage + target, global::App.Shell.DialogButton<bool>.Create(LocalizationResources.Strings.DnsCancelLookup, true));
             return result;
         }
 
@@ -486,19 +486,19 @@ namespace LicenseCore
 
         protected virtual void SaveDefaultTraceInterval()
         {
-            GetTraceSession().A(GetControlPanel().g());
-            global::App.Shell.AppDelegate.h().DefaultTraceInterval = GetControlPanel().g();
+            GetTraceSession().SetTraceInterval(GetControlPanel().GetInterval());
+            global::App.Shell.AppDelegate.GetPlatformSettings().DefaultTraceInterval = GetControlPanel().GetInterval();
         }
 
         protected virtual void OnTraceIntervalSelected(WindowSupport.TraceIntervalItem item)
         {
-            GetTraceSession().A(item.a());
+            GetTraceSession().SetConfigurationID(item.GetConfigurationID());
         }
 
         private void UpdateMenuState()
         {
-            GetControlPanel().a().Menu.a().Enabled = this.CanEnableMenus();
-            GetControlPanel().a().Menu.c().Enabled = this.CanEnableMenus();
+            GetControlPanel().GetActionButton().Menu.GetPrimaryItem().Enabled = this.CanEnableMenus();
+            GetControlPanel().GetActionButton().Menu.GetSecondaryItem().Enabled = this.CanEnableMenus();
         }
 
         protected virtual bool CanEnableMenus()
@@ -524,8 +524,8 @@ namespace LicenseCore
                 return;
             }
 
-            Window.Delegate.A(true);
-            Window.Delegate.c(HandleWindowClosing);
+            Window.Delegate.SetClosed(true);
+            Window.Delegate.RemoveShouldCloseHandler(HandleWindowClosing);
             this.OnWindowClosed();
             Window.Close();
             base.Close();
@@ -555,7 +555,7 @@ namespace LicenseCore
                 throw new System.Exception(global::App.Strings.StringTable.ck() + GetType());
             }
 
-            if (!Window.Delegate.a())
+            if (!Window.Delegate.IsClosed())
             {
                 throw new System.Exception(global::App.Strings.StringTable.cL() + GetType());
             }
@@ -568,13 +568,13 @@ namespace LicenseCore
             {
                 if (this is ModalWindows.TraceWindowController control)
                 {
-                    global::App.Shell.ViewRefresher.A(control.GetTraceGridTableView());
+                    global::App.Shell.ViewRefresher.Refresh(control.GetTraceGridTableView());
                 }
 
                 var targetSearchView = sender as Dialogs.SearchField;
                 System.Collections.Generic.List<BaseWindowController> list = new System.Collections.Generic.List<BaseWindowController> { this };
                 Seldevel.Controller.ICollector collector;
-                GetTraceSession().A(targetSearchView.StringValue, out collector);
+                GetTraceSession().FindCollector(targetSearchView.StringValue, out collector);
                 if (collector == null)
                 {
                     collector = await global::App.Shell.AppDelegate.StartCollectorAsync(targetSearchView.StringValue, list);
@@ -585,8 +585,7 @@ namespace LicenseCore
                         windowController.ShowWindow(null);
                         if (windowController is ModalWindows.TraceWindowController control2)
                         {
-                            var viewModel = control2.ViewModel.C();
-                            var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
+                            var result = control2.GetTraceGridTableView().Rows.FirstOrDefault(x => x.GetItem().GetCollector().CollectorID == collector.CollectorID);
                             int rowIndex = control2.GetTraceGridTableView().Rows.IndexOf(result);
                             control2.GetTraceGridTableView().SelectRow(rowIndex, false);
                             control2.GetTraceGridTableView().ScrollRowToVisible(rowIndex);
@@ -603,8 +602,7 @@ namespace LicenseCore
                 }
                 else if (this is ModalWindows.TraceWindowController control3)
                 {
-                    var viewModel = control3.ViewModel.C();
-                    var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.i().i().CollectorID == collector.CollectorID);
+                    var result = control3.GetTraceGridTableView().Rows.FirstOrDefault(x => x.GetItem().GetCollector().CollectorID == collector.CollectorID);
                     int rowIndex = control3.GetTraceGridTableView().Rows.IndexOf(result);
                     control3.GetTraceGridTableView().SelectRow(rowIndex, false);
                     control3.GetTraceGridTableView().ScrollRowToVisible(rowIndex);
@@ -612,12 +610,12 @@ namespace LicenseCore
             }
             catch (System.Exception e)
             {
-                ErrorReporter.b().b(e);
+                ErrorReporter.Instance().Log(e);
             }
         }
         private int GetActiveCount()
         {
-            return (int)this.GetMainWindow().A().a().A().A();
+            return (int)this.GetMainWindow().GetContentViewController().GetGridController().GetView().GetGraphCount();
         }
 
         public void BeginFullScreenMonitor()
@@ -625,7 +623,7 @@ namespace LicenseCore
             if (fullScreenMonitor == null)
             {
                 fullScreenMonitor = new FullScreenMonitor();
-                fullScreenMonitor.A(Window);
+                fullScreenMonitor.Start(Window);
             }
         }
 
@@ -634,7 +632,7 @@ namespace LicenseCore
         {
             if (fullScreenMonitor != null)
             {
-                fullScreenMonitor.A();
+                fullScreenMonitor.Stop();
                 fullScreenMonitor = null;
             }
         }
@@ -670,9 +668,9 @@ namespace LicenseCore
 
         public void RefreshLatencyView()
         {
-            GetControlPanel().e().A();
+            GetControlPanel().GetLegend().Refresh();
             this.GetTraceGridTableView().RedrawLatencyCellBackgrounds();
-            this.GetGridView().a();
+            this.GetGridView().Refresh();
         }
 
         public void ShowTimeGraphHistoryNotice()
@@ -693,14 +691,14 @@ namespace LicenseCore
                 return;
             }
 
-            if (global::App.Shell.AppDelegate.A().k())
+            if (global::App.Shell.AppDelegate.Shared().HasAgentState())
             {
-                GetControlPanel().h();
+                GetControlPanel().ShowAgent();
                 this.OnDataRefreshed();
             }
             else
             {
-                GetControlPanel().H();
+                GetControlPanel().HideAgent();
             }
 
             GetTraceGridTableView().UpdateAgentColumn();

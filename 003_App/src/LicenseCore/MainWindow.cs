@@ -32,8 +32,8 @@ namespace LicenseCore
 			set
 			{
 				base.ContentViewController = value;
-				ContentView.TraceGrid = value.A().View;
-				ContentView.TimeGraphHolder = value.a().View;
+				ContentView.TraceGrid = value.GetTraceGridController().View;
+				ContentView.TimeGraphHolder = value.GetGridController().View;
 				ContentView.AddSubview(ContentView.TraceGrid);
 				ContentView.AddSubview(ContentView.TimeGraphHolder);
 			}
@@ -45,7 +45,7 @@ namespace LicenseCore
 			set { base.Delegate = value; }
 		}
 
-		public MainContentViewController A()
+		public MainContentViewController GetContentViewController()
 		{
 			return ContentViewController;
 		}
@@ -64,8 +64,8 @@ namespace LicenseCore
 	}
 
 	/// <summary>
-	/// Handlers of a window's closing: should-close (C/c), will-close (A/a) and the saves to run
-	/// once it has closed (B/b). With a should-close handler, the handler does the closing.
+	/// Handlers of a window's closing: should-close, will-close and the saves to run once it has
+	/// closed. With a should-close handler, the handler does the closing.
 	/// </summary>
 	public class MainWindowDelegate : NSWindowDelegate
 	{
@@ -74,22 +74,22 @@ namespace LicenseCore
 		private Action save;
 		private bool closed;
 
-		public void A(Action handler) { willClose += handler; }
-		public void a(Action handler) { willClose -= handler; }
-		public void B(Action handler) { save += handler; }
-		public void b(Action handler) { save -= handler; }
-		public void C(Action handler) { shouldClose += handler; }
-		public void c(Action handler) { shouldClose -= handler; }
+		public void AddWillCloseHandler(Action handler) { willClose += handler; }
+		public void RemoveWillCloseHandler(Action handler) { willClose -= handler; }
+		public void AddSaveHandler(Action handler) { save += handler; }
+		public void RemoveSaveHandler(Action handler) { save -= handler; }
+		public void AddShouldCloseHandler(Action handler) { shouldClose += handler; }
+		public void RemoveShouldCloseHandler(Action handler) { shouldClose -= handler; }
 
 		/// <summary>
 		/// Marks the window as closed by its own close path.
 		/// </summary>
-		public void A(bool value)
+		public void SetClosed(bool value)
 		{
 			closed = value;
 		}
 
-		public bool a()
+		public bool IsClosed()
 		{
 			return closed;
 		}
@@ -114,13 +114,13 @@ namespace LicenseCore
 
 	/// <summary>
 	/// A window's content: the trace grid above, the graph area below and, between them, the
-	/// control panel when shown. aVp asks the window for a layout pass.
+	/// control panel when shown. LayoutRequested asks the window for a layout pass.
 	/// </summary>
 	public class MainContentViewController : NSViewController
 	{
 		private readonly TraceGridController traceGrid;
 		private readonly GridController grid;
-		public Action aVp;
+		public Action LayoutRequested;
 
 		public MainContentViewController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, C.TargetHistoryStore columns, C.TargetHistoryStore secondary, a.TraceService service)
 		{
@@ -131,26 +131,26 @@ namespace LicenseCore
 
 		internal bool PanelShown { get; private set; }
 
-		public TraceGridController A()
+		public TraceGridController GetTraceGridController()
 		{
 			return traceGrid;
 		}
 
-		public GridController a()
+		public GridController GetGridController()
 		{
 			return grid;
 		}
 
-		public void D()
+		public void ShowPanel()
 		{
 			PanelShown = true;
-			aVp?.Invoke();
+			LayoutRequested?.Invoke();
 		}
 
-		public void d()
+		public void HidePanel()
 		{
 			PanelShown = false;
-			aVp?.Invoke();
+			LayoutRequested?.Invoke();
 		}
 	}
 
@@ -181,7 +181,7 @@ namespace LicenseCore
 			View = controlPanel.View;
 		}
 
-		public ControlPanelController A()
+		public ControlPanelController GetControlPanel()
 		{
 			return controlPanel;
 		}
@@ -194,12 +194,12 @@ namespace LicenseCore
 	{
 		private NSWindow window;
 
-		public void A(NSWindow monitored)
+		public void Start(NSWindow monitored)
 		{
 			window = monitored;
 		}
 
-		public void A()
+		public void Stop()
 		{
 			window = null;
 		}

@@ -7,36 +7,37 @@ using Seldevel.Licensing;
 namespace LicenseCore
 {
 	/// <summary>
-	/// Reports errors: each is logged; the a/A forms also tell the user, A on the window given.
+	/// Reports errors: each is logged; Report, Alert and AlertOnWindow also tell the user, the last on
+	/// the window given.
 	/// </summary>
 	public class ErrorReporter
 	{
 		private static readonly ErrorReporter instance = new ErrorReporter();
 
-		public static ErrorReporter b()
+		public static ErrorReporter Instance()
 		{
 			return instance;
 		}
 
-		public void b(Exception exception)
+		public void Log(Exception exception)
 		{
 			ConsoleLogger.Log(exception.ToString());
 		}
 
-		public void a(Exception exception)
+		public void Report(Exception exception)
 		{
-			A(exception, false);
+			Alert(exception, false);
 		}
 
-		public void A(Exception exception, bool fatal)
+		public void Alert(Exception exception, bool fatal)
 		{
-			b(exception);
-			AlertDialog.A(AppDelegate.a(), exception.Message, fatal ? NSAlertStyle.Critical : NSAlertStyle.Informational);
+			Log(exception);
+			AlertDialog.Show(AppDelegate.a(), exception.Message, fatal ? NSAlertStyle.Critical : NSAlertStyle.Informational);
 		}
 
-		public void A(Exception exception, bool fatal, NSWindow window, object p3, object p4)
+		public void AlertOnWindow(Exception exception, bool fatal, NSWindow window, object p3, object p4)
 		{
-			b(exception);
+			Log(exception);
 			NSAlert.WithMessage(exception.Message, LocalizationResources.Strings.DialogOkayButton, null, null, string.Empty).BeginSheet(window);
 		}
 	}
@@ -121,11 +122,11 @@ namespace LicenseCore
 	/// <summary>
 	/// The preferences window, one at a time.
 	/// </summary>
-	public static class GZ
+	public static class Preferences
 	{
 		private static PingPlotter.Mac.BetterModalController open;
 
-		public static void A(object sender)
+		public static void Show(object sender)
 		{
 			if (open == null || !open.IsOpen)
 			{
@@ -137,13 +138,13 @@ namespace LicenseCore
 	}
 
 	/// <summary>
-	/// The menu of a window's control panel; a() holds the handlers of its opening.
+	/// The menu of a window's control panel; GetOpening() holds the handlers of its opening.
 	/// </summary>
 	public class ApplicationMenu : PingPlotter.Mac.ControlPanelMenu
 	{
 		private readonly MenuOpening opening = new MenuOpening();
 
-		public new MenuOpening a()
+		public MenuOpening GetOpening()
 		{
 			return opening;
 		}
@@ -152,8 +153,8 @@ namespace LicenseCore
 		{
 			private Action handlers;
 
-			public void A(Action handler) { handlers += handler; }
-			public void a(Action handler) { handlers -= handler; }
+			public void AddHandler(Action handler) { handlers += handler; }
+			public void RemoveHandler(Action handler) { handlers -= handler; }
 		}
 	}
 }

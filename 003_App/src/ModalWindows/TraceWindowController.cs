@@ -18,7 +18,7 @@ namespace ModalWindows
 		{
 			SetTraceSession(new a.TraceSession());
 			SetUpWindow(GridType.Summary);
-			I().I = Properties;
+			GetWindowTarget().SummaryDetails = Properties;
 			ViewModel.Changed += OnDataRefreshed;
 		}
 
@@ -29,7 +29,7 @@ namespace ModalWindows
 		/// <summary>
 		/// Adds the collector's target as a row and follows it.
 		/// </summary>
-		public override void A(ICollector collector)
+		public override void FollowCollector(ICollector collector)
 		{
 			if (Properties.Rows.All(k => k.UniqueID != collector.CollectorID))
 			{
@@ -37,24 +37,24 @@ namespace ModalWindows
 			}
 
 			ViewModel.Bind(collector, false);
-			ViewModel.l();
+			ViewModel.StartListening();
 		}
 
 		/// <summary>
 		/// Takes the saved details: the rows whose collectors still exist come back.
 		/// </summary>
-		public void B(SummaryWindowDetails details)
+		public void Restore(SummaryWindowDetails details)
 		{
 			var rows = details.Rows.ToList();
 			details.Rows.Clear();
 			Properties = details;
-			I().I = details;
+			GetWindowTarget().SummaryDetails = details;
 			foreach (PRTableViewRowDetails row in rows)
 			{
-				ICollector collector = row.Collector ?? AppDelegate.B().GetCollectorByID(row.UniqueID);
+				ICollector collector = row.Collector ?? AppDelegate.GetPingServer().GetCollectorByID(row.UniqueID);
 				if (collector != null)
 				{
-					A(collector);
+					FollowCollector(collector);
 				}
 			}
 		}
@@ -62,9 +62,9 @@ namespace ModalWindows
 		/// <summary>
 		/// Shows the engine's summary with this ID: each of its hosts' collectors becomes a row.
 		/// </summary>
-		public void B(string uniqueID)
+		public void ShowSummary(string uniqueID)
 		{
-			ISummary summary = AppDelegate.B().FindSummaryByUniqueID(uniqueID);
+			ISummary summary = AppDelegate.GetPingServer().FindSummaryByUniqueID(uniqueID);
 			if (summary == null)
 			{
 				return;
@@ -74,10 +74,10 @@ namespace ModalWindows
 			Properties.Name = summary.Name;
 			foreach (string collectorID in summary.Hosts.Select(k => k.CollectorID).Distinct())
 			{
-				ICollector collector = AppDelegate.B().GetCollectorByID(collectorID);
+				ICollector collector = AppDelegate.GetPingServer().GetCollectorByID(collectorID);
 				if (collector != null)
 				{
-					A(collector);
+					FollowCollector(collector);
 				}
 			}
 		}
@@ -85,28 +85,28 @@ namespace ModalWindows
 		/// <summary>
 		/// Shows the window and lists it with the app's windows until it closes.
 		/// </summary>
-		public Task A()
+		public Task OpenAsync()
 		{
 			ShowWindow(this);
-			AppDelegate.F().Add(this);
-			AddWindowClosed(k => AppDelegate.F().Remove(k));
+			AppDelegate.GetWindows().Add(this);
+			AddWindowClosed(k => AppDelegate.GetWindows().Remove(k));
 			OnWindowShown();
 			return Task.CompletedTask;
 		}
 
 		public override void ApplyConfiguration()
 		{
-			ViewModel.A(ViewModel.A());
+			ViewModel.SetConfigurationID(ViewModel.GetConfigurationID());
 		}
 
 		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, true);
+			AppDelegate.Shared().ExportImage(this, true);
 		}
 
 		protected override void OnSecondaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, false);
+			AppDelegate.Shared().ExportImage(this, false);
 		}
 
 		public override void OnWindowShown()

@@ -31,7 +31,7 @@ namespace App.Shell
     {
         private void OnAgentEnablementChanged(IAgentEnablementChangedArgs args)
         {
-            b(args.Enabled);
+            SetSentinelEnabled(args.Enabled);
             if (args.Enabled)
             {
                 OpenMainWindow();
@@ -61,7 +61,7 @@ namespace App.Shell
 
         private void OpenMainWindow()
         {
-            Dialogs.HU.a().C();
+            Dialogs.MainTraceWindow.Instance().Show();
         }
 
         /// <summary>
@@ -106,9 +106,9 @@ namespace App.Shell
         /// </summary>
         private void OnConnectionStateChanged(MagHubClientConnectionState state)
         {
-            if (O() != state)
+            if (GetConnectionState() != state)
             {
-                A(state);
+                SetConnectionState(state);
                 // Null-conditional call because the handler list is null whenever nothing is
                 // subscribed.
                 stateChangedHandlers?.Invoke();
@@ -158,7 +158,7 @@ namespace App.Shell
 
         private void ReloadConfigurations()
         {
-            List<TraceIntervalItem> sources = B().GetConfigurations().Select(k => new TraceIntervalItem(k)).ToList();
+            List<TraceIntervalItem> sources = GetPingServer().GetConfigurations().Select(k => new TraceIntervalItem(k)).ToList();
             Configurations.Clear();
             Configurations.AddRange(sources);
         }
@@ -169,17 +169,17 @@ namespace App.Shell
         /// </summary>
         private void OnCloudConnectConfigChanged(ICloudConnectConfigChangedArgs configurationChangedArgs)
         {
-            B(B().IsMagnetoEnabled());
-            b(B().IsSentinelEnabled());
+            SetMagnetoEnabled(GetPingServer().IsMagnetoEnabled());
+            SetSentinelEnabled(GetPingServer().IsSentinelEnabled());
         }
 
         private void OnSettingsChanged(ISettingsChangedEventArgs eventArgs)
         {
-            b(B().IsSentinelEnabled());
-            B(B().IsMagnetoEnabled());
+            SetSentinelEnabled(GetPingServer().IsSentinelEnabled());
+            SetMagnetoEnabled(GetPingServer().IsMagnetoEnabled());
 
             // Further refresh work is queued to the main thread after the flags are updated.
-            base.BeginInvokeOnMainThread(((Action)aP));
+            base.BeginInvokeOnMainThread(ApplySettingsChange);
         }
 
 
@@ -195,7 +195,7 @@ namespace App.Shell
             }
             catch (Exception e)
             {
-                ErrorReporter.b().b(e);
+                ErrorReporter.Instance().Log(e);
             }
         }
 
@@ -207,13 +207,13 @@ namespace App.Shell
         public static void CloseAllWindows()
         {
             BetterModalController.CloseAll();
-            while (F().Any())
+            while (GetWindows().Any())
             {
-                var win = F().FirstOrDefault();
+                var win = GetWindows().FirstOrDefault();
                 if (win != null)
                 {
                     win.Close();
-                    if (F().Contains(win))
+                    if (GetWindows().Contains(win))
                     {
                         throw new Exception(StringTable.Q() + win.GetType());
                     }
@@ -223,7 +223,7 @@ namespace App.Shell
 
         private static async Task InitializeAsync()
         {
-            await new UU().A();
+            await new EngineConnector().ConnectAsync();
         }
 
         /// <summary>
@@ -234,21 +234,21 @@ namespace App.Shell
         {
             SetDockIconVisible(true);
             NSApplication.SharedApplication.ActivateIgnoringOtherApps(true);
-            var traceWindows = F();
+            var traceWindows = GetWindows();
             foreach (var traceWindow in traceWindows)
             {
-                traceWindow.Window.MakeKeyAndOrderFront(A());
+                traceWindow.Window.MakeKeyAndOrderFront(Shared());
             }
         }
 
         public static void HideApplication()
         {
-            NSApplication.SharedApplication.Hide(A());
+            NSApplication.SharedApplication.Hide(Shared());
         }
 
         public static void HideOtherApplications()
         {
-            NSApplication.SharedApplication.HideOtherApplications(A());
+            NSApplication.SharedApplication.HideOtherApplications(Shared());
         }
 
         public static void ToggleActivationPolicy()
@@ -291,23 +291,23 @@ namespace App.Shell
             try
             {
                 SaveWorkspace();
-                foreach (var window in F())
+                foreach (var window in GetWindows())
                 {
-                    window.Window.Delegate.b(SaveWorkspaceSafely);
+                    window.Window.Delegate.RemoveSaveHandler(SaveWorkspaceSafely);
                 }
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().A(ex, true);
+                ErrorReporter.Instance().Alert(ex, true);
             }
 
             try
             {
-                B().Dispose();
+                GetPingServer().Dispose();
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().A(ex, true);
+                ErrorReporter.Instance().Alert(ex, true);
             }
 
             TerminateApplication();
@@ -328,11 +328,11 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().a(ex);
+                ErrorReporter.Instance().Report(ex);
             }
 
             CloseAllWindows();
-            LetsMove.Relaunch(WindowSupport.gg.A().Invoke());
+            LetsMove.Relaunch(WindowSupport.ProgramLocation.Folder().Invoke());
             TerminateApplication();
         }
 
@@ -353,7 +353,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
 
             try
@@ -362,17 +362,17 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
 
             try
             {
-                B().CloseCollectors();
-                B().DeleteAllSummaries();
+                GetPingServer().CloseCollectors();
+                GetPingServer().DeleteAllSummaries();
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
         }
 
@@ -383,7 +383,7 @@ namespace App.Shell
         public static void TerminateApplication()
         {
             isTerminating = true;
-            NSApplication.SharedApplication.Terminate(A());
+            NSApplication.SharedApplication.Terminate(Shared());
         }
 
         public static async Task<(ILicense License, Boolean IsInitialStart)> CheckLicenseAsync(LicenseCore.Ge.pa progress)
@@ -414,9 +414,9 @@ namespace App.Shell
         private void BeginActivity()
         {
             // Starts the activity at most once. The token is ended in WillTerminate.
-            if (I() == null)
+            if (GetActivity() == null)
             {
-                A(NSProcessInfo.ProcessInfo.BeginActivity(NSActivityOptions.UserInitiated | NSActivityOptions.LatencyCritical, StringTable.S()));
+                SetActivity(NSProcessInfo.ProcessInfo.BeginActivity(NSActivityOptions.UserInitiated | NSActivityOptions.LatencyCritical, StringTable.S()));
             }
         }
 
@@ -440,13 +440,13 @@ namespace App.Shell
                 modalController.Show();
                 var configurationProtectionTask = Task.Run(() =>
                 {
-                    string path = Fq.a(Seldevel.Common.Config.ConfigurationPackageFileExtension);
-                    B().ExportConfigurationPackage(path);
+                    string path = AppFolders.BackupFile(Seldevel.Common.Config.ConfigurationPackageFileExtension);
+                    GetPingServer().ExportConfigurationPackage(path);
 
-                    var securedConfiguration = B().GetSecuredConfiguration();
+                    var securedConfiguration = GetPingServer().GetSecuredConfiguration();
                     if (securedConfiguration != null)
                     {
-                        string path2 = Fq.a(B().GetSecuredConfigurationType().MainFileExtension);
+                        string path2 = AppFolders.BackupFile(GetPingServer().GetSecuredConfigurationType().MainFileExtension);
                         securedConfiguration.Save(path2);
                     }
                 });
@@ -468,7 +468,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
             finally
             {
@@ -477,7 +477,7 @@ namespace App.Shell
 
             try
             {
-                var sessionIds = B().GetCollectorSessionData().Select(k => k.SessionID).ToArray();
+                var sessionIds = GetPingServer().GetCollectorSessionData().Select(k => k.SessionID).ToArray();
                 // With no persisted sessions, one empty trace window is created so the app never
                 // comes back with none.
                 if (sessionIds.Length > 0)
@@ -492,7 +492,7 @@ namespace App.Shell
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                     }
                 }
@@ -503,10 +503,10 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
 
-            var summaryServiceLinks = B().GetSummaryDetails();
+            var summaryServiceLinks = GetPingServer().GetSummaryDetails();
             if (summaryServiceLinks.Count == 0)
             {
                 NSApplication.SharedApplication.BeginInvokeOnMainThread(async () => await CreateSummaryWindowAsync());
@@ -515,15 +515,15 @@ namespace App.Shell
             {
                 // Only the first summary with a non-negative port is reopened, and only if no open
                 // summary window already shows its UniqueID.
-                var socketerryWindow = summaryServiceLinks.FirstOrDefault(r => r.Port >= 0);
-                if (socketerryWindow != null)
+                var summaryDetails = summaryServiceLinks.FirstOrDefault(r => r.Port >= 0);
+                if (summaryDetails != null)
                 {
                     bool foundOne = false;
-                    foreach (var win in G())
+                    foreach (var win in GetSummaryWindows())
                     {
-                        if (win.I().I != null)
+                        if (win.GetWindowTarget().SummaryDetails != null)
                         {
-                            if (win.I().I.UniqueID == socketerryWindow.UniqueID)
+                            if (win.GetWindowTarget().SummaryDetails.UniqueID == summaryDetails.UniqueID)
                             {
                                 foundOne = true;
                                 break;
@@ -538,8 +538,8 @@ namespace App.Shell
                         NSApplication.SharedApplication.BeginInvokeOnMainThread(
                             async () =>
                             {
-                                var sui = await OpenSummaryWindowAsync(null, socketerryWindow);
-                                sui.B(socketerryWindow.UniqueID);
+                                var sui = await OpenSummaryWindowAsync(null, summaryDetails);
+                                sui.ShowSummary(summaryDetails.UniqueID);
                             }
                         );
                     }
@@ -553,28 +553,28 @@ namespace App.Shell
         {
             // Nothing is written when there is no controller or no open window. This keeps a quit
             // path with no windows from overwriting the saved layout with an empty one.
-            if (B() == null || F().Count == 0) return;
+            if (GetPingServer() == null || GetWindows().Count == 0) return;
 
-            ISquad squad = B().GetRunningSquad();
+            ISquad squad = GetPingServer().GetRunningSquad();
             WindowStatesLayout layout = BuildWindowStates();
             if (squad != null)
             {
                 // An empty layout is never stored, and nothing is stored when no squad is running.
                 if (layout.SummaryWindows.Any() || layout.TraceWindows.Any())
                 {
-                    WindowSupport.gX.A(squad, layout);
+                    WindowSupport.Workspaces.Save(squad, layout);
                 }
             }
         }
 
         public static WindowStatesLayout BuildWindowStates()
         {
-            var flsra = new WindowStatesLayout();
+            var layout = new WindowStatesLayout();
             // Only trace windows whose view model is a TraceSession with properties are kept. The
             // rest are dropped silently.
-            flsra.TraceWindows = f().Select(k => (k.ViewModel as TraceSession)?.Properties).Where(k => k != null).ToArray();
-            flsra.SummaryWindows = G().Select(k => k.Properties).Where(k => k != null).ToArray();
-            return flsra;
+            layout.TraceWindows = GetTraceWindows().Select(k => (k.ViewModel as TraceSession)?.Properties).Where(k => k != null).ToArray();
+            layout.SummaryWindows = GetSummaryWindows().Select(k => k.Properties).Where(k => k != null).ToArray();
+            return layout;
         }
 
         public static Seldevel.Common.SeldevelRect ClampRectSize(Seldevel.Common.SeldevelRect defaultRect)
@@ -609,7 +609,7 @@ namespace App.Shell
             var mwc = FindTraceWindow(false);
             if (mwc != null)
             {
-                target = mwc.I().E().A((int)mwc.I().E().SelectedIndex);
+                target = mwc.GetWindowTarget().GetTargetBox().GetTarget((int)mwc.GetWindowTarget().GetTargetBox().SelectedIndex);
             }
 
             if (string.IsNullOrEmpty(target))
@@ -617,14 +617,14 @@ namespace App.Shell
                 var sui = FindSummaryWindow();
                 if (sui != null)
                 {
-                    target = sui.I().E().A((int)sui.I().E().SelectedIndex);
+                    target = sui.GetWindowTarget().GetTargetBox().GetTarget((int)sui.GetWindowTarget().GetTargetBox().SelectedIndex);
                 }
                 else
                 {
                     var anyMainWindowController = FindActiveWindow();
                     if (anyMainWindowController != null)
                     {
-                        target = anyMainWindowController.I().E().A((int)anyMainWindowController.I().E().SelectedIndex);
+                        target = anyMainWindowController.GetWindowTarget().GetTargetBox().GetTarget((int)anyMainWindowController.GetWindowTarget().GetTargetBox().SelectedIndex);
                     }
                 }
             }
@@ -634,17 +634,17 @@ namespace App.Shell
 
         public static TraceWindowController FindSummaryWindow()
         {
-            return G().FirstOrDefault(k => k != null);
+            return GetSummaryWindows().FirstOrDefault(k => k != null);
         }
 
-        public static hb FindTraceWindow(bool allowNotResponding = false)
+        public static SingleTargetWindowController FindTraceWindow(bool allowNotResponding = false)
         {
-            var mwc = f().FirstOrDefault(k => k != null);
+            var mwc = GetTraceWindows().FirstOrDefault(k => k != null);
             if (mwc != null)
             {
                 // With allowNotResponding false the first window is always returned. With true it
                 // is returned only when its view model's check passes.
-                if (!allowNotResponding || mwc.ViewModel.f())
+                if (!allowNotResponding || mwc.ViewModel.IsLive())
                 {
                     return mwc;
                 }
@@ -658,30 +658,30 @@ namespace App.Shell
 
         public static BaseWindowController FindActiveWindow()
         {
-            return F().FirstOrDefault(k => k != null);
+            return GetWindows().FirstOrDefault(k => k != null);
         }
 
         public async static Task<ICollector> StartCollectorAsync(string target, List<BaseWindowController> convertableWindows)
         {
             var persistentId = Guid.NewGuid().ToString();
-            var converterModel = AA.A();
+            var converterModel = CollectorModel.Create();
             converterModel.Target = target;
 
             // Unless the stored source is of the Internal type, the external configuration it
             // names is attached. With no stored source the model keeps its defaults.
-            string jsonConfigObject = B().LoadSource(WindowSupport.gP.A.PersistentId);
+            string jsonConfigObject = GetPingServer().LoadSource(WindowSupport.ConfigSource.Keys.PersistentId);
             if (jsonConfigObject != null)
             {
                 JObject jObject = JObject.Parse(jsonConfigObject);
-                var useSourceOfType = (SourceType)jObject[WindowSupport.gP.A.ConfigSourceType].ToObject<int>();
+                var useSourceOfType = (SourceType)jObject[WindowSupport.ConfigSource.Keys.ConfigSourceType].ToObject<int>();
                 if (useSourceOfType != SourceType.Internal)
                 {
-                    var configuration = B().GetConfiguration(jObject[Keys.ExternalConfigurationFile].ToObject<string>());
+                    var configuration = GetPingServer().GetConfiguration(jObject[Keys.ExternalConfigurationFile].ToObject<string>());
                     converterModel.Configuration = configuration;
                 }
             }
 
-            var collector = B().CreateCollector(persistentId, target, converterModel);
+            var collector = GetPingServer().CreateCollector(persistentId, target, converterModel);
             if (collector != null)
             {
                 // The session is persisted before windows are bound to the collector, so a restore
@@ -690,7 +690,7 @@ namespace App.Shell
 
                 foreach (var window in convertableWindows)
                 {
-                    window.A(collector);
+                    window.FollowCollector(collector);
                 }
             }
 
@@ -701,30 +701,30 @@ namespace App.Shell
         {
             // With no windows the system appearance decides. Otherwise it is dark if any window
             // uses the dark scheme.
-            if (F().Count == 0)
+            if (GetWindows().Count == 0)
             {
                 return NSAppearance.CurrentAppearance.Name.Contains(StringTable.s());
             }
 
-            return F().Any(k => k.I().E().Properties.ColorScheme == ColorSchemeName.Dark);
+            return GetWindows().Any(k => k.GetWindowTarget().GetTargetBox().Properties.ColorScheme == ColorSchemeName.Dark);
         }
 
         public static void OpenPreferences(object sender)
         {
-            LicenseCore.GZ.A(null);
+            LicenseCore.Preferences.Show(null);
         }
 
         public static void OpenAbout(object sender)
         {
-            Dialogs.HD.A(null);
+            Dialogs.AboutBox.Show(null);
         }
 
-        public static hb FocusOrCreateTraceWindow()
+        public static SingleTargetWindowController FocusOrCreateTraceWindow()
         {
-            var tw = f().FirstOrDefault(k => k != null);
+            var tw = GetTraceWindows().FirstOrDefault(k => k != null);
             if (tw != null)
             {
-                tw.Window.MakeKeyAndOrderFront(A());
+                tw.Window.MakeKeyAndOrderFront(Shared());
                 return tw;
             }
 
@@ -737,7 +737,7 @@ namespace App.Shell
         /// This does create new trace window
         /// </summary>
         /// <returns></returns>
-        public static hb CreateTraceWindow()
+        public static SingleTargetWindowController CreateTraceWindow()
         {
             try
             {
@@ -750,24 +750,24 @@ namespace App.Shell
                 }
 
                 var licenseStatus = D().Status;
-                if (licenseStatus == LicenseStatusMode.Free && f().Count >= 1)
+                if (licenseStatus == LicenseStatusMode.Free && GetTraceWindows().Count >= 1)
                 {
                     var result = AlertDialog.A(a(), LocalizationResources.Strings.FreeLimitationSimultaneousTargets);
                     if (result)
                     {
-                        var lastTw = f().First();
+                        var lastTw = GetTraceWindows().First();
                         try
                         {
-                            lastTw.ViewModel.a(true);
+                            lastTw.ViewModel.SetPaused(true);
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                         lastTw.Close();
                         // Removed here explicitly as well as through the closed handler, so the
                         // count is correct before the new window is added.
-                        F().Remove(lastTw);
+                        GetWindows().Remove(lastTw);
                     }
                     else
                     {
@@ -775,36 +775,36 @@ namespace App.Shell
                     }
                 }
 
-                if (licenseStatus == LicenseStatusMode.Standard && f().Count >= 2)
+                if (licenseStatus == LicenseStatusMode.Standard && GetTraceWindows().Count >= 2)
                 {
-                    AlertDialog.A(a(), LocalizationResources.Strings.StandardLimitationSimultaneousTargets, LocalizationResources.Strings.DialogOkayButton, NSAlertStyle.Critical);
+                    AlertDialog.ShowWithButton(a(), LocalizationResources.Strings.StandardLimitationSimultaneousTargets, LocalizationResources.Strings.DialogOkayButton, NSAlertStyle.Critical);
 
                     return null;
                 }
 
                 var target = GetSelectedTargetName();
-                var win = new hb();
+                var win = new SingleTargetWindowController();
                 // The save callback and the closed handler are wired before the window joins the
                 // list, so closing always removes it and saves the layout.
-                win.Window.Delegate.B(SaveWorkspaceSafely);
+                win.Window.Delegate.AddSaveHandler(SaveWorkspaceSafely);
 
-                ((BaseWindowController)win).I().E().A(target);
+                win.GetWindowTarget().GetTargetBox().SetText(target);
 
                 // Placement reads the window list, which does not yet include this window, so the
                 // first window gets the default centred frame.
                 PlaceNewWindow(win.Window);
 
-                win.Window.MakeKeyAndOrderFront(A());
+                win.Window.MakeKeyAndOrderFront(Shared());
 
                 win.AddWindowClosed(RemoveWindow);
 
-                F().Add(win);
+                GetWindows().Add(win);
 
                 return win;
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
 
                 return null;
             }
@@ -812,7 +812,7 @@ namespace App.Shell
 
         private static void PlaceNewWindow(NSWindow win)
         {
-            if (F().Count == 0)
+            if (GetWindows().Count == 0)
             {
                 win.SetFrame(GetDefaultWindowFrame(), true);
 
@@ -822,20 +822,20 @@ namespace App.Shell
             // Sorting by IsKeyWindow descending puts the key window first, so Last() takes a
             // non-key window whenever one exists. The new frame copies that window's frame and is
             // then adjusted.
-            var anchorRect = F().Select(k => k.Window as MainWindow).OrderByDescending(k => k.IsKeyWindow).Last().Frame;
+            var anchorRect = GetWindows().Select(k => k.Window as MainWindow).OrderByDescending(k => k.IsKeyWindow).Last().Frame;
             win.SetFrame(anchorRect, true);
 
-            WindowSupport.gx.a(win);
+            WindowSupport.WindowCascade.Cascade(win);
         }
 
-        public static hb OpenTraceWindow(string sessionId, Seldevel.ViewModel.TraceWindowDetails windowDetails = null, bool doListening = true)
+        public static SingleTargetWindowController OpenTraceWindow(string sessionId, Seldevel.ViewModel.TraceWindowDetails windowDetails = null, bool doListening = true)
         {
             // Windows are matched by the session they show, so reopening a session focuses its
             // window instead of creating a duplicate.
-            var tw = f().FirstOrDefault(k => k.ViewModel.Properties.UniqueID == sessionId);
+            var tw = GetTraceWindows().FirstOrDefault(k => k.ViewModel.Properties.UniqueID == sessionId);
             if (tw != null)
             {
-                tw.Window.MakeKeyAndOrderFront(A());
+                tw.Window.MakeKeyAndOrderFront(Shared());
             }
             else
             {
@@ -845,7 +845,7 @@ namespace App.Shell
                 {
                     // try to reuse connection from collector unique id, in case
                     // the window, that should be restored, does no longer exist.
-                    var collectId = B().GetCollectorIDBySessionID(sessionId) ?? B().LoadSession(sessionId);
+                    var collectId = GetPingServer().GetCollectorIDBySessionID(sessionId) ?? GetPingServer().LoadSession(sessionId);
                     // The window is already listed when this throws, so callers such as
                     // RefreshAsync are left with an empty trace window.
                     if (string.IsNullOrEmpty(collectId))
@@ -853,21 +853,21 @@ namespace App.Shell
                         throw new Exception(StringTable.T());
                     }
 
-                    var collector = B().GetCollectorByID(collectId) ?? throw new Exception(StringTable.T());
-                    tw.B(collector);
+                    var collector = GetPingServer().GetCollectorByID(collectId) ?? throw new Exception(StringTable.T());
+                    tw.ShowCollector(collector);
 
                     if (collector.HubSentinelID >= 0)
                     {
-                        ((TraceSession)tw.ViewModel).a(collector.HubSentinelID);
+                        tw.ViewModel.SetHubSentinelID(collector.HubSentinelID);
                     }
 
                     if (windowDetails == null)
                     {
-                        var squad = B().GetRunningSquad();
-                        var layout = WindowSupport.gX.A(squad);
+                        var squad = GetPingServer().GetRunningSquad();
+                        var layout = WindowSupport.Workspaces.Load(squad);
                         if (layout != null)
                         {
-                            windowDetails = WindowSupport.gX.A(layout).TraceWindows.FirstOrDefault(k => k.UniqueID == sessionId);
+                            windowDetails = WindowSupport.Workspaces.ToLayout(layout).TraceWindows.FirstOrDefault(k => k.UniqueID == sessionId);
                         }
                     }
 
@@ -875,11 +875,11 @@ namespace App.Shell
                     {
                         try
                         {
-                            tw.A(windowDetails);
+                            tw.Restore(windowDetails);
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                     }
 
@@ -887,7 +887,7 @@ namespace App.Shell
                     // window keeps the state applied from its details.
                     if (windowDetails == null && doListening)
                     {
-                        tw.ViewModel.l();
+                        tw.ViewModel.StartListening();
                     }
                 }
             }
@@ -898,20 +898,20 @@ namespace App.Shell
         public async static Task<TraceWindowController> OpenSummaryWindowAsync(string target, SummaryWindowDetails windowDetails = null)
         {
             var mvc = new TraceWindowController();
-            mvc.I().E().A(target);
+            mvc.GetWindowTarget().GetTargetBox().SetText(target);
 
             if (windowDetails != null)
             {
                 try
                 {
-                    mvc.B(windowDetails);
+                    mvc.Restore(windowDetails);
                     // If restoring fails, the window is closed before the exception is rethrown,
                     // so no half-built window stays open.
                     mvc.Window.SetFrame(windowDetails.Anchor.ToCGRect(), true);
                 }
                 catch (Exception ex)
                 {
-                    ErrorReporter.b().b(ex);
+                    ErrorReporter.Instance().Log(ex);
                     mvc.Close();
                     throw;
                 }
@@ -926,7 +926,7 @@ namespace App.Shell
             // other windows exist.
             PlaceNewWindow(mvc.Window);
 
-            await mvc.A();
+            await mvc.OpenAsync();
 
             return mvc;
         }
@@ -941,7 +941,7 @@ namespace App.Shell
         {
             TraceWindowController win = null;
 
-            ISummary item = BP.A().SelectedGlobal;
+            ISummary item = SummarySelection.Instance().SelectedGlobal;
             if (item != null)
             {
                 // ConfigureAwait(true) keeps the continuation on the calling context, since the
@@ -971,10 +971,10 @@ namespace App.Shell
                 };
                 // Every row is tagged with the first workspace. Hosts whose collector no longer
                 // exists are skipped.
-                var workSpaceName = B().GetAllStoredSquads().Select(k => k.Description).FirstOrDefault();
+                var workSpaceName = GetPingServer().GetAllStoredSquads().Select(k => k.Description).FirstOrDefault();
                 foreach (var host in summary.Hosts)
                 {
-                    var collector = B().GetCollectorByID(host.CollectorID);
+                    var collector = GetPingServer().GetCollectorByID(host.CollectorID);
                     if (collector != null)
                     {
                         summaryWindowDetails.Rows.Add(new PRTableViewRowDetails
@@ -995,7 +995,7 @@ namespace App.Shell
 
         private static void RemoveWindow(BaseWindowController path)
         {
-            F().Remove(path);
+            GetWindows().Remove(path);
         }
 
 
@@ -1005,12 +1005,12 @@ namespace App.Shell
         /// </summary>
         private void LoadSettings()
         {
-            A(new PlatformSettings());
+            SetPlatformSettings(new PlatformSettings());
 
             // The platform settings must be assigned before this, because the file is built around
             // the object it supplies.
-            settingsFile = new Seldevel.Common.SettingsFile(Fq.d(), Seldevel.Common.SettingsFile.DefaultFileName, new Seldevel.Common.SerializableSettings[] {
-                h()
+            settingsFile = new Seldevel.Common.SettingsFile(AppFolders.DataFolder(), Seldevel.Common.SettingsFile.DefaultFileName, new Seldevel.Common.SerializableSettings[] {
+                GetPlatformSettings()
             });
             // The handler is attached before Load so parse errors raised during loading are
             // reported.
@@ -1028,7 +1028,7 @@ namespace App.Shell
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().b(ex);
+                ErrorReporter.Instance().Log(ex);
             }
         }
 
@@ -1039,22 +1039,22 @@ namespace App.Shell
             // When reopened with no visible windows, a Pro mode install reopens its first
             // first-class summary. Otherwise it restores every collector session, or creates a
             // single trace window when there are none.
-            if (i() && !hasVisibleWindows)
+            if (IsLaunched() && !hasVisibleWindows)
             {
                 if (D().IsProMode())
                 {
-                    var item = B().GetAllSummaryDetails().FirstOrDefault(k => k.Is1stClass)?.UniqueID;
+                    var item = GetPingServer().GetAllSummaryDetails().FirstOrDefault(k => k.Is1stClass)?.UniqueID;
                     if (item != null)
                     {
                         BeginInvokeOnMainThread(
-                            () => { WR.B().A(item); }
+                            () => { SummaryOpener.Instance().Open(item); }
                         );
 
                         return shouldReopen;
                     }
                 }
 
-                var sessions = B().GetCollectorSessionData();
+                var sessions = GetPingServer().GetCollectorSessionData();
                 if (sessions.Any())
                 {
                     // A session that cannot be restored is reported; the others are still
@@ -1067,7 +1067,7 @@ namespace App.Shell
                         }
                         catch (Exception ex)
                         {
-                            ErrorReporter.b().b(ex);
+                            ErrorReporter.Instance().Log(ex);
                         }
                     }
                 }
@@ -1113,15 +1113,15 @@ namespace App.Shell
         {
             try
             {
-                if (I() != null)
+                if (GetActivity() != null)
                 {
-                    NSProcessInfo.ProcessInfo.EndActivity(I());
+                    NSProcessInfo.ProcessInfo.EndActivity(GetActivity());
                 }
             }
             catch { }
 
             // This runs even when ending the activity throws, because that failure is swallowed.
-            global::C.Cm.a();
+            global::C.ProgramEnd.Run();
 
             if (terminateAction != null)
             {
@@ -1145,22 +1145,22 @@ namespace App.Shell
 
             try
             {
-                if (J())
+                if (IsConnected())
                 {
-                    B().CloseAdHocsSessions();
+                    GetPingServer().CloseAdHocsSessions();
                 }
             }
             catch (Exception ex)
             {
-                ErrorReporter.b().a(ex);
+                ErrorReporter.Instance().Report(ex);
             }
 
             // With windows open, the app saves, disposes, and re-issues Terminate, which then
             // returns Now through the flag. This call answers Later, and no reply is ever sent.
-            if (F().Any())
+            if (GetWindows().Any())
             {
                 SaveWorkspace();
-                B().Dispose();
+                GetPingServer().Dispose();
 
                 TerminateApplication();
 
@@ -1181,8 +1181,8 @@ namespace App.Shell
         public async Task OpenFileAsync(string path)
         {
             var mvc = await OpenSummaryWindowAsync(path);
-            string collectorId = B().LoadPP2(System.IO.File.ReadAllBytes(path), null, 0, false, Guid.NewGuid().ToString(), System.IO.Path.GetFileName(path));
-            mvc.A(B().GetCollectorByID(collectorId));
+            string collectorId = GetPingServer().LoadPP2(System.IO.File.ReadAllBytes(path), null, 0, false, Guid.NewGuid().ToString(), System.IO.Path.GetFileName(path));
+            mvc.FollowCollector(GetPingServer().GetCollectorByID(collectorId));
         }
 
         public async void OnWindowClosing(BaseWindowController ignoreWin, bool validation = true)
@@ -1197,7 +1197,7 @@ namespace App.Shell
             ops.Add(ImportOperationResults.AsAccount);
             ops.Add(ImportOperationResults.AsWebCredentials);
 
-            var sources = await A(ops);
+            var sources = await GetImportSources(ops);
 
             foreach (var source in sources)
             {
@@ -1212,7 +1212,7 @@ namespace App.Shell
                     var validationResult = AllConfigurations.ValidateItems(source as TraceIntervalItem);
                     if (validationResult.Count > 0)
                     {
-                        FM.HandleValidationTypeErrors((from r in validationResult where !r.IsValid() select r.ErrorMessage()).ToArray(), "file", StringTable.V(), () => { });
+                        FileMessages.HandleValidationTypeErrors((from r in validationResult where !r.IsValid() select r.ErrorMessage()).ToArray(), "file", StringTable.V(), () => { });
                     }
                 }
             }
@@ -1220,16 +1220,16 @@ namespace App.Shell
 
         public async Task OpenUrlAsync(string path)
         {
-            await FM.A(StringTable.W(), $"{InfoMessage.RestoreSettingsBackupHasBeenDetected}", path);
+            await FileMessages.ShowAsync(StringTable.W(), $"{InfoMessage.RestoreSettingsBackupHasBeenDetected}", path);
         }
 
         public static ISummary CreateSummaryFor(IClientSentinelInfo sentinel)
         {
-            ISummary summary = B().CreateNewSummary(sentinel.Name);
-            var runningCollectorsIDs = B().GetRunningCollectorsIDs();
+            ISummary summary = GetPingServer().CreateNewSummary(sentinel.Name);
+            var runningCollectorsIDs = GetPingServer().GetRunningCollectorsIDs();
             foreach (var runningCollectorsID in runningCollectorsIDs)
             {
-                ICollector collector = B().GetCollectorByID(runningCollectorsID);
+                ICollector collector = GetPingServer().GetCollectorByID(runningCollectorsID);
                 // Only running collectors tied to this sentinel's ID join the summary. With none,
                 // the summary is returned empty.
                 if (collector.HubSentinelID.Equals(sentinel.ID))
@@ -1247,7 +1247,7 @@ namespace App.Shell
             // The list is cleared before the await, so it stays empty while the request runs and
             // also if the request fails.
             ClientSentinels.Clear();
-            ClientSentinels.AddRange(await QE.A().GetApprovedSentinels(licenseKey));
+            ClientSentinels.AddRange(await HubSentinels.Instance().GetApprovedSentinels(licenseKey));
         }
 
         public List<IClientSentinelInfo> GetClientSentinels()

@@ -5,10 +5,10 @@ namespace App.Shell
 {
 	public static class ColorExtensions
 	{
-		public static NSColor ToNSColor(this cU color)
+		public static NSColor ToNSColor(this HsbaColor color)
 		{
-			// Goes through Fm.A's CGColor conversion so both colour paths share one mapping.
-			return NSColor.FromCGColor(Fm.A(color));
+			// Goes through ColorConversion.ToCGColor so both colour paths share one mapping.
+			return NSColor.FromCGColor(ColorConversion.ToCGColor(color));
 		}
 	}
 }

@@ -25,12 +25,12 @@ namespace App.Shell
 	{
 		/// <summary>
 		/// The canvas is created lazily by the view model through vcDelegate; if the controller is
-		/// neither hb nor TraceWindowController, vm stays null and the call below throws.
+		/// neither SingleTargetWindowController nor TraceWindowController, vm stays null and the call below throws.
 		/// </summary>
 		public static void RenderImage(BaseWindowController controller, Stream output)
 		{
 			IImageCanvas ret = null;
-			aG.A vcDelegate = delegate(double width, double height)
+			GridImage.CanvasFactory vcDelegate = delegate(double width, double height)
 			{
 				// Renders at twice the logical size; a 400x300 window gives an 800x600 canvas,
 				// with the scale applied so drawing code uses logical units.
@@ -39,13 +39,13 @@ namespace App.Shell
 				CanvasEx.Scale(ret, (double)num);
 				return ret;
 			};
-			aG vm = null;
+			GridImage vm = null;
 			TargetHistoryStore columnStates = null;
-			hb pRWindow = controller as hb;
-			if (pRWindow != null)
+			SingleTargetWindowController traceWindow = controller as SingleTargetWindowController;
+			if (traceWindow != null)
 			{
-				vm = new aG(pRWindow.ViewModel, pRWindow.ViewModel.j());
-				columnStates = ((TraceSession)pRWindow.ViewModel).b();
+				vm = new GridImage(traceWindow.ViewModel, traceWindow.ViewModel.GetGridImageData());
+				columnStates = traceWindow.ViewModel.GetColumns();
 			}
 			else
 			{
@@ -53,47 +53,47 @@ namespace App.Shell
 				if (summaryWindow != null)
 				{
 					IEnumerable<TraceHostItem> rows = from row in ((BaseWindowController)summaryWindow).GetTraceGridTableView().Rows
-					select row.i();
-					aQ data = new aQ(summaryWindow.ViewModel, ((TraceSession)summaryWindow.ViewModel).b(), rows, summaryWindow.ViewModel.N());
-					vm = new aG(summaryWindow.ViewModel, data);
-					columnStates = ((TraceSession)summaryWindow.ViewModel).b();
+					select row.GetItem();
+					GridImageData data = new GridImageData(summaryWindow.ViewModel, summaryWindow.ViewModel.GetColumns(), rows, summaryWindow.ViewModel.GetTimeRange());
+					vm = new GridImage(summaryWindow.ViewModel, data);
+					columnStates = summaryWindow.ViewModel.GetColumns();
 				}
 			}
 			nfloat width2 = controller.Window.ContentView.Frame.Width;
-			TimeGraphController timeGraphController = controller.Window.ContentViewController.a().B().FirstOrDefault<TimeGraphController>();
+			TimeGraphController timeGraphController = controller.Window.ContentViewController.GetGridController().GetTimeGraphs().FirstOrDefault<TimeGraphController>();
 			// Without a time graph the offset is 0.
 			double heightOffset = 0.0;
 			if (timeGraphController != null)
 			{
 				heightOffset = (double)timeGraphController.View.Frame.Height;
 			}
-			aD columnDisplayStates = controller.GetTraceGridTableView().GetColumnDisplayStates();
-			vm.A((double)width2, heightOffset, columnStates, columnDisplayStates, vcDelegate);
+			ColumnDisplayStates columnDisplayStates = controller.GetTraceGridTableView().GetColumnDisplayStates();
+			vm.Render((double)width2, heightOffset, columnStates, columnDisplayStates, vcDelegate);
 			ret.GetImage().SaveAsPng(output);
 		}
 
-		public static async Task SaveWatermarkedPngAsync(hb prWindow)
+		public static async Task SaveWatermarkedPngAsync(SingleTargetWindowController traceWindow)
 		{
-			MainWindow window = prWindow.Window;
+			MainWindow window = traceWindow.Window;
 			CGRect rect = window.ContentView.Bounds;
-			FK drawer = new FK(new CTFont(StringTable.FH(), 11f));
+			TextDrawer drawer = new TextDrawer(new CTFont(StringTable.FH(), 11f));
 			string WatermarkSizeString = LocalizationResources.Strings.ImageExportWatermark;
-			string buildString = cc.A().a().ToString();
+			string buildString = AppBuild.Instance().Number().ToString();
 			string formattedString = string.Format(WatermarkSizeString, buildString);
-			CGSize WatermarkSize = drawer.A(formattedString);
+			CGSize WatermarkSize = drawer.Measure(formattedString);
 			// If the text is wider than the content view, a line break is appended after the build
 			// string and the text measured again.
 			if (WatermarkSize.Width > window.ContentView.Bounds.Width)
 			{
 				formattedString = string.Format(WatermarkSizeString, buildString + Environment.NewLine);
-				WatermarkSize = drawer.A(formattedString);
+				WatermarkSize = drawer.Measure(formattedString);
 			}
 			// 6 points of padding. Inflate grows the rect by the watermark height at both top and
 			// bottom.
 			WatermarkSize.Height += 6f;
 			rect.Inflate(0f, WatermarkSize.Height);
 			NSGraphicsContext.GlobalSaveGraphicsState();
-			FK.A(true);
+			TextDrawer.SetDrawing(true);
 			NSBitmapImageRep nsbitmapImageRep = new NSBitmapImageRep(IntPtr.Zero, (nint)rect.Width, (nint)rect.Height, 8, 4, true, false, NSColorSpace.DeviceRGB, NSBitmapFormat.AlphaFirst, 0, 0);
 			NSGraphicsContext ctx = NSGraphicsContext.FromBitmap(nsbitmapImageRep);
 			NSGraphicsContext.CurrentContext = ctx;
@@ -112,18 +112,18 @@ namespace App.Shell
 			window.ContentView.TimeGraphHolder.WantsLayer = true;
 			window.ContentView.TimeGraphHolder.Layer.RenderInContext(context);
 			context.RestoreState();
-			drawer.a(context, formattedString, rect.Width / 2f - WatermarkSize.Width / 2f, rect.Height - WatermarkSize.Height * 2f, WatermarkSize.Height / 2f + 3f, Fm.A(cU.a()));
-			FK.A(false);
+			drawer.Draw(context, formattedString, rect.Width / 2f - WatermarkSize.Width / 2f, rect.Height - WatermarkSize.Height * 2f, WatermarkSize.Height / 2f + 3f, ColorConversion.ToCGColor(HsbaColor.ImageTextColor()));
+			TextDrawer.SetDrawing(false);
 			NSGraphicsContext.GlobalRestoreGraphicsState();
 			NSData data = nsbitmapImageRep.RepresentationUsingTypeProperties(NSBitmapImageFileType.Png, null);
 			try
 			{
 				// Cancelling the save dialog throws OperationCanceledException, which is swallowed
 				// so no file is written.
-				string str = await new Fz(LocalizationResources.Strings.ImageExportDialogTitle, prWindow.ViewModel.c().PreferredName, new string[]
+				string str = await new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, traceWindow.ViewModel.GetTargetHost().PreferredName, new string[]
 				{
 					StringTable.FF()
-				}).a();
+				}).GetPathAsync();
 				data.Save(str, true);
 			}
 			catch (OperationCanceledException)

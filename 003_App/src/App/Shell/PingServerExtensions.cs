@@ -20,7 +20,7 @@ namespace App.Shell
 		/// Starts tracing the target in a new session with that ID, with the model's configuration
 		/// and the user's default interval, or else the engine's defaults.
 		/// </summary>
-		public static ICollector CreateCollector(this IPingServer server, string sessionID, string target, AA model)
+		public static ICollector CreateCollector(this IPingServer server, string sessionID, string target, CollectorModel model)
 		{
 			string hostName = null;
 			if (!IPAddress.TryParse(target, out IPAddress address))
@@ -29,7 +29,7 @@ namespace App.Shell
 				address = Dns.GetHostAddresses(target).FirstOrDefault();
 			}
 
-			string collectorID = server.CreateNewTrace(target, address, hostName, model.Configuration?.ID, TimeSpan.FromMilliseconds(AppDelegate.h().DefaultTraceInterval), sessionID, true);
+			string collectorID = server.CreateNewTrace(target, address, hostName, model.Configuration?.ID, TimeSpan.FromMilliseconds(AppDelegate.GetPlatformSettings().DefaultTraceInterval), sessionID, true);
 			return server.GetCollectorByID(collectorID);
 		}
 
@@ -76,14 +76,14 @@ namespace App.Shell
 		/// </summary>
 		public static string LoadSource(this IPingServer server, string key)
 		{
-			string path = Path.Combine(Fq.d(), key);
+			string path = Path.Combine(AppFolders.DataFolder(), key);
 			return File.Exists(path) ? File.ReadAllText(path) : null;
 		}
 
 		private static WindowStatesLayout SavedLayout(IPingServer server)
 		{
-			var layout = gX.A(server.GetRunningSquad());
-			return layout == null ? null : gX.A(layout);
+			var layout = Workspaces.Load(server.GetRunningSquad());
+			return layout == null ? null : Workspaces.ToLayout(layout);
 		}
 	}
 

@@ -30,11 +30,11 @@ namespace PingPlotter.Mac
 
 	public class TargetSearchView : NSView
 	{
-		public readonly Dialogs.SearchField axq = new Dialogs.SearchField();
+		public readonly Dialogs.SearchField SearchField = new Dialogs.SearchField();
 
 		public TargetSearchView()
 		{
-			AddSubview(axq);
+			AddSubview(SearchField);
 		}
 	}
 
@@ -54,7 +54,7 @@ namespace PingPlotter.Mac
 		public new void SelectRow(nint row, bool byExtendingSelection)
 		{
 			base.SelectRow(row, byExtendingSelection);
-			RowSelectionChanged?.Invoke(Rows.Where((k, i) => i == (long)row).Select(k => k.i()).ToList());
+			RowSelectionChanged?.Invoke(Rows.Where((k, i) => i == (long)row).Select(k => k.GetItem()).ToList());
 		}
 
 		public void RedrawLatencyCellBackgrounds()
@@ -62,14 +62,14 @@ namespace PingPlotter.Mac
 			NeedsDisplay = true;
 		}
 
-		public a.aD GetColumnDisplayStates()
+		public a.ColumnDisplayStates GetColumnDisplayStates()
 		{
-			return new a.aD();
+			return new a.ColumnDisplayStates();
 		}
 
 		public void UpdateAgentColumn()
 		{
-			AgentColumnShown = global::App.Shell.AppDelegate.A().k();
+			AgentColumnShown = global::App.Shell.AppDelegate.Shared().HasAgentState();
 		}
 
 		internal void SetRows(IEnumerable<a.TraceHostItem> items)
@@ -88,7 +88,7 @@ namespace PingPlotter.Mac
 			this.item = item;
 		}
 
-		public a.TraceHostItem i()
+		public a.TraceHostItem GetItem()
 		{
 			return item;
 		}

@@ -30,12 +30,12 @@ namespace App.Shell
 			{
 				try
 				{
-					await AppDelegate.OpenSummaryWindowAsync(this.azX, null);
+					await AppDelegate.OpenSummaryWindowAsync(this.target, null);
 				}
 				catch (Exception e)
 				{
 					this.azw = false;
-					ErrorReporter.b().b(e);
+					ErrorReporter.Instance().Log(e);
 				}
 			}
 		}
@@ -50,23 +50,23 @@ namespace App.Shell
 				{
 					// A null window means none could be focused or created; the url is then
 					// dropped.
-					hb traceWindow = AppDelegate.FocusOrCreateTraceWindow();
+					SingleTargetWindowController traceWindow = AppDelegate.FocusOrCreateTraceWindow();
 					if (traceWindow != null)
 					{
-						traceWindow.b(url);
+						traceWindow.OpenTraceLink(url);
 					}
 				}
 				else if (url.Contains(StringTable.FE()))
 				{
-					hb otherWindow = AppDelegate.FocusOrCreateTraceWindow();
+					SingleTargetWindowController otherWindow = AppDelegate.FocusOrCreateTraceWindow();
 					if (otherWindow != null)
 					{
-						otherWindow.C(url);
+						otherWindow.OpenSessionLink(url);
 					}
 				}
 				else if (url.Contains(StringTable.Fe()))
 				{
-					gX.A(url);
+					Workspaces.OpenTraceWindows(url);
 				}
 			});
 		}
@@ -75,7 +75,7 @@ namespace App.Shell
 		{
 			// The sentinel list is refreshed only after creation completes, so it includes the new
 			// entry.
-			ClientSentinelInfo c = await AppDelegate.B().CreateSentinel(sentinelName);
+			await AppDelegate.GetPingServer().CreateSentinel(sentinelName);
 			await this.RefreshClientsAsync();
 		}
 
@@ -94,11 +94,11 @@ namespace App.Shell
 				Stream stream;
 				if (saveToFile)
 				{
-					Fz dialog = new Fz(LocalizationResources.Strings.ImageExportDialogTitle, source.GetWindowIdentifier(), new string[]
+					SaveFileDialog dialog = new SaveFileDialog(LocalizationResources.Strings.ImageExportDialogTitle, source.GetWindowIdentifier(), new string[]
 					{
 						StringTable.FF()
 					});
-					string path = await dialog.a();
+					string path = await dialog.GetPathAsync();
 					// FileMode.Create truncates an existing file at the chosen path.
 					stream = File.Open(path, FileMode.Create);
 				}
@@ -130,13 +130,13 @@ namespace App.Shell
 			}
 			catch (Exception e2)
 			{
-				ErrorReporter.b().A(e2, false, source.Window, null, null);
+				ErrorReporter.Instance().AlertOnWindow(e2, false, source.Window, null, null);
 			}
 		}
 
 		public async Task DeleteSentinelAsync(string sentinelName)
 		{
-			IEnumerable<ClientSentinelInfo> sentinels = await AppDelegate.B().GetSentinels();
+			IEnumerable<ClientSentinelInfo> sentinels = await AppDelegate.GetPingServer().GetSentinels();
 			if (AlertDialog.A(StringTable.Ff(), string.Concat(new string[]
 			{
 				StringTable.FG(),
@@ -145,15 +145,15 @@ namespace App.Shell
 			})))
 			{
 				// FirstOrDefault returns null if no sentinel has this exact, case-sensitive name.
-				ClientSentinelInfo e = sentinels.FirstOrDefault((ClientSentinelInfo l) => l.Name.Equals(sentinelName));
-				await AppDelegate.B().DeleteSentinel(e.UniqueID, false);
+				ClientSentinelInfo sentinel = sentinels.FirstOrDefault((ClientSentinelInfo l) => l.Name.Equals(sentinelName));
+				await AppDelegate.GetPingServer().DeleteSentinel(sentinel.UniqueID, false);
 				await this.RefreshClientsAsync();
 			}
 		}
 
 		public async Task RefreshSentinelsAsync()
 		{
-			IEnumerable<ClientSentinelInfo> list = await AppDelegate.B().GetSentinels();
+			IEnumerable<ClientSentinelInfo> list = await AppDelegate.GetPingServer().GetSentinels();
 			if (list != null)
 			{
 				// The list is rebuilt only when the fetch returned data; the aRy and aRZ entries

@@ -11,9 +11,9 @@ namespace ModalWindows
 	/// <summary>
 	/// A trace window: one target, its route in the grid and its time graph below.
 	/// </summary>
-	public class hb : BaseWindowController
+	public class SingleTargetWindowController : BaseWindowController
 	{
-		public hb()
+		public SingleTargetWindowController()
 		{
 			SetTraceSession(new a.TraceSession());
 			SetUpWindow(Seldevel.Model.GridType.SingleTarget);
@@ -26,29 +26,29 @@ namespace ModalWindows
 		/// <summary>
 		/// Shows the collector's session in this window, without following it yet.
 		/// </summary>
-		public void B(ICollector collector)
+		public void ShowCollector(ICollector collector)
 		{
-			I().E().A(collector.OriginalTarget);
+			GetWindowTarget().GetTargetBox().SetText(collector.OriginalTarget);
 			ViewModel.Bind(collector, true);
 		}
 
 		/// <summary>
 		/// Restores the window's saved frame, then follows its session.
 		/// </summary>
-		public void A(TraceWindowDetails details)
+		public void Restore(TraceWindowDetails details)
 		{
 			if (details.Anchor.Width > 0 && details.Anchor.Height > 0)
 			{
 				Window.SetFrame(AppDelegate.ClampRectSize(details.Anchor).ToCGRect(), true);
 			}
 
-			ViewModel.l();
+			ViewModel.StartListening();
 		}
 
 		/// <summary>
 		/// A trace link: the host it names is traced in this window.
 		/// </summary>
-		public async void b(string url)
+		public async void OpenTraceLink(string url)
 		{
 			try
 			{
@@ -56,33 +56,33 @@ namespace ModalWindows
 			}
 			catch (Exception ex)
 			{
-				ErrorReporter.b().b(ex);
+				ErrorReporter.Instance().Log(ex);
 			}
 		}
 
 		/// <summary>
 		/// A session link: the session its last segment names is shown in this window.
 		/// </summary>
-		public void C(string url)
+		public void OpenSessionLink(string url)
 		{
 			string sessionID = new Uri(url).Segments.Last().Trim('/');
-			string collectorID = AppDelegate.B().GetCollectorIDBySessionID(sessionID) ?? AppDelegate.B().LoadSession(sessionID);
-			A(AppDelegate.B().GetCollectorByID(collectorID));
+			string collectorID = AppDelegate.GetPingServer().GetCollectorIDBySessionID(sessionID) ?? AppDelegate.GetPingServer().LoadSession(sessionID);
+			FollowCollector(AppDelegate.GetPingServer().GetCollectorByID(collectorID));
 		}
 
 		public override void ApplyConfiguration()
 		{
-			ViewModel.A(ViewModel.A());
+			ViewModel.SetConfigurationID(ViewModel.GetConfigurationID());
 		}
 
 		protected override void OnPrimaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, true);
+			AppDelegate.Shared().ExportImage(this, true);
 		}
 
 		protected override void OnSecondaryMenuActivated(object sender, EventArgs e)
 		{
-			AppDelegate.A().ExportImage(this, false);
+			AppDelegate.Shared().ExportImage(this, false);
 		}
 
 		public override void OnWindowShown()
@@ -97,7 +97,7 @@ namespace ModalWindows
 
 		public override string GetWindowIdentifier()
 		{
-			return ViewModel.c()?.PreferredName ?? AppDelegate.a();
+			return ViewModel.GetTargetHost()?.PreferredName ?? AppDelegate.a();
 		}
 	}
 }
