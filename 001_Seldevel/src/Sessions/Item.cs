@@ -54,7 +54,7 @@ namespace Sessions
 		/// <summary>
 		/// Another session's view of this file; a shared file holds the rows of several sessions.
 		/// </summary>
-		public Item A(Item file)
+		public Item CreateSharedView(Item file)
 		{
 			return new Item(file.fileName, file.folder, false, file.status, file.sessionKey) { shared = true, start = file.start, end = file.end };
 		}
@@ -76,7 +76,7 @@ namespace Sessions
 			return fileName;
 		}
 
-		public void a(string value)
+		public void SetBasename(string value)
 		{
 			fileName = value;
 		}
@@ -86,7 +86,7 @@ namespace Sessions
 			return folder;
 		}
 
-		public void A(string value)
+		public void SetFolder(string value)
 		{
 			folder = value;
 		}
@@ -96,7 +96,7 @@ namespace Sessions
 			return sessionKey;
 		}
 
-		public void B(string value)
+		public void SetSessionKey(string value)
 		{
 			sessionKey = value;
 		}
@@ -114,12 +114,12 @@ namespace Sessions
 		/// <summary>
 		/// The id of the file's row in the index.
 		/// </summary>
-		public long e()
+		public long GetAttachId()
 		{
 			return attachId;
 		}
 
-		public void a(long value)
+		public void SetAttachId(long value)
 		{
 			attachId = value;
 		}
@@ -142,7 +142,7 @@ namespace Sessions
 			return persisted;
 		}
 
-		public void A(bool value)
+		public void SetPersisted(bool value)
 		{
 			persisted = value;
 		}
@@ -183,14 +183,14 @@ namespace Sessions
 		}
 
 		/// <summary>
-		/// Whether the file's state on disk has been read by m().
+		/// Whether the file's state on disk has been read by LoadDiskState().
 		/// </summary>
-		public bool k()
+		public bool IsDiskStateLoaded()
 		{
 			return loaded;
 		}
 
-		public void m()
+		public void LoadDiskState()
 		{
 			lastWrite = File.Exists(GetFullPath()) ? File.GetLastWriteTimeUtc(GetFullPath()) : DateTime.MinValue;
 			loaded = true;
@@ -199,20 +199,20 @@ namespace Sessions
 		/// <summary>
 		/// False once the file has been marked invalid.
 		/// </summary>
-		public bool L()
+		public bool IsValid()
 		{
 			return valid;
 		}
 
 		/// <summary>
-		/// The file's last write time as m() read it.
+		/// The file's last write time as LoadDiskState() read it.
 		/// </summary>
-		public DateTime l()
+		public DateTime GetLastWriteTime()
 		{
 			return lastWrite;
 		}
 
-		public long M()
+		public long GetMaxTailDbSampleId()
 		{
 			return maxTailDbSampleId;
 		}

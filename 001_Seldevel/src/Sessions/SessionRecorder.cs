@@ -80,7 +80,7 @@ namespace Sessions
 					entry.Value.Remove(file);
 			}
 
-			file.B(sessionKey);
+			file.SetSessionKey(sessionKey);
 			A(sessionKey).Add(file);
 			if (!known)
 				file.AddErrorHandler(e => unavailableHandler?.Invoke(file, e));

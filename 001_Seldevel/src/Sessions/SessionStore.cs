@@ -450,7 +450,7 @@ namespace Sessions {
 					// The returned id is stored on the session; SaveSessionFile returns -1 when
 					// its insert fails.
 					long sentinelId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.Position);
-					session.a(sentinelId);
+					session.SetAttachId(sentinelId);
 					session.SetSessionId(batch.Position);
 				}
 
@@ -519,8 +519,8 @@ namespace Sessions {
 			}
 
 			var result = new Item(fileName, dir, isManualSession, SessionStatus.Default, targetHost);
-			result.A(dir);
-			result.a(fileName);
+			result.SetFolder(dir);
+			result.SetBasename(fileName);
 			using (var writer = result.BeginUpdate()) {
 				writer.SetStart(timeRange.Start);
 				writer.SetEnd(timeRange.End);
@@ -1645,14 +1645,14 @@ namespace Sessions {
 						}
 					}
 
-					Item session = this.GetMonitor().FF.A(this.GetMonitor().FF);
+					Item session = this.GetMonitor().FF.CreateSharedView(this.GetMonitor().FF);
 					using (var writer = session.BeginUpdate()) {
 						writer.SetStart(BucketTime.FromStamp(startTime));
 						writer.SetEnd(BucketTime.FromStamp(endTime));
 					}
 
 					session.SetSessionId(hostToRestore.Key);
-					session.B(hostToRestore.Value);
+					session.SetSessionKey(hostToRestore.Value);
 					sessions.Add(session);
 				}
 			});
@@ -1711,13 +1711,13 @@ namespace Sessions {
 				}
 				else {
 					foreach (Item s in reader) {
-						if (!s.k()) {
-							s.m();
+						if (!s.IsDiskStateLoaded()) {
+							s.LoadDiskState();
 						}
 					}
 
-					sessionDataStore = reader.OrderByDescending(r => r.L()).ThenByDescending(r => r.l()).ThenByDescending(r => r.GetRange().End).FirstOrDefault();
-					sessionDataStore?.UpdateMaxTailDbSampleId(reader.Select(r => r.M()).Max());
+					sessionDataStore = reader.OrderByDescending(r => r.IsValid()).ThenByDescending(r => r.GetLastWriteTime()).ThenByDescending(r => r.GetRange().End).FirstOrDefault();
+					sessionDataStore?.UpdateMaxTailDbSampleId(reader.Select(r => r.GetMaxTailDbSampleId()).Max());
 				}
 
 				if (sessionDataStore != null)
@@ -1759,17 +1759,17 @@ namespace Sessions {
 				// Every other file with the flag set is cleared, so at most one file per host ends
 				// up marked.
 				foreach (Item content in databases.Where(db => db.IsPersisted())) {
-					content.A(false);
+					content.SetPersisted(false);
 				}
 
-				targetFile.A(true);
+				targetFile.SetPersisted(true);
 			}
 			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using (var command = connection.CreateCommand()) {
 					command.CommandText = Resources2.ErrorMessages.kv();
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.Jv(), targetFile.Id());
-					command.Parameters.AddWithValue(Resources2.ErrorMessages.kW(), targetFile.e());
+					command.Parameters.AddWithValue(Resources2.ErrorMessages.kW(), targetFile.GetAttachId());
 					command.ExecuteNonQuery();
 				}
 
