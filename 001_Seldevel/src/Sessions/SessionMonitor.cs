@@ -7,7 +7,7 @@ using Seldevel.Common;
 namespace Sessions
 {
 	/// <summary>
-	/// The side of the store beyond its own session files: the legacy sessions database (FF) when
+	/// The side of the store beyond its own session files: the legacy sessions database (LegacyDatabase) when
 	/// one exists in the data folder, and the files recorded remotely for sessions. The remote side
 	/// never connects here, so it reports no remote rows and no remote routes.
 	/// </summary>
@@ -20,24 +20,24 @@ namespace Sessions
 		/// <summary>
 		/// The legacy sessions database, or null when there is none.
 		/// </summary>
-		public Item FF;
+		public Item LegacyDatabase;
 
 		private SessionMonitor(SessionStore store)
 		{
 			this.store = store;
 		}
 
-		public static SessionMonitor A(string legacyPath, bool shouldBackUp, Sessions2.SessionStore controller, SessionStore store, Action<Exception> exceptionHandler, Action statusHandler)
+		public static SessionMonitor Open(string legacyPath, bool shouldBackUp, Sessions2.SessionStore controller, SessionStore store, Action<Exception> exceptionHandler, Action statusHandler)
 		{
 			var monitor = new SessionMonitor(store);
 			if (File.Exists(legacyPath))
-				monitor.FF = new Item(Path.GetFileName(legacyPath), string.Empty, false, SessionStatus.External, string.Empty);
-			A(true);
+				monitor.LegacyDatabase = new Item(Path.GetFileName(legacyPath), string.Empty, false, SessionStatus.External, string.Empty);
+			SetAvailable(true);
 			statusHandler?.Invoke();
 			return monitor;
 		}
 
-		public static void A(bool value)
+		public static void SetAvailable(bool value)
 		{
 			available = value;
 		}
@@ -50,15 +50,15 @@ namespace Sessions
 		/// <summary>
 		/// Closes the monitor when the token is cancelled.
 		/// </summary>
-		public void A(CancellationToken token)
+		public void CloseOnCancel(CancellationToken token)
 		{
-			token.Register(b);
+			token.Register(Close);
 		}
 
-		public void b()
+		public void Close()
 		{
-			FF?.Close();
-			A(false);
+			LegacyDatabase?.Close();
+			SetAvailable(false);
 		}
 
 		public void SetEnabled(bool value)
@@ -77,7 +77,7 @@ namespace Sessions
 		/// <summary>
 		/// The number of remotely recorded rows of the file.
 		/// </summary>
-		public long A(string fileName, long size)
+		public long CountRemoteRows(string fileName, long size)
 		{
 			return 0L;
 		}

@@ -62,11 +62,11 @@ namespace Sessions {
 			// Catch exceptions within the constructor to ensure connection back to client.
 			this.errorHandlers += (e) => exceptionHandler(e);
 			try {
-				this.SetMonitor(SessionMonitor.A(databasePath, shouldBackUp, sessionsController, this, exceptionHandler, statusHandler));
-				this.GetMonitor()?.A(this.cancellation.Token);
+				this.SetMonitor(SessionMonitor.Open(databasePath, shouldBackUp, sessionsController, this, exceptionHandler, statusHandler));
+				this.GetMonitor()?.CloseOnCancel(this.cancellation.Token);
 			}
 			catch (Exception x) {
-				SessionMonitor.A(false);
+				SessionMonitor.SetAvailable(false);
 				this.SetMonitor(null);
 				exceptionHandler?.Invoke(x);
 			}
@@ -119,19 +119,19 @@ namespace Sessions {
 			// An empty stored value means no earlier run recorded the time mark, so the legacy
 			// import path runs once here; a non-empty value skips it on later starts.
 			if (String.IsNullOrEmpty(lastBackUp)) {
-				if (this.GetMonitor()?.FF != null) {
+				if (this.GetMonitor()?.LegacyDatabase != null) {
 					try {
 						this.RepairDatabase();
 						this.RestoreFromLegacyDatabase();
 						// The time mark comes from the monitor's database; when the query yields
 						// NULL it falls back to the current UTC time.
-						DateTime representativeTime = this.GetMonitor().FF.Run(connection => {
+						DateTime representativeTime = this.GetMonitor().LegacyDatabase.Run(connection => {
 							using var command = connection.CreateCommand();
 							command.CommandText = Resources2.ErrorMessages.kA();
 							object result = command.ExecuteScalar();
 							return result == DBNull.Value ? Clock.UtcNow : BucketTime.FromStamp(Convert.ToInt64(result));
 						});
-						using (var writer = this.GetMonitor().FF.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
+						using (var writer = this.GetMonitor().LegacyDatabase.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
 						{
 							writer.SetEnd(representativeTime);
 							// The stored value is the writer's value after setting it, formatted
@@ -145,10 +145,10 @@ namespace Sessions {
 						// to quarantine; every other failure is swallowed here and the constructor
 						// carries on.
 						if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
-							string fileLocation = this.GetMonitor().FF.GetFullPath();
+							string fileLocation = this.GetMonitor().LegacyDatabase.GetFullPath();
 							// The file location is read before the monitor call, since the path is
 							// needed afterwards to quarantine the file.
-							this.GetMonitor().b();
+							this.GetMonitor().Close();
 							this.sessionsController.QuarantineCorruptFile(fileLocation);
 						}
 					}
@@ -158,8 +158,8 @@ namespace Sessions {
 				// A value that does not parse leaves DateTime.MinValue, which is then written as
 				// the time mark.
 				DateTime.TryParse(lastBackUp, out DateTime lastBackUpDates);
-				if (this.GetMonitor() != null && this.GetMonitor().FF != null)
-				using (var writer = this.GetMonitor().FF.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
+				if (this.GetMonitor() != null && this.GetMonitor().LegacyDatabase != null)
+				using (var writer = this.GetMonitor().LegacyDatabase.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
 				{
 					writer.SetEnd(lastBackUpDates);
 				}
@@ -167,7 +167,7 @@ namespace Sessions {
 
 			// The recorder, replicator and cleaner are built last, after the schema is migrated,
 			// so they never see an index in an older layout.
-			this.SetRecorder(new SessionRecorder(this.GetDatabase(), this.GetMonitor()?.FF, this.cancellation.Token, dataSourceUnavailableHandler, sessionsController.GetRollPeriod));
+			this.SetRecorder(new SessionRecorder(this.GetDatabase(), this.GetMonitor()?.LegacyDatabase, this.cancellation.Token, dataSourceUnavailableHandler, sessionsController.GetRollPeriod));
 			this.SetReplicator(new Reporting.dl(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 			this.SetCleaner(new ExpirySweeper(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 		}
@@ -944,7 +944,7 @@ namespace Sessions {
 			}
 
 			if (hasStore) {
-				total = this.GetMonitor()?.A(fileName, size) ?? 0;
+				total = this.GetMonitor()?.CountRemoteRows(fileName, size) ?? 0;
 			}
 
 			var counts = new List<Task<long>>();
@@ -1229,14 +1229,14 @@ namespace Sessions {
 
 		public void RepairDatabase() {
 			try {
-				if (File.Exists(this.GetMonitor()?.FF?.GetFullPath())) {
+				if (File.Exists(this.GetMonitor()?.LegacyDatabase?.GetFullPath())) {
 					this.GetDatabase().RunExclusive(this.ImportLegacyDatabase);
 				}
 			}
 			catch (Exception e) {
 				if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
-					var fileLocation = this.GetMonitor().FF.GetFullPath();
-					this.GetMonitor().b();
+					var fileLocation = this.GetMonitor().LegacyDatabase.GetFullPath();
+					this.GetMonitor().Close();
 					this.sessionsController.QuarantineCorruptFile(fileLocation);
 				}
 			}
@@ -1466,7 +1466,7 @@ namespace Sessions {
 				// Order matters: the monitor stops first, then a last statement runs on the index,
 				// then the database reference is cleared and the recorder disposed, so nothing
 				// writes to a released index.
-				this.GetMonitor()?.b();
+				this.GetMonitor()?.Close();
 				using (var writer = this.GetDatabase().BeginUpdate()) {
 					try {
 						writer.RunExclusive(connection => {
@@ -1620,8 +1620,8 @@ namespace Sessions {
 			var sessions = new List<Item>();
 			var hostDataStores = new Dictionary<long, string>();
 
-			this.GetMonitor().FF.Run(conn => {
-				using (SessionRecordReader query = this.GetMonitor().FF.GetCommand<SessionRecordReader>(false)) {
+			this.GetMonitor().LegacyDatabase.Run(conn => {
+				using (SessionRecordReader query = this.GetMonitor().LegacyDatabase.GetCommand<SessionRecordReader>(false)) {
 					using (IDataReader reader = query.ExecuteReader()) {
 						while (reader.Read()) {
 							// Add throws on a duplicate key, which aborts the whole legacy
@@ -1645,7 +1645,7 @@ namespace Sessions {
 						}
 					}
 
-					Item session = this.GetMonitor().FF.CreateSharedView(this.GetMonitor().FF);
+					Item session = this.GetMonitor().LegacyDatabase.CreateSharedView(this.GetMonitor().LegacyDatabase);
 					using (var writer = session.BeginUpdate()) {
 						writer.SetStart(BucketTime.FromStamp(startTime));
 						writer.SetEnd(BucketTime.FromStamp(endTime));
@@ -1793,7 +1793,7 @@ namespace Sessions {
 		private void ImportLegacyDatabase(SqliteConnection connection) {
 			using (var command = connection.CreateCommand()) {
 				// The path is pasted into SQL with the same replacement as in ImportSessionFiles.
-				command.CommandText = Resources2.ErrorMessages.DN() + this.GetMonitor().FF.GetFullPath().Replace(Resources2.ErrorMessages.P(), Resources2.ErrorMessages.Dn()) + Resources2.ErrorMessages.DO();
+				command.CommandText = Resources2.ErrorMessages.DN() + this.GetMonitor().LegacyDatabase.GetFullPath().Replace(Resources2.ErrorMessages.P(), Resources2.ErrorMessages.Dn()) + Resources2.ErrorMessages.DO();
 				command.ExecuteNonQuery();
 			}
 
