@@ -168,12 +168,12 @@ namespace Seldevel.Tests
                 update.SetEnd(new DateTime(2024, 1, 31));
             }
 
-            recorder.A(item, "a");
-            recorder.A(item, "ab");
+            recorder.AssignFile(item, "a");
+            recorder.AssignFile(item, "ab");
 
-            Assert.False(recorder.B("a"));
-            Assert.Same(item, recorder.A("ab", new DateTime(2024, 1, 30), new DateTime(2024, 2, 5)).Single());
-            Assert.Empty(recorder.A("ab", new DateTime(2024, 2, 1), new DateTime(2024, 2, 5)));
+            Assert.False(recorder.HasFiles("a"));
+            Assert.Same(item, recorder.FindFilesOverlapping("ab", new DateTime(2024, 1, 30), new DateTime(2024, 2, 5)).Single());
+            Assert.Empty(recorder.FindFilesOverlapping("ab", new DateTime(2024, 2, 1), new DateTime(2024, 2, 5)));
         }
 
         [Fact]

@@ -8,8 +8,8 @@ namespace Sessions
 {
 	/// <summary>
 	/// Which session files belong to which session. A file joins a session's store when the store
-	/// names it for that session (A(Item, string)); its failures then go to the unavailable
-	/// handler with the file.
+	/// names it for that session (AssignFile); its failures then go to the unavailable handler
+	/// with the file.
 	/// </summary>
 	public class SessionRecorder : IDisposable
 	{
@@ -25,7 +25,7 @@ namespace Sessions
 		/// <summary>
 		/// The file store of the session, created empty on first use.
 		/// </summary>
-		public SessionFileStore A(string sessionKey)
+		public SessionFileStore GetFileStore(string sessionKey)
 		{
 			return stores.GetOrAdd(sessionKey ?? string.Empty, _ => new SessionFileStore());
 		}
@@ -33,7 +33,7 @@ namespace Sessions
 		/// <summary>
 		/// The known file of that name, or null.
 		/// </summary>
-		public Item a(string fileName)
+		public Item FindFile(string fileName)
 		{
 			return stores.Values.SelectMany(store => store.GetFiles()).FirstOrDefault(file => file.GetBasename() == fileName);
 		}
@@ -41,20 +41,20 @@ namespace Sessions
 		/// <summary>
 		/// The last file of the session whose range covers the whole of start to end, or null.
 		/// </summary>
-		public Item a(string sessionKey, DateTime start, DateTime end)
+		public Item FindFileCovering(string sessionKey, DateTime start, DateTime end)
 		{
-			return A(sessionKey).GetFiles().LastOrDefault(file => file.GetRange().Start <= start && file.GetRange().End >= end);
+			return GetFileStore(sessionKey).GetFiles().LastOrDefault(file => file.GetRange().Start <= start && file.GetRange().End >= end);
 		}
 
 		/// <summary>
 		/// The files of the session whose ranges overlap start to end, in start order.
 		/// </summary>
-		public List<Item> A(string sessionKey, DateTime start, DateTime end)
+		public List<Item> FindFilesOverlapping(string sessionKey, DateTime start, DateTime end)
 		{
-			return A(sessionKey).GetFiles().Where(file => file.GetRange().Start <= end && file.GetRange().End >= start).ToList();
+			return GetFileStore(sessionKey).GetFiles().Where(file => file.GetRange().Start <= end && file.GetRange().End >= start).ToList();
 		}
 
-		public bool B(string sessionKey)
+		public bool HasFiles(string sessionKey)
 		{
 			return stores.TryGetValue(sessionKey ?? string.Empty, out SessionFileStore store) && store.GetFiles().Count > 0;
 		}
@@ -62,7 +62,7 @@ namespace Sessions
 		/// <summary>
 		/// Forgets the session's files and closes them.
 		/// </summary>
-		public void C(string sessionKey)
+		public void RemoveSession(string sessionKey)
 		{
 			if (stores.TryRemove(sessionKey ?? string.Empty, out SessionFileStore store))
 				store.GetFiles().ForEach(file => file.Close());
@@ -71,7 +71,7 @@ namespace Sessions
 		/// <summary>
 		/// Files the file under the session, taking it out of the store of any other session.
 		/// </summary>
-		public void A(Item file, string sessionKey)
+		public void AssignFile(Item file, string sessionKey)
 		{
 			bool known = stores.Values.Any(store => store.GetFiles().Contains(file));
 			foreach (KeyValuePair<string, SessionFileStore> entry in stores)
@@ -81,7 +81,7 @@ namespace Sessions
 			}
 
 			file.SetSessionKey(sessionKey);
-			A(sessionKey).Add(file);
+			GetFileStore(sessionKey).Add(file);
 			if (!known)
 				file.AddErrorHandler(e => unavailableHandler?.Invoke(file, e));
 		}

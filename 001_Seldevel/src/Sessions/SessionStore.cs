@@ -689,7 +689,7 @@ namespace Sessions {
 		}
 
 		public SessionFileStore FindSessionFile(string ipaddress) {
-			return this.GetRecorder().A(ipaddress);
+			return this.GetRecorder().GetFileStore(ipaddress);
 		}
 
 		public ISessionSnapshot FindSnapshot(string sessionName) {
@@ -900,7 +900,7 @@ namespace Sessions {
 		}
 
 		public Item FindSessionFileByName(string fileName) {
-			return this.GetRecorder().a(fileName);
+			return this.GetRecorder().FindFile(fileName);
 		}
 
 		private long CountIndexRecords(SqliteConnection connection, string sessionId) {
@@ -983,7 +983,7 @@ namespace Sessions {
 		}
 
 		public Item FindSessionFileInRange(string targetHost, DateTimeRange range) {
-			return this.GetRecorder().a(targetHost, range.Start, range.End);
+			return this.GetRecorder().FindFileCovering(targetHost, range.Start, range.End);
 		}
 
 		public List<Item> FindSessionFilesInRange(string targetHost, DateTimeRange range) {
@@ -991,11 +991,11 @@ namespace Sessions {
 		}
 
 		public List<Item> FindSessionFiles(string targetHost, DateTime start, DateTime end) {
-			return this.GetRecorder().A(targetHost, start, end);
+			return this.GetRecorder().FindFilesOverlapping(targetHost, start, end);
 		}
 
 		public void DeleteSnapshot(string targetHost) {
-			this.GetRecorder().C(targetHost);
+			this.GetRecorder().RemoveSession(targetHost);
 			try {
 				this.GetDatabase().RunExclusive(connection => {
 					using var transaction = connection.BeginTransaction();
@@ -1268,7 +1268,7 @@ namespace Sessions {
 		}
 
 		public void SetSessionFileName(Item session, string newTargetHost) {
-			this.GetRecorder().A(session, newTargetHost);
+			this.GetRecorder().AssignFile(session, newTargetHost);
 		}
 
 		/// <summary>
@@ -1353,7 +1353,7 @@ namespace Sessions {
 		}
 
 		public bool HasFileStore(string targetHost) {
-			return this.GetRecorder().B(targetHost);
+			return this.GetRecorder().HasFiles(targetHost);
 		}
 
 		public void UpdateSessionRecord(string attachId, long rowCnt) {
@@ -1692,7 +1692,7 @@ namespace Sessions {
 		}
 
 		public SessionFileStore GetOrCreateSessionFile(string targetHost) {
-			var repo = this.GetRecorder().A(targetHost);
+			var repo = this.GetRecorder().GetFileStore(targetHost);
 			using (var reader = repo.Open()) {
 				if (reader.GetLatest() != null) {
 					return repo;
@@ -1749,7 +1749,7 @@ namespace Sessions {
 		}
 
 		internal void MarkFileCompleted(Item targetFile) {
-			var targethostRepo = this.GetRecorder().A(targetFile.GetSessionKey());
+			var targethostRepo = this.GetRecorder().GetFileStore(targetFile.GetSessionKey());
 			if (targethostRepo == null) {
 				return;
 			}
