@@ -80,7 +80,7 @@ namespace Sessions
 				return store.latest;
 			}
 
-			public void a(Item file)
+			public void SetLatest(Item file)
 			{
 				store.Add(file);
 				store.latest = file;
@@ -89,7 +89,7 @@ namespace Sessions
 			/// <summary>
 			/// The file that starts first, or null when there is none.
 			/// </summary>
-			public Item a()
+			public Item GetFirst()
 			{
 				return store.files.Count > 0 ? store.files[0] : null;
 			}

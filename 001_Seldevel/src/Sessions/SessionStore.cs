@@ -769,7 +769,7 @@ namespace Sessions {
 		/// </summary>
 		public void GetSessionTimeRange(out DateTime begin, out DateTime end, string sessionId) {
 			using (var sessionDataStore = this.FindSessionFile(sessionId).Open()) {
-				begin = this.GetStartTime(sessionDataStore.a());
+				begin = this.GetStartTime(sessionDataStore.GetFirst());
 				// MaxValue means the current file has no start; every file in the store is then
 				// scanned for the earliest one.
 				if (begin == DateTime.MaxValue) {
@@ -1700,7 +1700,7 @@ namespace Sessions {
 
 				Item sessionDataStore = reader.FirstOrDefault(r => r.IsPersisted());
 				if (sessionDataStore != null) {
-					reader.a(sessionDataStore);
+					reader.SetLatest(sessionDataStore);
 					return repo;
 				}
 
@@ -1755,7 +1755,7 @@ namespace Sessions {
 			}
 
 			using (var databases = targethostRepo.Open()) {
-				databases.a(targetFile);
+				databases.SetLatest(targetFile);
 				// Every other file with the flag set is cleared, so at most one file per host ends
 				// up marked.
 				foreach (Item content in databases.Where(db => db.IsPersisted())) {
