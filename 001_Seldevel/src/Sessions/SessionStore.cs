@@ -1138,9 +1138,9 @@ namespace Sessions {
 							while (reader.Read()) {
 								try {
 									var state = new SyncStateRecord();
-									state.A(reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dq())) as string);
-									state.A((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dt())) as long?).GetValueOrDefault());
-									state.a((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DT())) as long?).GetValueOrDefault());
+									state.SetSessionName(reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dq())) as string);
+									state.SetSentinelId((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dt())) as long?).GetValueOrDefault());
+									state.SetMagnetoId((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DT())) as long?).GetValueOrDefault());
 									state.C((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.km())) as long?).GetValueOrDefault());
 									state.B((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.kN())) as long?).GetValueOrDefault());
 									state.c((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.kn())) as long?).GetValueOrDefault());

@@ -16,17 +16,17 @@ namespace Sessions
 		private long kn;
 		private long dv;
 
-		public void A(string value)
+		public void SetSessionName(string value)
 		{
 			sessionName = value;
 		}
 
-		public void A(long value)
+		public void SetSentinelId(long value)
 		{
 			sentinelId = value;
 		}
 
-		public void a(long value)
+		public void SetMagnetoId(long value)
 		{
 			magnetoId = value;
 		}
