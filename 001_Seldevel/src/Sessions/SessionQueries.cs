@@ -27,7 +27,7 @@ namespace Sessions
 			sessionId = AddParameter("@SessionId", DbType.Int64);
 		}
 
-		public DbParameter c()
+		public DbParameter SessionIdParameter()
 		{
 			return sessionId;
 		}
@@ -62,7 +62,7 @@ namespace Sessions
 			sessionName = AddParameter("@SessionName", DbType.String);
 		}
 
-		public DbParameter c()
+		public DbParameter SessionNameParameter()
 		{
 			return sessionName;
 		}

@@ -805,7 +805,7 @@ namespace Sessions {
 
 			return session.Run(conn => {
 				var command = session.GetCommand<EarliestStartQuery>(true);
-				((DbParameter)command.c()).Value = session.Id();
+				command.SessionIdParameter().Value = session.Id();
 				var result = command.ExecuteScalar2();
 				return result == DBNull.Value ? DateTime.MaxValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
@@ -818,7 +818,7 @@ namespace Sessions {
 
 			return session.Run(conn => {
 				var command = session.GetCommand<LatestEndQuery>(true);
-				((DbParameter)command.c()).Value = session.Id();
+				command.SessionIdParameter().Value = session.Id();
 				var result = command.ExecuteScalar2();
 				return result == DBNull.Value ? DateTime.MinValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
@@ -1043,7 +1043,7 @@ namespace Sessions {
 			try {
 				this.GetDatabase().RunExclusive(connection => {
 					var query = this.GetDatabase().GetCommand<SessionRecordQuery>(true);
-					((DbParameter)query.c()).Value = targetHost;
+					query.SessionNameParameter().Value = targetHost;
 					using (IDataReader reader = query.ExecuteReader()) {
 						if (reader.Read()) {
 							id = reader.GetInt64(0);
