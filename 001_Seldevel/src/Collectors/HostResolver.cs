@@ -17,9 +17,9 @@ namespace Collectors
         /// </summary>
         public static async Task<IPAddress> B(ICollectorFactory factory, Sessions.HostEntry entry)
         {
-            if (string.IsNullOrEmpty(entry.b()))
-                return entry.E();
-            return Pick(await Dns.GetHostAddressesAsync(entry.b()).ConfigureAwait(false));
+            if (string.IsNullOrEmpty(entry.GetHostName()))
+                return entry.GetAddress();
+            return Pick(await Dns.GetHostAddressesAsync(entry.GetHostName()).ConfigureAwait(false));
         }
 
         internal static IPAddress Pick(IPAddress[] addresses)

@@ -22,7 +22,7 @@ namespace Sessions
         /// Reads a target; a host name is looked up at once when resolve is set, else its address
         /// stays null until it is set.
         /// </summary>
-        public static HostEntry A(string target, bool resolve)
+        public static HostEntry Parse(string target, bool resolve)
         {
             string text = target.Trim();
             IPAddress parsed;
@@ -32,24 +32,24 @@ namespace Sessions
         }
 
         /// <summary>The address, or null while a host name is not resolved.</summary>
-        public IPAddress E()
+        public IPAddress GetAddress()
         {
             return address;
         }
 
-        public void A(IPAddress value)
+        public void SetAddress(IPAddress value)
         {
             address = value;
         }
 
         /// <summary>The target as given.</summary>
-        public string F()
+        public string GetTarget()
         {
             return target;
         }
 
         /// <summary>The host name, or null for a target given as an address.</summary>
-        public string b()
+        public string GetHostName()
         {
             return hostName;
         }

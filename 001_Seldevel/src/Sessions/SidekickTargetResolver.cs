@@ -247,18 +247,18 @@ namespace Sessions
             if (summary == null)
                 summary = pingServer.CreateNewSummary(Resources2.ErrorMessages.ij());
 
-            HostEntry hostEntry = HostEntry.A(target, false);
+            HostEntry hostEntry = HostEntry.Parse(target, false);
 
             // When the address check on the entry passes, the host is resolved first, so the trace
             // is created with a concrete address.
-            if (!AddressHelper.IsValidAddress(hostEntry.E()))
+            if (!AddressHelper.IsValidAddress(hostEntry.GetAddress()))
             {
                 IPAddress address = await HostResolver.B(collectorFactory, hostEntry);
-                hostEntry.A(address);
+                hostEntry.SetAddress(address);
             }
 
             string collectorId = await pingServer.CreateNewTraceAsync(
-                hostEntry.F(), hostEntry.E(), hostEntry.b(), null,
+                hostEntry.GetTarget(), hostEntry.GetAddress(), hostEntry.GetHostName(), null,
                 TimeSpan.FromSeconds(1), null, true).ConfigureAwait(false);
 
             var collector = await pingServer.GetCollectorByIDAsync(collectorId);
