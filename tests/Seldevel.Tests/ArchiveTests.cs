@@ -124,7 +124,7 @@ namespace Seldevel.Tests
         {
             Dictionary<string, object> data = new Dictionary<string, object> { { "name", "Bob" } };
 
-            Assert.Equal("Hi `Bob` \\n 2", new TemplateEngine(false).A("t", "Hi `${name}` \\n ${1 + 1}", data, null));
+            Assert.Equal("Hi `Bob` \\n 2", new TemplateEngine(false).Render("t", "Hi `${name}` \\n ${1 + 1}", data, null));
         }
     }
 }

@@ -225,7 +225,7 @@ namespace Sessions
 		{
 			string templateFileData = ReadText (containerFilePath);
 			TemplateEngine templateEngine = new TemplateEngine (false);
-			return templateEngine.A(containerFilePath, templateFileData, templateData, this);
+			return templateEngine.Render(containerFilePath, templateFileData, templateData, this);
 		}
 
     /// <summary>

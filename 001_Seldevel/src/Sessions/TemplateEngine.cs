@@ -16,7 +16,7 @@ namespace Sessions
 			this.strict = strict;
 		}
 
-		public string A(string path, string text, Dictionary<string, object> data, BundleLoader loader)
+		public string Render(string path, string text, Dictionary<string, object> data, BundleLoader loader)
 		{
 			Engine engine = new Engine(options => options.Strict(strict));
 			foreach (KeyValuePair<string, object> pair in data)
