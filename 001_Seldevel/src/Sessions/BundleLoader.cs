@@ -52,12 +52,12 @@ namespace Sessions
 
 		public abstract byte[] LoadBytes ( string containerName );
 
-		public void AddResourceLoadedHandler(EventHandler<SegmentsEventArgs> handler)
+		public void AddSegmentsReadyHandler(EventHandler<SegmentsEventArgs> handler)
 		{
 			SegmentsReady += handler;
 		}
 
-		public void RemoveResourceLoadedHandler(EventHandler<SegmentsEventArgs> handler)
+		public void RemoveSegmentsReadyHandler(EventHandler<SegmentsEventArgs> handler)
 		{
 			SegmentsReady -= handler;
 		}
@@ -72,12 +72,12 @@ namespace Sessions
 			ResourceLoaded -= handler;
 		}
 
-		public void AddResourceLoadedHandler(EventHandler<ResourceRequestEventArgs> handler)
+		public void AddResourceRequestedHandler(EventHandler<ResourceRequestEventArgs> handler)
 		{
 			ResourceRequested += handler;
 		}
 
-		public void RemoveResourceLoadedHandler(EventHandler<ResourceRequestEventArgs> handler)
+		public void RemoveResourceRequestedHandler(EventHandler<ResourceRequestEventArgs> handler)
 		{
 			ResourceRequested -= handler;
 		}
