@@ -6,7 +6,7 @@ namespace Sessions {
     using Microsoft.Data.Sqlite;
     
     public abstract class Command : IDisposable {
-        protected SqliteCommand Command2;
+        protected SqliteCommand SqlCommand;
         
         protected bool Disposed;
         
@@ -30,11 +30,11 @@ namespace Sessions {
             this.Connection = connection;
             this.Connection.StateChange += this.OnConnectionStateChange;
             this.UseAlternateSql = useAlternateSql;
-            this.Command2?.Dispose();
-            this.Command2 = this.Connection.CreateCommand();
+            this.SqlCommand?.Dispose();
+            this.SqlCommand = this.Connection.CreateCommand();
             // The text must be set before DataAccess runs, since subclasses add their parameters
             // there.
-            this.Command2.CommandText = this.GetCommandText();
+            this.SqlCommand.CommandText = this.GetCommandText();
             this.DataAccess();
         }
         
@@ -50,8 +50,8 @@ namespace Sessions {
         // Release the command when the connection is closed
         private void OnConnectionStateChange(object sender, StateChangeEventArgs e) {
             if ((e.CurrentState == ConnectionState.Closed)) {
-                this.Command2?.Dispose();
-                this.Command2 = null;
+                this.SqlCommand?.Dispose();
+                this.SqlCommand = null;
             }
         }
         
@@ -60,35 +60,35 @@ namespace Sessions {
         /// closes or Dispose runs.
         /// </summary>
         public void SetTransaction(SqliteTransaction transaction) {
-            this.Command2.Transaction = transaction;
+            this.SqlCommand.Transaction = transaction;
         }
         
         protected SqliteParameter AddParameter(string name, DbType type) {
-            SqliteParameter parameter = this.Command2.CreateParameter();
+            SqliteParameter parameter = this.SqlCommand.CreateParameter();
             parameter.DbType = type;
             parameter.ParameterName = name;
-            this.Command2.Parameters.Add(parameter);
+            this.SqlCommand.Parameters.Add(parameter);
             return parameter;
         }
         
-        public virtual int ExecuteNonQuery2() {
-            return this.Command2.ExecuteNonQuery();
+        public virtual int ExecuteNonQuery() {
+            return this.SqlCommand.ExecuteNonQuery();
         }
         
         public virtual DatabaseReader ExecuteReader() {
-            return new Reporting.ResultSetReader(this.Command2.ExecuteReader(), this);
+            return new Reporting.ResultSetReader(this.SqlCommand.ExecuteReader(), this);
         }
         
         /// <summary>
         /// Runs the insert and returns the id of the row it added.
         /// </summary>
         public long ExecuteInsert() {
-            this.ExecuteNonQuery2();
+            this.ExecuteNonQuery();
             return Utils.DataTyper.Long(this.Connection);
         }
         
-        public object ExecuteScalar2() {
-            return this.Command2.ExecuteScalar();
+        public object ExecuteScalar() {
+            return this.SqlCommand.ExecuteScalar();
         }
         
         public void Dispose() {
@@ -97,8 +97,8 @@ namespace Sessions {
                 this.Disposed = true;
                 if (this.Connection != null)
                     this.Connection.StateChange -= this.OnConnectionStateChange;
-                this.Command2?.Dispose();
-                this.Command2 = null;
+                this.SqlCommand?.Dispose();
+                this.SqlCommand = null;
                 GC.SuppressFinalize(this);
             }
         }

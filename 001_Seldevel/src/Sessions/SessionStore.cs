@@ -806,7 +806,7 @@ namespace Sessions {
 			return session.Run(conn => {
 				var command = session.GetCommand<EarliestStartQuery>(true);
 				command.SessionIdParameter().Value = session.Id();
-				var result = command.ExecuteScalar2();
+				var result = command.ExecuteScalar();
 				return result == DBNull.Value ? DateTime.MaxValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
 		}
@@ -819,7 +819,7 @@ namespace Sessions {
 			return session.Run(conn => {
 				var command = session.GetCommand<LatestEndQuery>(true);
 				command.SessionIdParameter().Value = session.Id();
-				var result = command.ExecuteScalar2();
+				var result = command.ExecuteScalar();
 				return result == DBNull.Value ? DateTime.MinValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
 		}

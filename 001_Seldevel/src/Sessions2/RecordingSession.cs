@@ -1365,7 +1365,7 @@ namespace Sessions2
                             value = match.GetSampleId();
                             comment.SetSampleId(value);
                             update.SampleId.Value = value;
-                            update.ExecuteNonQuery2();
+                            update.ExecuteNonQuery();
                         }
                         transaction?.Commit();
                     }
@@ -1669,7 +1669,7 @@ namespace Sessions2
                 hopInsert.RoundTripFk.Value = route.GetId();
                 hopInsert.HostVersion.Value = host.GetDbId();
                 hopInsert.RouteHop.Value = (int)hopNumber;
-                hopInsert.ExecuteNonQuery2();
+                hopInsert.ExecuteNonQuery();
             }
         }
 
@@ -1726,7 +1726,7 @@ namespace Sessions2
         {
             update.RoundTripID.Value = route.GetId();
             update.RoundTripKey.Value = route.GetSignature();
-            update.ExecuteNonQuery2();
+            update.ExecuteNonQuery();
             route.SetDirty(false);
         }
 
@@ -1737,7 +1737,7 @@ namespace Sessions2
                 RouteInfoInsert insert = files.GetLatest().GetCommand<RouteInfoInsert>(true);
                 insert.RouteId.Value = route.GetId();
                 insert.Timestamp.Value = route.GetTimestamp();
-                insert.ExecuteNonQuery2();
+                insert.ExecuteNonQuery();
             }
         }
 
@@ -1889,7 +1889,7 @@ namespace Sessions2
                 RouteAtTimeSelect select = file.GetCommand<RouteAtTimeSelect>(true);
                 select.SessionId.Value = TimeoutTicks;
                 select.Time.Value = BucketTime.ToStamp(time);
-                object value = select.ExecuteScalar2();
+                object value = select.ExecuteScalar();
                 if (value == null)
                     return null;
 
@@ -1987,7 +1987,7 @@ namespace Sessions2
                         update.RouteId.Value = comment.GetRouteId();
                         update.SampleId.Value = comment.GetSampleId();
                         update.IsGlobal.Value = comment.IsGlobal() ? 1 : 0;
-                        update.ExecuteNonQuery2();
+                        update.ExecuteNonQuery();
                     }
                     else
                     {
@@ -2277,7 +2277,7 @@ namespace Sessions2
                         update.HostMacAddress.Value = host.GetMac();
                         update.HostTypeID.Value = host.HostID;
                         update.HostNicVendor.Value = host.GetVendor();
-                        update.ExecuteNonQuery2();
+                        update.ExecuteNonQuery();
                         transaction?.Commit();
                     }
                 });
@@ -2351,7 +2351,7 @@ namespace Sessions2
                         ExceptionInsert insert = file.GetCommand<ExceptionInsert>(true);
                         insert.ExceptionData.Value = bundle.ToJson(Formatting.None);
                         insert.ExceptionDate.Value = timestamp;
-                        insert.ExecuteNonQuery2();
+                        insert.ExecuteNonQuery();
                         // The file is flagged active in the same transaction as the insert, so
                         // GetExceptions finds it.
                         SchemaHelper.SetState(file, ErrorMessages.ExceptionStateKey(), ErrorMessages.ExceptionStateActive());
@@ -2446,7 +2446,7 @@ namespace Sessions2
                     {
                         using (SqliteTransaction transaction = conn.BeginTransaction())
                         {
-                            file.GetCommand<ExceptionClear>(true).ExecuteNonQuery2();
+                            file.GetCommand<ExceptionClear>(true).ExecuteNonQuery();
                             // Exception rows are removed from every file, but the latest file is
                             // not marked cleared. This way it can still report exceptions recorded
                             // later.
@@ -2496,7 +2496,7 @@ namespace Sessions2
                             {
                                 ExceptionDelete delete = file.GetCommand<ExceptionDelete>(true);
                                 delete.Before.Value = before;
-                                delete.ExecuteNonQuery2();
+                                delete.ExecuteNonQuery();
                                 transaction?.Commit();
                             }
                         });
