@@ -289,7 +289,7 @@ namespace Sessions {
 		/// <param name="dataSourceUnavailableHandler">'Slow data access detected' callback function.</param>
 		/// <param name="shouldBackup">Determines whether the database file should be backed up before initialization.</param>
 		/// <param name="sessionsController">The sessions controller.</param>
-		public static SessionStore Open2(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackup, Sessions2.SessionStore sessionsController, Action statusHandler = null)
+		public static SessionStore Open(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackup, Sessions2.SessionStore sessionsController, Action statusHandler = null)
 			=> new SessionStore(sessionsRootPath, exceptionHandler, dataSourceUnavailableHandler, shouldBackup, sessionsController, statusHandler);
 
 		/// <summary>
@@ -616,10 +616,10 @@ namespace Sessions {
 		}
 
 		/// <summary>
-		/// Finalization is suppressed because Dispose3 has released everything.
+		/// Finalization is suppressed because Dispose(bool) has released everything.
 		/// </summary>
-		public void Dispose2() {
-			this.Dispose3(true);
+		public void Dispose() {
+			this.Dispose(true);
 			GC.SuppressFinalize(this);
 		}
 
@@ -1461,7 +1461,7 @@ namespace Sessions {
 			});
 		}
 
-		protected void Dispose3(bool disposing) {
+		protected void Dispose(bool disposing) {
 			if (disposing) {
 				// Order matters: the monitor stops first, then a last statement runs on the index,
 				// then the database reference is cleared and the recorder disposed, so nothing

@@ -68,9 +68,9 @@ namespace Sessions2
             m_ondb_init = ondb_init;
             AddErrorHandler(exc => onerr?.Invoke(exc));
 
-            // Open2 is given this store and the snapshot error callback, so that corruption found
+            // Open is given this store and the snapshot error callback, so that corruption found
             // while opening goes through HandleSnapshotError.
-            Orm = Sessions.SessionStore.Open2(f, onerr, HandleSnapshotError, forceRecreateTables, this, ondb_init);
+            Orm = Sessions.SessionStore.Open(f, onerr, HandleSnapshotError, forceRecreateTables, this, ondb_init);
             Orm.GetDatabase().AddErrorHandler(exc => HandleSnapshotError(Orm.GetDatabase(), exc));
             SetRecorder(Orm.GetMonitor());
 
@@ -672,7 +672,7 @@ namespace Sessions2
 
                 m_channelOutputCancellationTokenSource.Cancel();
                 m_sqliteQueueMres.Set();
-                Orm?.Dispose2();
+                Orm?.Dispose();
                 Orm = null;
             }
             m_disposed = true;
