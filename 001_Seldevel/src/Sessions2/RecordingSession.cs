@@ -325,7 +325,7 @@ namespace Sessions2
 
         public void Terminate()
         {
-            Dispose4(true);
+            Dispose(true);
             using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
             {
                 if (files.GetLatest() != null)
@@ -534,7 +534,7 @@ namespace Sessions2
             SetLocked(true);
         }
 
-        protected virtual void Dispose4(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposed)
                 return;
