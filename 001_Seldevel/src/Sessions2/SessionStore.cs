@@ -57,20 +57,20 @@ namespace Sessions2
             return Path.Combine(PlatformProvider.GetCurrent().GetDataDirectory(), ErrorMessages.CorruptRecordingsFolder);
         }
 
-        private SessionStore(Func<RangeKind> g, string f, Boolean forceRecreateTables, Action<Exception> onerr, Action ondb_init = null)
+        private SessionStore(Func<RangeKind> rollPeriod, string dataFolder, Boolean forceRecreateTables, Action<Exception> onerr, Action ondb_init = null)
         {
             m_channelOutputCancellationTokenSource = new CancellationTokenSource();
             m_sqliteBgThreadCancellationTokenSource = new CancellationTokenSource();
             m_sqliteQueue = new ConcurrentQueue<PendingWrite>();
             m_sqliteQueueMres = new ManualResetEventSlim();
 
-            m_GetLimitIntervalType = g;
+            m_GetLimitIntervalType = rollPeriod;
             m_ondb_init = ondb_init;
             AddErrorHandler(exc => onerr?.Invoke(exc));
 
             // Open is given this store and the snapshot error callback, so that corruption found
             // while opening goes through HandleSnapshotError.
-            Orm = Sessions.SessionStore.Open(f, onerr, HandleSnapshotError, forceRecreateTables, this, ondb_init);
+            Orm = Sessions.SessionStore.Open(dataFolder, onerr, HandleSnapshotError, forceRecreateTables, this, ondb_init);
             Orm.GetDatabase().AddErrorHandler(exc => HandleSnapshotError(Orm.GetDatabase(), exc));
             SetRecorder(Orm.GetMonitor());
 
@@ -169,11 +169,11 @@ namespace Sessions2
             m_sqliteProvider = provider;
         }
 
-        public static Dictionary<int, bool> GetTransientErrorCodes() => SessionStore.CorruptionandErrorilities;
+        public static Dictionary<int, bool> GetTransientErrorCodes() => SessionStore.TransientErrorCodes;
 
         public static void SetTransientErrorCodes(Dictionary<int, bool> codes)
         {
-            CorruptionandErrorilities = codes;
+            TransientErrorCodes = codes;
         }
 
         public SessionMonitor GetRecorder()
@@ -1149,7 +1149,7 @@ namespace Sessions2
         /// HandleSnapshotError passes the error on to the error handlers. Any code not listed makes
         /// a writable file count as corrupt.
         /// </summary>
-        private static Dictionary<int, bool> CorruptionandErrorilities = new Dictionary<int, bool>() { {1, true}, {5, true}, {6, false}, {7, true}, {13, true}, {15, false}, {19, false}, {20, false}, {261, false}, {275, false}, {283, false}, {1299, false}};
+        private static Dictionary<int, bool> TransientErrorCodes = new Dictionary<int, bool>() { {1, true}, {5, true}, {6, false}, {7, true}, {13, true}, {15, false}, {19, false}, {20, false}, {261, false}, {275, false}, {283, false}, {1299, false}};
 
         private Item DbSampleByEntry(PendingWrite q)
         {
