@@ -11,8 +11,7 @@ namespace Sessions
 	/// Creates and upgrades the tables of the index and the session files from the definitions the
 	/// code gives, and keeps a file's schema version in its user_version. Keyed values (state,
 	/// settings, per-session metadata) are read and written with statements that are among the
-	/// hidden texts and not in the first commit; they run empty, so a value reads as null and a
-	/// write keeps nothing.
+	/// hidden texts; they run empty, so a value reads as null and a write keeps nothing.
 	/// </summary>
 	public static class SchemaHelper
 	{

@@ -46,7 +46,7 @@ namespace Sessions
 
 	/// <summary>
 	/// The index row of a session and its status value; the parameter is the session name. The
-	/// statement is among the hidden texts and not in the first commit, so it reads nothing.
+	/// statement is among the hidden texts, so it reads nothing.
 	/// </summary>
 	public class SessionRecordQuery : Command
 	{
@@ -69,8 +69,8 @@ namespace Sessions
 	}
 
 	/// <summary>
-	/// The sessions of the legacy database with their ids. The statement is among the hidden texts
-	/// and not in the first commit, so it reads nothing.
+	/// The sessions of the legacy database with their ids. The statement is among the hidden texts,
+	/// so it reads nothing.
 	/// </summary>
 	public class SessionRecordReader : Command
 	{
