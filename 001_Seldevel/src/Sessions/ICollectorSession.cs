@@ -55,7 +55,7 @@ namespace Sessions
 		void ExportWithProgress(BucketStore store, Hosts host, ProgressInfo progressInfo);
 		void Refresh();
 		void AppendRecord(Metric metric, BucketStore store, Hosts host);
-		void AppendEvent(CloudSessions.Host source, BucketStore store, Hosts host);
+		void SaveHost(CloudSessions.Host source, BucketStore store, Hosts host);
 		/// <summary>
 		/// Adds the sample at an explicit tick time; AddTraceRecord takes the time from the sample.
 		/// </summary>
@@ -78,7 +78,7 @@ namespace Sessions
 		/// extraBefore includes that many records before start; maxCount caps the total.
 		/// </summary>
 		void ExportRange(BucketStore store, Hosts host, DateTime start, DateTime end, int extraBefore, int maxCount);
-		void RemoveHost(Hosts host);
+		void SaveTargetHost(Hosts host);
 		Metric FindRecordAt(BucketStore store, Hosts host, DateTime time);
 		void RemoveRange(BucketStore store, Hosts host, DateTime start, DateTime end);
 		void ApplyComment(Sessions2.Comment comment);
@@ -86,10 +86,10 @@ namespace Sessions
 		void Reset();
 		void Shutdown();
 		bool IsRunning { get; }
-		void ApplyEvent(CloudSessions.Host source);
+		void UpdateHost(CloudSessions.Host source);
 		ITracker State { get; }
 		void LoadRecords(BucketStore store, List<RouteSample> samples);
-		void AddHost(Hosts host);
+		void SnapshotCompletedFiles(Hosts host);
 		void RecordException(long ticks, ExceptionBundle bundle);
 		/// <summary>
 		/// Exceptions are keyed by their tick time, and RemoveException uses that key.

@@ -373,7 +373,7 @@ namespace Sessions2
             if (!IsInitialized())
             {
                 SaveMetadata();
-                RemoveHost(hosts);
+                SaveTargetHost(hosts);
                 SetInitialized(true);
             }
             return true;
@@ -2048,7 +2048,7 @@ namespace Sessions2
             }
         }
 
-        public void AppendEvent(Host host, BucketStore buckets, Hosts hosts)
+        public void SaveHost(Host host, BucketStore buckets, Hosts hosts)
         {
             using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
             {
@@ -2151,7 +2151,7 @@ namespace Sessions2
         /// <summary>
         /// Copies the completed session files into snapshot files.
         /// </summary>
-        public void AddHost(Hosts hosts)
+        public void SnapshotCompletedFiles(Hosts hosts)
         {
             store.RefreshSessionFile(ProfileName);
             SessionFileStore fileStore = store.FindSessionFile(ProfileName);
@@ -2258,7 +2258,7 @@ namespace Sessions2
             store.DeleteSnapshot(ProfileName);
         }
 
-        public void ApplyEvent(Host host)
+        public void UpdateHost(Host host)
         {
             EnsureStoreAvailable();
             if (!IsRunning)
@@ -2287,7 +2287,7 @@ namespace Sessions2
         /// <summary>
         /// Updates the database with the id of the target host, inserting the host first if it is new.
         /// </summary>
-        public void RemoveHost(Hosts hosts)
+        public void SaveTargetHost(Hosts hosts)
         {
             EnsureStoreAvailable();
             if (!IsRunning)
