@@ -4,11 +4,11 @@ namespace Sessions
 {
     public class Batch
     {
-        public long Position;
+        public long SessionId;
         /// <summary>
         /// Starts empty, so callers can add items without a null check.
         /// </summary>
         public List<Item> Items = new List<Item>();
-        public string Label = string.Empty;
+        public string SessionKey = string.Empty;
     }
 }

@@ -449,15 +449,15 @@ namespace Sessions {
 				using (Item.DatabaseTransaction writer = session.BeginUpdate()) {
 					// The returned id is stored on the session; SaveSessionFile returns -1 when
 					// its insert fails.
-					long sentinelId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.Position);
+					long sentinelId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.SessionId);
 					session.SetAttachId(sentinelId);
-					session.SetSessionId(batch.Position);
+					session.SetSessionId(batch.SessionId);
 				}
 
 				if (replaceExistingSession) {
 					// Renaming is optional; CreateSession passes false because CreateSessionFile
 					// has already assigned the name.
-					this.SetSessionFileName(session, batch.Label);
+					this.SetSessionFileName(session, batch.SessionKey);
 				}
 			}
 		}
@@ -492,8 +492,8 @@ namespace Sessions {
 			controller.UpdateMaxIds(manualSession);
 			manualSession.SetSessionId(header.Id());
 			var request = new Batch {
-				Label = targetHost,
-				Position = manualSession.Id(),
+				SessionKey = targetHost,
+				SessionId = manualSession.Id(),
 				Items = new List<Item> {manualSession}
 			};
 			// Saved without renaming, for the same reason as in SaveSessions.
@@ -1659,8 +1659,8 @@ namespace Sessions {
 
 			foreach (Item session in sessions) {
 				var sessionsToConstruct = new Batch {
-					Label = session.GetSessionKey(),
-					Position = session.Id(),
+					SessionKey = session.GetSessionKey(),
+					SessionId = session.Id(),
 					Items = new List<Item> {session}
 				};
 				this.SaveSessions(sessionsToConstruct, false);

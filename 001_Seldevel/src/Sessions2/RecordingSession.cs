@@ -2206,7 +2206,7 @@ namespace Sessions2
 
                 // All copies are registered together as one batch after every file has been
                 // copied.
-                store.SaveSessions(new Batch { Label = ProfileName, Position = TimeoutTicks, Items = copies }, true);
+                store.SaveSessions(new Batch { SessionKey = ProfileName, SessionId = TimeoutTicks, Items = copies }, true);
             }
         }
 

@@ -339,7 +339,7 @@ namespace Sessions2
                 // current period.
                 var newDbSampleId = Orm.CreateSessionFile(GetCurrentPeriodRange(now), dirname, basename, guid, true);
 
-                var sqor = new Batch() { Label = guid, Position = db.TimeoutTicks, Items = new List<Item>(){newDbSampleId}};
+                var sqor = new Batch() { SessionKey = guid, SessionId = db.TimeoutTicks, Items = new List<Item>(){newDbSampleId}};
                 Orm.SaveSessions(sqor, true);
                 Orm.MarkFileCompleted(newDbSampleId);
 
@@ -955,7 +955,7 @@ namespace Sessions2
                 temporal.SetStart(datetime1);
             }
 
-            Orm.SaveSessions(new Batch() { Label = identity, Position = sessionId, Items = new List<Item>() { file } }, true);
+            Orm.SaveSessions(new Batch() { SessionKey = identity, SessionId = sessionId, Items = new List<Item>() { file } }, true);
             source.Close();
         }
 
