@@ -337,11 +337,11 @@ namespace Sessions2
 
                 // The file is recorded by directory name and file name only, with the range of the
                 // current period.
-                var newDbSampleId = Orm.CreateSessionFile(GetCurrentPeriodRange(now), dirname, basename, guid, true);
+                var file = Orm.CreateSessionFile(GetCurrentPeriodRange(now), dirname, basename, guid, true);
 
-                var sqor = new Batch() { SessionKey = guid, SessionId = db.TimeoutTicks, Items = new List<Item>(){newDbSampleId}};
-                Orm.SaveSessions(sqor, true);
-                Orm.MarkFileCompleted(newDbSampleId);
+                var batch = new Batch() { SessionKey = guid, SessionId = db.TimeoutTicks, Items = new List<Item>(){file}};
+                Orm.SaveSessions(batch, true);
+                Orm.MarkFileCompleted(file);
 
                 db.SetSuspended(false);
                 GetSessions().AddOrUpdate(guid, db, (s, d) => db);
@@ -357,18 +357,18 @@ namespace Sessions2
 
         public string BuildSnapshotFileName(string filename, string guid, DateTime now)
         {
-            var a = guid;
+            var id = guid;
 
             // A key that parses as a GUID is converted with RequestIdFactory.ToPascal. Any other
             // key is used as given.
-            if(Guid.TryParse(guid, out var guidOut))a = RequestIdFactory.ToPascal(guidOut);
+            if(Guid.TryParse(guid, out var guidOut))id = RequestIdFactory.ToPascal(guidOut);
 
-            string pp = filename.Replace('.', '_').SafeFilename('_');
+            string safeName = filename.Replace('.', '_').SafeFilename('_');
             // The sanitized file name is cut to 40 characters so that long case names stay within
             // path limits.
-            if (pp.Length > 40) pp = pp.Substring(0, 40);
+            if (safeName.Length > 40) safeName = safeName.Substring(0, 40);
             var dt = FormatPeriodName(now, GetRollPeriod());
-            var n = string.Format(LocalizationResources.DatalogFilename, pp, a, dt);
+            var n = string.Format(LocalizationResources.DatalogFilename, safeName, id, dt);
 
             return (n).SafeFilename('_');
         }
@@ -612,10 +612,10 @@ namespace Sessions2
 
         public void PruneSessions(int max)
         {
-            var re = Orm.ListPendingSessions(max);
+            var names = Orm.ListPendingSessions(max);
             // Handlers are told about the whole list before any session is forgotten.
-            onFilesRemoved?.Invoke((re));
-            foreach(string ii in re){ ForgetSession(ii);}
+            onFilesRemoved?.Invoke((names));
+            foreach(string name in names){ ForgetSession(name);}
         }
 
         public string[] GetAllSessionNames()
@@ -625,27 +625,27 @@ namespace Sessions2
 
         public ICollectorSession OpenSession(string guid, bool readOnly)
         {
-            var (z, s) = Orm.GetLatestRecord(guid);
-            var pp = new RecordingSession(this, Orm, guid, z);
+            var (id, _) = Orm.GetLatestRecord(guid);
+            var session = new RecordingSession(this, Orm, guid, id);
             // The session is registered only after OpenSession succeeds. A missing current file
             // afterwards throws, but the session stays registered.
-            if(!pp.OpenSession(guid, readOnly))throw new Exception("Corrupted database: "+ guid + ErrorMessages.CorruptedDatabaseSuffix);
-            GetSessions().AddOrUpdate(guid, pp, (ss, d) => pp);
+            if(!session.OpenSession(guid, readOnly))throw new Exception("Corrupted database: "+ guid + ErrorMessages.CorruptedDatabaseSuffix);
+            GetSessions().AddOrUpdate(guid, session, (ss, d) => session);
 
-            using(var rr = Orm.GetOrCreateSessionFile(guid).Open())
+            using(var files = Orm.GetOrCreateSessionFile(guid).Open())
             {
-                if(rr.GetLatest() == null)
+                if(files.GetLatest() == null)
                 {
                     throw new Exception("The database could not be opened: "+guid);
                 }
-                return pp;
+                return session;
             }
         }
 
-        public void EnqueueWrite(SessionTask callback, string sessionId, long dbSampleId, long ds2 = 0)
+        public void EnqueueWrite(SessionTask callback, string sessionId, long time, long position = 0)
         {
-            PendingWrite qq = new PendingWrite() { Callback = callback, SessionKey = sessionId, Time = dbSampleId, Position = ds2 };
-            m_sqliteQueue.Enqueue(qq);
+            PendingWrite write = new PendingWrite() { Callback = callback, SessionKey = sessionId, Time = time, Position = position };
+            m_sqliteQueue.Enqueue(write);
 
             m_sqliteQueueMres.Set();
         }
@@ -1012,7 +1012,7 @@ namespace Sessions2
             DebugLog.Write(ErrorMessages.WriterThreadName);
             m_ondb_init?.Invoke();
             List<PendingWrite> pendingList = new List<PendingWrite>();
-            AutoResetEvent are = new AutoResetEvent(false);
+            AutoResetEvent pause = new AutoResetEvent(false);
             while(true)
             {
                 try{
@@ -1024,8 +1024,8 @@ namespace Sessions2
                     m_sqliteQueueMres.Reset();
 
                     {
-                        PendingWrite rest;
-                        while(m_sqliteQueue.TryDequeue(out rest))pendingList.Add(rest);
+                        PendingWrite write;
+                        while(m_sqliteQueue.TryDequeue(out write))pendingList.Add(write);
                     }
 
                     // Writes are grouped first by session and then by the snapshot file that holds
@@ -1034,14 +1034,14 @@ namespace Sessions2
                     foreach (var sessionGroup in pendingList.GroupBy(q => q.SessionKey))
                     {
                         var sessionId = sessionGroup.Key;
-                        RecordingSession ei;
-                        GetSessions().TryGetValue(sessionId, out ei);
+                        RecordingSession session;
+                        GetSessions().TryGetValue(sessionId, out session);
 
                         var groupByDbSample = sessionGroup.GroupBy(q=>DbSampleByEntry(q));
 
                         var maxOutDb = -1L;
 
-                        var green = Orm.RefreshSessionFile(sessionId);
+                        var fileStore = Orm.RefreshSessionFile(sessionId);
 
                         using(var e = groupByDbSample.GetEnumerator()){
                             while(e.MoveNext()){
@@ -1050,12 +1050,12 @@ namespace Sessions2
 
                                 var dbSample = dbSampleGroup.Key;
 
-                                using(var dbSampleLock = green.Open()){
+                                using(var dbSampleLock = fileStore.Open()){
                                     // When the file for this group is not the session's current
                                     // file, the session is pointed at it first. This lets writes
                                     // for an older period land in that period's file.
                                     if(!Object.ReferenceEquals(dbSample, dbSampleLock.GetLatest())){
-                                        ei?.ReplaceSessionFile(dbSample, false);
+                                        session?.ReplaceSessionFile(dbSample, false);
                                     }
                                 }
 
@@ -1081,13 +1081,13 @@ namespace Sessions2
 
                         if(maxOutDb > 0)
                         {
-                            using(var oei = green.Open())
+                            using(var files = fileStore.Open())
                             {
-                                oei.GetLatest().UpdateMaxTailDbSampleId((maxOutDb));
+                                files.GetLatest().UpdateMaxTailDbSampleId((maxOutDb));
                             }
                         }
 
-                        ei?.RaiseRefreshed();
+                        session?.RaiseRefreshed();
 
                         // A failing flushed handler is reported but does not stop the other
                         // sessions in the same batch.
@@ -1108,7 +1108,7 @@ namespace Sessions2
                         break;
                     // This pause of up to 350 ms between passes lets more writes gather into the
                     // next batch. Nothing signals this event, so every pass waits the full time.
-                    are.WaitOne(TimeSpan.FromMilliseconds(350));
+                    pause.WaitOne(TimeSpan.FromMilliseconds(350));
                 }catch(Exception e)
                 {
                     pendingList.Clear();
