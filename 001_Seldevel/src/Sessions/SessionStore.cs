@@ -449,8 +449,8 @@ namespace Sessions {
 				using (Item.DatabaseTransaction writer = session.BeginUpdate()) {
 					// The returned id is stored on the session; SaveSessionFile returns -1 when
 					// its insert fails.
-					long sentinelId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.SessionId);
-					session.SetAttachId(sentinelId);
+					long attachId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.SessionId);
+					session.SetAttachId(attachId);
 					session.SetSessionId(batch.SessionId);
 				}
 
