@@ -670,19 +670,19 @@ namespace Sessions {
 			// The optional fields below are written only when set, so an empty or zero value never
 			// overwrites a stored one.
 			if (!String.IsNullOrEmpty(magnetoInfo.StatusText)) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DU(), (object)magnetoInfo.StatusText);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DU(), magnetoInfo.StatusText);
 			}
 
 			if (!String.IsNullOrEmpty(magnetoInfo.Description)) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Ds(), (object)magnetoInfo.Description);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Ds(), magnetoInfo.Description);
 			}
 
 			if (magnetoInfo.PollTicks != 0) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DT(), (object)magnetoInfo.PollTicks);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DT(), magnetoInfo.PollTicks);
 			}
 
 			if (magnetoInfo.RetryTicks != 0) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Dt(), (object)magnetoInfo.RetryTicks);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Dt(), magnetoInfo.RetryTicks);
 			}
 			
 			return magnetoId;
