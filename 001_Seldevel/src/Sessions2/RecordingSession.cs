@@ -304,7 +304,7 @@ namespace Sessions2
             cancelled = true;
             // Exchange takes the lock out of the field atomically, so it is released at most once
             // even if two threads shut down together.
-            Interlocked.Exchange(ref Lock, (FileLock)null)?.Release();
+            Interlocked.Exchange(ref Lock, null)?.Release();
             Lock = null;
 
             using (SessionFileStore.FileStoreTransaction files = store.FindSessionFile(ProfileName).Open())
@@ -388,7 +388,7 @@ namespace Sessions2
             {
                 // Any lock this instance already holds is released first, so reopening never holds
                 // two locks.
-                Interlocked.Exchange(ref Lock, (FileLock)null)?.Release();
+                Interlocked.Exchange(ref Lock, null)?.Release();
                 // The lock is named from a fixed prefix plus the session name, so every process
                 // opening the same session contends for one lock. It is created when it does not
                 // exist yet.
@@ -512,7 +512,7 @@ namespace Sessions2
                 {
                     // UpgradeSchema runs outside the transaction. Only the version stamp to 1004
                     // is committed here.
-                    SchemaHelper.UpgradeSchema(conn, (ChangeHandler)null);
+                    SchemaHelper.UpgradeSchema(conn, null);
                     using (SqliteTransaction transaction = conn.BeginTransaction())
                     using (conn.CreateCommand())
                     {
