@@ -110,7 +110,7 @@ namespace Seldevel.Tests
             {
                 SchemaHelper.EnsureTables(connection, new Dictionary<string, string[]> { { "t", new[] { "a" } } });
                 SchemaHelper.EnsureTables(connection, new Dictionary<string, string[]> { { "t", new[] { "a", "b" } } });
-                SchemaHelper.EnsureTables(connection, new List<SessionTableDefinition> { index });
+                SchemaHelper.CreateIndexes(connection, new List<SessionTableDefinition> { index });
                 using (SqliteCommand command = connection.CreateCommand())
                 {
                     command.CommandText = "INSERT INTO t (a, b) VALUES (1, 2)";

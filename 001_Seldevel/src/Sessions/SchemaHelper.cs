@@ -53,7 +53,7 @@ namespace Sessions
 		/// <summary>
 		/// Creates each missing index of the definitions.
 		/// </summary>
-		public static void EnsureTables(SqliteConnection connection, List<SessionTableDefinition> indexes)
+		public static void CreateIndexes(SqliteConnection connection, List<SessionTableDefinition> indexes)
 		{
 			using (SqliteCommand command = connection.CreateCommand())
 			{
@@ -80,7 +80,7 @@ namespace Sessions
 		public static void EnsureIndexes(SqliteConnection connection)
 		{
 			CreateTables(connection);
-			EnsureTables(connection, RecordingSession.TableDefinitions);
+			CreateIndexes(connection, RecordingSession.TableDefinitions);
 		}
 
 		/// <summary>

@@ -80,7 +80,7 @@ namespace Sessions {
 					this.GetDatabase().RunExclusive(connection => {
 						using (var transaction = connection.BeginTransaction()) {
 							SchemaHelper.EnsureTables(connection, SessionStore.Tables);
-							SchemaHelper.EnsureTables(connection, SessionStore.Indexes);
+							SchemaHelper.CreateIndexes(connection, SessionStore.Indexes);
 							transaction?.Commit();
 						}
 
@@ -270,7 +270,7 @@ namespace Sessions {
 			SchemaHelper.CreateTables(connection);
 			SchemaHelper.SetSchemaVersion(connection, SchemaVersion);
 			SchemaHelper.EnsureTables(connection, Tables);
-			SchemaHelper.EnsureTables(connection, Indexes);
+			SchemaHelper.CreateIndexes(connection, Indexes);
 			// The import runs on the same connection, after tables and indexes exist, because it
 			// writes rows into them.
 			SessionStore.ImportSessionFiles(files, connection, sessionsRootPath, exceptionHandler);
@@ -1592,7 +1592,7 @@ namespace Sessions {
 							command.ExecuteNonQuery();
 							command.CommandText = Resources2.ErrorMessages.kE();
 							command.ExecuteNonQuery();
-							SchemaHelper.EnsureTables(connection, SessionStore.Indexes);
+							SchemaHelper.CreateIndexes(connection, SessionStore.Indexes);
 							transaction?.Commit();
 						}
 					}

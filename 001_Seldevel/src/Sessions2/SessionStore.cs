@@ -246,7 +246,7 @@ namespace Sessions2
             {
                 connection.Open();
                 SchemaHelper.EnsureTables(connection, RecordingSession.TableColumns);
-                SchemaHelper.EnsureTables(connection, RecordingSession.TableDefinitions);
+                SchemaHelper.CreateIndexes(connection, RecordingSession.TableDefinitions);
                 SchemaHelper.EnsureIndexes(connection);
                 SchemaHelper.SetSchemaVersion(connection, RecordingSession.DefaultSchemaVersion);
                 connection.Close();
