@@ -79,7 +79,7 @@ namespace Sessions2
             Task.Factory.StartNew(() =>
             {
                 try{
-                    SqliteChannelOuputThreadEntry();
+                    SqliteChannelOutputThreadEntry();
                 }catch(OperationCanceledException){}
             }, TaskCreationOptions.LongRunning);
         }
@@ -1007,7 +1007,7 @@ namespace Sessions2
             }
         }
 
-        private void SqliteChannelOuputThreadEntry()
+        private void SqliteChannelOutputThreadEntry()
         {
             DebugLog.Write(ErrorMessages.WriterThreadName);
             m_ondb_init?.Invoke();
