@@ -270,10 +270,10 @@ namespace Sessions2
         private static ConcurrentDictionary<string, RecordingSession> DatabaseConnections = new ConcurrentDictionary<string, RecordingSession>();
 
 #region Database Connection Pool
-        internal RecordingSession FindSession(string path)
+        internal RecordingSession FindSession(string sessionKey)
         {
             RecordingSession db;
-            if(GetSessions().TryGetValue(path, out db))
+            if(GetSessions().TryGetValue(sessionKey, out db))
             {
                 return db;
             }
@@ -394,9 +394,9 @@ namespace Sessions2
             GC.SuppressFinalize(this);
         }
 
-        public void SetRecorderEnabled(bool b)
+        public void SetRecorderEnabled(bool enabled)
         {
-            GetRecorder()?.SetEnabled(b);
+            GetRecorder()?.SetEnabled(enabled);
         }
 
         public Seldevel.Persistence.ISessionSnapshot[] GetSnapshots()
@@ -419,9 +419,9 @@ namespace Sessions2
             return Orm.ExportArchive();
         }
 
-        public void GetStoreDateRange(out DateTime min, out DateTime max, string maxSessionId)
+        public void GetStoreDateRange(out DateTime min, out DateTime max, string sessionId)
         {
-            Orm.GetSessionTimeRange(out min, out max, maxSessionId);
+            Orm.GetSessionTimeRange(out min, out max, sessionId);
         }
 
         public Seldevel.Persistence.ISessionSnapshot[] GetSnapshotsFor(string guid)
@@ -576,9 +576,9 @@ namespace Sessions2
             return Orm?.GetSyncStates(guid);
         }
 
-        public string GetSessionStatus(String identify)
+        public string GetSessionStatus(String guid)
         {
-            return Orm?.GetLatestRecord(identify).Item2;
+            return Orm?.GetLatestRecord(guid).Item2;
         }
 
         public Seldevel.Persistence.ISessionSnapshot GetSnapshot(String guid)
