@@ -1722,7 +1722,7 @@ namespace Sessions {
 
 				if (sessionDataStore != null)
 				{
-					this.MarkFileCompleted(sessionDataStore);
+					this.MarkCurrentFile(sessionDataStore);
 				}
 
 				return repo;
@@ -1748,7 +1748,7 @@ namespace Sessions {
 			return repo;
 		}
 
-		internal void MarkFileCompleted(Item targetFile) {
+		internal void MarkCurrentFile(Item targetFile) {
 			var targethostRepo = this.GetRecorder().GetFileStore(targetFile.GetSessionKey());
 			if (targethostRepo == null) {
 				return;

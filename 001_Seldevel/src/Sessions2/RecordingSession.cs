@@ -616,7 +616,7 @@ namespace Sessions2
             ReplaceSessionFile(file, false);
             RemoveRecord(file);
             UpdateMaxIds(file);
-            store.MarkFileCompleted(file);
+            store.MarkCurrentFile(file);
         }
 
         internal SessionFileStore OpenStoreSession()

@@ -341,7 +341,7 @@ namespace Sessions2
 
                 var batch = new Batch() { SessionKey = guid, SessionId = db.TimeoutTicks, Items = new List<Item>(){file}};
                 Orm.SaveSessions(batch, true);
-                Orm.MarkFileCompleted(file);
+                Orm.MarkCurrentFile(file);
 
                 db.SetSuspended(false);
                 GetSessions().AddOrUpdate(guid, db, (s, d) => db);
