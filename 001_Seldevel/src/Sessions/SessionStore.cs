@@ -688,8 +688,8 @@ namespace Sessions {
 			return magnetoId;
 		}
 
-		public SessionFileStore FindSessionFile(string ipaddress) {
-			return this.GetRecorder().GetFileStore(ipaddress);
+		public SessionFileStore FindSessionFile(string targetHost) {
+			return this.GetRecorder().GetFileStore(targetHost);
 		}
 
 		public ISessionSnapshot FindSnapshot(string sessionName) {
