@@ -365,47 +365,47 @@ namespace Sessions {
 									}
 								}
 
-								var ob = new Dictionary<string, object>();
+								var row = new Dictionary<string, object>();
 								command.CommandText = Resources2.ErrorMessages.Dp();
 								using (var reader = command.ExecuteReader()) {
 									if (reader.Read()) {
-										ob.Add(Resources2.ErrorMessages.DQ(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DQ())));
-										ob.Add(Resources2.ErrorMessages.Dq(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dq())));
-										ob.Add(Resources2.ErrorMessages.DR(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.DR())));
-										ob.Add(Resources2.ErrorMessages.Dr(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dr())));
-										ob.Add(Resources2.ErrorMessages.DS(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.DS())));
-										ob.Add(Resources2.ErrorMessages.Ds(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Ds())));
-										ob.Add(Resources2.ErrorMessages.DT(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DT())));
-										ob.Add(Resources2.ErrorMessages.Dt(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.Dt())));
-										ob.Add(Resources2.ErrorMessages.DU(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DU())));
-										ob.Add(Resources2.ErrorMessages.Du(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.Du())));
+										row.Add(Resources2.ErrorMessages.DQ(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DQ())));
+										row.Add(Resources2.ErrorMessages.Dq(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dq())));
+										row.Add(Resources2.ErrorMessages.DR(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.DR())));
+										row.Add(Resources2.ErrorMessages.Dr(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dr())));
+										row.Add(Resources2.ErrorMessages.DS(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.DS())));
+										row.Add(Resources2.ErrorMessages.Ds(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Ds())));
+										row.Add(Resources2.ErrorMessages.DT(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DT())));
+										row.Add(Resources2.ErrorMessages.Dt(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.Dt())));
+										row.Add(Resources2.ErrorMessages.DU(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DU())));
+										row.Add(Resources2.ErrorMessages.Du(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.Du())));
 										// GetValue returns DBNull, not null, for a NULL column, so
 										// these ?? fallbacks never apply; a NULL reaches the
 										// parameter as DBNull.
-										ob.Add(Resources2.ErrorMessages.DV(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DV())) ?? 0);
-										ob.Add(Resources2.ErrorMessages.Dv(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dv())) ?? 0);
-										ob.Add(Resources2.ErrorMessages.DW(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DW())));
+										row.Add(Resources2.ErrorMessages.DV(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DV())) ?? 0);
+										row.Add(Resources2.ErrorMessages.Dv(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dv())) ?? 0);
+										row.Add(Resources2.ErrorMessages.DW(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DW())));
 										var ordinal = reader.GetOrdinal(Resources2.ErrorMessages.Dw());
 										// A NULL becomes 0.
-										ob.Add(Resources2.ErrorMessages.Dw(), reader.IsDBNull(ordinal) ? 0 : reader.GetInt32(ordinal));
+										row.Add(Resources2.ErrorMessages.Dw(), reader.IsDBNull(ordinal) ? 0 : reader.GetInt32(ordinal));
 									}
 								}
 
 								command.CommandText = Resources2.ErrorMessages.DX();
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dx(), ob[Resources2.ErrorMessages.DQ()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.DY(), ob[Resources2.ErrorMessages.DR()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dy(), ob[Resources2.ErrorMessages.Dr()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), ob[Resources2.ErrorMessages.Dq()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dz(), ob[Resources2.ErrorMessages.DV()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dA(), ob[Resources2.ErrorMessages.Dw()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.da(), ob[Resources2.ErrorMessages.Du()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dB(), ob[Resources2.ErrorMessages.DU()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.db(), ob[Resources2.ErrorMessages.Ds()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dC(), ob[Resources2.ErrorMessages.DT()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dc(), ob[Resources2.ErrorMessages.DS()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dD(), ob[Resources2.ErrorMessages.Dt()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dd(), ob[Resources2.ErrorMessages.Dv()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dE(), ob[Resources2.ErrorMessages.DW()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dx(), row[Resources2.ErrorMessages.DQ()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.DY(), row[Resources2.ErrorMessages.DR()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dy(), row[Resources2.ErrorMessages.Dr()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), row[Resources2.ErrorMessages.Dq()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dz(), row[Resources2.ErrorMessages.DV()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dA(), row[Resources2.ErrorMessages.Dw()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.da(), row[Resources2.ErrorMessages.Du()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dB(), row[Resources2.ErrorMessages.DU()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.db(), row[Resources2.ErrorMessages.Ds()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dC(), row[Resources2.ErrorMessages.DT()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dc(), row[Resources2.ErrorMessages.DS()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dD(), row[Resources2.ErrorMessages.Dt()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dd(), row[Resources2.ErrorMessages.Dv()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dE(), row[Resources2.ErrorMessages.DW()]);
 								command.Parameters.AddWithValue(Resources2.ErrorMessages.de(), DBNull.Value);
 								command.ExecuteNonQuery();
 
