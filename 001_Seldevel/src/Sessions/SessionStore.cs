@@ -479,11 +479,11 @@ namespace Sessions {
 			if (header == null) throw new Exception(Resources2.ErrorMessages.dJ());
 			if (!global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out var controller)) throw new Exception(Resources2.ErrorMessages.dj());
 			Item manualSession;
-			string newSessionId = this.sessionsController.BuildSnapshotFilePath(controller.Summary, targetHost, at);
-			string dbFileName = Path.GetFileName(newSessionId);
-			string dbFilePath = this.sessionsController.FormatPeriodName(at, this.sessionsController.GetRollPeriod());
-			DateTimeRange representativeDateTime = this.sessionsController.GetCurrentPeriodRange(at);
-			manualSession = this.CreateSessionFile(representativeDateTime, dbFilePath, dbFileName, targetHost, true);
+			string snapshotPath = this.sessionsController.BuildSnapshotFilePath(controller.Summary, targetHost, at);
+			string dbFileName = Path.GetFileName(snapshotPath);
+			string periodFolder = this.sessionsController.FormatPeriodName(at, this.sessionsController.GetRollPeriod());
+			DateTimeRange periodRange = this.sessionsController.GetCurrentPeriodRange(at);
+			manualSession = this.CreateSessionFile(periodRange, periodFolder, dbFileName, targetHost, true);
 			// The controller must know the host; the calls below bring its state in line with the
 			// new session before it is saved.
 			_ = controller.Mode;
