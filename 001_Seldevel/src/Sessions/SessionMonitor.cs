@@ -7,9 +7,10 @@ using Seldevel.Common;
 namespace Sessions
 {
 	/// <summary>
-	/// The side of the store beyond its own session files: the legacy sessions database (LegacyDatabase) when
-	/// one exists in the data folder, and the files recorded remotely for sessions. The remote side
-	/// never connects here, so it reports no remote rows and no remote routes.
+	/// The side of the store beyond its own session files: the legacy sessions database
+	/// (LegacyDatabase) when one exists in the data folder, and the files recorded remotely for
+	/// sessions. The remote side never connects here, so it reports no remote rows and no remote
+	/// routes.
 	/// </summary>
 	public class SessionMonitor
 	{
