@@ -110,7 +110,7 @@ namespace Seldevel.Tests
             {
                 SchemaHelper.EnsureTables(connection, new Dictionary<string, string[]> { { "t", new[] { "a" } } });
                 SchemaHelper.EnsureTables(connection, new Dictionary<string, string[]> { { "t", new[] { "a", "b" } } });
-                SchemaHelper.EnsureTables(connection, new List<SessionTableDefinition> { index });
+                SchemaHelper.CreateIndexes(connection, new List<SessionTableDefinition> { index });
                 using (SqliteCommand command = connection.CreateCommand())
                 {
                     command.CommandText = "INSERT INTO t (a, b) VALUES (1, 2)";
@@ -168,12 +168,12 @@ namespace Seldevel.Tests
                 update.SetEnd(new DateTime(2024, 1, 31));
             }
 
-            recorder.A(item, "a");
-            recorder.A(item, "ab");
+            recorder.AssignFile(item, "a");
+            recorder.AssignFile(item, "ab");
 
-            Assert.False(recorder.B("a"));
-            Assert.Same(item, recorder.A("ab", new DateTime(2024, 1, 30), new DateTime(2024, 2, 5)).Single());
-            Assert.Empty(recorder.A("ab", new DateTime(2024, 2, 1), new DateTime(2024, 2, 5)));
+            Assert.False(recorder.HasFiles("a"));
+            Assert.Same(item, recorder.FindFilesOverlapping("ab", new DateTime(2024, 1, 30), new DateTime(2024, 2, 5)).Single());
+            Assert.Empty(recorder.FindFilesOverlapping("ab", new DateTime(2024, 2, 1), new DateTime(2024, 2, 5)));
         }
 
         [Fact]

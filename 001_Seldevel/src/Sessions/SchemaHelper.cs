@@ -11,8 +11,7 @@ namespace Sessions
 	/// Creates and upgrades the tables of the index and the session files from the definitions the
 	/// code gives, and keeps a file's schema version in its user_version. Keyed values (state,
 	/// settings, per-session metadata) are read and written with statements that are among the
-	/// hidden texts and not in the first commit; they run empty, so a value reads as null and a
-	/// write keeps nothing.
+	/// hidden texts; they run empty, so a value reads as null and a write keeps nothing.
 	/// </summary>
 	public static class SchemaHelper
 	{
@@ -54,7 +53,7 @@ namespace Sessions
 		/// <summary>
 		/// Creates each missing index of the definitions.
 		/// </summary>
-		public static void EnsureTables(SqliteConnection connection, List<SessionTableDefinition> indexes)
+		public static void CreateIndexes(SqliteConnection connection, List<SessionTableDefinition> indexes)
 		{
 			using (SqliteCommand command = connection.CreateCommand())
 			{
@@ -81,7 +80,7 @@ namespace Sessions
 		public static void EnsureIndexes(SqliteConnection connection)
 		{
 			CreateTables(connection);
-			EnsureTables(connection, RecordingSession.TableDefinitions);
+			CreateIndexes(connection, RecordingSession.TableDefinitions);
 		}
 
 		/// <summary>

@@ -27,7 +27,7 @@ namespace Sessions
 			sessionId = AddParameter("@SessionId", DbType.Int64);
 		}
 
-		public DbParameter c()
+		public DbParameter SessionIdParameter()
 		{
 			return sessionId;
 		}
@@ -46,7 +46,7 @@ namespace Sessions
 
 	/// <summary>
 	/// The index row of a session and its status value; the parameter is the session name. The
-	/// statement is among the hidden texts and not in the first commit, so it reads nothing.
+	/// statement is among the hidden texts, so it reads nothing.
 	/// </summary>
 	public class SessionRecordQuery : Command
 	{
@@ -62,15 +62,15 @@ namespace Sessions
 			sessionName = AddParameter("@SessionName", DbType.String);
 		}
 
-		public DbParameter c()
+		public DbParameter SessionNameParameter()
 		{
 			return sessionName;
 		}
 	}
 
 	/// <summary>
-	/// The sessions of the legacy database with their ids. The statement is among the hidden texts
-	/// and not in the first commit, so it reads nothing.
+	/// The sessions of the legacy database with their ids. The statement is among the hidden texts,
+	/// so it reads nothing.
 	/// </summary>
 	public class SessionRecordReader : Command
 	{

@@ -62,11 +62,11 @@ namespace Sessions {
 			// Catch exceptions within the constructor to ensure connection back to client.
 			this.errorHandlers += (e) => exceptionHandler(e);
 			try {
-				this.SetMonitor(SessionMonitor.A(databasePath, shouldBackUp, sessionsController, this, exceptionHandler, statusHandler));
-				this.GetMonitor()?.A(this.cancellation.Token);
+				this.SetMonitor(SessionMonitor.Open(databasePath, shouldBackUp, sessionsController, this, exceptionHandler, statusHandler));
+				this.GetMonitor()?.CloseOnCancel(this.cancellation.Token);
 			}
 			catch (Exception x) {
-				SessionMonitor.A(false);
+				SessionMonitor.SetAvailable(false);
 				this.SetMonitor(null);
 				exceptionHandler?.Invoke(x);
 			}
@@ -80,7 +80,7 @@ namespace Sessions {
 					this.GetDatabase().RunExclusive(connection => {
 						using (var transaction = connection.BeginTransaction()) {
 							SchemaHelper.EnsureTables(connection, SessionStore.Tables);
-							SchemaHelper.EnsureTables(connection, SessionStore.Indexes);
+							SchemaHelper.CreateIndexes(connection, SessionStore.Indexes);
 							transaction?.Commit();
 						}
 
@@ -119,19 +119,19 @@ namespace Sessions {
 			// An empty stored value means no earlier run recorded the time mark, so the legacy
 			// import path runs once here; a non-empty value skips it on later starts.
 			if (String.IsNullOrEmpty(lastBackUp)) {
-				if (this.GetMonitor()?.FF != null) {
+				if (this.GetMonitor()?.LegacyDatabase != null) {
 					try {
 						this.RepairDatabase();
 						this.RestoreFromLegacyDatabase();
 						// The time mark comes from the monitor's database; when the query yields
 						// NULL it falls back to the current UTC time.
-						DateTime representativeTime = this.GetMonitor().FF.Run(connection => {
+						DateTime representativeTime = this.GetMonitor().LegacyDatabase.Run(connection => {
 							using var command = connection.CreateCommand();
 							command.CommandText = Resources2.ErrorMessages.kA();
 							object result = command.ExecuteScalar();
 							return result == DBNull.Value ? Clock.UtcNow : BucketTime.FromStamp(Convert.ToInt64(result));
 						});
-						using (var writer = this.GetMonitor().FF.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
+						using (var writer = this.GetMonitor().LegacyDatabase.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
 						{
 							writer.SetEnd(representativeTime);
 							// The stored value is the writer's value after setting it, formatted
@@ -145,10 +145,10 @@ namespace Sessions {
 						// to quarantine; every other failure is swallowed here and the constructor
 						// carries on.
 						if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
-							string fileLocation = this.GetMonitor().FF.GetFullPath();
+							string fileLocation = this.GetMonitor().LegacyDatabase.GetFullPath();
 							// The file location is read before the monitor call, since the path is
 							// needed afterwards to quarantine the file.
-							this.GetMonitor().b();
+							this.GetMonitor().Close();
 							this.sessionsController.QuarantineCorruptFile(fileLocation);
 						}
 					}
@@ -158,8 +158,8 @@ namespace Sessions {
 				// A value that does not parse leaves DateTime.MinValue, which is then written as
 				// the time mark.
 				DateTime.TryParse(lastBackUp, out DateTime lastBackUpDates);
-				if (this.GetMonitor() != null && this.GetMonitor().FF != null)
-				using (var writer = this.GetMonitor().FF.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
+				if (this.GetMonitor() != null && this.GetMonitor().LegacyDatabase != null)
+				using (var writer = this.GetMonitor().LegacyDatabase.BeginUpdate()) //< Do not touch data, we want to preserve last modified date
 				{
 					writer.SetEnd(lastBackUpDates);
 				}
@@ -167,7 +167,7 @@ namespace Sessions {
 
 			// The recorder, replicator and cleaner are built last, after the schema is migrated,
 			// so they never see an index in an older layout.
-			this.SetRecorder(new SessionRecorder(this.GetDatabase(), this.GetMonitor()?.FF, this.cancellation.Token, dataSourceUnavailableHandler, sessionsController.GetRollPeriod));
+			this.SetRecorder(new SessionRecorder(this.GetDatabase(), this.GetMonitor()?.LegacyDatabase, this.cancellation.Token, dataSourceUnavailableHandler, sessionsController.GetRollPeriod));
 			this.SetReplicator(new Reporting.dl(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 			this.SetCleaner(new ExpirySweeper(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 		}
@@ -270,7 +270,7 @@ namespace Sessions {
 			SchemaHelper.CreateTables(connection);
 			SchemaHelper.SetSchemaVersion(connection, SchemaVersion);
 			SchemaHelper.EnsureTables(connection, Tables);
-			SchemaHelper.EnsureTables(connection, Indexes);
+			SchemaHelper.CreateIndexes(connection, Indexes);
 			// The import runs on the same connection, after tables and indexes exist, because it
 			// writes rows into them.
 			SessionStore.ImportSessionFiles(files, connection, sessionsRootPath, exceptionHandler);
@@ -289,7 +289,7 @@ namespace Sessions {
 		/// <param name="dataSourceUnavailableHandler">'Slow data access detected' callback function.</param>
 		/// <param name="shouldBackup">Determines whether the database file should be backed up before initialization.</param>
 		/// <param name="sessionsController">The sessions controller.</param>
-		public static SessionStore Open2(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackup, Sessions2.SessionStore sessionsController, Action statusHandler = null)
+		public static SessionStore Open(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackup, Sessions2.SessionStore sessionsController, Action statusHandler = null)
 			=> new SessionStore(sessionsRootPath, exceptionHandler, dataSourceUnavailableHandler, shouldBackup, sessionsController, statusHandler);
 
 		/// <summary>
@@ -365,47 +365,47 @@ namespace Sessions {
 									}
 								}
 
-								var ob = new Dictionary<string, object>();
+								var row = new Dictionary<string, object>();
 								command.CommandText = Resources2.ErrorMessages.Dp();
 								using (var reader = command.ExecuteReader()) {
 									if (reader.Read()) {
-										ob.Add(Resources2.ErrorMessages.DQ(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DQ())));
-										ob.Add(Resources2.ErrorMessages.Dq(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dq())));
-										ob.Add(Resources2.ErrorMessages.DR(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.DR())));
-										ob.Add(Resources2.ErrorMessages.Dr(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dr())));
-										ob.Add(Resources2.ErrorMessages.DS(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.DS())));
-										ob.Add(Resources2.ErrorMessages.Ds(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Ds())));
-										ob.Add(Resources2.ErrorMessages.DT(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DT())));
-										ob.Add(Resources2.ErrorMessages.Dt(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.Dt())));
-										ob.Add(Resources2.ErrorMessages.DU(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DU())));
-										ob.Add(Resources2.ErrorMessages.Du(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.Du())));
+										row.Add(Resources2.ErrorMessages.DQ(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DQ())));
+										row.Add(Resources2.ErrorMessages.Dq(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dq())));
+										row.Add(Resources2.ErrorMessages.DR(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.DR())));
+										row.Add(Resources2.ErrorMessages.Dr(), reader.GetString(reader.GetOrdinal(Resources2.ErrorMessages.Dr())));
+										row.Add(Resources2.ErrorMessages.DS(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.DS())));
+										row.Add(Resources2.ErrorMessages.Ds(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Ds())));
+										row.Add(Resources2.ErrorMessages.DT(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.DT())));
+										row.Add(Resources2.ErrorMessages.Dt(), reader.GetInt64(reader.GetOrdinal(Resources2.ErrorMessages.Dt())));
+										row.Add(Resources2.ErrorMessages.DU(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DU())));
+										row.Add(Resources2.ErrorMessages.Du(), reader.GetInt32(reader.GetOrdinal(Resources2.ErrorMessages.Du())));
 										// GetValue returns DBNull, not null, for a NULL column, so
 										// these ?? fallbacks never apply; a NULL reaches the
 										// parameter as DBNull.
-										ob.Add(Resources2.ErrorMessages.DV(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DV())) ?? 0);
-										ob.Add(Resources2.ErrorMessages.Dv(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dv())) ?? 0);
-										ob.Add(Resources2.ErrorMessages.DW(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DW())));
+										row.Add(Resources2.ErrorMessages.DV(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DV())) ?? 0);
+										row.Add(Resources2.ErrorMessages.Dv(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dv())) ?? 0);
+										row.Add(Resources2.ErrorMessages.DW(), reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DW())));
 										var ordinal = reader.GetOrdinal(Resources2.ErrorMessages.Dw());
 										// A NULL becomes 0.
-										ob.Add(Resources2.ErrorMessages.Dw(), reader.IsDBNull(ordinal) ? 0 : reader.GetInt32(ordinal));
+										row.Add(Resources2.ErrorMessages.Dw(), reader.IsDBNull(ordinal) ? 0 : reader.GetInt32(ordinal));
 									}
 								}
 
 								command.CommandText = Resources2.ErrorMessages.DX();
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dx(), ob[Resources2.ErrorMessages.DQ()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.DY(), ob[Resources2.ErrorMessages.DR()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dy(), ob[Resources2.ErrorMessages.Dr()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), ob[Resources2.ErrorMessages.Dq()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dz(), ob[Resources2.ErrorMessages.DV()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dA(), ob[Resources2.ErrorMessages.Dw()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.da(), ob[Resources2.ErrorMessages.Du()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dB(), ob[Resources2.ErrorMessages.DU()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.db(), ob[Resources2.ErrorMessages.Ds()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dC(), ob[Resources2.ErrorMessages.DT()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dc(), ob[Resources2.ErrorMessages.DS()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dD(), ob[Resources2.ErrorMessages.Dt()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dd(), ob[Resources2.ErrorMessages.Dv()]);
-								command.Parameters.AddWithValue(Resources2.ErrorMessages.dE(), ob[Resources2.ErrorMessages.DW()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dx(), row[Resources2.ErrorMessages.DQ()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.DY(), row[Resources2.ErrorMessages.DR()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dy(), row[Resources2.ErrorMessages.Dr()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.DZ(), row[Resources2.ErrorMessages.Dq()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.Dz(), row[Resources2.ErrorMessages.DV()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dA(), row[Resources2.ErrorMessages.Dw()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.da(), row[Resources2.ErrorMessages.Du()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dB(), row[Resources2.ErrorMessages.DU()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.db(), row[Resources2.ErrorMessages.Ds()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dC(), row[Resources2.ErrorMessages.DT()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dc(), row[Resources2.ErrorMessages.DS()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dD(), row[Resources2.ErrorMessages.Dt()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dd(), row[Resources2.ErrorMessages.Dv()]);
+								command.Parameters.AddWithValue(Resources2.ErrorMessages.dE(), row[Resources2.ErrorMessages.DW()]);
 								command.Parameters.AddWithValue(Resources2.ErrorMessages.de(), DBNull.Value);
 								command.ExecuteNonQuery();
 
@@ -449,15 +449,15 @@ namespace Sessions {
 				using (Item.DatabaseTransaction writer = session.BeginUpdate()) {
 					// The returned id is stored on the session; SaveSessionFile returns -1 when
 					// its insert fails.
-					long sentinelId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.Position);
-					session.a(sentinelId);
-					session.SetSessionId(batch.Position);
+					long attachId = this.SaveSessionFile(session.GetFolder(), session.GetBasename(), writer.GetStart(), writer.GetEnd(), batch.SessionId);
+					session.SetAttachId(attachId);
+					session.SetSessionId(batch.SessionId);
 				}
 
 				if (replaceExistingSession) {
 					// Renaming is optional; CreateSession passes false because CreateSessionFile
 					// has already assigned the name.
-					this.SetSessionFileName(session, batch.Label);
+					this.SetSessionFileName(session, batch.SessionKey);
 				}
 			}
 		}
@@ -479,11 +479,11 @@ namespace Sessions {
 			if (header == null) throw new Exception(Resources2.ErrorMessages.dJ());
 			if (!global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out var controller)) throw new Exception(Resources2.ErrorMessages.dj());
 			Item manualSession;
-			string newSessionId = this.sessionsController.BuildSnapshotFilePath(controller.Summary, targetHost, at);
-			string dbFileName = Path.GetFileName(newSessionId);
-			string dbFilePath = this.sessionsController.FormatPeriodName(at, this.sessionsController.GetRollPeriod());
-			DateTimeRange representativeDateTime = this.sessionsController.GetCurrentPeriodRange(at);
-			manualSession = this.CreateSessionFile(representativeDateTime, dbFilePath, dbFileName, targetHost, true);
+			string snapshotPath = this.sessionsController.BuildSnapshotFilePath(controller.Summary, targetHost, at);
+			string dbFileName = Path.GetFileName(snapshotPath);
+			string periodFolder = this.sessionsController.FormatPeriodName(at, this.sessionsController.GetRollPeriod());
+			DateTimeRange periodRange = this.sessionsController.GetCurrentPeriodRange(at);
+			manualSession = this.CreateSessionFile(periodRange, periodFolder, dbFileName, targetHost, true);
 			// The controller must know the host; the calls below bring its state in line with the
 			// new session before it is saved.
 			_ = controller.Mode;
@@ -492,8 +492,8 @@ namespace Sessions {
 			controller.UpdateMaxIds(manualSession);
 			manualSession.SetSessionId(header.Id());
 			var request = new Batch {
-				Label = targetHost,
-				Position = manualSession.Id(),
+				SessionKey = targetHost,
+				SessionId = manualSession.Id(),
 				Items = new List<Item> {manualSession}
 			};
 			// Saved without renaming, for the same reason as in SaveSessions.
@@ -519,8 +519,8 @@ namespace Sessions {
 			}
 
 			var result = new Item(fileName, dir, isManualSession, SessionStatus.Default, targetHost);
-			result.A(dir);
-			result.a(fileName);
+			result.SetFolder(dir);
+			result.SetBasename(fileName);
 			using (var writer = result.BeginUpdate()) {
 				writer.SetStart(timeRange.Start);
 				writer.SetEnd(timeRange.End);
@@ -616,10 +616,10 @@ namespace Sessions {
 		}
 
 		/// <summary>
-		/// Finalization is suppressed because Dispose3 has released everything.
+		/// Finalization is suppressed because Dispose(bool) has released everything.
 		/// </summary>
-		public void Dispose2() {
-			this.Dispose3(true);
+		public void Dispose() {
+			this.Dispose(true);
 			GC.SuppressFinalize(this);
 		}
 
@@ -670,26 +670,26 @@ namespace Sessions {
 			// The optional fields below are written only when set, so an empty or zero value never
 			// overwrites a stored one.
 			if (!String.IsNullOrEmpty(magnetoInfo.StatusText)) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DU(), (object)magnetoInfo.StatusText);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DU(), magnetoInfo.StatusText);
 			}
 
 			if (!String.IsNullOrEmpty(magnetoInfo.Description)) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Ds(), (object)magnetoInfo.Description);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Ds(), magnetoInfo.Description);
 			}
 
 			if (magnetoInfo.PollTicks != 0) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DT(), (object)magnetoInfo.PollTicks);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.DT(), magnetoInfo.PollTicks);
 			}
 
 			if (magnetoInfo.RetryTicks != 0) {
-				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Dt(), (object)magnetoInfo.RetryTicks);
+				SchemaHelper.SetMetadata(this.GetDatabase(), magnetoId, Resources2.ErrorMessages.Dt(), magnetoInfo.RetryTicks);
 			}
 			
 			return magnetoId;
 		}
 
-		public SessionFileStore FindSessionFile(string ipaddress) {
-			return this.GetRecorder().A(ipaddress);
+		public SessionFileStore FindSessionFile(string targetHost) {
+			return this.GetRecorder().GetFileStore(targetHost);
 		}
 
 		public ISessionSnapshot FindSnapshot(string sessionName) {
@@ -769,7 +769,7 @@ namespace Sessions {
 		/// </summary>
 		public void GetSessionTimeRange(out DateTime begin, out DateTime end, string sessionId) {
 			using (var sessionDataStore = this.FindSessionFile(sessionId).Open()) {
-				begin = this.GetStartTime(sessionDataStore.a());
+				begin = this.GetStartTime(sessionDataStore.GetFirst());
 				// MaxValue means the current file has no start; every file in the store is then
 				// scanned for the earliest one.
 				if (begin == DateTime.MaxValue) {
@@ -805,8 +805,8 @@ namespace Sessions {
 
 			return session.Run(conn => {
 				var command = session.GetCommand<EarliestStartQuery>(true);
-				((DbParameter)command.c()).Value = session.Id();
-				var result = command.ExecuteScalar2();
+				command.SessionIdParameter().Value = session.Id();
+				var result = command.ExecuteScalar();
 				return result == DBNull.Value ? DateTime.MaxValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
 		}
@@ -818,8 +818,8 @@ namespace Sessions {
 
 			return session.Run(conn => {
 				var command = session.GetCommand<LatestEndQuery>(true);
-				((DbParameter)command.c()).Value = session.Id();
-				var result = command.ExecuteScalar2();
+				command.SessionIdParameter().Value = session.Id();
+				var result = command.ExecuteScalar();
 				return result == DBNull.Value ? DateTime.MinValue : BucketTime.FromStamp(Convert.ToInt64(result));
 			});
 		}
@@ -900,7 +900,7 @@ namespace Sessions {
 		}
 
 		public Item FindSessionFileByName(string fileName) {
-			return this.GetRecorder().a(fileName);
+			return this.GetRecorder().FindFile(fileName);
 		}
 
 		private long CountIndexRecords(SqliteConnection connection, string sessionId) {
@@ -944,7 +944,7 @@ namespace Sessions {
 			}
 
 			if (hasStore) {
-				total = this.GetMonitor()?.A(fileName, size) ?? 0;
+				total = this.GetMonitor()?.CountRemoteRows(fileName, size) ?? 0;
 			}
 
 			var counts = new List<Task<long>>();
@@ -983,7 +983,7 @@ namespace Sessions {
 		}
 
 		public Item FindSessionFileInRange(string targetHost, DateTimeRange range) {
-			return this.GetRecorder().a(targetHost, range.Start, range.End);
+			return this.GetRecorder().FindFileCovering(targetHost, range.Start, range.End);
 		}
 
 		public List<Item> FindSessionFilesInRange(string targetHost, DateTimeRange range) {
@@ -991,11 +991,11 @@ namespace Sessions {
 		}
 
 		public List<Item> FindSessionFiles(string targetHost, DateTime start, DateTime end) {
-			return this.GetRecorder().A(targetHost, start, end);
+			return this.GetRecorder().FindFilesOverlapping(targetHost, start, end);
 		}
 
 		public void DeleteSnapshot(string targetHost) {
-			this.GetRecorder().C(targetHost);
+			this.GetRecorder().RemoveSession(targetHost);
 			try {
 				this.GetDatabase().RunExclusive(connection => {
 					using var transaction = connection.BeginTransaction();
@@ -1043,7 +1043,7 @@ namespace Sessions {
 			try {
 				this.GetDatabase().RunExclusive(connection => {
 					var query = this.GetDatabase().GetCommand<SessionRecordQuery>(true);
-					((DbParameter)query.c()).Value = targetHost;
+					query.SessionNameParameter().Value = targetHost;
 					using (IDataReader reader = query.ExecuteReader()) {
 						if (reader.Read()) {
 							id = reader.GetInt64(0);
@@ -1138,9 +1138,9 @@ namespace Sessions {
 							while (reader.Read()) {
 								try {
 									var state = new SyncStateRecord();
-									state.A(reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dq())) as string);
-									state.A((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dt())) as long?).GetValueOrDefault());
-									state.a((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DT())) as long?).GetValueOrDefault());
+									state.SetSessionName(reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dq())) as string);
+									state.SetSentinelId((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.Dt())) as long?).GetValueOrDefault());
+									state.SetMagnetoId((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.DT())) as long?).GetValueOrDefault());
 									state.C((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.km())) as long?).GetValueOrDefault());
 									state.B((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.kN())) as long?).GetValueOrDefault());
 									state.c((reader.GetValue(reader.GetOrdinal(Resources2.ErrorMessages.kn())) as long?).GetValueOrDefault());
@@ -1229,14 +1229,14 @@ namespace Sessions {
 
 		public void RepairDatabase() {
 			try {
-				if (File.Exists(this.GetMonitor()?.FF?.GetFullPath())) {
+				if (File.Exists(this.GetMonitor()?.LegacyDatabase?.GetFullPath())) {
 					this.GetDatabase().RunExclusive(this.ImportLegacyDatabase);
 				}
 			}
 			catch (Exception e) {
 				if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
-					var fileLocation = this.GetMonitor().FF.GetFullPath();
-					this.GetMonitor().b();
+					var fileLocation = this.GetMonitor().LegacyDatabase.GetFullPath();
+					this.GetMonitor().Close();
 					this.sessionsController.QuarantineCorruptFile(fileLocation);
 				}
 			}
@@ -1268,7 +1268,7 @@ namespace Sessions {
 		}
 
 		public void SetSessionFileName(Item session, string newTargetHost) {
-			this.GetRecorder().A(session, newTargetHost);
+			this.GetRecorder().AssignFile(session, newTargetHost);
 		}
 
 		/// <summary>
@@ -1353,7 +1353,7 @@ namespace Sessions {
 		}
 
 		public bool HasFileStore(string targetHost) {
-			return this.GetRecorder().B(targetHost);
+			return this.GetRecorder().HasFiles(targetHost);
 		}
 
 		public void UpdateSessionRecord(string attachId, long rowCnt) {
@@ -1461,12 +1461,12 @@ namespace Sessions {
 			});
 		}
 
-		protected void Dispose3(bool disposing) {
+		protected void Dispose(bool disposing) {
 			if (disposing) {
 				// Order matters: the monitor stops first, then a last statement runs on the index,
 				// then the database reference is cleared and the recorder disposed, so nothing
 				// writes to a released index.
-				this.GetMonitor()?.b();
+				this.GetMonitor()?.Close();
 				using (var writer = this.GetDatabase().BeginUpdate()) {
 					try {
 						writer.RunExclusive(connection => {
@@ -1592,7 +1592,7 @@ namespace Sessions {
 							command.ExecuteNonQuery();
 							command.CommandText = Resources2.ErrorMessages.kE();
 							command.ExecuteNonQuery();
-							SchemaHelper.EnsureTables(connection, SessionStore.Indexes);
+							SchemaHelper.CreateIndexes(connection, SessionStore.Indexes);
 							transaction?.Commit();
 						}
 					}
@@ -1620,8 +1620,8 @@ namespace Sessions {
 			var sessions = new List<Item>();
 			var hostDataStores = new Dictionary<long, string>();
 
-			this.GetMonitor().FF.Run(conn => {
-				using (SessionRecordReader query = this.GetMonitor().FF.GetCommand<SessionRecordReader>(false)) {
+			this.GetMonitor().LegacyDatabase.Run(conn => {
+				using (SessionRecordReader query = this.GetMonitor().LegacyDatabase.GetCommand<SessionRecordReader>(false)) {
 					using (IDataReader reader = query.ExecuteReader()) {
 						while (reader.Read()) {
 							// Add throws on a duplicate key, which aborts the whole legacy
@@ -1645,22 +1645,22 @@ namespace Sessions {
 						}
 					}
 
-					Item session = this.GetMonitor().FF.A(this.GetMonitor().FF);
+					Item session = this.GetMonitor().LegacyDatabase.CreateSharedView(this.GetMonitor().LegacyDatabase);
 					using (var writer = session.BeginUpdate()) {
 						writer.SetStart(BucketTime.FromStamp(startTime));
 						writer.SetEnd(BucketTime.FromStamp(endTime));
 					}
 
 					session.SetSessionId(hostToRestore.Key);
-					session.B(hostToRestore.Value);
+					session.SetSessionKey(hostToRestore.Value);
 					sessions.Add(session);
 				}
 			});
 
 			foreach (Item session in sessions) {
 				var sessionsToConstruct = new Batch {
-					Label = session.GetSessionKey(),
-					Position = session.Id(),
+					SessionKey = session.GetSessionKey(),
+					SessionId = session.Id(),
 					Items = new List<Item> {session}
 				};
 				this.SaveSessions(sessionsToConstruct, false);
@@ -1692,7 +1692,7 @@ namespace Sessions {
 		}
 
 		public SessionFileStore GetOrCreateSessionFile(string targetHost) {
-			var repo = this.GetRecorder().A(targetHost);
+			var repo = this.GetRecorder().GetFileStore(targetHost);
 			using (var reader = repo.Open()) {
 				if (reader.GetLatest() != null) {
 					return repo;
@@ -1700,7 +1700,7 @@ namespace Sessions {
 
 				Item sessionDataStore = reader.FirstOrDefault(r => r.IsPersisted());
 				if (sessionDataStore != null) {
-					reader.a(sessionDataStore);
+					reader.SetLatest(sessionDataStore);
 					return repo;
 				}
 
@@ -1711,18 +1711,18 @@ namespace Sessions {
 				}
 				else {
 					foreach (Item s in reader) {
-						if (!s.k()) {
-							s.m();
+						if (!s.IsDiskStateLoaded()) {
+							s.LoadDiskState();
 						}
 					}
 
-					sessionDataStore = reader.OrderByDescending(r => r.L()).ThenByDescending(r => r.l()).ThenByDescending(r => r.GetRange().End).FirstOrDefault();
-					sessionDataStore?.UpdateMaxTailDbSampleId(reader.Select(r => r.M()).Max());
+					sessionDataStore = reader.OrderByDescending(r => r.IsValid()).ThenByDescending(r => r.GetLastWriteTime()).ThenByDescending(r => r.GetRange().End).FirstOrDefault();
+					sessionDataStore?.UpdateMaxTailDbSampleId(reader.Select(r => r.GetMaxTailDbSampleId()).Max());
 				}
 
 				if (sessionDataStore != null)
 				{
-					this.MarkFileCompleted(sessionDataStore);
+					this.MarkCurrentFile(sessionDataStore);
 				}
 
 				return repo;
@@ -1748,28 +1748,28 @@ namespace Sessions {
 			return repo;
 		}
 
-		internal void MarkFileCompleted(Item targetFile) {
-			var targethostRepo = this.GetRecorder().A(targetFile.GetSessionKey());
+		internal void MarkCurrentFile(Item targetFile) {
+			var targethostRepo = this.GetRecorder().GetFileStore(targetFile.GetSessionKey());
 			if (targethostRepo == null) {
 				return;
 			}
 
 			using (var databases = targethostRepo.Open()) {
-				databases.a(targetFile);
+				databases.SetLatest(targetFile);
 				// Every other file with the flag set is cleared, so at most one file per host ends
 				// up marked.
 				foreach (Item content in databases.Where(db => db.IsPersisted())) {
-					content.A(false);
+					content.SetPersisted(false);
 				}
 
-				targetFile.A(true);
+				targetFile.SetPersisted(true);
 			}
 			this.GetDatabase().RunExclusive(connection => {
 				using var transaction = connection.BeginTransaction();
 				using (var command = connection.CreateCommand()) {
 					command.CommandText = Resources2.ErrorMessages.kv();
 					command.Parameters.AddWithValue(Resources2.ErrorMessages.Jv(), targetFile.Id());
-					command.Parameters.AddWithValue(Resources2.ErrorMessages.kW(), targetFile.e());
+					command.Parameters.AddWithValue(Resources2.ErrorMessages.kW(), targetFile.GetAttachId());
 					command.ExecuteNonQuery();
 				}
 
@@ -1793,7 +1793,7 @@ namespace Sessions {
 		private void ImportLegacyDatabase(SqliteConnection connection) {
 			using (var command = connection.CreateCommand()) {
 				// The path is pasted into SQL with the same replacement as in ImportSessionFiles.
-				command.CommandText = Resources2.ErrorMessages.DN() + this.GetMonitor().FF.GetFullPath().Replace(Resources2.ErrorMessages.P(), Resources2.ErrorMessages.Dn()) + Resources2.ErrorMessages.DO();
+				command.CommandText = Resources2.ErrorMessages.DN() + this.GetMonitor().LegacyDatabase.GetFullPath().Replace(Resources2.ErrorMessages.P(), Resources2.ErrorMessages.Dn()) + Resources2.ErrorMessages.DO();
 				command.ExecuteNonQuery();
 			}
 

@@ -304,7 +304,7 @@ namespace Sessions2
             cancelled = true;
             // Exchange takes the lock out of the field atomically, so it is released at most once
             // even if two threads shut down together.
-            Interlocked.Exchange(ref Lock, (FileLock)null)?.Release();
+            Interlocked.Exchange(ref Lock, null)?.Release();
             Lock = null;
 
             using (SessionFileStore.FileStoreTransaction files = store.FindSessionFile(ProfileName).Open())
@@ -325,7 +325,7 @@ namespace Sessions2
 
         public void Terminate()
         {
-            Dispose4(true);
+            Dispose(true);
             using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
             {
                 if (files.GetLatest() != null)
@@ -373,7 +373,7 @@ namespace Sessions2
             if (!IsInitialized())
             {
                 SaveMetadata();
-                RemoveHost(hosts);
+                SaveTargetHost(hosts);
                 SetInitialized(true);
             }
             return true;
@@ -388,7 +388,7 @@ namespace Sessions2
             {
                 // Any lock this instance already holds is released first, so reopening never holds
                 // two locks.
-                Interlocked.Exchange(ref Lock, (FileLock)null)?.Release();
+                Interlocked.Exchange(ref Lock, null)?.Release();
                 // The lock is named from a fixed prefix plus the session name, so every process
                 // opening the same session contends for one lock. It is created when it does not
                 // exist yet.
@@ -512,7 +512,7 @@ namespace Sessions2
                 {
                     // UpgradeSchema runs outside the transaction. Only the version stamp to 1004
                     // is committed here.
-                    SchemaHelper.UpgradeSchema(conn, (ChangeHandler)null);
+                    SchemaHelper.UpgradeSchema(conn, null);
                     using (SqliteTransaction transaction = conn.BeginTransaction())
                     using (conn.CreateCommand())
                     {
@@ -534,7 +534,7 @@ namespace Sessions2
             SetLocked(true);
         }
 
-        protected virtual void Dispose4(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposed)
                 return;
@@ -616,7 +616,7 @@ namespace Sessions2
             ReplaceSessionFile(file, false);
             RemoveRecord(file);
             UpdateMaxIds(file);
-            store.MarkFileCompleted(file);
+            store.MarkCurrentFile(file);
         }
 
         internal SessionFileStore OpenStoreSession()
@@ -1365,7 +1365,7 @@ namespace Sessions2
                             value = match.GetSampleId();
                             comment.SetSampleId(value);
                             update.SampleId.Value = value;
-                            update.ExecuteNonQuery2();
+                            update.ExecuteNonQuery();
                         }
                         transaction?.Commit();
                     }
@@ -1669,7 +1669,7 @@ namespace Sessions2
                 hopInsert.RoundTripFk.Value = route.GetId();
                 hopInsert.HostVersion.Value = host.GetDbId();
                 hopInsert.RouteHop.Value = (int)hopNumber;
-                hopInsert.ExecuteNonQuery2();
+                hopInsert.ExecuteNonQuery();
             }
         }
 
@@ -1726,7 +1726,7 @@ namespace Sessions2
         {
             update.RoundTripID.Value = route.GetId();
             update.RoundTripKey.Value = route.GetSignature();
-            update.ExecuteNonQuery2();
+            update.ExecuteNonQuery();
             route.SetDirty(false);
         }
 
@@ -1737,7 +1737,7 @@ namespace Sessions2
                 RouteInfoInsert insert = files.GetLatest().GetCommand<RouteInfoInsert>(true);
                 insert.RouteId.Value = route.GetId();
                 insert.Timestamp.Value = route.GetTimestamp();
-                insert.ExecuteNonQuery2();
+                insert.ExecuteNonQuery();
             }
         }
 
@@ -1889,7 +1889,7 @@ namespace Sessions2
                 RouteAtTimeSelect select = file.GetCommand<RouteAtTimeSelect>(true);
                 select.SessionId.Value = TimeoutTicks;
                 select.Time.Value = BucketTime.ToStamp(time);
-                object value = select.ExecuteScalar2();
+                object value = select.ExecuteScalar();
                 if (value == null)
                     return null;
 
@@ -1987,7 +1987,7 @@ namespace Sessions2
                         update.RouteId.Value = comment.GetRouteId();
                         update.SampleId.Value = comment.GetSampleId();
                         update.IsGlobal.Value = comment.IsGlobal() ? 1 : 0;
-                        update.ExecuteNonQuery2();
+                        update.ExecuteNonQuery();
                     }
                     else
                     {
@@ -2048,7 +2048,7 @@ namespace Sessions2
             }
         }
 
-        public void AppendEvent(Host host, BucketStore buckets, Hosts hosts)
+        public void SaveHost(Host host, BucketStore buckets, Hosts hosts)
         {
             using (SessionFileStore.FileStoreTransaction files = OpenStoreSession().Open())
             {
@@ -2151,7 +2151,7 @@ namespace Sessions2
         /// <summary>
         /// Copies the completed session files into snapshot files.
         /// </summary>
-        public void AddHost(Hosts hosts)
+        public void SnapshotCompletedFiles(Hosts hosts)
         {
             store.RefreshSessionFile(ProfileName);
             SessionFileStore fileStore = store.FindSessionFile(ProfileName);
@@ -2206,7 +2206,7 @@ namespace Sessions2
 
                 // All copies are registered together as one batch after every file has been
                 // copied.
-                store.SaveSessions(new Batch { Label = ProfileName, Position = TimeoutTicks, Items = copies }, true);
+                store.SaveSessions(new Batch { SessionKey = ProfileName, SessionId = TimeoutTicks, Items = copies }, true);
             }
         }
 
@@ -2258,7 +2258,7 @@ namespace Sessions2
             store.DeleteSnapshot(ProfileName);
         }
 
-        public void ApplyEvent(Host host)
+        public void UpdateHost(Host host)
         {
             EnsureStoreAvailable();
             if (!IsRunning)
@@ -2277,7 +2277,7 @@ namespace Sessions2
                         update.HostMacAddress.Value = host.GetMac();
                         update.HostTypeID.Value = host.HostID;
                         update.HostNicVendor.Value = host.GetVendor();
-                        update.ExecuteNonQuery2();
+                        update.ExecuteNonQuery();
                         transaction?.Commit();
                     }
                 });
@@ -2287,7 +2287,7 @@ namespace Sessions2
         /// <summary>
         /// Updates the database with the id of the target host, inserting the host first if it is new.
         /// </summary>
-        public void RemoveHost(Hosts hosts)
+        public void SaveTargetHost(Hosts hosts)
         {
             EnsureStoreAvailable();
             if (!IsRunning)
@@ -2351,7 +2351,7 @@ namespace Sessions2
                         ExceptionInsert insert = file.GetCommand<ExceptionInsert>(true);
                         insert.ExceptionData.Value = bundle.ToJson(Formatting.None);
                         insert.ExceptionDate.Value = timestamp;
-                        insert.ExecuteNonQuery2();
+                        insert.ExecuteNonQuery();
                         // The file is flagged active in the same transaction as the insert, so
                         // GetExceptions finds it.
                         SchemaHelper.SetState(file, ErrorMessages.ExceptionStateKey(), ErrorMessages.ExceptionStateActive());
@@ -2446,7 +2446,7 @@ namespace Sessions2
                     {
                         using (SqliteTransaction transaction = conn.BeginTransaction())
                         {
-                            file.GetCommand<ExceptionClear>(true).ExecuteNonQuery2();
+                            file.GetCommand<ExceptionClear>(true).ExecuteNonQuery();
                             // Exception rows are removed from every file, but the latest file is
                             // not marked cleared. This way it can still report exceptions recorded
                             // later.
@@ -2496,7 +2496,7 @@ namespace Sessions2
                             {
                                 ExceptionDelete delete = file.GetCommand<ExceptionDelete>(true);
                                 delete.Before.Value = before;
-                                delete.ExecuteNonQuery2();
+                                delete.ExecuteNonQuery();
                                 transaction?.Commit();
                             }
                         });

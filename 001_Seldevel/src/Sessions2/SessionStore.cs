@@ -57,20 +57,20 @@ namespace Sessions2
             return Path.Combine(PlatformProvider.GetCurrent().GetDataDirectory(), ErrorMessages.CorruptRecordingsFolder);
         }
 
-        private SessionStore(Func<RangeKind> g, string f, Boolean forceRecreateTables, Action<Exception> onerr, Action ondb_init = null)
+        private SessionStore(Func<RangeKind> rollPeriod, string dataFolder, Boolean forceRecreateTables, Action<Exception> onerr, Action ondb_init = null)
         {
             m_channelOutputCancellationTokenSource = new CancellationTokenSource();
             m_sqliteBgThreadCancellationTokenSource = new CancellationTokenSource();
             m_sqliteQueue = new ConcurrentQueue<PendingWrite>();
             m_sqliteQueueMres = new ManualResetEventSlim();
 
-            m_GetLimitIntervalType = g;
+            m_GetLimitIntervalType = rollPeriod;
             m_ondb_init = ondb_init;
             AddErrorHandler(exc => onerr?.Invoke(exc));
 
-            // Open2 is given this store and the snapshot error callback, so that corruption found
+            // Open is given this store and the snapshot error callback, so that corruption found
             // while opening goes through HandleSnapshotError.
-            Orm = Sessions.SessionStore.Open2(f, onerr, HandleSnapshotError, forceRecreateTables, this, ondb_init);
+            Orm = Sessions.SessionStore.Open(dataFolder, onerr, HandleSnapshotError, forceRecreateTables, this, ondb_init);
             Orm.GetDatabase().AddErrorHandler(exc => HandleSnapshotError(Orm.GetDatabase(), exc));
             SetRecorder(Orm.GetMonitor());
 
@@ -79,7 +79,7 @@ namespace Sessions2
             Task.Factory.StartNew(() =>
             {
                 try{
-                    SqliteChannelOuputThreadEntry();
+                    SqliteChannelOutputThreadEntry();
                 }catch(OperationCanceledException){}
             }, TaskCreationOptions.LongRunning);
         }
@@ -169,11 +169,11 @@ namespace Sessions2
             m_sqliteProvider = provider;
         }
 
-        public static Dictionary<int, bool> GetTransientErrorCodes() => SessionStore.CorruptionandErrorilities;
+        public static Dictionary<int, bool> GetTransientErrorCodes() => SessionStore.TransientErrorCodes;
 
         public static void SetTransientErrorCodes(Dictionary<int, bool> codes)
         {
-            CorruptionandErrorilities = codes;
+            TransientErrorCodes = codes;
         }
 
         public SessionMonitor GetRecorder()
@@ -246,7 +246,7 @@ namespace Sessions2
             {
                 connection.Open();
                 SchemaHelper.EnsureTables(connection, RecordingSession.TableColumns);
-                SchemaHelper.EnsureTables(connection, RecordingSession.TableDefinitions);
+                SchemaHelper.CreateIndexes(connection, RecordingSession.TableDefinitions);
                 SchemaHelper.EnsureIndexes(connection);
                 SchemaHelper.SetSchemaVersion(connection, RecordingSession.DefaultSchemaVersion);
                 connection.Close();
@@ -270,10 +270,10 @@ namespace Sessions2
         private static ConcurrentDictionary<string, RecordingSession> DatabaseConnections = new ConcurrentDictionary<string, RecordingSession>();
 
 #region Database Connection Pool
-        internal RecordingSession FindSession(string path)
+        internal RecordingSession FindSession(string sessionKey)
         {
             RecordingSession db;
-            if(GetSessions().TryGetValue(path, out db))
+            if(GetSessions().TryGetValue(sessionKey, out db))
             {
                 return db;
             }
@@ -337,11 +337,11 @@ namespace Sessions2
 
                 // The file is recorded by directory name and file name only, with the range of the
                 // current period.
-                var newDbSampleId = Orm.CreateSessionFile(GetCurrentPeriodRange(now), dirname, basename, guid, true);
+                var file = Orm.CreateSessionFile(GetCurrentPeriodRange(now), dirname, basename, guid, true);
 
-                var sqor = new Batch() { Label = guid, Position = db.TimeoutTicks, Items = new List<Item>(){newDbSampleId}};
-                Orm.SaveSessions(sqor, true);
-                Orm.MarkFileCompleted(newDbSampleId);
+                var batch = new Batch() { SessionKey = guid, SessionId = db.TimeoutTicks, Items = new List<Item>(){file}};
+                Orm.SaveSessions(batch, true);
+                Orm.MarkCurrentFile(file);
 
                 db.SetSuspended(false);
                 GetSessions().AddOrUpdate(guid, db, (s, d) => db);
@@ -357,18 +357,18 @@ namespace Sessions2
 
         public string BuildSnapshotFileName(string filename, string guid, DateTime now)
         {
-            var a = guid;
+            var id = guid;
 
             // A key that parses as a GUID is converted with RequestIdFactory.ToPascal. Any other
             // key is used as given.
-            if(Guid.TryParse(guid, out var guidOut))a = RequestIdFactory.ToPascal(guidOut);
+            if(Guid.TryParse(guid, out var guidOut))id = RequestIdFactory.ToPascal(guidOut);
 
-            string pp = filename.Replace('.', '_').SafeFilename('_');
+            string safeName = filename.Replace('.', '_').SafeFilename('_');
             // The sanitized file name is cut to 40 characters so that long case names stay within
             // path limits.
-            if (pp.Length > 40) pp = pp.Substring(0, 40);
+            if (safeName.Length > 40) safeName = safeName.Substring(0, 40);
             var dt = FormatPeriodName(now, GetRollPeriod());
-            var n = string.Format(LocalizationResources.DatalogFilename, pp, a, dt);
+            var n = string.Format(LocalizationResources.DatalogFilename, safeName, id, dt);
 
             return (n).SafeFilename('_');
         }
@@ -394,9 +394,9 @@ namespace Sessions2
             GC.SuppressFinalize(this);
         }
 
-        public void SetRecorderEnabled(bool b)
+        public void SetRecorderEnabled(bool enabled)
         {
-            GetRecorder()?.SetEnabled(b);
+            GetRecorder()?.SetEnabled(enabled);
         }
 
         public Seldevel.Persistence.ISessionSnapshot[] GetSnapshots()
@@ -419,9 +419,9 @@ namespace Sessions2
             return Orm.ExportArchive();
         }
 
-        public void GetStoreDateRange(out DateTime min, out DateTime max, string maxSessionId)
+        public void GetStoreDateRange(out DateTime min, out DateTime max, string sessionId)
         {
-            Orm.GetSessionTimeRange(out min, out max, maxSessionId);
+            Orm.GetSessionTimeRange(out min, out max, sessionId);
         }
 
         public Seldevel.Persistence.ISessionSnapshot[] GetSnapshotsFor(string guid)
@@ -576,9 +576,9 @@ namespace Sessions2
             return Orm?.GetSyncStates(guid);
         }
 
-        public string GetSessionStatus(String identify)
+        public string GetSessionStatus(String guid)
         {
-            return Orm?.GetLatestRecord(identify).Item2;
+            return Orm?.GetLatestRecord(guid).Item2;
         }
 
         public Seldevel.Persistence.ISessionSnapshot GetSnapshot(String guid)
@@ -612,10 +612,10 @@ namespace Sessions2
 
         public void PruneSessions(int max)
         {
-            var re = Orm.ListPendingSessions(max);
+            var names = Orm.ListPendingSessions(max);
             // Handlers are told about the whole list before any session is forgotten.
-            onFilesRemoved?.Invoke((re));
-            foreach(string ii in re){ ForgetSession(ii);}
+            onFilesRemoved?.Invoke((names));
+            foreach(string name in names){ ForgetSession(name);}
         }
 
         public string[] GetAllSessionNames()
@@ -625,27 +625,27 @@ namespace Sessions2
 
         public ICollectorSession OpenSession(string guid, bool readOnly)
         {
-            var (z, s) = Orm.GetLatestRecord(guid);
-            var pp = new RecordingSession(this, Orm, guid, z);
+            var (id, _) = Orm.GetLatestRecord(guid);
+            var session = new RecordingSession(this, Orm, guid, id);
             // The session is registered only after OpenSession succeeds. A missing current file
             // afterwards throws, but the session stays registered.
-            if(!pp.OpenSession(guid, readOnly))throw new Exception("Corrupted database: "+ guid + ErrorMessages.CorruptedDatabaseSuffix);
-            GetSessions().AddOrUpdate(guid, pp, (ss, d) => pp);
+            if(!session.OpenSession(guid, readOnly))throw new Exception("Corrupted database: "+ guid + ErrorMessages.CorruptedDatabaseSuffix);
+            GetSessions().AddOrUpdate(guid, session, (ss, d) => session);
 
-            using(var rr = Orm.GetOrCreateSessionFile(guid).Open())
+            using(var files = Orm.GetOrCreateSessionFile(guid).Open())
             {
-                if(rr.GetLatest() == null)
+                if(files.GetLatest() == null)
                 {
                     throw new Exception("The database could not be opened: "+guid);
                 }
-                return pp;
+                return session;
             }
         }
 
-        public void EnqueueWrite(SessionTask callback, string sessionId, long dbSampleId, long ds2 = 0)
+        public void EnqueueWrite(SessionTask callback, string sessionId, long time, long position = 0)
         {
-            PendingWrite qq = new PendingWrite() { Callback = callback, SessionKey = sessionId, Time = dbSampleId, Position = ds2 };
-            m_sqliteQueue.Enqueue(qq);
+            PendingWrite write = new PendingWrite() { Callback = callback, SessionKey = sessionId, Time = time, Position = position };
+            m_sqliteQueue.Enqueue(write);
 
             m_sqliteQueueMres.Set();
         }
@@ -672,7 +672,7 @@ namespace Sessions2
 
                 m_channelOutputCancellationTokenSource.Cancel();
                 m_sqliteQueueMres.Set();
-                Orm?.Dispose2();
+                Orm?.Dispose();
                 Orm = null;
             }
             m_disposed = true;
@@ -955,7 +955,7 @@ namespace Sessions2
                 temporal.SetStart(datetime1);
             }
 
-            Orm.SaveSessions(new Batch() { Label = identity, Position = sessionId, Items = new List<Item>() { file } }, true);
+            Orm.SaveSessions(new Batch() { SessionKey = identity, SessionId = sessionId, Items = new List<Item>() { file } }, true);
             source.Close();
         }
 
@@ -1007,12 +1007,12 @@ namespace Sessions2
             }
         }
 
-        private void SqliteChannelOuputThreadEntry()
+        private void SqliteChannelOutputThreadEntry()
         {
             DebugLog.Write(ErrorMessages.WriterThreadName);
             m_ondb_init?.Invoke();
             List<PendingWrite> pendingList = new List<PendingWrite>();
-            AutoResetEvent are = new AutoResetEvent(false);
+            AutoResetEvent pause = new AutoResetEvent(false);
             while(true)
             {
                 try{
@@ -1024,8 +1024,8 @@ namespace Sessions2
                     m_sqliteQueueMres.Reset();
 
                     {
-                        PendingWrite rest;
-                        while(m_sqliteQueue.TryDequeue(out rest))pendingList.Add(rest);
+                        PendingWrite write;
+                        while(m_sqliteQueue.TryDequeue(out write))pendingList.Add(write);
                     }
 
                     // Writes are grouped first by session and then by the snapshot file that holds
@@ -1034,14 +1034,14 @@ namespace Sessions2
                     foreach (var sessionGroup in pendingList.GroupBy(q => q.SessionKey))
                     {
                         var sessionId = sessionGroup.Key;
-                        RecordingSession ei;
-                        GetSessions().TryGetValue(sessionId, out ei);
+                        RecordingSession session;
+                        GetSessions().TryGetValue(sessionId, out session);
 
                         var groupByDbSample = sessionGroup.GroupBy(q=>DbSampleByEntry(q));
 
                         var maxOutDb = -1L;
 
-                        var green = Orm.RefreshSessionFile(sessionId);
+                        var fileStore = Orm.RefreshSessionFile(sessionId);
 
                         using(var e = groupByDbSample.GetEnumerator()){
                             while(e.MoveNext()){
@@ -1050,12 +1050,12 @@ namespace Sessions2
 
                                 var dbSample = dbSampleGroup.Key;
 
-                                using(var dbSampleLock = green.Open()){
+                                using(var dbSampleLock = fileStore.Open()){
                                     // When the file for this group is not the session's current
                                     // file, the session is pointed at it first. This lets writes
                                     // for an older period land in that period's file.
                                     if(!Object.ReferenceEquals(dbSample, dbSampleLock.GetLatest())){
-                                        ei?.ReplaceSessionFile(dbSample, false);
+                                        session?.ReplaceSessionFile(dbSample, false);
                                     }
                                 }
 
@@ -1081,13 +1081,13 @@ namespace Sessions2
 
                         if(maxOutDb > 0)
                         {
-                            using(var oei = green.Open())
+                            using(var files = fileStore.Open())
                             {
-                                oei.GetLatest().UpdateMaxTailDbSampleId((maxOutDb));
+                                files.GetLatest().UpdateMaxTailDbSampleId((maxOutDb));
                             }
                         }
 
-                        ei?.RaiseRefreshed();
+                        session?.RaiseRefreshed();
 
                         // A failing flushed handler is reported but does not stop the other
                         // sessions in the same batch.
@@ -1108,7 +1108,7 @@ namespace Sessions2
                         break;
                     // This pause of up to 350 ms between passes lets more writes gather into the
                     // next batch. Nothing signals this event, so every pass waits the full time.
-                    are.WaitOne(TimeSpan.FromMilliseconds(350));
+                    pause.WaitOne(TimeSpan.FromMilliseconds(350));
                 }catch(Exception e)
                 {
                     pendingList.Clear();
@@ -1149,7 +1149,7 @@ namespace Sessions2
         /// HandleSnapshotError passes the error on to the error handlers. Any code not listed makes
         /// a writable file count as corrupt.
         /// </summary>
-        private static Dictionary<int, bool> CorruptionandErrorilities = new Dictionary<int, bool>() { {1, true}, {5, true}, {6, false}, {7, true}, {13, true}, {15, false}, {19, false}, {20, false}, {261, false}, {275, false}, {283, false}, {1299, false}};
+        private static Dictionary<int, bool> TransientErrorCodes = new Dictionary<int, bool>() { {1, true}, {5, true}, {6, false}, {7, true}, {13, true}, {15, false}, {19, false}, {20, false}, {261, false}, {275, false}, {283, false}, {1299, false}};
 
         private Item DbSampleByEntry(PendingWrite q)
         {
