@@ -92,7 +92,7 @@ namespace Seldevel.Tests
                 summary.TraceHopEvent += args => hop.TrySetResult(args);
                 server.AddHostToSummary(summary.UniqueID, collector.CollectorID, collector.TargetHost.HostID);
                 Assert.True(hop.Task.Wait(Wait), "no hop was passed on");
-                Assert.Equal(collector.CollectorID, hop.Task.Result.A());
+                Assert.Equal(collector.CollectorID, hop.Task.Result.CollectorID());
 
                 List<ISummaryDetails> details = server.GetAllSummaryDetails();
                 Assert.True(details[0].IsAllTargets);

@@ -59,8 +59,8 @@ namespace Seldevel.Tests
                 Assert.Equal(CollectorStatus.Running, collector.Start());
 
                 ITraceEventArgs hop = NextHop(collector);
-                Assert.Equal(collector.CollectorID, hop.A());
-                Assert.Equal(IPAddress.Loopback, collector.GetHost(hop.a()).IPAddress);
+                Assert.Equal(collector.CollectorID, hop.CollectorID());
+                Assert.Equal(IPAddress.Loopback, collector.GetHost(hop.HostID()).IPAddress);
                 Assert.Equal(new[] { collector.CollectorID }, server.GetRunningCollectorsIDs());
                 Assert.Equal(collector.CollectorID, server.GetCollectorIDBySessionID(collector.SessionID));
 

@@ -237,7 +237,7 @@ namespace CloudSessions
 			traceHandlers?.Invoke(args);
 			HostEvents events;
 			lock (hostEvents)
-				hostEvents.TryGetValue(args.a(), out events);
+				hostEvents.TryGetValue(args.HostID(), out events);
 			events?.RaiseTraceHop(args);
 		}
 

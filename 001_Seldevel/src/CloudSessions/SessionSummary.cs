@@ -235,7 +235,7 @@ namespace CloudSessions
 		{
 			bool held;
 			lock (sync)
-				held = Hosts.Any(h => h.CollectorID == args.A() && h.HostID == args.a());
+				held = Hosts.Any(h => h.CollectorID == args.CollectorID() && h.HostID == args.HostID());
 			if (held)
 				TraceHopEvent?.Invoke(args);
 		}

@@ -27,25 +27,25 @@ namespace Collectors
         }
 
         /// <summary>The collector.</summary>
-        public string A()
+        public string CollectorID()
         {
             return connectionString;
         }
 
         /// <summary>The HostID of the host at the hop.</summary>
-        public int a()
+        public int HostID()
         {
             return hostId;
         }
 
         /// <summary>The trace time.</summary>
-        public DateTime B()
+        public DateTime TraceDateTime()
         {
             return traceDateTime;
         }
 
         /// <summary>The HostIDs of the route, or null when they did not change.</summary>
-        public int[] D()
+        public int[] HostIDs()
         {
             return hostIDs;
         }

@@ -930,7 +930,7 @@ namespace Collectors
                 if (trace.GetTime() > _lastTraceUpdateTime && HostIdsChanged(newHostIDs))
                 {
                     traceUpdateToDB.SetHostIDs(newHostIDs);
-                    _previousTraceTargetHostIDs = traceUpdateToDB.D();
+                    _previousTraceTargetHostIDs = traceUpdateToDB.HostIDs();
                     _lastTraceUpdateTime = trace.GetTime();
                 }
             }

@@ -122,23 +122,23 @@ namespace Notifications
             {
                 return;
             }
-            ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.A());
+            ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.CollectorID());
             if (collectorByID != null)
             {
                 // Names the collector's sample as collector B() plus a separator plus c.a(), sent
                 // as the payload while the group itself is just B().
-                string groupName = collectorByID.SessionID + StringPool.GetString19() + c.a().ToString();
+                string groupName = collectorByID.SessionID + StringPool.GetString19() + c.HostID().ToString();
                 IHubContext<MainHub> obj = hubContext;
                 if (obj != null)
                 {
                     IHubContext<MainHub> iHubContext = obj;
                     // Send failures are swallowed by the empty handler so a failed push cannot
                     // fault the trace event source.
-                    FireAndForgetHelper.A(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, c.B().ToLocalTime()), ex => { });
+                    FireAndForgetHelper.A(iHubContext.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, c.TraceDateTime().ToLocalTime()), ex => { });
                 }
                 // A null D() counts as empty, so the group notification fires only when D() has at
                 // least one element.
-                if ((c.D()?.Length ?? 0) > 0)
+                if ((c.HostIDs()?.Length ?? 0) > 0)
                 {
                     NotifyGroup(collectorByID.SessionID);
                 }
@@ -196,13 +196,13 @@ namespace Notifications
             }
             if (summary != null)
             {
-                ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.A());
+                ICollector collectorByID = Manager.PingServer.GetCollectorByID(c.CollectorID());
                 // With no matching collector the sample name goes out empty instead of the message
                 // being skipped.
                 string text = string.Empty;
                 if (collectorByID != null)
                 {
-                    text = collectorByID.SessionID + StringPool.GetString19() + c.a().ToString();
+                    text = collectorByID.SessionID + StringPool.GetString19() + c.HostID().ToString();
                 }
                 IHubContext<MainHub> obj = hubContext;
                 if (obj == null)
@@ -212,7 +212,7 @@ namespace Notifications
                 IHubContext<MainHub> iHubContext = obj;
                 // Sent to the group named by the undecoded key, the same key the subscription was
                 // stored under.
-                iHubContext.Clients.Group(d).SendAsync(StringPool.GetString106(), d, text, c.B().ToLocalTime());
+                iHubContext.Clients.Group(d).SendAsync(StringPool.GetString106(), d, text, c.TraceDateTime().ToLocalTime());
             }
         }
 

@@ -99,7 +99,7 @@ namespace Seldevel.Alerts
 			{
 				AlertID = alert.ID,
 				AlertName = alert.Name,
-				HostID = traceEventArgs.a(),
+				HostID = traceEventArgs.HostID(),
 				SessionID = context.SessionID,
 				AlertActionID = action.ID,
 				AlertActionType = action.TypeID,

@@ -4,18 +4,18 @@ using Remoting;
 namespace Seldevel.Model
 {
 	/// <summary>
-	/// One hop of a trace as recorded: A() the collector, a() the host, B() the trace time and D()
-	/// the route's host IDs when they changed.
+	/// One hop of a trace as recorded: CollectorID() the collector, HostID() the host,
+	/// TraceDateTime() the trace time and HostIDs() the route's host IDs when they changed.
 	/// </summary>
 	[Contract(1)]
 	public interface ITraceEventArgs
 	{
-		string A();
+		string CollectorID();
 
-		int a();
+		int HostID();
 
-		DateTime B();
+		DateTime TraceDateTime();
 
-		int[] D();
+		int[] HostIDs();
 	}
 }
