@@ -219,13 +219,13 @@ namespace Seldevel.Tests
             tracker.RecordSample(Sample(route, DateTime.UtcNow, 30f));
 
             var weights = tracker.ComputeHostWeights(route);
-            Assert.Equal(new[] { 20f, FloatComparer.KB }, weights.Latencies);
+            Assert.Equal(new[] { 20f, FloatComparer.NoResponse }, weights.Latencies);
             Assert.Equal(new short[] { 1, 0 }, weights.Responding);
             Assert.Equal(new short[] { 0, 1 }, weights.Silent);
 
             tracker.ResetAll();
             weights = tracker.ComputeHostWeights(route);
-            Assert.Equal(new[] { FloatComparer.KB, FloatComparer.KB }, weights.Latencies);
+            Assert.Equal(new[] { FloatComparer.NoResponse, FloatComparer.NoResponse }, weights.Latencies);
             Assert.Equal(new short[] { 0, 1 }, weights.Silent);
         }
 

@@ -12,16 +12,16 @@ namespace Collectors
         public const float NoValue = -1f;
 
         /// <summary>Latency unknown: the host did not respond.</summary>
-        public const float KB = -2f;
+        public const float NoResponse = -2f;
 
         /// <summary>Only rejected replies were seen.</summary>
-        public const float Ka = -3f;
+        public const float RejectedOnly = -3f;
 
         /// <summary>Marks the slot of a gap in an export column.</summary>
-        public const float KC = -4f;
+        public const float GapMarker = -4f;
 
         /// <summary>Rejected early: the probe did not take part (it could not be sent).</summary>
-        public static bool c(float latency)
+        public static bool IsNotParticipating(float latency)
         {
             return latency == LatencyHelper.NotParticipatingLatency;
         }

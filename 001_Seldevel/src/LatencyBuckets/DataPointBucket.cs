@@ -33,7 +33,7 @@ namespace LatencyBuckets
 
         public bool FirstIsNotParticipating
         {
-            get { return FloatComparer.c(FirstLatency); }
+            get { return FloatComparer.IsNotParticipating(FirstLatency); }
         }
 
         /// <summary>
@@ -63,11 +63,11 @@ namespace LatencyBuckets
                 AverageLatency = (AverageLatency * LatencyCount + latency) / (LatencyCount + 1);
                 LatencyCount++;
             }
-            else if (LatencyHelper.IsTimeout(latency) || latency == FloatComparer.KB)
+            else if (LatencyHelper.IsTimeout(latency) || latency == FloatComparer.NoResponse)
             {
                 LostPacketCount++;
             }
-            else if (FloatComparer.c(latency))
+            else if (FloatComparer.IsNotParticipating(latency))
             {
                 HasNotParticipating = true;
             }

@@ -45,7 +45,7 @@ namespace LatencyBuckets
                 // Reject:late
                 stats.ErrorCount++;
             }
-            else if (FloatComparer.c(latency))
+            else if (FloatComparer.IsNotParticipating(latency))
             {
                 // Reject:early
                 stats.ErrorCount++;
@@ -90,12 +90,12 @@ namespace LatencyBuckets
                     // The host has an entry, but nothing was counted since the last reset.
                     if (cs.SampleCount == 0 && cs.ErrorCount == 0)
                     {
-                        cO[nI] = FloatComparer.KB; // Latency unknown.
+                        cO[nI] = FloatComparer.NoResponse; // Latency unknown.
                     }
                     else if (cs.SampleCount == 0)
                     {
                         KI[nI]++;
-                        cO[nI] = FloatComparer.Ka; // There have been rejects only.
+                        cO[nI] = FloatComparer.RejectedOnly; // There have been rejects only.
                     }
                     else
                     {
@@ -106,7 +106,7 @@ namespace LatencyBuckets
                 }
                 else
                 {
-                    cO[nI] = FloatComparer.KB;
+                    cO[nI] = FloatComparer.NoResponse;
                     KI[nI]++;
                 }
 
@@ -303,7 +303,7 @@ namespace LatencyBuckets
                         float fLatency;
                         if (nPathIndex == 0 || !eSample.Latencies().TryGetValue(nPathIndex, out fLatency))
                         {
-                            fLatency = FloatComparer.KB;
+                            fLatency = FloatComparer.NoResponse;
                         }
 
                         float fJitterDistance = float.NaN;
@@ -351,7 +351,7 @@ namespace LatencyBuckets
                         if (!ss.C())
                             continue;
 
-                        fLatency = FloatComparer.KB; // Not-responding.
+                        fLatency = FloatComparer.NoResponse; // Not-responding.
                     }
 
                     if (intUnitNumber == LatestBucket.UnitNumber)

@@ -330,7 +330,7 @@ namespace LatencyBuckets
                 float latency;
                 if (!sample.Latencies().TryGetValue(hop, out latency))
                 {
-                    latency = FloatComparer.KB;
+                    latency = FloatComparer.NoResponse;
                 }
                 HostEntry entry = this.hostEntries[entryIndexByKey[key]];
                 // An entry already filled up to this position was hit twice in one sample; that is
@@ -345,11 +345,11 @@ namespace LatencyBuckets
                 else
                 {
                     // A sample for which IsPartial() holds past position 2 pads up to two slots back, then
-                    // writes a KC marker in the skipped slot so the gap shows in the column.
+                    // writes a GapMarker in the skipped slot so the gap shows in the column.
                     if (sample.IsPartial() && position > 2)
                     {
                         entry.PadValues(position - 2, Cc.azh.xn);
-                        entry.Values().Add(Cc.A(FloatComparer.KC));
+                        entry.Values().Add(Cc.A(FloatComparer.GapMarker));
                         while (entry.Deltas().Count < entry.Values().Count)
                         {
                             entry.Deltas().Add(0);
