@@ -37,8 +37,8 @@ namespace CloudSessions
 			}
 		}
 
-		private static readonly short Filler = global::A.Cc.A(Collectors.FloatComparer.NoValue);
-		private static readonly short GapMarker = global::A.Cc.A(Collectors.FloatComparer.GapMarker);
+		private static readonly short Filler = global::A.ExportEncoding.ToShortLatency(Collectors.FloatComparer.NoValue);
+		private static readonly short GapMarker = global::A.ExportEncoding.ToShortLatency(Collectors.FloatComparer.GapMarker);
 
 		private readonly List<Tuple<int, int, int[]>> groups = new List<Tuple<int, int, int[]>>();
 		private readonly Column[] columns;

@@ -164,7 +164,7 @@ namespace Collectors
                         }
                         lock (sentinel.abk)
                         {
-                            foreach (Metric req in global::A.G.A(sentinel.l().Routes().All()))
+                            foreach (Metric req in global::A.CollectionCopy.ToList(sentinel.l().Routes().All()))
                             {
                                 // 0 entries MUST never be removed
                               if (req.GetId() == 0)

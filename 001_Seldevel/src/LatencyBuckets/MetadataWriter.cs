@@ -32,7 +32,7 @@ namespace LatencyBuckets
         private MetadataWriter(CollectorRecord record, Stream stream, string checksumText, StatisticKind platform, string os, string build, int maxSamples, FocusRange focusRange = null)
         {
             // An empty or null checksum text is written as 0 rather than hashed.
-            this.checksum = ((string.IsNullOrEmpty(checksumText) ? 0U : Ca.a(Encoding.UTF8.GetBytes(checksumText))));
+            this.checksum = ((string.IsNullOrEmpty(checksumText) ? 0U : Crc32Checksum.Compute(Encoding.UTF8.GetBytes(checksumText))));
             this.CreateHeader();
             this.CreateMetadata(record.M(), platform, os, build);
             this.CollectSamples(record, maxSamples, focusRange);
@@ -85,9 +85,9 @@ namespace LatencyBuckets
             }
             foreach (HostEntry entry in this.hostEntries)
             {
-                Cc.A(binaryWriter, entry.Address());
-                Cc.A(binaryWriter, entry.PreferredName());
-                Cc.A(binaryWriter, entry.Key());
+                ExportEncoding.WriteString(binaryWriter, entry.Address());
+                ExportEncoding.WriteString(binaryWriter, entry.PreferredName());
+                ExportEncoding.WriteString(binaryWriter, entry.Key());
                 binaryWriter.Write(entry.HopCount());
                 binaryWriter.Write(entry.StartOffset());
                 // Copies exactly HopCount shorts, so HopCount must never exceed the list length or
@@ -99,7 +99,7 @@ namespace LatencyBuckets
             binaryWriter.Write(this.events.Count);
             foreach (EventEntry eventEntry in this.events)
             {
-                Cc.A(binaryWriter, eventEntry.Label());
+                ExportEncoding.WriteString(binaryWriter, eventEntry.Label());
                 binaryWriter.Write(eventEntry.Index());
                 binaryWriter.Write(eventEntry.Priority());
             }
@@ -141,7 +141,7 @@ namespace LatencyBuckets
                 TargetName = hosts.TargetHost.HostName,
                 TimeZone = ErrorMessages.fq() + TimeZoneInfo.Local.BaseUtcOffset.TotalHours.ToString().Replace(ErrorMessages.p(), ErrorMessages.BA()),
                 TimeOffset = (short)TimeZoneInfo.Local.GetUtcOffset(now).TotalMinutes,
-                TimeOfSave = Cc.A(DateTime.UtcNow),
+                TimeOfSave = ExportEncoding.ToOleDate(DateTime.UtcNow),
                 LatencyFractions = true
             };
         }
@@ -237,7 +237,7 @@ namespace LatencyBuckets
                     // position, leaving a gap.
                     if (sample.IsPartial() || timeIndex == 0)
                     {
-                        this.timestamps[timeIndex] = Cc.A(sample.GetTime() - sample.GetOffset());
+                        this.timestamps[timeIndex] = ExportEncoding.ToOleDate(sample.GetTime() - sample.GetOffset());
                         timeIndex++;
                         if (position != 0)
                         {
@@ -246,7 +246,7 @@ namespace LatencyBuckets
                     }
                     // Group end is kept one past the position about to be filled.
                     group.B(position + 1);
-                    this.timestamps[timeIndex] = Cc.A(sample.GetTime());
+                    this.timestamps[timeIndex] = ExportEncoding.ToOleDate(sample.GetTime());
                     timeIndex++;
                     position++;
                     this.AddSampleValues(sample, position, entryIndexByKey, record.l(), record.M());
@@ -348,8 +348,8 @@ namespace LatencyBuckets
                     // writes a GapMarker in the skipped slot so the gap shows in the column.
                     if (sample.IsPartial() && position > 2)
                     {
-                        entry.PadValues(position - 2, Cc.azh.xn);
-                        entry.Values().Add(Cc.A(FloatComparer.GapMarker));
+                        entry.PadValues(position - 2, ExportEncoding.Fillers.NoValue);
+                        entry.Values().Add(ExportEncoding.ToShortLatency(FloatComparer.GapMarker));
                         while (entry.Deltas().Count < entry.Values().Count)
                         {
                             entry.Deltas().Add(0);
@@ -358,7 +358,7 @@ namespace LatencyBuckets
                     }
                     else
                     {
-                        entry.PadValues(position - 1, Cc.azh.xn);
+                        entry.PadValues(position - 1, ExportEncoding.Fillers.NoValue);
                         // Deltas are kept the same length as values so both copy out with HopCount
                         // shorts.
                         while (entry.Deltas().Count < entry.Values().Count)
@@ -366,7 +366,7 @@ namespace LatencyBuckets
                             entry.Deltas().Add(0);
                         }
                     }
-                    short value = Cc.A(latency);
+                    short value = ExportEncoding.ToShortLatency(latency);
                     entry.Values().Add(value);
                     if (value >= 0)
                     {

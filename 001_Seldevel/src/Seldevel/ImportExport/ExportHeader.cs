@@ -36,7 +36,7 @@ namespace Seldevel.ImportExport
         public void A(BinaryWriter writer)
         {
             writer.Write(this.marker);
-            global::A.Cc.A(writer, this.format);
+            global::A.ExportEncoding.WriteString(writer, this.format);
             writer.Write(this.version);
             writer.Write(this.compressed);
         }

@@ -38,12 +38,12 @@ namespace Seldevel.ImportExport
         {
             writer.Write(this.Version);
             writer.Write((int)this.Platform);
-            global::A.Cc.A(writer, this.OS);
-            global::A.Cc.A(writer, this.Build);
-            global::A.Cc.A(writer, this.OriginalTarget);
-            global::A.Cc.A(writer, this.TargetIP);
-            global::A.Cc.A(writer, this.TargetName);
-            global::A.Cc.A(writer, this.TimeZone);
+            global::A.ExportEncoding.WriteString(writer, this.OS);
+            global::A.ExportEncoding.WriteString(writer, this.Build);
+            global::A.ExportEncoding.WriteString(writer, this.OriginalTarget);
+            global::A.ExportEncoding.WriteString(writer, this.TargetIP);
+            global::A.ExportEncoding.WriteString(writer, this.TargetName);
+            global::A.ExportEncoding.WriteString(writer, this.TimeZone);
             writer.Write(this.TimeOffset);
             writer.Write(this.TimeOfSave);
             writer.Write(this.LatencyFractions);
@@ -58,8 +58,8 @@ namespace Seldevel.ImportExport
                 writer.Write(host.Value.Count);
                 foreach (KeyValuePair<string, string> value in host.Value)
                 {
-                    global::A.Cc.A(writer, value.Key);
-                    global::A.Cc.A(writer, value.Value);
+                    global::A.ExportEncoding.WriteString(writer, value.Key);
+                    global::A.ExportEncoding.WriteString(writer, value.Value);
                 }
             }
         }

@@ -5,9 +5,9 @@ namespace A
 	/// <summary>
 	/// CRC-32 of the export checksum text.
 	/// </summary>
-	internal static class Ca
+	internal static class Crc32Checksum
 	{
-		public static uint a(byte[] data)
+		public static uint Compute(byte[] data)
 		{
 			Crc32 crc = new Crc32();
 			crc.Update(data);
