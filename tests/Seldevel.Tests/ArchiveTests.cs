@@ -30,7 +30,7 @@ namespace Seldevel.Tests
         [Fact]
         public void EncryptedPackageOpensAndReadsItsEntry()
         {
-            byte[] raw = ZipCipher.A(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
+            byte[] raw = ZipCipher.Encrypt(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
 
             SignedZipPackage package = new SignedZipPackage("bundle", raw, false);
 
@@ -41,7 +41,7 @@ namespace Seldevel.Tests
         [Fact]
         public void ChangedPackageFailsToOpen()
         {
-            byte[] raw = ZipCipher.A(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
+            byte[] raw = ZipCipher.Encrypt(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
             raw[raw.Length - 1] ^= 1;
 
             Assert.Throws<Exception>(() => new SignedZipPackage("bundle", raw, false));
@@ -52,20 +52,20 @@ namespace Seldevel.Tests
         {
             byte[] data = { 1, 2, 3 };
 
-            Assert.Equal(data, ZipCipher.B(ZipCipher.A(data, "one"), "one"));
-            Assert.Null(ZipCipher.B(ZipCipher.A(data, "one"), "two"));
-            Assert.Null(ZipCipher.B(new byte[4], "one"));
+            Assert.Equal(data, ZipCipher.Decrypt(ZipCipher.Encrypt(data, "one"), "one"));
+            Assert.Null(ZipCipher.Decrypt(ZipCipher.Encrypt(data, "one"), "two"));
+            Assert.Null(ZipCipher.Decrypt(new byte[4], "one"));
         }
 
         [Fact]
         public void HashVerifiesOnlyTheUnchangedFileUnderItsKey()
         {
             byte[] file = Encoding.UTF8.GetBytes("content");
-            byte[] hash = Convert.FromBase64String(HashVerifier.A(file, null));
+            byte[] hash = Convert.FromBase64String(HashVerifier.ComputeHash(file, null));
 
-            Assert.True(HashVerifier.A(file, hash, string.Empty));
-            Assert.False(HashVerifier.A(Encoding.UTF8.GetBytes("Content"), hash, null));
-            Assert.False(HashVerifier.A(file, hash, "other"));
+            Assert.True(HashVerifier.Verify(file, hash, string.Empty));
+            Assert.False(HashVerifier.Verify(Encoding.UTF8.GetBytes("Content"), hash, null));
+            Assert.False(HashVerifier.Verify(file, hash, "other"));
         }
 
         [Fact]

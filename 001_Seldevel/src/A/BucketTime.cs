@@ -21,7 +21,7 @@ namespace A
 		/// <summary>
 		/// The start of the bucket of the given length in ticks that holds the time.
 		/// </summary>
-		public static DateTime A(DateTime time, long bucketTicks)
+		public static DateTime BucketStart(DateTime time, long bucketTicks)
 		{
 			return new DateTime(time.Ticks - time.Ticks % bucketTicks, time.Kind);
 		}
@@ -29,7 +29,7 @@ namespace A
 		/// <summary>
 		/// The time as stored text, in the invariant culture, which DateTime.TryParse reads back.
 		/// </summary>
-		public static string a(DateTime time)
+		public static string ToText(DateTime time)
 		{
 			return time.ToString(CultureInfo.InvariantCulture);
 		}

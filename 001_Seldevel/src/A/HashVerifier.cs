@@ -9,12 +9,12 @@ namespace A
 	/// </summary>
 	internal static class HashVerifier
 	{
-		public static string A(byte[] data, string key)
+		public static string ComputeHash(byte[] data, string key)
 		{
 			return Convert.ToBase64String(Compute(data, key));
 		}
 
-		public static bool A(byte[] data, byte[] expectedHash, string key)
+		public static bool Verify(byte[] data, byte[] expectedHash, string key)
 		{
 			return CryptographicOperations.FixedTimeEquals(Compute(data, key), expectedHash);
 		}

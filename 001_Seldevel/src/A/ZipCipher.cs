@@ -14,12 +14,12 @@ namespace A
 		private const int NonceSize = 12;
 		private const int TagSize = 16;
 
-		public static void A(string sourceFile, string destinationFile, string key)
+		public static void EncryptFile(string sourceFile, string destinationFile, string key)
 		{
-			File.WriteAllBytes(destinationFile, A(File.ReadAllBytes(sourceFile), key));
+			File.WriteAllBytes(destinationFile, Encrypt(File.ReadAllBytes(sourceFile), key));
 		}
 
-		public static byte[] A(byte[] data, string key)
+		public static byte[] Encrypt(byte[] data, string key)
 		{
 			byte[] result = new byte[NonceSize + TagSize + data.Length];
 			Span<byte> nonce = result.AsSpan(0, NonceSize);
@@ -34,7 +34,7 @@ namespace A
 		/// <summary>
 		/// Returns null when the data is too short, was changed or was encrypted under another key.
 		/// </summary>
-		public static byte[] B(byte[] data, string key)
+		public static byte[] Decrypt(byte[] data, string key)
 		{
 			if (data == null || data.Length < NonceSize + TagSize)
 			{

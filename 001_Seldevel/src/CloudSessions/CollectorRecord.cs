@@ -604,8 +604,8 @@ namespace CloudSessions
 		{
 			if (ticksPerPoint > 0)
 			{
-				startTime = global::A.BucketTime.A(startTime, ticksPerPoint);
-				endTime = global::A.BucketTime.A(endTime, ticksPerPoint).AddTicks(ticksPerPoint);
+				startTime = global::A.BucketTime.BucketStart(startTime, ticksPerPoint);
+				endTime = global::A.BucketTime.BucketStart(endTime, ticksPerPoint).AddTicks(ticksPerPoint);
 			}
 			return GetDataPointBucketsAtSize(hostID, startTime, endTime, ticksPerPoint, includeJitter);
 		}

@@ -233,7 +233,7 @@ namespace LatencyBuckets
                 // Extend the range backwards with samples that fall in the same bucket as the first one.
                 for (int i = intFirstSampleIndex - 1; i >= 0; i--)
                 {
-                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
+                    long dmThresholdTicksE = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
 
                     if (firstGapCeiling == -1)
                     {
@@ -251,7 +251,7 @@ namespace LatencyBuckets
                 // Extend the range forwards with samples that fall in the same bucket as the last one.
                 for (int i = intLastSampleIndex + 1; i < sampleSetProvider.Samples().Count; i++)
                 {
-                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
+                    long dmThresholdTicksE = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
 
                     if (latestGapFloor == -1)
                     {
@@ -343,7 +343,7 @@ namespace LatencyBuckets
                     DataPointBucket TargetBucket;
                     // This counts whole periods back from the end of the range. With the end at
                     // 10:00, a 1 minute period and a bucket time of 9:57, the unit number is 3.
-                    int intUnitNumber = (int)((dateFounding - BucketTime.A(ss.GetTime(), etFrequency)).Ticks / etFrequency);
+                    int intUnitNumber = (int)((dateFounding - BucketTime.BucketStart(ss.GetTime(), etFrequency)).Ticks / etFrequency);
                     if (nI == 0 || !ss.Latencies().TryGetValue(nI, out float fLatency))
                     {
                         // Without a latency the sample is dropped unless C() is true. In that case

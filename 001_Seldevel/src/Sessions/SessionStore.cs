@@ -137,7 +137,7 @@ namespace Sessions {
 							// The stored value is the writer's value after setting it, formatted
 							// by BucketTime; when formatting yields null a fixed fallback text is
 							// stored, so the key is never left null.
-							SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.DK(), BucketTime.a(writer.GetEnd()) ?? Resources2.ErrorMessages.E());
+							SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.DK(), BucketTime.ToText(writer.GetEnd()) ?? Resources2.ErrorMessages.E());
 						}
 					}
 					catch (Exception e) {

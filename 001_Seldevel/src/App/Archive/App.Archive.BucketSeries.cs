@@ -49,8 +49,8 @@ public class BucketSeries {
 	}
 
 	public FocusRange ComputeFetchRange(TimeSpan span, int pointLimit, bool strict, bool compact, DateTime start, DateTime end, DateTime limitStart, DateTime limitEnd, long bucketTicks) {
-		long startTicks = global::A.BucketTime.A(start, bucketTicks).Ticks;
-		long endTicks = global::A.BucketTime.A(end, bucketTicks).Ticks;
+		long startTicks = global::A.BucketTime.BucketStart(start, bucketTicks).Ticks;
+		long endTicks = global::A.BucketTime.BucketStart(end, bucketTicks).Ticks;
 		TimeSpan timeSpan = end - start;
 		int sliceCount = BucketSeries.DefaultSliceCount;
 		// The margin is a fifth of the requested window, trimmed down to a whole number of

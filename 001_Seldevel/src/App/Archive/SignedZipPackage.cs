@@ -48,7 +48,7 @@ namespace App.Archive
 			  ArchiveName = containerName;
 			  // Decryption returns null on failure, which is turned into an exception naming the
 			  // archive.
-			  byte[] containerData = ZipCipher.B(rawContainerData, Resources2.ErrorMessages.Bw());
+			  byte[] containerData = ZipCipher.Decrypt(rawContainerData, Resources2.ErrorMessages.Bw());
 
 			  if (containerData == null)
 			  {
@@ -171,7 +171,7 @@ namespace App.Archive
 		  if (mHashes.TryGetValue(fileName, out hash))
 		  {
 			  byte[] hashConv = Convert.FromBase64String(hash);
-			  return HashVerifier.A(fileData, hashConv, HashKey);
+			  return HashVerifier.Verify(fileData, hashConv, HashKey);
 		  }
 		  return false;
 	  }

@@ -31,7 +31,7 @@ namespace App.Archive
 			{
       System.IO.Compression.ZipFile.CreateFromDirectory(directory, tempFile, System.IO.Compression.CompressionLevel.Optimal, false, new NormalizedUtf8Encoding());
       
-				ZipCipher.A(tempFile, finalContainerPath, Resources2.ErrorMessages.Bw());
+				ZipCipher.EncryptFile(tempFile, finalContainerPath, Resources2.ErrorMessages.Bw());
 			}
 			finally
 			{
@@ -60,7 +60,7 @@ namespace App.Archive
 
 		File.Delete(Path.Combine(directory, Resources2.ErrorMessages.BY()));
 		if (prefix)
-			return ZipCipher.A(unprefixedData, Resources2.ErrorMessages.Bw());
+			return ZipCipher.Encrypt(unprefixedData, Resources2.ErrorMessages.Bw());
 		return unprefixedData;
 	}
 
@@ -85,7 +85,7 @@ namespace App.Archive
 				Uri filePath = new Uri(file, UriKind.Absolute);
 				string relativeRef = Uri.UnescapeDataString(basePath.MakeRelativeUri(filePath).ToString());
 
-        string hash = HashVerifier.A(File.ReadAllBytes(file), SigningKey ?? DefaultHashKey);
+        string hash = HashVerifier.ComputeHash(File.ReadAllBytes(file), SigningKey ?? DefaultHashKey);
         hashObjects.Add(relativeRef + Resources2.ErrorMessages.bF() + hash);
       }
 
