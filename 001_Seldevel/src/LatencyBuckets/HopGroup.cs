@@ -6,42 +6,42 @@ namespace LatencyBuckets
     /// </summary>
     public class HopGroup
     {
-        public int a()
+        public int Start()
         {
             return this.start;
         }
 
-        public void a(int value)
+        public void Start(int value)
         {
             this.start = value;
         }
 
-        public int A()
+        public int HopCount()
         {
             return this.hopCount;
         }
 
-        public void A(int value)
+        public void HopCount(int value)
         {
             this.hopCount = value;
         }
 
-        public int B()
+        public int End()
         {
             return this.end;
         }
 
-        public void B(int value)
+        public void End(int value)
         {
             this.end = value;
         }
 
-        public int[] b()
+        public int[] Entries()
         {
             return this.entries;
         }
 
-        public void A(int[] value)
+        public void Entries(int[] value)
         {
             this.entries = value;
         }

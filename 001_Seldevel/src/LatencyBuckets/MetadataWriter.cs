@@ -66,12 +66,12 @@ namespace LatencyBuckets
             binaryWriter.Write(this.hopGroups.Count);
             foreach (HopGroup group in this.hopGroups)
             {
-                binaryWriter.Write(group.A());
-                binaryWriter.Write(group.a());
-                binaryWriter.Write(group.B());
+                binaryWriter.Write(group.HopCount());
+                binaryWriter.Write(group.Start());
+                binaryWriter.Write(group.End());
                 // Each group entry is an int, 4 bytes, copied as raw platform-endian bytes.
-                byte[] groupBytes = new byte[group.A() * 4];
-                Buffer.BlockCopy(group.b().ToArray<int>(), 0, groupBytes, 0, groupBytes.Length);
+                byte[] groupBytes = new byte[group.HopCount() * 4];
+                Buffer.BlockCopy(group.Entries().ToArray<int>(), 0, groupBytes, 0, groupBytes.Length);
                 binaryWriter.Write(groupBytes);
             }
             if (this.timestamps != null)
@@ -225,9 +225,9 @@ namespace LatencyBuckets
                     {
                         ushort lastHop = sample.Route().Hosts().LastHopNumber;
                         HopGroup newGroup = new HopGroup();
-                        newGroup.a(position);
-                        newGroup.A((int)sample.Route().Hosts().LastHopNumber);
-                        newGroup.A(new int[lastHop]);
+                        newGroup.Start(position);
+                        newGroup.HopCount(sample.Route().Hosts().LastHopNumber);
+                        newGroup.Entries(new int[lastHop]);
                         group = newGroup;
                         this.hopGroups.Add(group);
                         this.RegisterHosts(record, sample, position, entryIndexByKey, record.l(), group, lastHop);
@@ -245,7 +245,7 @@ namespace LatencyBuckets
                         }
                     }
                     // Group end is kept one past the position about to be filled.
-                    group.B(position + 1);
+                    group.End(position + 1);
                     this.timestamps[timeIndex] = ExportEncoding.ToOleDate(sample.GetTime());
                     timeIndex++;
                     position++;
@@ -302,7 +302,7 @@ namespace LatencyBuckets
                     entry.Deltas(new List<short>(position));
                     this.hostEntries.Add(entry);
                 }
-                group.b()[hop] = entryIndex;
+                group.Entries()[hop] = entryIndex;
             }
         }
 
