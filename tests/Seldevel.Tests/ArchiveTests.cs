@@ -72,10 +72,10 @@ namespace Seldevel.Tests
         public void HeaderAndMetadataReadBackInOrder()
         {
             ExportHeader header = new ExportHeader();
-            header.A((byte)255);
-            header.A("fmt");
-            header.A(4.10m);
-            header.A(true);
+            header.SetMarker(255);
+            header.SetFormat("fmt");
+            header.SetVersion(4.10m);
+            header.SetCompressed(true);
             PPMetadata metadata = new PPMetadata
             {
                 Version = 1.00m, Platform = StatisticKind.Kind2, OS = "os", TargetIP = "127.0.0.1", TimeOffset = -60, TimeOfSave = 2.5,
@@ -84,7 +84,7 @@ namespace Seldevel.Tests
             MemoryStream stream = new MemoryStream();
             using (BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8, true))
             {
-                header.A(writer);
+                header.Write(writer);
                 metadata.WriteMetaData(writer);
             }
 

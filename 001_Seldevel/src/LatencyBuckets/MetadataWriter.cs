@@ -43,11 +43,11 @@ namespace LatencyBuckets
                                                 select entry.HostId());
             }
             BinaryWriter binaryWriter = new BinaryWriter(stream, Encoding.UTF8, true);
-            this.header.A(binaryWriter);
+            this.header.Write(binaryWriter);
             DeflateStream deflateStream = null;
             // These two bytes form a zlib stream header ahead of the raw deflate data; the header
             // writer is disposed with leaveOpen so the underlying stream stays usable.
-            if (this.header.b())
+            if (this.header.IsCompressed())
             {
                 binaryWriter.Write(new byte[]
                 {
@@ -118,10 +118,10 @@ namespace LatencyBuckets
         private void CreateHeader()
         {
             ExportHeader header = new ExportHeader();
-            header.A(byte.MaxValue);
-            header.A(ErrorMessages.fO());
-            header.A(4.10m);
-            header.A(true);
+            header.SetMarker(byte.MaxValue);
+            header.SetFormat(ErrorMessages.fO());
+            header.SetVersion(4.10m);
+            header.SetCompressed(true);
             this.header = header;
         }
 

@@ -8,32 +8,32 @@ namespace Seldevel.ImportExport
     /// </summary>
     public class ExportHeader
     {
-        public void A(byte value)
+        public void SetMarker(byte value)
         {
             this.marker = value;
         }
 
-        public void A(string value)
+        public void SetFormat(string value)
         {
             this.format = value;
         }
 
-        public void A(decimal value)
+        public void SetVersion(decimal value)
         {
             this.version = value;
         }
 
-        public void A(bool value)
+        public void SetCompressed(bool value)
         {
             this.compressed = value;
         }
 
-        public bool b()
+        public bool IsCompressed()
         {
             return this.compressed;
         }
 
-        public void A(BinaryWriter writer)
+        public void Write(BinaryWriter writer)
         {
             writer.Write(this.marker);
             global::A.ExportEncoding.WriteString(writer, this.format);
