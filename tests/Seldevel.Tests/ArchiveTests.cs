@@ -115,8 +115,8 @@ namespace Seldevel.Tests
             // The window runs from 10:00:30 to 11:00 in one-minute buckets; its margin is 11 minutes.
             Collectors.FocusRange range = series.ComputeFetchRange(TimeSpan.Zero, 0, false, false, earliest.AddSeconds(30), earliest.AddHours(1), earliest.AddHours(-1), earliest.AddHours(2), TimeSpan.TicksPerMinute);
 
-            Assert.Equal(earliest.AddMinutes(-11).Ticks, range.A());
-            Assert.Equal(earliest.AddMinutes(71).Ticks, range.a());
+            Assert.Equal(earliest.AddMinutes(-11).Ticks, range.GetStart());
+            Assert.Equal(earliest.AddMinutes(71).Ticks, range.GetEnd());
         }
 
         [Fact]

@@ -398,7 +398,7 @@ namespace CloudSessions {
         /// Writes the collector's samples as CSV to the stream, which stays open.
         /// </summary>
         public void SaveCsv(string collectorID, Stream csvDataStream, bool wideFormat = false, string dateFormat = "u", FocusRange focusRange = null) {
-            string csv = GetCollector(collectorID).GetCsvString(wideFormat, dateFormat, focusRange?.A() ?? 0L, focusRange?.a() ?? 0L);
+            string csv = GetCollector(collectorID).GetCsvString(wideFormat, dateFormat, focusRange?.GetStart() ?? 0L, focusRange?.GetEnd() ?? 0L);
             using (var writer = new StreamWriter(csvDataStream, new UTF8Encoding(false), 4096, true))
                 writer.Write(csv);
         }

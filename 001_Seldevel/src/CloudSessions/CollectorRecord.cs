@@ -712,8 +712,8 @@ namespace CloudSessions
 		/// </summary>
 		public IEnumerable<RouteSample> A(FocusRange focusRange, int maxSamples)
 		{
-			DateTime start = new DateTime(focusRange.A(), DateTimeKind.Utc);
-			DateTime end = new DateTime(focusRange.a(), DateTimeKind.Utc);
+			DateTime start = new DateTime(focusRange.GetStart(), DateTimeKind.Utc);
+			DateTime end = new DateTime(focusRange.GetEnd(), DateTimeKind.Utc);
 			EnsureSampleRangeLoaded(start, end, 0, maxSamples);
 			lock (store)
 				return store.Samples().Values().Where(sample => sample.GetTime() >= start && sample.GetTime() <= end).ToList();

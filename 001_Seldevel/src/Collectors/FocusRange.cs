@@ -21,7 +21,7 @@ namespace Collectors
 		/// <summary>
 		/// The start in ticks.
 		/// </summary>
-		public long A()
+		public long GetStart()
 		{
 			return start;
 		}
@@ -29,7 +29,7 @@ namespace Collectors
 		/// <summary>
 		/// The end in ticks.
 		/// </summary>
-		public long a()
+		public long GetEnd()
 		{
 			return end;
 		}
@@ -37,7 +37,7 @@ namespace Collectors
 		/// <summary>
 		/// An empty range: nothing needs fetching.
 		/// </summary>
-		public static FocusRange B()
+		public static FocusRange Empty()
 		{
 			return new FocusRange();
 		}

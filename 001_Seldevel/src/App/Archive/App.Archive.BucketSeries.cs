@@ -81,11 +81,11 @@ public class BucketSeries {
 			result.SetStart(this.Latest + bucketTicks);
 			result.SetEnd(endTicks + margin);
 		} else {
-			return FocusRange.B();
+			return FocusRange.Empty();
 		}
 		// Equal ends mean an empty range, which is reported the same as nothing needed.
-		if (result.a() == result.A()) {
-			return FocusRange.B();
+		if (result.GetEnd() == result.GetStart()) {
+			return FocusRange.Empty();
 		}
 		return result;
 	}
