@@ -160,7 +160,7 @@ namespace Collectors
                                 break;
                             }
                             // Removes the entries before index in one range call.
-                            sentinel.l().Samples().A(0, index);
+                            sentinel.l().Samples().RemoveRange(0, index);
                         }
                         lock (sentinel.abk)
                         {
@@ -198,7 +198,7 @@ namespace Collectors
                                 // GetId() is never zero here, because zero entries were already
                                 // skipped above.
                                 if (req.GetId() != 0)
-                                    sentinel.l().Routes().A(req);
+                                    sentinel.l().Routes().Remove(req);
                             }
                         }
                     }

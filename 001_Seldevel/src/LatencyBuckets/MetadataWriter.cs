@@ -192,7 +192,7 @@ namespace LatencyBuckets
 
         private void CollectComments(CollectorRecord record)
         {
-            foreach (Comment comment in record.l().Comments().A((Comment item) => !item.IsGlobal()))
+            foreach (Comment comment in record.l().Comments().FindAll((Comment item) => !item.IsGlobal()))
             {
                 EventEntry eventEntry = new EventEntry();
                 // A negative result is the bitwise complement of the insertion point, as with a
