@@ -81,7 +81,7 @@ namespace Seldevel.Tests
             var engine = new Engine("127.0.0.1");
             RouteSample sample = engine.Trace(1)[0];
 
-            Assert.True(sample.C());
+            Assert.True(sample.IsComplete());
             Assert.True(sample.IsPartial());
             Assert.Equal(1, sample.Route().Hosts().LastHopNumber);
             Assert.Same(engine.Hosts.TargetHost, sample.Route().Hosts()[1]);

@@ -738,7 +738,7 @@ namespace CloudSessions
 				range.SetEnd(focusDateEnd);
 				samples = A(range, 0).ToList();
 			}
-			samples.RemoveAll(sample => !sample.C());
+			samples.RemoveAll(sample => !sample.IsComplete());
 			var csv = new StringBuilder();
 			Func<float, string> cell = latency => LatencyHelper.IsMissing(latency) ? string.Empty : latency.ToString(CultureInfo.InvariantCulture);
 			if (wideFormat)

@@ -155,7 +155,7 @@ namespace Collectors
                             {
                                 RouteSample v = sentinel.l().Samples().Values()[index];
                                 lastResult = v;
-                                if (v.GetId() != 0L && lastResult.C())
+                                if (v.GetId() != 0L && lastResult.IsComplete())
                                     continue;
                                 break;
                             }

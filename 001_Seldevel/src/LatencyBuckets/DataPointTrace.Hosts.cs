@@ -287,15 +287,15 @@ namespace LatencyBuckets
                         // Map host endpoint -> path index
                         if (!lastPathIndexByHostEndpoint.TryGetValue(eSample.Route().GetSignature(), out nPathIndex))
                         {
-                            if (!eSample.Route().A(iHostIndex, out nPathIndex))
+                            if (!eSample.Route().TryFindHop(iHostIndex, out nPathIndex))
                             {
                                 nPathIndex = 0;
-                                if (eSample.Route().c())
+                                if (eSample.Route().IsLoaded())
                                     lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
                             }
                             else
                             {
-                                if (eSample.Route().c())
+                                if (eSample.Route().IsLoaded())
                                     lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
                             }
                         }
@@ -327,15 +327,15 @@ namespace LatencyBuckets
                     ushort nI;
                     if (!lastPathIndexByHostEndpoint.TryGetValue(ss.Route().GetSignature(), out nI))
                     {
-                        if (ss.Route().A(iHostIndex, out nI))
+                        if (ss.Route().TryFindHop(iHostIndex, out nI))
                         {
-                            if (ss.Route().c())
+                            if (ss.Route().IsLoaded())
                                 lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
                         }
                         else
                         {
                             nI = 0;
-                            if (ss.Route().c())
+                            if (ss.Route().IsLoaded())
                                 lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
                         }
                     }
@@ -346,9 +346,9 @@ namespace LatencyBuckets
                     int intUnitNumber = (int)((dateFounding - BucketTime.BucketStart(ss.GetTime(), etFrequency)).Ticks / etFrequency);
                     if (nI == 0 || !ss.Latencies().TryGetValue(nI, out float fLatency))
                     {
-                        // Without a latency the sample is dropped unless C() is true. In that case
+                        // Without a latency the sample is dropped unless IsComplete() is true. In that case
                         // it still counts, as a non-responding value.
-                        if (!ss.C())
+                        if (!ss.IsComplete())
                             continue;
 
                         fLatency = FloatComparer.NoResponse; // Not-responding.

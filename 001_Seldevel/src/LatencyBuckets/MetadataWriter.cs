@@ -217,7 +217,7 @@ namespace LatencyBuckets
             int timeIndex = 0;
             foreach (RouteSample sample in samples)
             {
-                if (sample.C())
+                if (sample.IsComplete())
                 {
                     // A new group starts whenever the route differs from the previous sample's,
                     // and registers that route's hosts at the current position.

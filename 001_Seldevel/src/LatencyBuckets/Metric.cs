@@ -94,7 +94,7 @@ namespace LatencyBuckets
         /// <summary>
         /// Whether all hops are known; false while a stored route's hops are being read.
         /// </summary>
-        public bool c()
+        public bool IsLoaded()
         {
             return loaded;
         }
@@ -125,7 +125,7 @@ namespace LatencyBuckets
         /// <summary>
         /// Finds the hop of the host with the given HostID.
         /// </summary>
-        public bool A(int hostId, out ushort hop)
+        public bool TryFindHop(int hostId, out ushort hop)
         {
             foreach (KeyValuePair<ushort, Host> entry in hosts)
             {

@@ -124,7 +124,7 @@ namespace LatencyBuckets
         /// <summary>
         /// Whether all replies of the trace are in.
         /// </summary>
-        public bool C()
+        public bool IsComplete()
         {
             return complete;
         }
