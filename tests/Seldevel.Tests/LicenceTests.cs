@@ -38,7 +38,7 @@ namespace Seldevel.Tests
         [Fact]
         public void AFailingConditionFiresItsTrayActionOnceAndLogsEachReport()
         {
-            var alerts = new AlertSystem(new dl(null, null), null);
+            var alerts = new AlertSystem(new AlertStore(null, null), null);
             var popups = new List<string>();
             alerts.TrayNotificationHandler = (title, message, red) => popups.Add(message);
             var tray = new TrayNotification { Alert = new Alert { ID = 3, Name = "Gateway" }, PopupMessageTemplate = "{{AlertName}} failed" };

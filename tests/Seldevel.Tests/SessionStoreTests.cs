@@ -188,7 +188,7 @@ namespace Seldevel.Tests
         [Fact]
         public void AlertLogKeepsTheNewestEntries()
         {
-            var alerts = new Reporting.dl(null, e => { });
+            var alerts = new Reporting.AlertStore(null, e => { });
             for (int id = 1; id <= 3; id++)
                 alerts.AddLogEntry(new AlertLogEntry { ID = id }, 2);
 

@@ -168,7 +168,7 @@ namespace Sessions {
 			// The recorder, replicator and cleaner are built last, after the schema is migrated,
 			// so they never see an index in an older layout.
 			this.SetRecorder(new SessionRecorder(this.GetDatabase(), this.GetMonitor()?.FF, this.cancellation.Token, dataSourceUnavailableHandler, sessionsController.GetRollPeriod));
-			this.SetReplicator(new Reporting.dl(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
+			this.SetReplicator(new Reporting.AlertStore(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 			this.SetCleaner(new ExpirySweeper(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 		}
 

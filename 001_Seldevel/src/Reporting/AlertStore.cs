@@ -10,13 +10,13 @@ namespace Reporting
 	/// The alert configurations and alert log of the store. The index tables that would keep them
 	/// across runs have hidden names, so they are held for the life of the store.
 	/// </summary>
-	public class dl : SessionReplicator
+	public class AlertStore : SessionReplicator
 	{
 		private readonly object sync = new object();
 		private readonly AlertConfigCollections configs = new AlertConfigCollections();
 		private readonly List<AlertLogEntry> log = new List<AlertLogEntry>();
 
-		public dl(Item index, Action<Exception> errorHandler)
+		public AlertStore(Item index, Action<Exception> errorHandler)
 		{
 		}
 
