@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace Seldevel.Model
 {
 	/// <summary>
-	/// The columns of a grid. Each grid changes widths and visibility on its own copy, so B() and
-	/// b() copy every column, not just the list.
+	/// The columns of a grid. Each grid changes widths and visibility on its own copy, so Clone() and
+	/// CloneColumns() copy every column, not just the list.
 	/// </summary>
 	public class ColumnDefCollection : List<ColumnDef>
 	{
@@ -16,12 +16,12 @@ namespace Seldevel.Model
 		{
 		}
 
-		public object B()
+		public object Clone()
 		{
-			return b();
+			return CloneColumns();
 		}
 
-		public ColumnDefCollection b()
+		public ColumnDefCollection CloneColumns()
 		{
 			ColumnDefCollection copy = new ColumnDefCollection();
 			foreach (ColumnDef column in this)

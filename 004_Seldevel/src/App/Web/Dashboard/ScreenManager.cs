@@ -176,12 +176,12 @@ namespace App.Web.Dashboard
             this.Connection.A(new ConnectionLostHandler(this.OnConnectionLost));
             // The column definitions are copied with B() before widening, and the widths are
             // multiplied by 1.4, e.g. 100 becomes 140.
-            this.TargetColumns = (ColumnDefCollection)this.Connection.TargetColumnDefs.B();
+            this.TargetColumns = (ColumnDefCollection)this.Connection.TargetColumnDefs.Clone();
             foreach (ColumnDef columnDef in this.TargetColumns)
             {
                 columnDef.Width = (float)(columnDef.Width * 1.4);
             }
-            this.SummaryColumns = (ColumnDefCollection)this.Connection.SummaryColumnDefs.B();
+            this.SummaryColumns = (ColumnDefCollection)this.Connection.SummaryColumnDefs.Clone();
             foreach (ColumnDef columnDef2 in this.SummaryColumns)
             {
                 columnDef2.Width = (float)(columnDef2.Width * 1.4);
@@ -272,7 +272,7 @@ namespace App.Web.Dashboard
                 this.Connection.LicenseService,
                 this.GetDisplaySettings((collector != null) ? collector.GetConfigurationID() : null),
                 GeneralSettings.GetDefaults(),
-                this.TargetColumns.b(),
+                this.TargetColumns.CloneColumns(),
                 new Throttler((action, interval) => action())
             );
 
@@ -352,7 +352,7 @@ namespace App.Web.Dashboard
                         allTargetsSummary,
                         this.GetDisplaySettings(allTargetsSummary.ConfigurationID),
                         this.Settings.GetClientSettings().General,
-                        this.SummaryColumns.b(),
+                        this.SummaryColumns.CloneColumns(),
                         this.Connection.License.Status
                     );
                 // I() is awaited before handlers and the chart window are set up.
@@ -377,7 +377,7 @@ namespace App.Web.Dashboard
                         summary,
                         this.GetDisplaySettings(summary.ConfigurationID),
                         this.Settings.GetClientSettings().General,
-                        this.SummaryColumns.b(),
+                        this.SummaryColumns.CloneColumns(),
                         this.Connection.License.Status
                     );
                 await hostGroup.I();
