@@ -84,12 +84,12 @@ namespace CloudSessions
 		/// <summary>
 		/// Nothing in the engine shows a summary as a gallery.
 		/// </summary>
-		public bool C()
+		public bool UseGallery()
 		{
 			return false;
 		}
 
-		public int D()
+		public int GalleryType()
 		{
 			return 0;
 		}
@@ -279,7 +279,7 @@ namespace CloudSessions
 	}
 
 	/// <summary>
-	/// A change of the summary named by b().
+	/// A change of the summary named by SummaryID().
 	/// </summary>
 	[Remoting.ConstructClass(Remoting.ConstructType.Serializable)]
 	public class SummaryChangedArgs : ISummaryChangedEventArgs
@@ -291,7 +291,7 @@ namespace CloudSessions
 			this.summaryID = summaryID;
 		}
 
-		public string b()
+		public string SummaryID()
 		{
 			return summaryID;
 		}

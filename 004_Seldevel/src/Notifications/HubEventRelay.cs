@@ -218,7 +218,7 @@ namespace Notifications
 
         public void NotifySummaryChanged(ISummaryChangedEventArgs c)
         {
-            string groupName = StringPool.GetString22() + IdEncoder.Encode(c.b());
+            string groupName = StringPool.GetString22() + IdEncoder.Encode(c.SummaryID());
             IHubContext<MainHub> obj = hubContext;
             if (obj == null)
             {

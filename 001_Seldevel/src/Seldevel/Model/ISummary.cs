@@ -69,11 +69,11 @@ namespace Seldevel.Model
         bool AnyRequireEntireDataAggregation();
 
         /// <summary>
-        /// Whether the summary is shown as a gallery of graphs, and the kind of gallery (D).
+        /// Whether the summary is shown as a gallery of graphs, and the kind of gallery (GalleryType).
         /// </summary>
-        bool C();
+        bool UseGallery();
 
-        int D();
+        int GalleryType();
 
         /// <summary>
         /// The session the summary was loaded from, when it came from a file.

@@ -965,8 +965,8 @@ namespace App.Shell
                 {
                     UniqueID = summary.UniqueID,
                     Name = summary.Name,
-                    UseGallery = summary.C(),
-                    GalleryType = summary.D(),
+                    UseGallery = summary.UseGallery(),
+                    GalleryType = summary.GalleryType(),
                     PhysicalSessionId = physicalSessionId
                 };
                 // Every row is tagged with the first workspace. Hosts whose collector no longer
