@@ -15,7 +15,7 @@ namespace Collectors
         /// <summary>
         /// The address of a target's host name, an IPv4 address first; null when it has none.
         /// </summary>
-        public static async Task<IPAddress> B(ICollectorFactory factory, Sessions.HostEntry entry)
+        public static async Task<IPAddress> ResolveTargetAddress(ICollectorFactory factory, Sessions.HostEntry entry)
         {
             if (string.IsNullOrEmpty(entry.b()))
                 return entry.E();

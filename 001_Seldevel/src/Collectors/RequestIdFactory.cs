@@ -5,7 +5,7 @@ namespace Collectors
     public static class RequestIdFactory
     {
         /// <summary>The guid's text in upper case, the form session keys are stored in.</summary>
-        public static string ToPascal(Guid guid)
+        public static string ToUpperText(Guid guid)
         {
             return guid.ToString().ToUpperInvariant();
         }
@@ -13,7 +13,7 @@ namespace Collectors
         /// <summary>A new request ID; the reply to the request is matched by it.</summary>
         public static string Create()
         {
-            return ToPascal(Guid.NewGuid());
+            return ToUpperText(Guid.NewGuid());
         }
     }
 }

@@ -94,7 +94,7 @@ namespace Reporting
 		/// <summary>
 		/// Whether the session's files hold samples.
 		/// </summary>
-		public void A(bool value)
+		public void SetHasData(bool value)
 		{
 			hasData = value;
 		}

@@ -84,7 +84,7 @@ namespace Sessions {
         /// </summary>
         public long ExecuteInsert() {
             this.ExecuteNonQuery2();
-            return Utils.DataTyper.Long(this.Connection);
+            return Utils.DataTyper.LastInsertRowId(this.Connection);
         }
         
         public object ExecuteScalar2() {

@@ -559,7 +559,7 @@ namespace Sessions {
 				// A host given as a GUID is turned into the key used by the session registry
 				// before the lookup; the index row above was already fetched with the raw value.
 				if (Guid.TryParse(targetHost, out Guid outGuid)) {
-					targetHost = global::Collectors.RequestIdFactory.ToPascal(outGuid);
+					targetHost = global::Collectors.RequestIdFactory.ToUpperText(outGuid);
 				}
 				if (global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out RecordingSession controller)) {
 					controller.Shutdown();
@@ -651,7 +651,7 @@ namespace Sessions {
 					command.CommandText = Resources2.ErrorMessages.kg();
 					command.ExecuteNonQuery();
 					command.Parameters.Clear();
-					magnetoId = DataTyper.Long(connection);
+					magnetoId = DataTyper.LastInsertRowId(connection);
 				}
 
 				command.CommandText = Resources2.ErrorMessages.kH();
@@ -1562,7 +1562,7 @@ namespace Sessions {
 			IPAddress.TryParse(ip, out IPAddress ipAddress);
 
 			var result = new SessionSnapshot(id, targetHost, first, last, targetDescription, displayName, ipAddress, (SessionPersistenceMode) (int) storedSampleCount, (int) serverLoadCycles, (int) attachId, sessionPersistMode, sessionIdAtCloud, collectorKey, magnetoID, sentinelID, collectorMode, SessionState.Unknown);
-			result.A(hasData);
+			result.SetHasData(hasData);
 			return result;
 		}
 		#endregion restore from database file

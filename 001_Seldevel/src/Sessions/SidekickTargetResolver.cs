@@ -253,7 +253,7 @@ namespace Sessions
             // is created with a concrete address.
             if (!AddressHelper.IsValidAddress(hostEntry.E()))
             {
-                IPAddress address = await HostResolver.B(collectorFactory, hostEntry);
+                IPAddress address = await HostResolver.ResolveTargetAddress(collectorFactory, hostEntry);
                 hostEntry.A(address);
             }
 

@@ -359,9 +359,9 @@ namespace Sessions2
         {
             var a = guid;
 
-            // A key that parses as a GUID is converted with RequestIdFactory.ToPascal. Any other
+            // A key that parses as a GUID is converted with RequestIdFactory.ToUpperText. Any other
             // key is used as given.
-            if(Guid.TryParse(guid, out var guidOut))a = RequestIdFactory.ToPascal(guidOut);
+            if(Guid.TryParse(guid, out var guidOut))a = RequestIdFactory.ToUpperText(guidOut);
 
             string pp = filename.Replace('.', '_').SafeFilename('_');
             // The sanitized file name is cut to 40 characters so that long case names stay within
@@ -814,7 +814,7 @@ namespace Sessions2
 
             // Each backup gets a new key, so importing the same file twice makes two separate
             // sessions.
-            var snapshotKey = RequestIdFactory.ToPascal(Guid.NewGuid());
+            var snapshotKey = RequestIdFactory.ToUpperText(Guid.NewGuid());
             identity = snapshotKey;
 
             long start = 0, limit = 0;
@@ -871,7 +871,7 @@ namespace Sessions2
                     cmd.ExecuteNonQuery();
                     cmd.Parameters.Clear();
 
-                    sessionId = DataTyper.Long(connection);
+                    sessionId = DataTyper.LastInsertRowId(connection);
 
                     cmd.CommandText = ErrorMessages.UpdateSessionSql;
                     cmd.Parameters.AddWithValue(ErrorMessages.StateParameter, 0);

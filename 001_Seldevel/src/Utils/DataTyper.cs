@@ -7,7 +7,7 @@ namespace Utils
 		/// <summary>
 		/// The row id of the last row inserted on the connection.
 		/// </summary>
-		public static long Long(SqliteConnection connection)
+		public static long LastInsertRowId(SqliteConnection connection)
 		{
 			return SQLitePCL.raw.sqlite3_last_insert_rowid(connection.Handle);
 		}
