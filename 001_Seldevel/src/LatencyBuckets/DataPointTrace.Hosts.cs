@@ -57,15 +57,15 @@ namespace LatencyBuckets
         /// </summary>
         internal void RecordSample(RouteSample sample)
         {
-            foreach (KeyValuePair<ushort, float> Kp in sample.Latencies())
+            foreach (KeyValuePair<ushort, float> entry in sample.Latencies())
             {
                 // Only non-negative values at path indexes above 0 are accumulated; index 0 is
                 // skipped.
-                if (Kp.Value >= 0f && Kp.Key > 0)
+                if (entry.Value >= 0f && entry.Key > 0)
                 {
                     Accumulate(
-                        sample.Route().Hosts()[Kp.Key].HostID,
-                        Kp.Value);
+                        sample.Route().Hosts()[entry.Key].HostID,
+                        entry.Value);
                 }
             }
         }
@@ -73,48 +73,48 @@ namespace LatencyBuckets
         /// <summary>
         /// Produce per-host latencies and response counts for each path index of a trace.
         /// </summary>
-        /// <param name="di">The trace whose hosts are evaluated.</param>
+        /// <param name="route">The trace whose hosts are evaluated.</param>
         /// <returns>Latencies per path index; responding counts per path index; non-responding counts per path index.</returns>
-        internal (float[] Latencies, short[] Responding, short[] Silent) ComputeHostWeights(Metric di)
+        internal (float[] Latencies, short[] Responding, short[] Silent) ComputeHostWeights(Metric route)
         {
-            int Count = di.Hosts().Count();
-            float[] cO = new float[Count];
-            short[] KH = new short[Count];
-            short[] KI = new short[Count];
+            int count = route.Hosts().Count();
+            float[] latencies = new float[count];
+            short[] responding = new short[count];
+            short[] silent = new short[count];
 
-            int nI = 0; //hidx
-            foreach (KeyValuePair<ushort, Host> Kp in di.Hosts())
+            int hostIndex = 0; //hidx
+            foreach (KeyValuePair<ushort, Host> entry in route.Hosts())
             {
-                if (statsByHost.TryGetValue(Kp.Value.HostID, out HostLatencyStats cs))
+                if (statsByHost.TryGetValue(entry.Value.HostID, out HostLatencyStats stats))
                 {
                     // The host has an entry, but nothing was counted since the last reset.
-                    if (cs.SampleCount == 0 && cs.ErrorCount == 0)
+                    if (stats.SampleCount == 0 && stats.ErrorCount == 0)
                     {
-                        cO[nI] = FloatComparer.NoResponse; // Latency unknown.
+                        latencies[hostIndex] = FloatComparer.NoResponse; // Latency unknown.
                     }
-                    else if (cs.SampleCount == 0)
+                    else if (stats.SampleCount == 0)
                     {
-                        KI[nI]++;
-                        cO[nI] = FloatComparer.RejectedOnly; // There have been rejects only.
+                        silent[hostIndex]++;
+                        latencies[hostIndex] = FloatComparer.RejectedOnly; // There have been rejects only.
                     }
                     else
                     {
-                        KH[nI]++;
+                        responding[hostIndex]++;
                         // The mean of the replies, e.g. 3 replies totalling 90 gives 30.
-                        cO[nI] = cs.TotalLatency / cs.SampleCount; // ms
+                        latencies[hostIndex] = stats.TotalLatency / stats.SampleCount; // ms
                     }
                 }
                 else
                 {
-                    cO[nI] = FloatComparer.NoResponse;
-                    KI[nI]++;
+                    latencies[hostIndex] = FloatComparer.NoResponse;
+                    silent[hostIndex]++;
                 }
 
-                // The output position follows the enumeration order of di.Hosts(), not the path index
+                // The output position follows the enumeration order of route.Hosts(), not the path index
                 // key.
-                nI++;
+                hostIndex++;
             }
-            return (cO, KH, KI);
+            return (latencies, responding, silent);
         }
 
         /// <summary>
@@ -122,9 +122,9 @@ namespace LatencyBuckets
         /// </summary>
         internal void ResetAll()
         {
-            foreach (KeyValuePair<int, HostLatencyStats> Kp in statsByHost)
+            foreach (KeyValuePair<int, HostLatencyStats> entry in statsByHost)
             {
-                Kp.Value.Reset();
+                entry.Value.Reset();
             }
         }
     }
@@ -430,45 +430,45 @@ namespace LatencyBuckets
         /// <summary>
         /// Get a bit mask of the path indexes whose host differs between the two traces.
         /// </summary>
-        /// <param name="dpt">Left side of the comparison.</param>
-        /// <param name="dptB">Right side of the comparison.</param>
+        /// <param name="route">Left side of the comparison.</param>
+        /// <param name="otherRoute">Right side of the comparison.</param>
         /// <returns>One bit per path index, set where the hosts differ.</returns>
-        internal static long ComputeRouteMask(Metric dpt, Metric dptB)
+        internal static long ComputeRouteMask(Metric route, Metric otherRoute)
         {
-            int intBatchSize = Math.Max(
-                dpt?.Hosts().Count() ?? 0,
-                dptB?.Hosts().Count() ?? 0);
-            BitArray bitsDifferences = new BitArray(intBatchSize);
+            int hopCount = Math.Max(
+                route?.Hosts().Count() ?? 0,
+                otherRoute?.Hosts().Count() ?? 0);
+            BitArray bitsDifferences = new BitArray(hopCount);
 
             // A missing trace on either side marks every path index as changed.
-            if (dpt == null || dptB == null)
+            if (route == null || otherRoute == null)
             {
                 // Big change.
-                for (int i = 0; i < intBatchSize; i++)
+                for (int i = 0; i < hopCount; i++)
                 {
                     bitsDifferences[i] = true;
                 }
             }
-            else if (dpt.GetSignature() != dptB.GetSignature())
+            else if (route.GetSignature() != otherRoute.GetSignature())
             {
                 // Find the changes between the two series of host IDs.
-                for (ushort nI = 1; nI < intBatchSize + 1; nI++)
+                for (ushort hop = 1; hop < hopCount + 1; hop++)
                 {
                     // Past the end of the shorter trace, the index counts as changed.
-                    if (nI > dpt.Hosts().Count() || nI > dptB.Hosts().Count())
+                    if (hop > route.Hosts().Count() || hop > otherRoute.Hosts().Count())
                     {
-                        bitsDifferences[nI - 1] = true;
+                        bitsDifferences[hop - 1] = true;
                     }
                     else
                     {
-                        bitsDifferences[nI - 1] = dpt.Hosts()[nI]?.HostID != dptB.Hosts()[nI]?.HostID;
+                        bitsDifferences[hop - 1] = route.Hosts()[hop]?.HostID != otherRoute.Hosts()[hop]?.HostID;
                     }
                 }
             }
 
             // The bits are copied into bytes and the first 8 are read back as one long, so path
             // index 1 lands in the lowest bit; path indexes beyond 64 do not fit the mask.
-            byte[] bytes = new byte[Math.Max(8, (intBatchSize + 7) / 8)];
+            byte[] bytes = new byte[Math.Max(8, (hopCount + 7) / 8)];
             bitsDifferences.CopyTo(bytes, 0);
             return BitConverter.ToInt64(bytes, 0);
         }
