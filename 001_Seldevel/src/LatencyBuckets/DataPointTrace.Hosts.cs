@@ -161,20 +161,20 @@ namespace LatencyBuckets
         /// <summary>
         /// Builds the latency buckets for a host over a time range every time you call this.
         /// </summary>
-        /// <param name="ebClient">Loads the samples of the requested range.</param>
+        /// <param name="record">Loads the samples of the requested range.</param>
         /// <param name="sampleSetProvider">The data to convert to data-points.</param>
-        /// <param name="iHostIndex">Index of the host whose latencies are bucketed.</param>
-        /// <param name="dateLocal">Start of the range.</param>
-        /// <param name="dateFounding">End of the range.</param>
-        /// <param name="etFrequency">Bucket period in ticks.</param>
-        /// <param name="blnAsychronousModeRequested">Whether jitter is calculated as well.</param>
+        /// <param name="hostId">HostID of the host whose latencies are bucketed.</param>
+        /// <param name="startTime">Start of the range.</param>
+        /// <param name="endTime">End of the range.</param>
+        /// <param name="periodTicks">Bucket period in ticks.</param>
+        /// <param name="includeJitter">Whether jitter is calculated as well.</param>
         /// <returns>An <see cref="IDataPointBuckets"/></returns>
         public static IDataPointBuckets BuildBuckets(
-            CollectorRecord ebClient, BucketStore sampleSetProvider, int iHostIndex, DateTime dateLocal, DateTime dateFounding, long etFrequency, bool blnAsychronousModeRequested)
+            CollectorRecord record, BucketStore sampleSetProvider, int hostId, DateTime startTime, DateTime endTime, long periodTicks, bool includeJitter)
         {
             // With jitter requested, 16 is passed instead of 2.
-            int intBatchSize =
-                blnAsychronousModeRequested ?
+            int extraSamplesBefore =
+                includeJitter ?
                 16 :
                 2;
 
@@ -182,7 +182,7 @@ namespace LatencyBuckets
             // concurrent builds over the same provider cannot interleave a load with a read.
             lock (sampleSetProvider)
             {
-                ebClient.EnsureSampleRangeLoaded(dateLocal, dateFounding, intBatchSize,
+                record.EnsureSampleRangeLoaded(startTime, endTime, extraSamplesBefore,
                     -1);
 
                 // No data for this period, return nothing.
@@ -190,14 +190,14 @@ namespace LatencyBuckets
 
                 // A zero or negative period would divide by zero when sizing the list and when
                 // computing unit numbers.
-                if (etFrequency <= 0L)
+                if (periodTicks <= 0L)
                     return new BucketSet();
 
                 // This is only a capacity hint: a 1 hour range with a 1 minute period reserves 60.
-                List<IDataPointBucket> diticks = new List<IDataPointBucket>((int)((dateFounding - dateLocal).Ticks / etFrequency));
+                List<IDataPointBucket> buckets = new List<IDataPointBucket>((int)((endTime - startTime).Ticks / periodTicks));
 
                 // Maybe find a gap, in case nearest is not within range.
-                int intFirstSampleIndex = sampleSetProvider.Samples().BinarySearch(dateLocal);
+                int intFirstSampleIndex = sampleSetProvider.Samples().BinarySearch(startTime);
                 if (intFirstSampleIndex < 0)
                 {
                     // A negative result is the bitwise complement of the insertion point. Stepping
@@ -208,7 +208,7 @@ namespace LatencyBuckets
                         intFirstSampleIndex--;
                 }
 
-                int intLastSampleIndex = sampleSetProvider.Samples().BinarySearch(dateFounding);
+                int intLastSampleIndex = sampleSetProvider.Samples().BinarySearch(endTime);
                 if (intLastSampleIndex < 0)
                 {
                     intLastSampleIndex = ~intLastSampleIndex;
@@ -218,7 +218,7 @@ namespace LatencyBuckets
 
                 // The search may land short of the end. Keep taking following samples while they
                 // are still strictly earlier than the end of the range.
-                while (intLastSampleIndex + 1 < sampleSetProvider.Samples().Count && sampleSetProvider.Samples().Keys()[intLastSampleIndex + 1].Ticks < dateFounding.Ticks)
+                while (intLastSampleIndex + 1 < sampleSetProvider.Samples().Count && sampleSetProvider.Samples().Keys()[intLastSampleIndex + 1].Ticks < endTime.Ticks)
                 {
                     intLastSampleIndex++;
                 }
@@ -233,13 +233,13 @@ namespace LatencyBuckets
                 // Extend the range backwards with samples that fall in the same bucket as the first one.
                 for (int i = intFirstSampleIndex - 1; i >= 0; i--)
                 {
-                    long dmThresholdTicksE = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
+                    long bucketStartTicks = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], periodTicks).Ticks;
 
                     if (firstGapCeiling == -1)
                     {
-                        firstGapCeiling = dmThresholdTicksE;
+                        firstGapCeiling = bucketStartTicks;
                     }
-                    else if (firstGapCeiling != dmThresholdTicksE)
+                    else if (firstGapCeiling != bucketStartTicks)
                     {
                         // Done: Discovered gap.
                         break;
@@ -251,13 +251,13 @@ namespace LatencyBuckets
                 // Extend the range forwards with samples that fall in the same bucket as the last one.
                 for (int i = intLastSampleIndex + 1; i < sampleSetProvider.Samples().Count; i++)
                 {
-                    long dmThresholdTicksE = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
+                    long bucketStartTicks = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], periodTicks).Ticks;
 
                     if (latestGapFloor == -1)
                     {
-                        latestGapFloor = dmThresholdTicksE;
+                        latestGapFloor = bucketStartTicks;
                     }
-                    else if (latestGapFloor != dmThresholdTicksE)
+                    else if (latestGapFloor != bucketStartTicks)
                     {
                         // Done: Discovered gap.
                         break;
@@ -269,7 +269,7 @@ namespace LatencyBuckets
                 // DataPoint jitter
                 float[] cPreviousWindowLatencies = null;
                 int intJitterBucketContextStart = -1;
-                if (blnAsychronousModeRequested)
+                if (includeJitter)
                 {
                     float fLatencyWindowPrevious = -1;
 
@@ -287,7 +287,7 @@ namespace LatencyBuckets
                         // Map host endpoint -> path index
                         if (!lastPathIndexByHostEndpoint.TryGetValue(eSample.Route().GetSignature(), out nPathIndex))
                         {
-                            if (!eSample.Route().TryFindHop(iHostIndex, out nPathIndex))
+                            if (!eSample.Route().TryFindHop(hostId, out nPathIndex))
                             {
                                 nPathIndex = 0;
                                 if (eSample.Route().IsLoaded())
@@ -327,7 +327,7 @@ namespace LatencyBuckets
                     ushort nI;
                     if (!lastPathIndexByHostEndpoint.TryGetValue(ss.Route().GetSignature(), out nI))
                     {
-                        if (ss.Route().TryFindHop(iHostIndex, out nI))
+                        if (ss.Route().TryFindHop(hostId, out nI))
                         {
                             if (ss.Route().IsLoaded())
                                 lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
@@ -343,7 +343,7 @@ namespace LatencyBuckets
                     DataPointBucket TargetBucket;
                     // This counts whole periods back from the end of the range. With the end at
                     // 10:00, a 1 minute period and a bucket time of 9:57, the unit number is 3.
-                    int intUnitNumber = (int)((dateFounding - BucketTime.BucketStart(ss.GetTime(), etFrequency)).Ticks / etFrequency);
+                    int intUnitNumber = (int)((endTime - BucketTime.BucketStart(ss.GetTime(), periodTicks)).Ticks / periodTicks);
                     if (nI == 0 || !ss.Latencies().TryGetValue(nI, out float fLatency))
                     {
                         // Without a latency the sample is dropped unless IsComplete() is true. In that case
@@ -364,11 +364,11 @@ namespace LatencyBuckets
                         // New TargetBucket
                         LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = ss.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
                         TargetBucket = LatestBucket;
-                        diticks.Add(TargetBucket);
+                        buckets.Add(TargetBucket);
                     }
 
                     // Accumulate.
-                    TargetBucket.Period = etFrequency;
+                    TargetBucket.Period = periodTicks;
                     TargetBucket.AddLatency(fLatency);
                     TargetBucket.IsStartTrace |= ss.IsPartial();
                     // This is overwritten on every sample in the bucket, so it ends at the lowest
@@ -376,13 +376,13 @@ namespace LatencyBuckets
                     TargetBucket.SampleSetIndexStart = intSampleIndex;
                 }
 
-                if (blnAsychronousModeRequested)
+                if (includeJitter)
                 {
                     // Average the jitter of the samples covered by each bucket.
 
-                    for (int intDataPointIndex = 0; intDataPointIndex < diticks.Count; intDataPointIndex++)
+                    for (int intDataPointIndex = 0; intDataPointIndex < buckets.Count; intDataPointIndex++)
                     {
-                        DataPointBucket diNextTick = (DataPointBucket)diticks[intDataPointIndex];
+                        DataPointBucket diNextTick = (DataPointBucket)buckets[intDataPointIndex];
 
 
                         // At least 16 samples are averaged, counting back from the bucket's newest
@@ -421,7 +421,7 @@ namespace LatencyBuckets
                     }
                 }
 
-                return new BucketSet(diticks);
+                return new BucketSet(buckets);
             }
 
         }
