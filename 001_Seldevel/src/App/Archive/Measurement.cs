@@ -5,23 +5,23 @@ namespace App.Archive
         int units;
         float ratio;
         public int GetUnits() => units;
-        public void SetUnits(int f) => units = f;
+        public void SetUnits(int value) => units = value;
         public float GetRatio() => ratio;
-        public void SetRatio(float f) => ratio = f;
-        public Measurement(int f, float g) { this.SetUnits(f); this.SetRatio(g); }
+        public void SetRatio(float value) => ratio = value;
+        public Measurement(int units, float ratio) { this.SetUnits(units); this.SetRatio(ratio); }
         /// <summary>
         /// Two nulls count as close and one null does not; otherwise the unit counts must match
-        /// exactly and the ratios are compared with tolerance h.
+        /// exactly and the ratios are compared with the tolerance.
         /// </summary>
-        public static bool AreClose(Measurement f, Measurement g, float h)
+        public static bool AreClose(Measurement left, Measurement right, float tolerance)
         {
-            if (f == null && g == null)
+            if (left == null && right == null)
                 return true;
 
-            if (f == null || g == null)
+            if (left == null || right == null)
                 return false;
 
-            return f.GetUnits() == g.GetUnits() && Collectors.FloatComparer.AreClose(f.GetRatio(), g.GetRatio(), h);
+            return left.GetUnits() == right.GetUnits() && Collectors.FloatComparer.AreClose(left.GetRatio(), right.GetRatio(), tolerance);
         }
     }
 }
