@@ -235,7 +235,7 @@ namespace Collectors
                     dbTrace = GetNewPreliminaryDBTrace(currentRoute, now, _getOptimalTimeout(), archive || shouldForceNewTrace);
                     if (_getStartingHopNumber != null)
                     {
-                        dbTrace.SetTraceNumber((long)changeDueToLackOfResponse);
+                        dbTrace.SetTraceNumber(changeDueToLackOfResponse);
                     }
                 }
 

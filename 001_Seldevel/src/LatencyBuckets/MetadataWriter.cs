@@ -373,7 +373,7 @@ namespace LatencyBuckets
                         // Delta holds the fraction lost when converting to short, scaled by 10000;
                         // e.g. latency 12.3456 stored as 12 gives delta 3456. Negative stored
                         // values get 0.
-                        short delta = (short)((latency - (float)value) * 10000f);
+                        short delta = (short)((latency - value) * 10000f);
                         entry.Deltas().Add(delta);
                     }
                     else

@@ -188,7 +188,7 @@ namespace Seldevel.PacketGenerator
             {
                 socket.Ttl = (short)ttl;
                 if (packet.TargetAddress.AddressFamily == AddressFamily.InterNetwork)
-                    socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.TypeOfService, (int)packet.TosDSCPHeaderByte);
+                    socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.TypeOfService, packet.TosDSCPHeaderByte);
                 try
                 {
                     if (tcp)
