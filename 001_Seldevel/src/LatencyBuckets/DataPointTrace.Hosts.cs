@@ -267,7 +267,7 @@ namespace LatencyBuckets
                 }
 
                 // DataPoint jitter
-                float[] cPreviousWindowLatencies = null;
+                float[] jitterDistances = null;
                 int intJitterBucketContextStart = -1;
                 if (includeJitter)
                 {
@@ -277,31 +277,31 @@ namespace LatencyBuckets
                     // predecessors for their jitter. The start is clamped at 0 when the range
                     // begins near the start of the set.
                     intJitterBucketContextStart = Math.Max(0, intFirstSampleIndex - 16);
-                    cPreviousWindowLatencies = new float[intLastSampleIndex - intJitterBucketContextStart + 1];
+                    jitterDistances = new float[intLastSampleIndex - intJitterBucketContextStart + 1];
 
                     for (int intSampleIndex = intJitterBucketContextStart; intSampleIndex <= intLastSampleIndex; intSampleIndex++)
                     {
-                        RouteSample eSample = sampleSetProvider.Samples().Values()[intSampleIndex];
-                        ushort nPathIndex = 0;
+                        RouteSample sample = sampleSetProvider.Samples().Values()[intSampleIndex];
+                        ushort pathIndex = 0;
 
                         // Map host endpoint -> path index
-                        if (!lastPathIndexByHostEndpoint.TryGetValue(eSample.Route().GetSignature(), out nPathIndex))
+                        if (!lastPathIndexByHostEndpoint.TryGetValue(sample.Route().GetSignature(), out pathIndex))
                         {
-                            if (!eSample.Route().TryFindHop(hostId, out nPathIndex))
+                            if (!sample.Route().TryFindHop(hostId, out pathIndex))
                             {
-                                nPathIndex = 0;
-                                if (eSample.Route().IsLoaded())
-                                    lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
+                                pathIndex = 0;
+                                if (sample.Route().IsLoaded())
+                                    lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                             }
                             else
                             {
-                                if (eSample.Route().IsLoaded())
-                                    lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
+                                if (sample.Route().IsLoaded())
+                                    lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                             }
                         }
 
                         float fLatency;
-                        if (nPathIndex == 0 || !eSample.Latencies().TryGetValue(nPathIndex, out fLatency))
+                        if (pathIndex == 0 || !sample.Latencies().TryGetValue(pathIndex, out fLatency))
                         {
                             fLatency = FloatComparer.NoResponse;
                         }
@@ -316,39 +316,39 @@ namespace LatencyBuckets
                         }
 
                         fLatencyWindowPrevious = fLatency;
-                        cPreviousWindowLatencies[intSampleIndex - intJitterBucketContextStart] = fJitterDistance;
+                        jitterDistances[intSampleIndex - intJitterBucketContextStart] = fJitterDistance;
                     }
                 }
 
                 // Walk backwards so that newer samples open the buckets.
                 for (int intSampleIndex = intLastSampleIndex; intSampleIndex >= intFirstSampleIndex; intSampleIndex--)
                 {
-                    RouteSample ss = sampleSetProvider.Samples().Values()[intSampleIndex];
-                    ushort nI;
-                    if (!lastPathIndexByHostEndpoint.TryGetValue(ss.Route().GetSignature(), out nI))
+                    RouteSample sample = sampleSetProvider.Samples().Values()[intSampleIndex];
+                    ushort pathIndex;
+                    if (!lastPathIndexByHostEndpoint.TryGetValue(sample.Route().GetSignature(), out pathIndex))
                     {
-                        if (ss.Route().TryFindHop(hostId, out nI))
+                        if (sample.Route().TryFindHop(hostId, out pathIndex))
                         {
-                            if (ss.Route().IsLoaded())
-                                lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
+                            if (sample.Route().IsLoaded())
+                                lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                         }
                         else
                         {
-                            nI = 0;
-                            if (ss.Route().IsLoaded())
-                                lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
+                            pathIndex = 0;
+                            if (sample.Route().IsLoaded())
+                                lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                         }
                     }
 
                     DataPointBucket TargetBucket;
                     // This counts whole periods back from the end of the range. With the end at
                     // 10:00, a 1 minute period and a bucket time of 9:57, the unit number is 3.
-                    int intUnitNumber = (int)((endTime - BucketTime.BucketStart(ss.GetTime(), periodTicks)).Ticks / periodTicks);
-                    if (nI == 0 || !ss.Latencies().TryGetValue(nI, out float fLatency))
+                    int intUnitNumber = (int)((endTime - BucketTime.BucketStart(sample.GetTime(), periodTicks)).Ticks / periodTicks);
+                    if (pathIndex == 0 || !sample.Latencies().TryGetValue(pathIndex, out float fLatency))
                     {
                         // Without a latency the sample is dropped unless IsComplete() is true. In that case
                         // it still counts, as a non-responding value.
-                        if (!ss.IsComplete())
+                        if (!sample.IsComplete())
                             continue;
 
                         fLatency = FloatComparer.NoResponse; // Not-responding.
@@ -362,7 +362,7 @@ namespace LatencyBuckets
                     else
                     {
                         // New TargetBucket
-                        LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = ss.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
+                        LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = sample.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
                         TargetBucket = LatestBucket;
                         buckets.Add(TargetBucket);
                     }
@@ -370,7 +370,7 @@ namespace LatencyBuckets
                     // Accumulate.
                     TargetBucket.Period = periodTicks;
                     TargetBucket.AddLatency(fLatency);
-                    TargetBucket.IsStartTrace |= ss.IsPartial();
+                    TargetBucket.IsStartTrace |= sample.IsPartial();
                     // This is overwritten on every sample in the bucket, so it ends at the lowest
                     // index. SampleSetIndexEnd keeps the highest, the one that opened the bucket.
                     TargetBucket.SampleSetIndexStart = intSampleIndex;
@@ -382,42 +382,42 @@ namespace LatencyBuckets
 
                     for (int intDataPointIndex = 0; intDataPointIndex < buckets.Count; intDataPointIndex++)
                     {
-                        DataPointBucket diNextTick = (DataPointBucket)buckets[intDataPointIndex];
+                        DataPointBucket bucket = (DataPointBucket)buckets[intDataPointIndex];
 
 
                         // At least 16 samples are averaged, counting back from the bucket's newest
                         // sample, so short buckets borrow jitter from older samples.
-                        int ticksPerDataPoint = Math.Max(
+                        int samplesToAverage = Math.Max(
                             16,
-                            diNextTick.SampleSetIndexEnd - diNextTick.SampleSetIndexStart);
+                            bucket.SampleSetIndexEnd - bucket.SampleSetIndexStart);
 
                         float fTotalJitter = 0f;
-                        float fInstantaneousJitterAccumulator = 0f;
+                        float jitterCount = 0f;
 
 
-                        for (int intSampleAddend = 0; intSampleAddend < ticksPerDataPoint; intSampleAddend++)
+                        for (int intSampleAddend = 0; intSampleAddend < samplesToAverage; intSampleAddend++)
                         {
                             // The jitter array starts at the context start, not at index 0 of the
                             // samples. Indexes outside the array are skipped.
                             int intJitterContextIndex =
-                                diNextTick.SampleSetIndexEnd
+                                bucket.SampleSetIndexEnd
                                 - intSampleAddend
                                 - intJitterBucketContextStart;
                             // Adapt because array of context points begins from beginning of input samples, not beginning of data points.
-                            if (intJitterContextIndex >= 0 && intJitterContextIndex < cPreviousWindowLatencies.Length)
+                            if (intJitterContextIndex >= 0 && intJitterContextIndex < jitterDistances.Length)
                             {
-                                float fInstantaneousJitter = cPreviousWindowLatencies[intJitterContextIndex];
+                                float fInstantaneousJitter = jitterDistances[intJitterContextIndex];
                                 if (!float.IsNaN(fInstantaneousJitter))
                                 {
                                     fTotalJitter += fInstantaneousJitter; // ms
-                                    fInstantaneousJitterAccumulator++;
+                                    jitterCount++;
                                 }
                             }
                         }
 
                         // A bucket with no valid jitter distance gets 0 rather than a division by
                         // zero.
-                        diNextTick.Jitter = fInstantaneousJitterAccumulator == 0f ? 0f : fTotalJitter / fInstantaneousJitterAccumulator;
+                        bucket.Jitter = jitterCount == 0f ? 0f : fTotalJitter / jitterCount;
                     }
                 }
 
