@@ -56,7 +56,7 @@ namespace Collectors
         private readonly Func<CollectorStatus> _getStatus;
         private readonly Func<TimeSpan> _getOptimalTimeout;
         private readonly Func<bool> _getTargetIPHopChanged;
-        private readonly HostResolver _uaLookup;
+        private readonly HostResolver _hostResolver;
         private readonly Func<int> _getStartingHopNumber;
         private int[] _previousTraceTargetHostIDs;
         private DateTime _lastTraceUpdateTime;
@@ -72,7 +72,7 @@ namespace Collectors
             List<Metric> mostRecentCompletedRoutes,
             PacketTypeKind instrument,
             string connectionString,
-            HostResolver uaLookup,
+            HostResolver hostResolver,
             Func<TimeSpan> getOptimalTimeout,
             Func<CollectorStatus> getStatus,
             Func<CollectorSettings> getSettings,
@@ -80,7 +80,7 @@ namespace Collectors
             System.Threading.CancellationToken cancellationToken,
             Func<int> getStartingHopNumber = null)
         {
-            _uaLookup = uaLookup;
+            _hostResolver = hostResolver;
             _getStatus = getStatus;
             _getOptimalTimeout = getOptimalTimeout;
             _mostRecentCompletedRoutes = mostRecentCompletedRoutes;
@@ -540,7 +540,7 @@ namespace Collectors
                             else
                             {
                                 List<Host> neighbours = pendingTrace.NeighbourHosts(udpPacketLogPacket.ReplyAddress);
-                                Host host = _hosts.GetOrAddHost(_uaLookup, string.Empty, udpPacketLogPacket.ReplyAddress, string.Empty, neighbours);
+                                Host host = _hosts.GetOrAddHost(_hostResolver, string.Empty, udpPacketLogPacket.ReplyAddress, string.Empty, neighbours);
                                 pendingTrace.Route().Hosts()[udpPacketLogPacket.Hop] = host;
                                 pendingTrace.Route().Hosts().RemoveHostsNotAtHop(host, udpPacketLogPacket.Hop);
                                 pendingTrace.Latencies()[udpPacketLogPacket.Hop] = udpPacketLogPacket.Latency;
@@ -889,7 +889,7 @@ namespace Collectors
                                 !otherTrace.Route().Hosts()[hop].HasAddress(udpPacketLogPacket.ReplyAddress))
                             {
                                 List<Host> neighbours = otherTrace.NeighbourHosts(udpPacketLogPacket.ReplyAddress);
-                                Host newHost = _hosts.GetOrAddHost(_uaLookup, string.Empty, udpPacketLogPacket.ReplyAddress, string.Empty, neighbours);
+                                Host newHost = _hosts.GetOrAddHost(_hostResolver, string.Empty, udpPacketLogPacket.ReplyAddress, string.Empty, neighbours);
                                 otherTrace.Route().Hosts()[hop] = newHost;
                                 otherTrace.RouteHasBeenUpdated();
                                 otherTrace.Route().Hosts().RemoveHostsNotAtHop(newHost, hop);
