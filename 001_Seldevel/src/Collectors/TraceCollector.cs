@@ -367,26 +367,26 @@ namespace Collectors
         /// Handle a reply packet coming back from the instrument:
         /// update the pending trace or mark it as completed, and publish the hop data.
         /// </summary>
-        public void OnPacketReply(PacketInformation udpPacketLogPacket)
+        public void OnPacketReply(PacketInformation packet)
         {
             try
             {
                 TraceState pendingTrace = null;
                 bool targetIPChanged = _getTargetIPHopChanged();
                 List<HopUpdate> hopUpdates = null;
-                ushort hopToStartWith = udpPacketLogPacket.Hop;
+                ushort hopToStartWith = packet.Hop;
                 bool shouldUpdateInDatabase = true;
                 RouteSample completeTrace = null;
                 lock (_coordinator)
                 {
-                    if (!_pending.TryGetValue(udpPacketLogPacket.TraceDateTime, out pendingTrace))
+                    if (!_pending.TryGetValue(packet.TraceDateTime, out pendingTrace))
                     {
                         return;
                     }
 
                     // An ignored packet drops its whole pending trace, so later replies for that
                     // time are discarded at the lookup above.
-                    if (udpPacketLogPacket.IsIgnore)
+                    if (packet.IsIgnore)
                     {
                         _pending.TryRemove(pendingTrace.Trace().GetTime(), out pendingTrace);
                         return;
@@ -400,27 +400,27 @@ namespace Collectors
                         pendingTrace.SetStored(true);
                     }
 
-                    pendingTrace.SetIsNotParticipating(pendingTrace.IsNotParticipating() || udpPacketLogPacket.IsNotParticipating);
-                    if (udpPacketLogPacket.IsTargetProbe)
+                    pendingTrace.SetIsNotParticipating(pendingTrace.IsNotParticipating() || packet.IsNotParticipating);
+                    if (packet.IsTargetProbe)
                     {
                         // The target probe's reply always goes to slot 0; other replies are kept
                         // only when their hop is inside the reply array.
-                        pendingTrace.Replies()[0] = new TraceState.ProbeReply() { ReplyAddress = udpPacketLogPacket.ReplyAddress, Latency = udpPacketLogPacket.Latency };
+                        pendingTrace.Replies()[0] = new TraceState.ProbeReply() { ReplyAddress = packet.ReplyAddress, Latency = packet.Latency };
                     } 
-                    else if (pendingTrace.Replies().Length > udpPacketLogPacket.Hop)
+                    else if (pendingTrace.Replies().Length > packet.Hop)
                     {
-                        pendingTrace.Replies()[udpPacketLogPacket.Hop] = new TraceState.ProbeReply() { ReplyAddress = udpPacketLogPacket.ReplyAddress, Latency = udpPacketLogPacket.Latency };
+                        pendingTrace.Replies()[packet.Hop] = new TraceState.ProbeReply() { ReplyAddress = packet.ReplyAddress, Latency = packet.Latency };
                     }
                     else
                     {
                         return;
                     }
 
-                    if (udpPacketLogPacket.IsTargetProbe)
+                    if (packet.IsTargetProbe)
                     {
                         // A target probe that was not answered by the target IP counts as a
                         // timeout for the target latency.
-                        pendingTrace.SetTargetLatency(udpPacketLogPacket.IsTargetIP ? udpPacketLogPacket.Latency : LatencyHelper.TimeoutLatency);
+                        pendingTrace.SetTargetLatency(packet.IsTargetIP ? packet.Latency : LatencyHelper.TimeoutLatency);
                         if (pendingTrace.IsTargetHopKnown())
                         {
                             pendingTrace.Latencies()[pendingTrace.TargetHop()] = pendingTrace.TargetLatency();
@@ -433,18 +433,18 @@ namespace Collectors
                             shouldUpdateInDatabase = false;
                         }
                     }
-                    else if (udpPacketLogPacket.IsTimeoutOrNotParticipating)
+                    else if (packet.IsTimeoutOrNotParticipating)
                     {
                         // Timeouts beyond the highest hop are not recorded, so a route is not
                         // stretched by empty hosts past its end.
-                        if (udpPacketLogPacket.Hop <= pendingTrace.HighestHop())
+                        if (packet.Hop <= pendingTrace.HighestHop())
                         {
-                            if (!pendingTrace.Route().Hosts().HasHostAtHop(udpPacketLogPacket.Hop))
+                            if (!pendingTrace.Route().Hosts().HasHostAtHop(packet.Hop))
                             {
-                                pendingTrace.Route().Hosts().Set(udpPacketLogPacket.Hop, _hosts.EmptyHost, false);
+                                pendingTrace.Route().Hosts().Set(packet.Hop, _hosts.EmptyHost, false);
                                 pendingTrace.RouteHasBeenUpdated();
                             }
-                            pendingTrace.Latencies()[udpPacketLogPacket.Hop] = udpPacketLogPacket.Latency;
+                            pendingTrace.Latencies()[packet.Hop] = packet.Latency;
                         }
                         else
                         {
@@ -454,19 +454,19 @@ namespace Collectors
                     else
                     {
                         // A reply from the highest hop closes off the earlier hops that timed out.
-                        if (udpPacketLogPacket.Hop == pendingTrace.HighestHop())
+                        if (packet.Hop == pendingTrace.HighestHop())
                         {
                             MarkTimedOutHops(pendingTrace, pendingTrace.HighestHop(), ref hopUpdates);
                         }
-                        if (udpPacketLogPacket.IsTargetIP)
+                        if (packet.IsTargetIP)
                         {
                             // If the target address already replied at a lower hop, this later
                             // reply is not the real target hop and is ignored.
                             for (int previousHop = 1; previousHop < pendingTrace.Replies().Length; previousHop++)
                             {
                                 if (pendingTrace.Replies()[previousHop] != null &&
-                                    pendingTrace.Replies()[previousHop].ReplyAddress.Equals(udpPacketLogPacket.TargetAddress) &&
-                                    previousHop < udpPacketLogPacket.Hop)
+                                    pendingTrace.Replies()[previousHop].ReplyAddress.Equals(packet.TargetAddress) &&
+                                    previousHop < packet.Hop)
                                 {
                                     shouldUpdateInDatabase = false;
                                     break;
@@ -474,19 +474,19 @@ namespace Collectors
                             }
                             // The target hop can only move down: a reply deeper than the known
                             // target hop changes nothing.
-                            if (!shouldUpdateInDatabase || udpPacketLogPacket.Hop > pendingTrace.TargetHop())
+                            if (!shouldUpdateInDatabase || packet.Hop > pendingTrace.TargetHop())
                             {
                                 shouldUpdateInDatabase = false;
                             }
                             else
                             {
-                                pendingTrace.SetTargetHop(udpPacketLogPacket.Hop);
+                                pendingTrace.SetTargetHop(packet.Hop);
                                 pendingTrace.Trace().SetTargetReached(true);
                                 // Reaching the target pins it to this hop, removes it from any
                                 // other hop and cuts off every hop beyond.
-                                pendingTrace.Route().Hosts()[udpPacketLogPacket.Hop] = _hosts.TargetHost;
-                                pendingTrace.Route().Hosts().RemoveHostsNotAtHop(_hosts.TargetHost, udpPacketLogPacket.Hop);
-                                pendingTrace.Route().Hosts().ShortenToHop(udpPacketLogPacket.Hop);
+                                pendingTrace.Route().Hosts()[packet.Hop] = _hosts.TargetHost;
+                                pendingTrace.Route().Hosts().RemoveHostsNotAtHop(_hosts.TargetHost, packet.Hop);
+                                pendingTrace.Route().Hosts().ShortenToHop(packet.Hop);
                                 if (pendingTrace.NeedsResend())
                                 {
                                     CancelPacketsBeyondTarget(pendingTrace);
@@ -500,14 +500,14 @@ namespace Collectors
                                 }
                                 else
                                 {
-                                    pendingTrace.Latencies()[udpPacketLogPacket.Hop] = pendingTrace.TargetLatency();
+                                    pendingTrace.Latencies()[packet.Hop] = pendingTrace.TargetLatency();
                                 }
                             }
                         }
-                        else if (pendingTrace.Route().Hosts().HasHostAtHop(udpPacketLogPacket.Hop) &&
-                            pendingTrace.Route().Hosts()[udpPacketLogPacket.Hop].HasAddress(udpPacketLogPacket.ReplyAddress))
+                        else if (pendingTrace.Route().Hosts().HasHostAtHop(packet.Hop) &&
+                            pendingTrace.Route().Hosts()[packet.Hop].HasAddress(packet.ReplyAddress))
                         {
-                            pendingTrace.Latencies()[udpPacketLogPacket.Hop] = udpPacketLogPacket.Latency;
+                            pendingTrace.Latencies()[packet.Hop] = packet.Latency;
                         }
                         else
                         {
@@ -516,7 +516,7 @@ namespace Collectors
                             // The placeholder host only tests whether the reply address at this
                             // hop fits a recent route; IsRouteComplete is forced false so the
                             // incomplete candidate can still match.
-                            candidateRoute[udpPacketLogPacket.Hop] = new Host(string.Empty, udpPacketLogPacket.ReplyAddress, (string)null) { HostID = 1 };
+                            candidateRoute[packet.Hop] = new Host(string.Empty, packet.ReplyAddress, (string)null) { HostID = 1 };
                             Metric matchingRoute = GetMatchingTrace(candidateRoute);
                             // Adopting a recent route that agrees on this hop fills the other hops
                             // from history instead of waiting for their replies; it is skipped
@@ -532,18 +532,18 @@ namespace Collectors
                             // when that route already holds a host with this address at the hop;
                             // otherwise the replying host is resolved and written in below.
                             if (matchingRoute != null &&
-                                pendingTrace.Route().Hosts().TryGetHost(udpPacketLogPacket.Hop, out existingHost) &&
-                                existingHost.HasAddress(udpPacketLogPacket.ReplyAddress))
+                                pendingTrace.Route().Hosts().TryGetHost(packet.Hop, out existingHost) &&
+                                existingHost.HasAddress(packet.ReplyAddress))
                             {
-                                pendingTrace.Latencies()[udpPacketLogPacket.Hop] = udpPacketLogPacket.Latency;
+                                pendingTrace.Latencies()[packet.Hop] = packet.Latency;
                             }
                             else
                             {
-                                List<Host> neighbours = pendingTrace.NeighbourHosts(udpPacketLogPacket.ReplyAddress);
-                                Host host = _hosts.GetOrAddHost(_hostResolver, string.Empty, udpPacketLogPacket.ReplyAddress, string.Empty, neighbours);
-                                pendingTrace.Route().Hosts()[udpPacketLogPacket.Hop] = host;
-                                pendingTrace.Route().Hosts().RemoveHostsNotAtHop(host, udpPacketLogPacket.Hop);
-                                pendingTrace.Latencies()[udpPacketLogPacket.Hop] = udpPacketLogPacket.Latency;
+                                List<Host> neighbours = pendingTrace.NeighbourHosts(packet.ReplyAddress);
+                                Host host = _hosts.GetOrAddHost(_hostResolver, string.Empty, packet.ReplyAddress, string.Empty, neighbours);
+                                pendingTrace.Route().Hosts()[packet.Hop] = host;
+                                pendingTrace.Route().Hosts().RemoveHostsNotAtHop(host, packet.Hop);
+                                pendingTrace.Latencies()[packet.Hop] = packet.Latency;
                                 pendingTrace.RouteHasBeenUpdated();
                             }
                         }
@@ -551,7 +551,7 @@ namespace Collectors
 
                     // Every reply is also offered to the other pending traces, so overlapping
                     // traces share hop hosts.
-                    UpdateOtherPendingTraces(pendingTrace, udpPacketLogPacket);
+                    UpdateOtherPendingTraces(pendingTrace, packet);
 
                     if (pendingTrace.IsComplete())
                     {
@@ -589,7 +589,7 @@ namespace Collectors
                                 {
                                     // Otherwise the route is compared with the stored trace
                                     // numbered just before this packet's trace number.
-                                    if (_coordinator.Samples().Values()[i].TraceNumber() == udpPacketLogPacket.TraceNumber - 1)
+                                    if (_coordinator.Samples().Values()[i].TraceNumber() == packet.TraceNumber - 1)
                                     {
                                         latestDBTrace = _coordinator.Samples().Values()[i];
                                         break;
@@ -630,7 +630,7 @@ namespace Collectors
                             {
                                 newPackets[i] = new PacketInformation(
                                     _connectionString,
-                                    udpPacketLogPacket.TraceDateTime,
+                                    packet.TraceDateTime,
                                     _hosts.TargetHost.IPAddress,
                                     settings.PingTypeID,
                                     (ushort)(pendingTrace.Replies().Length + i),   // HopNumber
@@ -698,12 +698,12 @@ namespace Collectors
                             pendingTrace.SetIsNewRoute(isNewRoute);
                             pendingTrace.Trace().SetRoute(route);
                             pendingTrace.Trace().SetComplete(true);
-                            pendingTrace.Trace().SetTraceNumber(udpPacketLogPacket.TraceNumber);
+                            pendingTrace.Trace().SetTraceNumber(packet.TraceNumber);
 
                             TraceState removedTrace;
                             // A completed trace leaves the pending set inside the lock; events and
                             // publishing run after the lock is released.
-                            _pending.TryRemove(udpPacketLogPacket.TraceDateTime, out removedTrace);
+                            _pending.TryRemove(packet.TraceDateTime, out removedTrace);
                             completeTrace = pendingTrace.Trace();
                         }
                     }
@@ -838,21 +838,21 @@ namespace Collectors
         /// <summary>
         /// Passes a reply on to the other pending traces that have no reply yet at that hop.
         /// </summary>
-        private void UpdateOtherPendingTraces(TraceState pendingTrace, PacketInformation udpPacketLogPacket)
+        private void UpdateOtherPendingTraces(TraceState pendingTrace, PacketInformation packet)
         {
             // Target replies belong to one trace only and are not shared.
-            if (udpPacketLogPacket.IsTargetIP || udpPacketLogPacket.IsTargetProbe)
+            if (packet.IsTargetIP || packet.IsTargetProbe)
             {
                 return;
             }
-            ushort hop = udpPacketLogPacket.Hop;
+            ushort hop = packet.Hop;
             foreach (TraceState otherTrace in _pending.Values)
             {
                 if (otherTrace != pendingTrace && otherTrace.Replies().Length > hop && otherTrace.Replies()[hop] == null)
                 {
                     // A shared timeout sets an empty host only on traces whose highest hop lies
                     // beyond this one.
-                    if (udpPacketLogPacket.IsTimeoutOrNotParticipating && !otherTrace.Route().Hosts().HasHostAtHop(hop))
+                    if (packet.IsTimeoutOrNotParticipating && !otherTrace.Route().Hosts().HasHostAtHop(hop))
                     {
                         if (otherTrace.HighestHop() > hop)
                         {
@@ -865,7 +865,7 @@ namespace Collectors
                         bool isCompatible = true;
                         foreach (KeyValuePair<ushort, Host> entry in otherTrace.Route().Hosts())
                         {
-                            if (entry.Key == hop && udpPacketLogPacket.IsTimeoutOrNotParticipating)
+                            if (entry.Key == hop && packet.IsTimeoutOrNotParticipating)
                             {
                                 isCompatible = false;
                                 break;
@@ -886,10 +886,10 @@ namespace Collectors
                         {
                             if (!otherTrace.Route().Hosts().HasHostAtHop(hop) ||
                                 otherTrace.Route().Hosts()[hop] == null ||
-                                !otherTrace.Route().Hosts()[hop].HasAddress(udpPacketLogPacket.ReplyAddress))
+                                !otherTrace.Route().Hosts()[hop].HasAddress(packet.ReplyAddress))
                             {
-                                List<Host> neighbours = otherTrace.NeighbourHosts(udpPacketLogPacket.ReplyAddress);
-                                Host newHost = _hosts.GetOrAddHost(_hostResolver, string.Empty, udpPacketLogPacket.ReplyAddress, string.Empty, neighbours);
+                                List<Host> neighbours = otherTrace.NeighbourHosts(packet.ReplyAddress);
+                                Host newHost = _hosts.GetOrAddHost(_hostResolver, string.Empty, packet.ReplyAddress, string.Empty, neighbours);
                                 otherTrace.Route().Hosts()[hop] = newHost;
                                 otherTrace.RouteHasBeenUpdated();
                                 otherTrace.Route().Hosts().RemoveHostsNotAtHop(newHost, hop);
