@@ -41,21 +41,21 @@ namespace Reporting
 		public List<ISampleRecord> GetRecords(int duration, DateTime start, DateTime end)
 		{
 			// Entries are keyed by duration only, so each duration holds one range at a time.
-			CacheEntry rollingDayData = cache.GetOrUpdate(duration, (int _) =>
+			CacheEntry entry = cache.GetOrUpdate(duration, (int _) =>
 			{
 					var val = new CacheEntry();
 					val.SetRecords(source.GetSamples(ownerId, duration, start, end));
 					val.SetStart(start);
 					val.SetEnd(end);
 					return val;
-			}, (_, qc) =>
+			}, (_, cached) =>
 				{
 					// A cached entry is reused only when its loaded range covers the whole
 					// requested range; otherwise the entry for this duration is replaced by a
 					// fresh load of exactly the requested range, dropping the wider earlier one.
-					if (qc.GetStart() <= start && qc.GetEnd() >= end)
+					if (cached.GetStart() <= start && cached.GetEnd() >= end)
 					{
-						return qc;
+						return cached;
 					}
 					
 					var val = new CacheEntry();
@@ -66,12 +66,12 @@ namespace Reporting
 				});
 			// The cached list may span more than requested, so samples are filtered to start..end
 			// inclusive.
-			var res = new List<ISampleRecord>(rollingDayData.GetRecords().Count);
-			foreach (ISampleRecord mySync in rollingDayData.GetRecords())
+			var res = new List<ISampleRecord>(entry.GetRecords().Count);
+			foreach (ISampleRecord record in entry.GetRecords())
 			{
-				if (mySync.Timestamp >= start && mySync.Timestamp <= end)
+				if (record.Timestamp >= start && record.Timestamp <= end)
 				{
-					res.Add(mySync);
+					res.Add(record);
 				}
 			}
 			// Keeps the first sample per timestamp, then sorts ascending; ties from overlapping
