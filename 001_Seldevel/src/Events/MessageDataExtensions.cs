@@ -67,15 +67,13 @@ namespace Events
 
 		public static CommentMessageData ToCommentMessageData(this Comment data)
 		{
-			var msg = new CommentMessageData()
+			return new CommentMessageData()
 			{
 				CommentID = data.GetId(),
 				CommentValue = data.GetText(),
 				DateTime = data.GetDate().ToMessageDateTime(),
 				ObjectID = data.ObjectID
 			};
-
-			return msg;
 		}
 	}
 }
