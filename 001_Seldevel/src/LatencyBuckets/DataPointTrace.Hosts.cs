@@ -225,7 +225,7 @@ namespace LatencyBuckets
 
                 // int.MinValue never equals a real unit number, so the first sample always opens a
                 // new bucket.
-                DataPointBucket LatestBucket = new DataPointBucket() { UnitNumber = int.MinValue };
+                DataPointBucket latestBucket = new DataPointBucket() { UnitNumber = int.MinValue };
                 long firstGapCeiling = -1;
                 long latestGapFloor = -1;
                 Dictionary<long, ushort> lastPathIndexByHostEndpoint = new Dictionary<long, ushort>();
@@ -340,7 +340,7 @@ namespace LatencyBuckets
                         }
                     }
 
-                    DataPointBucket TargetBucket;
+                    DataPointBucket targetBucket;
                     // This counts whole periods back from the end of the range. With the end at
                     // 10:00, a 1 minute period and a bucket time of 9:57, the unit number is 3.
                     int intUnitNumber = (int)((endTime - BucketTime.BucketStart(sample.GetTime(), periodTicks)).Ticks / periodTicks);
@@ -354,26 +354,26 @@ namespace LatencyBuckets
                         fLatency = FloatComparer.NoResponse; // Not-responding.
                     }
 
-                    if (intUnitNumber == LatestBucket.UnitNumber)
+                    if (intUnitNumber == latestBucket.UnitNumber)
                     {
-                        // Accumulate TargetBucket
-                        TargetBucket = LatestBucket;
+                        // Accumulate targetBucket
+                        targetBucket = latestBucket;
                     }
                     else
                     {
-                        // New TargetBucket
-                        LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = sample.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
-                        TargetBucket = LatestBucket;
-                        buckets.Add(TargetBucket);
+                        // New targetBucket
+                        latestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = sample.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
+                        targetBucket = latestBucket;
+                        buckets.Add(targetBucket);
                     }
 
                     // Accumulate.
-                    TargetBucket.Period = periodTicks;
-                    TargetBucket.AddLatency(fLatency);
-                    TargetBucket.IsStartTrace |= sample.IsPartial();
+                    targetBucket.Period = periodTicks;
+                    targetBucket.AddLatency(fLatency);
+                    targetBucket.IsStartTrace |= sample.IsPartial();
                     // This is overwritten on every sample in the bucket, so it ends at the lowest
                     // index. SampleSetIndexEnd keeps the highest, the one that opened the bucket.
-                    TargetBucket.SampleSetIndexStart = intSampleIndex;
+                    targetBucket.SampleSetIndexStart = intSampleIndex;
                 }
 
                 if (includeJitter)
