@@ -30,7 +30,7 @@ namespace Seldevel.Tests
         [Fact]
         public void EncryptedPackageOpensAndReadsItsEntry()
         {
-            byte[] raw = ZipCipher.A(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
+            byte[] raw = ZipCipher.Encrypt(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
 
             SignedZipPackage package = new SignedZipPackage("bundle", raw, false);
 
@@ -41,7 +41,7 @@ namespace Seldevel.Tests
         [Fact]
         public void ChangedPackageFailsToOpen()
         {
-            byte[] raw = ZipCipher.A(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
+            byte[] raw = ZipCipher.Encrypt(Zip("page.txt", "hello"), Resources2.ErrorMessages.Bw());
             raw[raw.Length - 1] ^= 1;
 
             Assert.Throws<Exception>(() => new SignedZipPackage("bundle", raw, false));
@@ -52,30 +52,30 @@ namespace Seldevel.Tests
         {
             byte[] data = { 1, 2, 3 };
 
-            Assert.Equal(data, ZipCipher.B(ZipCipher.A(data, "one"), "one"));
-            Assert.Null(ZipCipher.B(ZipCipher.A(data, "one"), "two"));
-            Assert.Null(ZipCipher.B(new byte[4], "one"));
+            Assert.Equal(data, ZipCipher.Decrypt(ZipCipher.Encrypt(data, "one"), "one"));
+            Assert.Null(ZipCipher.Decrypt(ZipCipher.Encrypt(data, "one"), "two"));
+            Assert.Null(ZipCipher.Decrypt(new byte[4], "one"));
         }
 
         [Fact]
         public void HashVerifiesOnlyTheUnchangedFileUnderItsKey()
         {
             byte[] file = Encoding.UTF8.GetBytes("content");
-            byte[] hash = Convert.FromBase64String(HashVerifier.A(file, null));
+            byte[] hash = Convert.FromBase64String(HashVerifier.ComputeHash(file, null));
 
-            Assert.True(HashVerifier.A(file, hash, string.Empty));
-            Assert.False(HashVerifier.A(Encoding.UTF8.GetBytes("Content"), hash, null));
-            Assert.False(HashVerifier.A(file, hash, "other"));
+            Assert.True(HashVerifier.Verify(file, hash, string.Empty));
+            Assert.False(HashVerifier.Verify(Encoding.UTF8.GetBytes("Content"), hash, null));
+            Assert.False(HashVerifier.Verify(file, hash, "other"));
         }
 
         [Fact]
         public void HeaderAndMetadataReadBackInOrder()
         {
             ExportHeader header = new ExportHeader();
-            header.A((byte)255);
-            header.A("fmt");
-            header.A(4.10m);
-            header.A(true);
+            header.SetMarker(255);
+            header.SetFormat("fmt");
+            header.SetVersion(4.10m);
+            header.SetCompressed(true);
             PPMetadata metadata = new PPMetadata
             {
                 Version = 1.00m, Platform = StatisticKind.Kind2, OS = "os", TargetIP = "127.0.0.1", TimeOffset = -60, TimeOfSave = 2.5,
@@ -84,7 +84,7 @@ namespace Seldevel.Tests
             MemoryStream stream = new MemoryStream();
             using (BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8, true))
             {
-                header.A(writer);
+                header.Write(writer);
                 metadata.WriteMetaData(writer);
             }
 
@@ -115,8 +115,8 @@ namespace Seldevel.Tests
             // The window runs from 10:00:30 to 11:00 in one-minute buckets; its margin is 11 minutes.
             Collectors.FocusRange range = series.ComputeFetchRange(TimeSpan.Zero, 0, false, false, earliest.AddSeconds(30), earliest.AddHours(1), earliest.AddHours(-1), earliest.AddHours(2), TimeSpan.TicksPerMinute);
 
-            Assert.Equal(earliest.AddMinutes(-11).Ticks, range.A());
-            Assert.Equal(earliest.AddMinutes(71).Ticks, range.a());
+            Assert.Equal(earliest.AddMinutes(-11).Ticks, range.GetStart());
+            Assert.Equal(earliest.AddMinutes(71).Ticks, range.GetEnd());
         }
 
         [Fact]

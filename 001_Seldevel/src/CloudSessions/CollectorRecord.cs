@@ -238,7 +238,7 @@ namespace CloudSessions
 			traceHandlers?.Invoke(args);
 			HostEvents events;
 			lock (hostEvents)
-				hostEvents.TryGetValue(args.a(), out events);
+				hostEvents.TryGetValue(args.HostID(), out events);
 			events?.RaiseTraceHop(args);
 		}
 
@@ -605,8 +605,8 @@ namespace CloudSessions
 		{
 			if (ticksPerPoint > 0)
 			{
-				startTime = global::A.BucketTime.A(startTime, ticksPerPoint);
-				endTime = global::A.BucketTime.A(endTime, ticksPerPoint).AddTicks(ticksPerPoint);
+				startTime = global::A.BucketTime.BucketStart(startTime, ticksPerPoint);
+				endTime = global::A.BucketTime.BucketStart(endTime, ticksPerPoint).AddTicks(ticksPerPoint);
 			}
 			return GetDataPointBucketsAtSize(hostID, startTime, endTime, ticksPerPoint, includeJitter);
 		}
@@ -713,8 +713,8 @@ namespace CloudSessions
 		/// </summary>
 		public IEnumerable<RouteSample> GetSamplesInRange(FocusRange focusRange, int maxSamples)
 		{
-			DateTime start = new DateTime(focusRange.A(), DateTimeKind.Utc);
-			DateTime end = new DateTime(focusRange.a(), DateTimeKind.Utc);
+			DateTime start = new DateTime(focusRange.GetStart(), DateTimeKind.Utc);
+			DateTime end = new DateTime(focusRange.GetEnd(), DateTimeKind.Utc);
 			EnsureSampleRangeLoaded(start, end, 0, maxSamples);
 			lock (store)
 				return store.Samples().Values().Where(sample => sample.GetTime() >= start && sample.GetTime() <= end).ToList();
@@ -739,7 +739,7 @@ namespace CloudSessions
 				range.SetEnd(focusDateEnd);
 				samples = GetSamplesInRange(range, 0).ToList();
 			}
-			samples.RemoveAll(sample => !sample.C());
+			samples.RemoveAll(sample => !sample.IsComplete());
 			var csv = new StringBuilder();
 			Func<float, string> cell = latency => LatencyHelper.IsMissing(latency) ? string.Empty : latency.ToString(CultureInfo.InvariantCulture);
 			if (wideFormat)

@@ -84,12 +84,12 @@ namespace CloudSessions
 		/// <summary>
 		/// Nothing in the engine shows a summary as a gallery.
 		/// </summary>
-		public bool C()
+		public bool UseGallery()
 		{
 			return false;
 		}
 
-		public int D()
+		public int GalleryType()
 		{
 			return 0;
 		}
@@ -235,7 +235,7 @@ namespace CloudSessions
 		{
 			bool held;
 			lock (sync)
-				held = Hosts.Any(h => h.CollectorID == args.A() && h.HostID == args.a());
+				held = Hosts.Any(h => h.CollectorID == args.CollectorID() && h.HostID == args.HostID());
 			if (held)
 				TraceHopEvent?.Invoke(args);
 		}
@@ -279,7 +279,7 @@ namespace CloudSessions
 	}
 
 	/// <summary>
-	/// A change of the summary named by b().
+	/// A change of the summary named by SummaryID().
 	/// </summary>
 	[Remoting.ConstructClass(Remoting.ConstructType.Serializable)]
 	public class SummaryChangedArgs : ISummaryChangedEventArgs
@@ -291,7 +291,7 @@ namespace CloudSessions
 			this.summaryID = summaryID;
 		}
 
-		public string b()
+		public string SummaryID()
 		{
 			return summaryID;
 		}

@@ -155,16 +155,16 @@ namespace Collectors
                             {
                                 RouteSample v = sentinel.GetStore().Samples().Values()[index];
                                 lastResult = v;
-                                if (v.GetId() != 0L && lastResult.C())
+                                if (v.GetId() != 0L && lastResult.IsComplete())
                                     continue;
                                 break;
                             }
                             // Removes the entries before index in one range call.
-                            sentinel.GetStore().Samples().A(0, index);
+                            sentinel.GetStore().Samples().RemoveRange(0, index);
                         }
                         lock (sentinel.recentRoutes)
                         {
-                            foreach (Metric req in global::A.G.A(sentinel.GetStore().Routes().All()))
+                            foreach (Metric req in global::A.CollectionCopy.ToList(sentinel.GetStore().Routes().All()))
                             {
                                 // 0 entries MUST never be removed
                               if (req.GetId() == 0)
@@ -198,7 +198,7 @@ namespace Collectors
                                 // GetId() is never zero here, because zero entries were already
                                 // skipped above.
                                 if (req.GetId() != 0)
-                                    sentinel.GetStore().Routes().A(req);
+                                    sentinel.GetStore().Routes().Remove(req);
                             }
                         }
                     }

@@ -45,7 +45,7 @@ namespace LatencyBuckets
                 // Reject:late
                 stats.ErrorCount++;
             }
-            else if (FloatComparer.c(latency))
+            else if (FloatComparer.IsNotParticipating(latency))
             {
                 // Reject:early
                 stats.ErrorCount++;
@@ -57,15 +57,15 @@ namespace LatencyBuckets
         /// </summary>
         internal void RecordSample(RouteSample sample)
         {
-            foreach (KeyValuePair<ushort, float> Kp in sample.Latencies())
+            foreach (KeyValuePair<ushort, float> entry in sample.Latencies())
             {
                 // Only non-negative values at path indexes above 0 are accumulated; index 0 is
                 // skipped.
-                if (Kp.Value >= 0f && Kp.Key > 0)
+                if (entry.Value >= 0f && entry.Key > 0)
                 {
                     Accumulate(
-                        sample.Route().Hosts()[Kp.Key].HostID,
-                        Kp.Value);
+                        sample.Route().Hosts()[entry.Key].HostID,
+                        entry.Value);
                 }
             }
         }
@@ -73,48 +73,48 @@ namespace LatencyBuckets
         /// <summary>
         /// Produce per-host latencies and response counts for each path index of a trace.
         /// </summary>
-        /// <param name="di">The trace whose hosts are evaluated.</param>
+        /// <param name="route">The trace whose hosts are evaluated.</param>
         /// <returns>Latencies per path index; responding counts per path index; non-responding counts per path index.</returns>
-        internal (float[] Latencies, short[] Responding, short[] Silent) ComputeHostWeights(Metric di)
+        internal (float[] Latencies, short[] Responding, short[] Silent) ComputeHostWeights(Metric route)
         {
-            int Count = di.Hosts().Count();
-            float[] cO = new float[Count];
-            short[] KH = new short[Count];
-            short[] KI = new short[Count];
+            int count = route.Hosts().Count();
+            float[] latencies = new float[count];
+            short[] responding = new short[count];
+            short[] silent = new short[count];
 
-            int nI = 0; //hidx
-            foreach (KeyValuePair<ushort, Host> Kp in di.Hosts())
+            int hostIndex = 0; //hidx
+            foreach (KeyValuePair<ushort, Host> entry in route.Hosts())
             {
-                if (statsByHost.TryGetValue(Kp.Value.HostID, out HostLatencyStats cs))
+                if (statsByHost.TryGetValue(entry.Value.HostID, out HostLatencyStats stats))
                 {
                     // The host has an entry, but nothing was counted since the last reset.
-                    if (cs.SampleCount == 0 && cs.ErrorCount == 0)
+                    if (stats.SampleCount == 0 && stats.ErrorCount == 0)
                     {
-                        cO[nI] = FloatComparer.KB; // Latency unknown.
+                        latencies[hostIndex] = FloatComparer.NoResponse; // Latency unknown.
                     }
-                    else if (cs.SampleCount == 0)
+                    else if (stats.SampleCount == 0)
                     {
-                        KI[nI]++;
-                        cO[nI] = FloatComparer.Ka; // There have been rejects only.
+                        silent[hostIndex]++;
+                        latencies[hostIndex] = FloatComparer.RejectedOnly; // There have been rejects only.
                     }
                     else
                     {
-                        KH[nI]++;
+                        responding[hostIndex]++;
                         // The mean of the replies, e.g. 3 replies totalling 90 gives 30.
-                        cO[nI] = cs.TotalLatency / cs.SampleCount; // ms
+                        latencies[hostIndex] = stats.TotalLatency / stats.SampleCount; // ms
                     }
                 }
                 else
                 {
-                    cO[nI] = FloatComparer.KB;
-                    KI[nI]++;
+                    latencies[hostIndex] = FloatComparer.NoResponse;
+                    silent[hostIndex]++;
                 }
 
-                // The output position follows the enumeration order of di.Hosts(), not the path index
+                // The output position follows the enumeration order of route.Hosts(), not the path index
                 // key.
-                nI++;
+                hostIndex++;
             }
-            return (cO, KH, KI);
+            return (latencies, responding, silent);
         }
 
         /// <summary>
@@ -122,9 +122,9 @@ namespace LatencyBuckets
         /// </summary>
         internal void ResetAll()
         {
-            foreach (KeyValuePair<int, HostLatencyStats> Kp in statsByHost)
+            foreach (KeyValuePair<int, HostLatencyStats> entry in statsByHost)
             {
-                Kp.Value.Reset();
+                entry.Value.Reset();
             }
         }
     }
@@ -161,20 +161,20 @@ namespace LatencyBuckets
         /// <summary>
         /// Builds the latency buckets for a host over a time range every time you call this.
         /// </summary>
-        /// <param name="ebClient">Loads the samples of the requested range.</param>
+        /// <param name="record">Loads the samples of the requested range.</param>
         /// <param name="sampleSetProvider">The data to convert to data-points.</param>
-        /// <param name="iHostIndex">Index of the host whose latencies are bucketed.</param>
-        /// <param name="dateLocal">Start of the range.</param>
-        /// <param name="dateFounding">End of the range.</param>
-        /// <param name="etFrequency">Bucket period in ticks.</param>
-        /// <param name="blnAsychronousModeRequested">Whether jitter is calculated as well.</param>
+        /// <param name="hostId">HostID of the host whose latencies are bucketed.</param>
+        /// <param name="startTime">Start of the range.</param>
+        /// <param name="endTime">End of the range.</param>
+        /// <param name="periodTicks">Bucket period in ticks.</param>
+        /// <param name="includeJitter">Whether jitter is calculated as well.</param>
         /// <returns>An <see cref="IDataPointBuckets"/></returns>
         public static IDataPointBuckets BuildBuckets(
-            CollectorRecord ebClient, BucketStore sampleSetProvider, int iHostIndex, DateTime dateLocal, DateTime dateFounding, long etFrequency, bool blnAsychronousModeRequested)
+            CollectorRecord record, BucketStore sampleSetProvider, int hostId, DateTime startTime, DateTime endTime, long periodTicks, bool includeJitter)
         {
             // With jitter requested, 16 is passed instead of 2.
-            int intBatchSize =
-                blnAsychronousModeRequested ?
+            int extraSamplesBefore =
+                includeJitter ?
                 16 :
                 2;
 
@@ -182,7 +182,7 @@ namespace LatencyBuckets
             // concurrent builds over the same provider cannot interleave a load with a read.
             lock (sampleSetProvider)
             {
-                ebClient.EnsureSampleRangeLoaded(dateLocal, dateFounding, intBatchSize,
+                record.EnsureSampleRangeLoaded(startTime, endTime, extraSamplesBefore,
                     -1);
 
                 // No data for this period, return nothing.
@@ -190,14 +190,14 @@ namespace LatencyBuckets
 
                 // A zero or negative period would divide by zero when sizing the list and when
                 // computing unit numbers.
-                if (etFrequency <= 0L)
+                if (periodTicks <= 0L)
                     return new BucketSet();
 
                 // This is only a capacity hint: a 1 hour range with a 1 minute period reserves 60.
-                List<IDataPointBucket> diticks = new List<IDataPointBucket>((int)((dateFounding - dateLocal).Ticks / etFrequency));
+                List<IDataPointBucket> buckets = new List<IDataPointBucket>((int)((endTime - startTime).Ticks / periodTicks));
 
                 // Maybe find a gap, in case nearest is not within range.
-                int intFirstSampleIndex = sampleSetProvider.Samples().BinarySearch(dateLocal);
+                int intFirstSampleIndex = sampleSetProvider.Samples().BinarySearch(startTime);
                 if (intFirstSampleIndex < 0)
                 {
                     // A negative result is the bitwise complement of the insertion point. Stepping
@@ -208,7 +208,7 @@ namespace LatencyBuckets
                         intFirstSampleIndex--;
                 }
 
-                int intLastSampleIndex = sampleSetProvider.Samples().BinarySearch(dateFounding);
+                int intLastSampleIndex = sampleSetProvider.Samples().BinarySearch(endTime);
                 if (intLastSampleIndex < 0)
                 {
                     intLastSampleIndex = ~intLastSampleIndex;
@@ -218,14 +218,14 @@ namespace LatencyBuckets
 
                 // The search may land short of the end. Keep taking following samples while they
                 // are still strictly earlier than the end of the range.
-                while (intLastSampleIndex + 1 < sampleSetProvider.Samples().Count && sampleSetProvider.Samples().Keys()[intLastSampleIndex + 1].Ticks < dateFounding.Ticks)
+                while (intLastSampleIndex + 1 < sampleSetProvider.Samples().Count && sampleSetProvider.Samples().Keys()[intLastSampleIndex + 1].Ticks < endTime.Ticks)
                 {
                     intLastSampleIndex++;
                 }
 
                 // int.MinValue never equals a real unit number, so the first sample always opens a
                 // new bucket.
-                DataPointBucket LatestBucket = new DataPointBucket() { UnitNumber = int.MinValue };
+                DataPointBucket latestBucket = new DataPointBucket() { UnitNumber = int.MinValue };
                 long firstGapCeiling = -1;
                 long latestGapFloor = -1;
                 Dictionary<long, ushort> lastPathIndexByHostEndpoint = new Dictionary<long, ushort>();
@@ -233,13 +233,13 @@ namespace LatencyBuckets
                 // Extend the range backwards with samples that fall in the same bucket as the first one.
                 for (int i = intFirstSampleIndex - 1; i >= 0; i--)
                 {
-                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
+                    long bucketStartTicks = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], periodTicks).Ticks;
 
                     if (firstGapCeiling == -1)
                     {
-                        firstGapCeiling = dmThresholdTicksE;
+                        firstGapCeiling = bucketStartTicks;
                     }
-                    else if (firstGapCeiling != dmThresholdTicksE)
+                    else if (firstGapCeiling != bucketStartTicks)
                     {
                         // Done: Discovered gap.
                         break;
@@ -251,13 +251,13 @@ namespace LatencyBuckets
                 // Extend the range forwards with samples that fall in the same bucket as the last one.
                 for (int i = intLastSampleIndex + 1; i < sampleSetProvider.Samples().Count; i++)
                 {
-                    long dmThresholdTicksE = BucketTime.A(sampleSetProvider.Samples().Keys()[i], etFrequency).Ticks;
+                    long bucketStartTicks = BucketTime.BucketStart(sampleSetProvider.Samples().Keys()[i], periodTicks).Ticks;
 
                     if (latestGapFloor == -1)
                     {
-                        latestGapFloor = dmThresholdTicksE;
+                        latestGapFloor = bucketStartTicks;
                     }
-                    else if (latestGapFloor != dmThresholdTicksE)
+                    else if (latestGapFloor != bucketStartTicks)
                     {
                         // Done: Discovered gap.
                         break;
@@ -267,9 +267,9 @@ namespace LatencyBuckets
                 }
 
                 // DataPoint jitter
-                float[] cPreviousWindowLatencies = null;
+                float[] jitterDistances = null;
                 int intJitterBucketContextStart = -1;
-                if (blnAsychronousModeRequested)
+                if (includeJitter)
                 {
                     float fLatencyWindowPrevious = -1;
 
@@ -277,33 +277,33 @@ namespace LatencyBuckets
                     // predecessors for their jitter. The start is clamped at 0 when the range
                     // begins near the start of the set.
                     intJitterBucketContextStart = Math.Max(0, intFirstSampleIndex - 16);
-                    cPreviousWindowLatencies = new float[intLastSampleIndex - intJitterBucketContextStart + 1];
+                    jitterDistances = new float[intLastSampleIndex - intJitterBucketContextStart + 1];
 
                     for (int intSampleIndex = intJitterBucketContextStart; intSampleIndex <= intLastSampleIndex; intSampleIndex++)
                     {
-                        RouteSample eSample = sampleSetProvider.Samples().Values()[intSampleIndex];
-                        ushort nPathIndex = 0;
+                        RouteSample sample = sampleSetProvider.Samples().Values()[intSampleIndex];
+                        ushort pathIndex = 0;
 
                         // Map host endpoint -> path index
-                        if (!lastPathIndexByHostEndpoint.TryGetValue(eSample.Route().GetSignature(), out nPathIndex))
+                        if (!lastPathIndexByHostEndpoint.TryGetValue(sample.Route().GetSignature(), out pathIndex))
                         {
-                            if (!eSample.Route().A(iHostIndex, out nPathIndex))
+                            if (!sample.Route().TryFindHop(hostId, out pathIndex))
                             {
-                                nPathIndex = 0;
-                                if (eSample.Route().c())
-                                    lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
+                                pathIndex = 0;
+                                if (sample.Route().IsLoaded())
+                                    lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                             }
                             else
                             {
-                                if (eSample.Route().c())
-                                    lastPathIndexByHostEndpoint.Add(eSample.Route().GetSignature(), nPathIndex);
+                                if (sample.Route().IsLoaded())
+                                    lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                             }
                         }
 
                         float fLatency;
-                        if (nPathIndex == 0 || !eSample.Latencies().TryGetValue(nPathIndex, out fLatency))
+                        if (pathIndex == 0 || !sample.Latencies().TryGetValue(pathIndex, out fLatency))
                         {
-                            fLatency = FloatComparer.KB;
+                            fLatency = FloatComparer.NoResponse;
                         }
 
                         float fJitterDistance = float.NaN;
@@ -316,112 +316,112 @@ namespace LatencyBuckets
                         }
 
                         fLatencyWindowPrevious = fLatency;
-                        cPreviousWindowLatencies[intSampleIndex - intJitterBucketContextStart] = fJitterDistance;
+                        jitterDistances[intSampleIndex - intJitterBucketContextStart] = fJitterDistance;
                     }
                 }
 
                 // Walk backwards so that newer samples open the buckets.
                 for (int intSampleIndex = intLastSampleIndex; intSampleIndex >= intFirstSampleIndex; intSampleIndex--)
                 {
-                    RouteSample ss = sampleSetProvider.Samples().Values()[intSampleIndex];
-                    ushort nI;
-                    if (!lastPathIndexByHostEndpoint.TryGetValue(ss.Route().GetSignature(), out nI))
+                    RouteSample sample = sampleSetProvider.Samples().Values()[intSampleIndex];
+                    ushort pathIndex;
+                    if (!lastPathIndexByHostEndpoint.TryGetValue(sample.Route().GetSignature(), out pathIndex))
                     {
-                        if (ss.Route().A(iHostIndex, out nI))
+                        if (sample.Route().TryFindHop(hostId, out pathIndex))
                         {
-                            if (ss.Route().c())
-                                lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
+                            if (sample.Route().IsLoaded())
+                                lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                         }
                         else
                         {
-                            nI = 0;
-                            if (ss.Route().c())
-                                lastPathIndexByHostEndpoint.Add(ss.Route().GetSignature(), nI);
+                            pathIndex = 0;
+                            if (sample.Route().IsLoaded())
+                                lastPathIndexByHostEndpoint.Add(sample.Route().GetSignature(), pathIndex);
                         }
                     }
 
-                    DataPointBucket TargetBucket;
+                    DataPointBucket targetBucket;
                     // This counts whole periods back from the end of the range. With the end at
                     // 10:00, a 1 minute period and a bucket time of 9:57, the unit number is 3.
-                    int intUnitNumber = (int)((dateFounding - BucketTime.A(ss.GetTime(), etFrequency)).Ticks / etFrequency);
-                    if (nI == 0 || !ss.Latencies().TryGetValue(nI, out float fLatency))
+                    int intUnitNumber = (int)((endTime - BucketTime.BucketStart(sample.GetTime(), periodTicks)).Ticks / periodTicks);
+                    if (pathIndex == 0 || !sample.Latencies().TryGetValue(pathIndex, out float fLatency))
                     {
-                        // Without a latency the sample is dropped unless C() is true. In that case
+                        // Without a latency the sample is dropped unless IsComplete() is true. In that case
                         // it still counts, as a non-responding value.
-                        if (!ss.C())
+                        if (!sample.IsComplete())
                             continue;
 
-                        fLatency = FloatComparer.KB; // Not-responding.
+                        fLatency = FloatComparer.NoResponse; // Not-responding.
                     }
 
-                    if (intUnitNumber == LatestBucket.UnitNumber)
+                    if (intUnitNumber == latestBucket.UnitNumber)
                     {
-                        // Accumulate TargetBucket
-                        TargetBucket = LatestBucket;
+                        // Accumulate targetBucket
+                        targetBucket = latestBucket;
                     }
                     else
                     {
-                        // New TargetBucket
-                        LatestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = ss.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
-                        TargetBucket = LatestBucket;
-                        diticks.Add(TargetBucket);
+                        // New targetBucket
+                        latestBucket = new DataPointBucket() { FirstLatency = fLatency, IsStartTrace = sample.IsPartial(), SampleSetIndexEnd = intSampleIndex, UnitNumber = intUnitNumber };
+                        targetBucket = latestBucket;
+                        buckets.Add(targetBucket);
                     }
 
                     // Accumulate.
-                    TargetBucket.Period = etFrequency;
-                    TargetBucket.AddLatency(fLatency);
-                    TargetBucket.IsStartTrace |= ss.IsPartial();
+                    targetBucket.Period = periodTicks;
+                    targetBucket.AddLatency(fLatency);
+                    targetBucket.IsStartTrace |= sample.IsPartial();
                     // This is overwritten on every sample in the bucket, so it ends at the lowest
                     // index. SampleSetIndexEnd keeps the highest, the one that opened the bucket.
-                    TargetBucket.SampleSetIndexStart = intSampleIndex;
+                    targetBucket.SampleSetIndexStart = intSampleIndex;
                 }
 
-                if (blnAsychronousModeRequested)
+                if (includeJitter)
                 {
                     // Average the jitter of the samples covered by each bucket.
 
-                    for (int intDataPointIndex = 0; intDataPointIndex < diticks.Count; intDataPointIndex++)
+                    for (int intDataPointIndex = 0; intDataPointIndex < buckets.Count; intDataPointIndex++)
                     {
-                        DataPointBucket diNextTick = (DataPointBucket)diticks[intDataPointIndex];
+                        DataPointBucket bucket = (DataPointBucket)buckets[intDataPointIndex];
 
 
                         // At least 16 samples are averaged, counting back from the bucket's newest
                         // sample, so short buckets borrow jitter from older samples.
-                        int ticksPerDataPoint = Math.Max(
+                        int samplesToAverage = Math.Max(
                             16,
-                            diNextTick.SampleSetIndexEnd - diNextTick.SampleSetIndexStart);
+                            bucket.SampleSetIndexEnd - bucket.SampleSetIndexStart);
 
                         float fTotalJitter = 0f;
-                        float fInstantaneousJitterAccumulator = 0f;
+                        float jitterCount = 0f;
 
 
-                        for (int intSampleAddend = 0; intSampleAddend < ticksPerDataPoint; intSampleAddend++)
+                        for (int intSampleAddend = 0; intSampleAddend < samplesToAverage; intSampleAddend++)
                         {
                             // The jitter array starts at the context start, not at index 0 of the
                             // samples. Indexes outside the array are skipped.
                             int intJitterContextIndex =
-                                diNextTick.SampleSetIndexEnd
+                                bucket.SampleSetIndexEnd
                                 - intSampleAddend
                                 - intJitterBucketContextStart;
                             // Adapt because array of context points begins from beginning of input samples, not beginning of data points.
-                            if (intJitterContextIndex >= 0 && intJitterContextIndex < cPreviousWindowLatencies.Length)
+                            if (intJitterContextIndex >= 0 && intJitterContextIndex < jitterDistances.Length)
                             {
-                                float fInstantaneousJitter = cPreviousWindowLatencies[intJitterContextIndex];
+                                float fInstantaneousJitter = jitterDistances[intJitterContextIndex];
                                 if (!float.IsNaN(fInstantaneousJitter))
                                 {
                                     fTotalJitter += fInstantaneousJitter; // ms
-                                    fInstantaneousJitterAccumulator++;
+                                    jitterCount++;
                                 }
                             }
                         }
 
                         // A bucket with no valid jitter distance gets 0 rather than a division by
                         // zero.
-                        diNextTick.Jitter = fInstantaneousJitterAccumulator == 0f ? 0f : fTotalJitter / fInstantaneousJitterAccumulator;
+                        bucket.Jitter = jitterCount == 0f ? 0f : fTotalJitter / jitterCount;
                     }
                 }
 
-                return new BucketSet(diticks);
+                return new BucketSet(buckets);
             }
 
         }
@@ -430,45 +430,45 @@ namespace LatencyBuckets
         /// <summary>
         /// Get a bit mask of the path indexes whose host differs between the two traces.
         /// </summary>
-        /// <param name="dpt">Left side of the comparison.</param>
-        /// <param name="dptB">Right side of the comparison.</param>
+        /// <param name="route">Left side of the comparison.</param>
+        /// <param name="otherRoute">Right side of the comparison.</param>
         /// <returns>One bit per path index, set where the hosts differ.</returns>
-        internal static long ComputeRouteMask(Metric dpt, Metric dptB)
+        internal static long ComputeRouteMask(Metric route, Metric otherRoute)
         {
-            int intBatchSize = Math.Max(
-                dpt?.Hosts().Count() ?? 0,
-                dptB?.Hosts().Count() ?? 0);
-            BitArray bitsDifferences = new BitArray(intBatchSize);
+            int hopCount = Math.Max(
+                route?.Hosts().Count() ?? 0,
+                otherRoute?.Hosts().Count() ?? 0);
+            BitArray bitsDifferences = new BitArray(hopCount);
 
             // A missing trace on either side marks every path index as changed.
-            if (dpt == null || dptB == null)
+            if (route == null || otherRoute == null)
             {
                 // Big change.
-                for (int i = 0; i < intBatchSize; i++)
+                for (int i = 0; i < hopCount; i++)
                 {
                     bitsDifferences[i] = true;
                 }
             }
-            else if (dpt.GetSignature() != dptB.GetSignature())
+            else if (route.GetSignature() != otherRoute.GetSignature())
             {
                 // Find the changes between the two series of host IDs.
-                for (ushort nI = 1; nI < intBatchSize + 1; nI++)
+                for (ushort hop = 1; hop < hopCount + 1; hop++)
                 {
                     // Past the end of the shorter trace, the index counts as changed.
-                    if (nI > dpt.Hosts().Count() || nI > dptB.Hosts().Count())
+                    if (hop > route.Hosts().Count() || hop > otherRoute.Hosts().Count())
                     {
-                        bitsDifferences[nI - 1] = true;
+                        bitsDifferences[hop - 1] = true;
                     }
                     else
                     {
-                        bitsDifferences[nI - 1] = dpt.Hosts()[nI]?.HostID != dptB.Hosts()[nI]?.HostID;
+                        bitsDifferences[hop - 1] = route.Hosts()[hop]?.HostID != otherRoute.Hosts()[hop]?.HostID;
                     }
                 }
             }
 
             // The bits are copied into bytes and the first 8 are read back as one long, so path
             // index 1 lands in the lowest bit; path indexes beyond 64 do not fit the mask.
-            byte[] bytes = new byte[Math.Max(8, (intBatchSize + 7) / 8)];
+            byte[] bytes = new byte[Math.Max(8, (hopCount + 7) / 8)];
             bitsDifferences.CopyTo(bytes, 0);
             return BitConverter.ToInt64(bytes, 0);
         }

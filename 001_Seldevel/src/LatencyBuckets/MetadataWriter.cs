@@ -32,7 +32,7 @@ namespace LatencyBuckets
         private MetadataWriter(CollectorRecord record, Stream stream, string checksumText, StatisticKind platform, string os, string build, int maxSamples, FocusRange focusRange = null)
         {
             // An empty or null checksum text is written as 0 rather than hashed.
-            this.checksum = ((string.IsNullOrEmpty(checksumText) ? 0U : Ca.a(Encoding.UTF8.GetBytes(checksumText))));
+            this.checksum = ((string.IsNullOrEmpty(checksumText) ? 0U : Crc32Checksum.Compute(Encoding.UTF8.GetBytes(checksumText))));
             this.CreateHeader();
             this.CreateMetadata(record.GetKnownHosts(), platform, os, build);
             this.CollectSamples(record, maxSamples, focusRange);
@@ -43,11 +43,11 @@ namespace LatencyBuckets
                                                 select entry.HostId());
             }
             BinaryWriter binaryWriter = new BinaryWriter(stream, Encoding.UTF8, true);
-            this.header.A(binaryWriter);
+            this.header.Write(binaryWriter);
             DeflateStream deflateStream = null;
             // These two bytes form a zlib stream header ahead of the raw deflate data; the header
             // writer is disposed with leaveOpen so the underlying stream stays usable.
-            if (this.header.b())
+            if (this.header.IsCompressed())
             {
                 binaryWriter.Write(new byte[]
                 {
@@ -66,12 +66,12 @@ namespace LatencyBuckets
             binaryWriter.Write(this.hopGroups.Count);
             foreach (HopGroup group in this.hopGroups)
             {
-                binaryWriter.Write(group.A());
-                binaryWriter.Write(group.a());
-                binaryWriter.Write(group.B());
+                binaryWriter.Write(group.HopCount());
+                binaryWriter.Write(group.Start());
+                binaryWriter.Write(group.End());
                 // Each group entry is an int, 4 bytes, copied as raw platform-endian bytes.
-                byte[] groupBytes = new byte[group.A() * 4];
-                Buffer.BlockCopy(group.b().ToArray<int>(), 0, groupBytes, 0, groupBytes.Length);
+                byte[] groupBytes = new byte[group.HopCount() * 4];
+                Buffer.BlockCopy(group.Entries().ToArray<int>(), 0, groupBytes, 0, groupBytes.Length);
                 binaryWriter.Write(groupBytes);
             }
             if (this.timestamps != null)
@@ -85,9 +85,9 @@ namespace LatencyBuckets
             }
             foreach (HostEntry entry in this.hostEntries)
             {
-                Cc.A(binaryWriter, entry.Address());
-                Cc.A(binaryWriter, entry.PreferredName());
-                Cc.A(binaryWriter, entry.Key());
+                ExportEncoding.WriteString(binaryWriter, entry.Address());
+                ExportEncoding.WriteString(binaryWriter, entry.PreferredName());
+                ExportEncoding.WriteString(binaryWriter, entry.Key());
                 binaryWriter.Write(entry.HopCount());
                 binaryWriter.Write(entry.StartOffset());
                 // Copies exactly HopCount shorts, so HopCount must never exceed the list length or
@@ -99,7 +99,7 @@ namespace LatencyBuckets
             binaryWriter.Write(this.events.Count);
             foreach (EventEntry eventEntry in this.events)
             {
-                Cc.A(binaryWriter, eventEntry.Label());
+                ExportEncoding.WriteString(binaryWriter, eventEntry.Label());
                 binaryWriter.Write(eventEntry.Index());
                 binaryWriter.Write(eventEntry.Priority());
             }
@@ -118,10 +118,10 @@ namespace LatencyBuckets
         private void CreateHeader()
         {
             ExportHeader header = new ExportHeader();
-            header.A(byte.MaxValue);
-            header.A(ErrorMessages.fO());
-            header.A(4.10m);
-            header.A(true);
+            header.SetMarker(byte.MaxValue);
+            header.SetFormat(ErrorMessages.fO());
+            header.SetVersion(4.10m);
+            header.SetCompressed(true);
             this.header = header;
         }
 
@@ -141,7 +141,7 @@ namespace LatencyBuckets
                 TargetName = hosts.TargetHost.HostName,
                 TimeZone = ErrorMessages.fq() + TimeZoneInfo.Local.BaseUtcOffset.TotalHours.ToString().Replace(ErrorMessages.p(), ErrorMessages.BA()),
                 TimeOffset = (short)TimeZoneInfo.Local.GetUtcOffset(now).TotalMinutes,
-                TimeOfSave = Cc.A(DateTime.UtcNow),
+                TimeOfSave = ExportEncoding.ToOleDate(DateTime.UtcNow),
                 LatencyFractions = true
             };
         }
@@ -192,7 +192,7 @@ namespace LatencyBuckets
 
         private void CollectComments(CollectorRecord record)
         {
-            foreach (Comment comment in record.GetStore().Comments().A((Comment item) => !item.IsGlobal()))
+            foreach (Comment comment in record.GetStore().Comments().FindAll((Comment item) => !item.IsGlobal()))
             {
                 EventEntry eventEntry = new EventEntry();
                 // A negative result is the bitwise complement of the insertion point, as with a
@@ -217,7 +217,7 @@ namespace LatencyBuckets
             int timeIndex = 0;
             foreach (RouteSample sample in samples)
             {
-                if (sample.C())
+                if (sample.IsComplete())
                 {
                     // A new group starts whenever the route differs from the previous sample's,
                     // and registers that route's hosts at the current position.
@@ -225,9 +225,9 @@ namespace LatencyBuckets
                     {
                         ushort lastHop = sample.Route().Hosts().LastHopNumber;
                         HopGroup newGroup = new HopGroup();
-                        newGroup.a(position);
-                        newGroup.A((int)sample.Route().Hosts().LastHopNumber);
-                        newGroup.A(new int[lastHop]);
+                        newGroup.Start(position);
+                        newGroup.HopCount(sample.Route().Hosts().LastHopNumber);
+                        newGroup.Entries(new int[lastHop]);
                         group = newGroup;
                         this.hopGroups.Add(group);
                         this.RegisterHosts(record, sample, position, entryIndexByKey, record.GetStore(), group, lastHop);
@@ -237,7 +237,7 @@ namespace LatencyBuckets
                     // position, leaving a gap.
                     if (sample.IsPartial() || timeIndex == 0)
                     {
-                        this.timestamps[timeIndex] = Cc.A(sample.GetTime() - sample.GetOffset());
+                        this.timestamps[timeIndex] = ExportEncoding.ToOleDate(sample.GetTime() - sample.GetOffset());
                         timeIndex++;
                         if (position != 0)
                         {
@@ -245,8 +245,8 @@ namespace LatencyBuckets
                         }
                     }
                     // Group end is kept one past the position about to be filled.
-                    group.B(position + 1);
-                    this.timestamps[timeIndex] = Cc.A(sample.GetTime());
+                    group.End(position + 1);
+                    this.timestamps[timeIndex] = ExportEncoding.ToOleDate(sample.GetTime());
                     timeIndex++;
                     position++;
                     this.AddSampleValues(sample, position, entryIndexByKey, record.GetStore(), record.GetKnownHosts());
@@ -302,7 +302,7 @@ namespace LatencyBuckets
                     entry.Deltas(new List<short>(position));
                     this.hostEntries.Add(entry);
                 }
-                group.b()[hop] = entryIndex;
+                group.Entries()[hop] = entryIndex;
             }
         }
 
@@ -330,7 +330,7 @@ namespace LatencyBuckets
                 float latency;
                 if (!sample.Latencies().TryGetValue(hop, out latency))
                 {
-                    latency = FloatComparer.KB;
+                    latency = FloatComparer.NoResponse;
                 }
                 HostEntry entry = this.hostEntries[entryIndexByKey[key]];
                 // An entry already filled up to this position was hit twice in one sample; that is
@@ -345,11 +345,11 @@ namespace LatencyBuckets
                 else
                 {
                     // A sample for which IsPartial() holds past position 2 pads up to two slots back, then
-                    // writes a KC marker in the skipped slot so the gap shows in the column.
+                    // writes a GapMarker in the skipped slot so the gap shows in the column.
                     if (sample.IsPartial() && position > 2)
                     {
-                        entry.PadValues(position - 2, Cc.azh.xn);
-                        entry.Values().Add(Cc.A(FloatComparer.KC));
+                        entry.PadValues(position - 2, ExportEncoding.Fillers.NoValue);
+                        entry.Values().Add(ExportEncoding.ToShortLatency(FloatComparer.GapMarker));
                         while (entry.Deltas().Count < entry.Values().Count)
                         {
                             entry.Deltas().Add(0);
@@ -358,7 +358,7 @@ namespace LatencyBuckets
                     }
                     else
                     {
-                        entry.PadValues(position - 1, Cc.azh.xn);
+                        entry.PadValues(position - 1, ExportEncoding.Fillers.NoValue);
                         // Deltas are kept the same length as values so both copy out with HopCount
                         // shorts.
                         while (entry.Deltas().Count < entry.Values().Count)
@@ -366,14 +366,14 @@ namespace LatencyBuckets
                             entry.Deltas().Add(0);
                         }
                     }
-                    short value = Cc.A(latency);
+                    short value = ExportEncoding.ToShortLatency(latency);
                     entry.Values().Add(value);
                     if (value >= 0)
                     {
                         // Delta holds the fraction lost when converting to short, scaled by 10000;
                         // e.g. latency 12.3456 stored as 12 gives delta 3456. Negative stored
                         // values get 0.
-                        short delta = (short)((latency - (float)value) * 10000f);
+                        short delta = (short)((latency - value) * 10000f);
                         entry.Deltas().Add(delta);
                     }
                     else

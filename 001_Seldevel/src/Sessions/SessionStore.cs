@@ -137,7 +137,7 @@ namespace Sessions {
 							// The stored value is the writer's value after setting it, formatted
 							// by BucketTime; when formatting yields null a fixed fallback text is
 							// stored, so the key is never left null.
-							SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.DK(), BucketTime.a(writer.GetEnd()) ?? Resources2.ErrorMessages.E());
+							SchemaHelper.SetState(this.GetDatabase(), Resources2.ErrorMessages.DK(), BucketTime.ToText(writer.GetEnd()) ?? Resources2.ErrorMessages.E());
 						}
 					}
 					catch (Exception e) {
@@ -168,7 +168,7 @@ namespace Sessions {
 			// The recorder, replicator and cleaner are built last, after the schema is migrated,
 			// so they never see an index in an older layout.
 			this.SetRecorder(new SessionRecorder(this.GetDatabase(), this.GetMonitor()?.LegacyDatabase, this.cancellation.Token, dataSourceUnavailableHandler, sessionsController.GetRollPeriod));
-			this.SetReplicator(new Reporting.dl(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
+			this.SetReplicator(new Reporting.AlertStore(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 			this.SetCleaner(new ExpirySweeper(this.GetDatabase(), e => this.errorHandlers?.Invoke(e)));
 		}
 
@@ -559,7 +559,7 @@ namespace Sessions {
 				// A host given as a GUID is turned into the key used by the session registry
 				// before the lookup; the index row above was already fetched with the raw value.
 				if (Guid.TryParse(targetHost, out Guid outGuid)) {
-					targetHost = global::Collectors.RequestIdFactory.ToPascal(outGuid);
+					targetHost = global::Collectors.RequestIdFactory.ToUpperText(outGuid);
 				}
 				if (global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out RecordingSession controller)) {
 					controller.Shutdown();
@@ -651,7 +651,7 @@ namespace Sessions {
 					command.CommandText = Resources2.ErrorMessages.kg();
 					command.ExecuteNonQuery();
 					command.Parameters.Clear();
-					magnetoId = DataTyper.Long(connection);
+					magnetoId = DataTyper.LastInsertRowId(connection);
 				}
 
 				command.CommandText = Resources2.ErrorMessages.kH();
@@ -1562,7 +1562,7 @@ namespace Sessions {
 			IPAddress.TryParse(ip, out IPAddress ipAddress);
 
 			var result = new SessionSnapshot(id, targetHost, first, last, targetDescription, displayName, ipAddress, (SessionPersistenceMode) (int) storedSampleCount, (int) serverLoadCycles, (int) attachId, sessionPersistMode, sessionIdAtCloud, collectorKey, magnetoID, sentinelID, collectorMode, SessionState.Unknown);
-			result.A(hasData);
+			result.SetHasData(hasData);
 			return result;
 		}
 		#endregion restore from database file

@@ -118,22 +118,22 @@ namespace Notifications
             {
                 return;
             }
-            ICollector collectorByID = Manager.PingServer.GetCollectorByID(args.A());
+            ICollector collectorByID = Manager.PingServer.GetCollectorByID(args.CollectorID());
             if (collectorByID != null)
             {
                 // Names the collector's sample as collector B() plus a separator plus args.a(), sent
                 // as the payload while the group itself is just B().
-                string groupName = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
+                string groupName = collectorByID.SessionID + StringPool.GetString19() + args.HostID().ToString();
                 IHubContext<MainHub> context = hubContext;
                 if (context != null)
                 {
                     // Send failures are swallowed by the empty handler so a failed push cannot
                     // fault the trace event source.
-                    FireAndForgetHelper.Forget(context.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, args.B().ToLocalTime()), ex => { });
+                    FireAndForgetHelper.Forget(context.Clients.Group(collectorByID.SessionID).SendAsync(StringPool.GetString103(), groupName, args.TraceDateTime().ToLocalTime()), ex => { });
                 }
-                // A null D() counts as empty, so the group notification fires only when D() has at
-                // least one element.
-                if ((args.D()?.Length ?? 0) > 0)
+                // A null HostIDs() counts as empty, so the group notification fires only when
+                // HostIDs() has at least one element.
+                if ((args.HostIDs()?.Length ?? 0) > 0)
                 {
                     NotifyGroup(collectorByID.SessionID);
                 }
@@ -190,13 +190,13 @@ namespace Notifications
             }
             if (summary != null)
             {
-                ICollector collectorByID = Manager.PingServer.GetCollectorByID(args.A());
+                ICollector collectorByID = Manager.PingServer.GetCollectorByID(args.CollectorID());
                 // With no matching collector the sample name goes out empty instead of the message
                 // being skipped.
                 string sampleName = string.Empty;
                 if (collectorByID != null)
                 {
-                    sampleName = collectorByID.SessionID + StringPool.GetString19() + args.a().ToString();
+                    sampleName = collectorByID.SessionID + StringPool.GetString19() + args.HostID().ToString();
                 }
                 IHubContext<MainHub> context = hubContext;
                 if (context == null)
@@ -205,13 +205,13 @@ namespace Notifications
                 }
                 // Sent to the group named by the undecoded key, the same key the subscription was
                 // stored under.
-                context.Clients.Group(key).SendAsync(StringPool.GetString106(), key, sampleName, args.B().ToLocalTime());
+                context.Clients.Group(key).SendAsync(StringPool.GetString106(), key, sampleName, args.TraceDateTime().ToLocalTime());
             }
         }
 
         public void NotifySummaryChanged(ISummaryChangedEventArgs args)
         {
-            string groupName = StringPool.GetString22() + IdEncoder.Encode(args.b());
+            string groupName = StringPool.GetString22() + IdEncoder.Encode(args.SummaryID());
             IHubContext<MainHub> context = hubContext;
             if (context == null)
             {
