@@ -26,8 +26,8 @@ namespace Seldevel.Tests
 
         private static Item NewFile()
         {
-            Sessions2.SessionStore.DataFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Sessions2.SessionStore.SetSqliteProvider(new SQLitePCL.SQLite3Provider_e_sqlite3());
+            Seldevel.Persistence.Sqlite.SessionStore.DataFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Seldevel.Persistence.Sqlite.SessionStore.SetSqliteProvider(new SQLitePCL.SQLite3Provider_e_sqlite3());
             return new Item("index", string.Empty, true, SessionStatus.Catalog, string.Empty);
         }
 
@@ -179,7 +179,7 @@ namespace Seldevel.Tests
         [Fact]
         public void DailyFilesCoverTheMonth()
         {
-            var range = Sessions2.SessionStore.GetPeriodRange(new DateTime(2024, 2, 10, 13, 5, 0), Sessions.SessionStore.RangeKind.Daily);
+            var range = Seldevel.Persistence.Sqlite.SessionStore.GetPeriodRange(new DateTime(2024, 2, 10, 13, 5, 0), Sessions.SessionStore.RangeKind.Daily);
 
             Assert.Equal(new DateTime(2024, 2, 1), range.Start);
             Assert.Equal(new DateTime(2024, 3, 1).AddMilliseconds(-1), range.End);

@@ -48,7 +48,7 @@ namespace CloudSessions {
             timerSource = new TimerSource();
             string folder = GetCustomDataFolder();
             try {
-                persistenceContext = Sessions2.SessionStore.OpenSessionStore<SQLitePCL.SQLite3Provider_e_sqlite3>(
+                persistenceContext = Seldevel.Persistence.Sqlite.SessionStore.OpenSessionStore<SQLitePCL.SQLite3Provider_e_sqlite3>(
                     () => settings.GetServerSettings().FlexStoragePeriod, string.IsNullOrEmpty(folder) ? settings.DataFolder : folder, false, null, OnError);
             }
             catch (Exception e) {
@@ -107,7 +107,7 @@ namespace CloudSessions {
             if (persistenceContext == null)
                 return new string[0];
             try {
-                using (SqliteConnection connection = Sessions2.SessionStore.CreateConnection(Path.Combine(Sessions2.SessionStore.DataFolder, Resources2.ErrorMessages.SessionsDatabaseFile)))
+                using (SqliteConnection connection = Seldevel.Persistence.Sqlite.SessionStore.CreateConnection(Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, Resources2.ErrorMessages.SessionsDatabaseFile)))
                 using (SqliteCommand command = connection.CreateCommand()) {
                     connection.Open();
                     command.CommandText = "PRAGMA integrity_check";
@@ -351,7 +351,7 @@ namespace CloudSessions {
         }
 
         public long? GetLegacySessionFileSize() {
-            return Sessions2.SessionStore.GetSessionsFileSize();
+            return Seldevel.Persistence.Sqlite.SessionStore.GetSessionsFileSize();
         }
 
         public byte[] GetMasterDataFileCopy() {

@@ -45,7 +45,7 @@ namespace CloudSessions {
         /// Readonly, so this is assigned only during construction. IsPersistenceInitialized
         /// therefore gives the same answer for the object's whole life.
         /// </summary>
-        private readonly Sessions2.SessionStore persistenceContext;
+        private readonly Seldevel.Persistence.Sqlite.SessionStore persistenceContext;
         private MagHubService _magnetoClient;
         public MagHubService HubService {
             get { return _magnetoClient; }

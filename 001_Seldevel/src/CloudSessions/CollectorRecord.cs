@@ -206,9 +206,9 @@ namespace CloudSessions
 			return hosts;
 		}
 
-		public Sessions2.RecordingSession GetRecordingSession()
+		public Seldevel.Persistence.Sqlite.RecordingSession GetRecordingSession()
 		{
-			return session as Sessions2.RecordingSession;
+			return session as Seldevel.Persistence.Sqlite.RecordingSession;
 		}
 
 		private void OnReplyReceived(Seldevel.PacketGenerator.PacketInformation packet)
@@ -404,7 +404,7 @@ namespace CloudSessions
 		/// </summary>
 		public IComment UpdateComment(IComment comment, CommentAction action)
 		{
-			var stored = (Sessions2.Comment)comment;
+			var stored = (Seldevel.Persistence.Sqlite.Comment)comment;
 			lock (store)
 			{
 				if (action == CommentAction.Create)
@@ -495,7 +495,7 @@ namespace CloudSessions
 			ConfigurationChanged?.Invoke(new ConfigurationChangedArgs { CollectorID = CollectorID, ConfigurationID = this.configID, ConfigurationName = GetConfigurationName() });
 		}
 
-		public void AdjustRoute(bool showFullRoute, Sessions2.Comment comment = null)
+		public void AdjustRoute(bool showFullRoute, Seldevel.Persistence.Sqlite.Comment comment = null)
 		{
 			finalHopOnly = !showFullRoute;
 			if (comment != null)
@@ -794,7 +794,7 @@ namespace CloudSessions
 				store.Samples().AddRange(samples);
 				foreach (Tuple<int, string> entry in file.Comments.Where(c => samples.Count > 0))
 				{
-					var comment = new Sessions2.Comment();
+					var comment = new Seldevel.Persistence.Sqlite.Comment();
 					comment.SetDate(samples[Math.Clamp(entry.Item1, 0, samples.Count - 1)].GetTime());
 					comment.SetText(entry.Item2);
 					store.Comments().Add(comment);

@@ -36,7 +36,7 @@ namespace Collectors
 		/// </summary>
 		public string GetDataDirectory()
 		{
-			return Sessions2.SessionStore.DataFolder;
+			return Seldevel.Persistence.Sqlite.SessionStore.DataFolder;
 		}
 	}
 }

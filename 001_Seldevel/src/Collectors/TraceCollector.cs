@@ -3,7 +3,7 @@ using b;
 using CloudSessions;
 using Events;
 using LatencyBuckets;
-using Sessions2;
+using Seldevel.Persistence.Sqlite;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using System.Linq;
 using A;
 using CloudSessions;
 using LatencyBuckets;
-using Sessions2;
+using Seldevel.Persistence.Sqlite;
 using MagHubShared.Messaging.Messages.SentinelMessages;
 using Seldevel.ExceptionManagement;
 using System.Net;

@@ -1,7 +1,7 @@
 using A;
 using Collectors;
 using CloudSessions;
-using Sessions2;
+using Seldevel.Persistence.Sqlite;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -13,7 +13,7 @@ namespace LatencyBuckets
 	/// <summary>
 	/// Turns one column of one archive entry into display text.
 	/// </summary>
-	public delegate string ColumnFormatter(Sessions2.ColumnSpec column, App.Archive.ArchiveEntry entry);
+	public delegate string ColumnFormatter(Seldevel.Persistence.Sqlite.ColumnSpec column, App.Archive.ArchiveEntry entry);
 
 	/// <summary>
 	/// Progress is reported as a float value, alongside a count-based form.

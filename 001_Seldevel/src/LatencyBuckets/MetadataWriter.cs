@@ -1,7 +1,7 @@
 using A;
 using Resources2;
 using Collectors;
-using Sessions2;
+using Seldevel.Persistence.Sqlite;
 using CloudSessions;
 using System;
 using System.Collections.Generic;

@@ -3608,7 +3608,7 @@ namespace Sessions
         /// must be assigned on every path that returns normally.
         /// </summary>
         global::System.Collections.Generic.List<int> GetHostIndexes(ICollectorSession session, global::System.DateTime from, global::System.DateTime to, out int count, out long total);
-        Sessions2.RouteSummary Summarize(global::System.Collections.Generic.IEnumerable<LatencyBuckets.RouteSample> samples, CloudSessions.Host host, global::System.DateTime time);
+        Seldevel.Persistence.Sqlite.RouteSummary Summarize(global::System.Collections.Generic.IEnumerable<LatencyBuckets.RouteSample> samples, CloudSessions.Host host, global::System.DateTime time);
         /// <summary>
         /// getStatus is a callback, so the status is read at the time the tracker calls it rather
         /// than captured once when Track is called.

@@ -81,7 +81,7 @@ namespace Sessions
 		void SaveTargetHost(Hosts host);
 		Metric FindRecordAt(BucketStore store, Hosts host, DateTime time);
 		void RemoveRange(BucketStore store, Hosts host, DateTime start, DateTime end);
-		void ApplyComment(Sessions2.Comment comment);
+		void ApplyComment(Seldevel.Persistence.Sqlite.Comment comment);
 		void SetSampleLimit(int limit);
 		void Reset();
 		void Shutdown();

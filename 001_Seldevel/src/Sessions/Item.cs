@@ -21,7 +21,7 @@ namespace Sessions
 		private string folder;
 		private string sessionKey;
 		private bool isNew;
-		private Sessions2.PooledSqliteConnection connection;
+		private Seldevel.Persistence.Sqlite.PooledSqliteConnection connection;
 		private Action<Exception> errorHandlers;
 		private long sessionId;
 		private long attachId;
@@ -67,8 +67,8 @@ namespace Sessions
 		public string GetFullPath()
 		{
 			if (status == SessionStatus.Catalog || string.IsNullOrEmpty(folder))
-				return Path.Combine(Sessions2.SessionStore.DataFolder, fileName);
-			return Path.Combine(Sessions2.SessionStore.DataFolder, Resources2.ErrorMessages.ch(), folder, fileName);
+				return Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, fileName);
+			return Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, Resources2.ErrorMessages.ch(), folder, fileName);
 		}
 
 		public string GetBasename()
@@ -328,11 +328,11 @@ namespace Sessions
 				// first opened.
 				bool migrate = !isNew && status != SessionStatus.Catalog && status != SessionStatus.External && File.Exists(path);
 				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				connection = (Sessions2.PooledSqliteConnection)Sessions2.SessionStore.CreateConnection(path, isNew && status != SessionStatus.Catalog);
+				connection = (Seldevel.Persistence.Sqlite.PooledSqliteConnection)Seldevel.Persistence.Sqlite.SessionStore.CreateConnection(path, isNew && status != SessionStatus.Catalog);
 				isNew = false;
 				connection.Open();
 				if (migrate)
-					Sessions2.RecordingSession.MigrateSchema(this);
+					Seldevel.Persistence.Sqlite.RecordingSession.MigrateSchema(this);
 			}
 			return connection;
 		}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Data.Sqlite;
-using Sessions2;
+using Seldevel.Persistence.Sqlite;
 using ErrorMessages = Resources2.ErrorMessages;
 
 namespace Sessions

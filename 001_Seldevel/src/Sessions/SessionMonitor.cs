@@ -28,7 +28,7 @@ namespace Sessions
 			this.store = store;
 		}
 
-		public static SessionMonitor Open(string legacyPath, bool shouldBackUp, Sessions2.SessionStore controller, SessionStore store, Action<Exception> exceptionHandler, Action statusHandler)
+		public static SessionMonitor Open(string legacyPath, bool shouldBackUp, Seldevel.Persistence.Sqlite.SessionStore controller, SessionStore store, Action<Exception> exceptionHandler, Action statusHandler)
 		{
 			var monitor = new SessionMonitor(store);
 			if (File.Exists(legacyPath))

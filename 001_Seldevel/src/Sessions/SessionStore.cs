@@ -10,7 +10,7 @@ namespace Sessions {
 	using A;
 	using Collectors;
 	using Reporting;
-	using Sessions2;
+	using Seldevel.Persistence.Sqlite;
 	using Microsoft.Data.Sqlite;
 	using Utils;
 	using Seldevel.Common;
@@ -32,7 +32,7 @@ namespace Sessions {
 		private static readonly object PendingLock = new object();
 		private List<string> pendingNames = new List<string>();
 		private static readonly List<SessionTableDefinition> Indexes = SessionStore.CreateIndexes();
-		private Sessions2.SessionStore sessionsController;
+		private Seldevel.Persistence.Sqlite.SessionStore sessionsController;
 		private CancellationTokenSource cancellation = new CancellationTokenSource();
 		private Action<Exception> errorHandlers;
 		private SessionReplicator replicator;
@@ -53,7 +53,7 @@ namespace Sessions {
 			return new List<SessionTableDefinition> {sessionIndex};
 		}
 
-		private SessionStore(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackUp, Sessions2.SessionStore sessionsController, Action statusHandler = null) {
+		private SessionStore(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackUp, Seldevel.Persistence.Sqlite.SessionStore sessionsController, Action statusHandler = null) {
 			string databasePath = Path.Combine(sessionsRootPath, Resources2.ErrorMessages.cx());
 			if (exceptionHandler == null) {
 				throw new Exception(Resources2.ErrorMessages.DJ());
@@ -107,7 +107,7 @@ namespace Sessions {
 			try {
 				this.MigrateIndexSchema();
 			}
-			catch (SqliteException x) when (!Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode) || x.Message.Contains(Resources2.ErrorMessages.Dj())) {
+			catch (SqliteException x) when (!Seldevel.Persistence.Sqlite.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode) || x.Message.Contains(Resources2.ErrorMessages.Dj())) {
 				SessionStore.PrepareDatabase(sessionsRootPath, exceptionHandler);
 			}
 
@@ -144,7 +144,7 @@ namespace Sessions {
 						// Only a non-transient SQLite error wrapped as the inner exception leads
 						// to quarantine; every other failure is swallowed here and the constructor
 						// carries on.
-						if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
+						if (e.InnerException is SqliteException x && !Seldevel.Persistence.Sqlite.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
 							string fileLocation = this.GetMonitor().LegacyDatabase.GetFullPath();
 							// The file location is read before the monitor call, since the path is
 							// needed afterwards to quarantine the file.
@@ -264,7 +264,7 @@ namespace Sessions {
 			// Files are listed before the connection opens, so files created during the import are
 			// not picked up in this pass.
 			List<FileInfo> files = SessionStore.FindSessionDatabaseFiles(sessionsRootPath);
-			using SqliteConnection connection = Sessions2.SessionStore.CreateConnection(Path.Combine(sessionsRootPath, DatabaseFileName), false);
+			using SqliteConnection connection = Seldevel.Persistence.Sqlite.SessionStore.CreateConnection(Path.Combine(sessionsRootPath, DatabaseFileName), false);
 			connection.Open();
 			SchemaHelper.EnsureIndexes(connection);
 			SchemaHelper.CreateTables(connection);
@@ -289,7 +289,7 @@ namespace Sessions {
 		/// <param name="dataSourceUnavailableHandler">'Slow data access detected' callback function.</param>
 		/// <param name="shouldBackup">Determines whether the database file should be backed up before initialization.</param>
 		/// <param name="sessionsController">The sessions controller.</param>
-		public static SessionStore Open(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackup, Sessions2.SessionStore sessionsController, Action statusHandler = null)
+		public static SessionStore Open(string sessionsRootPath, Action<Exception> exceptionHandler, Action<Item, Exception> dataSourceUnavailableHandler, bool shouldBackup, Seldevel.Persistence.Sqlite.SessionStore sessionsController, Action statusHandler = null)
 			=> new SessionStore(sessionsRootPath, exceptionHandler, dataSourceUnavailableHandler, shouldBackup, sessionsController, statusHandler);
 
 		/// <summary>
@@ -328,7 +328,7 @@ namespace Sessions {
 							// past the current time is treated as implausible and the range stays
 							// unknown.
 							if ((date - Clock.Now).TotalDays < 18250) {
-								DateTimeRange sessionTimes = Sessions2.SessionStore.GetPeriodRange(date, inLocalTimeZone ? SessionStore.RangeKind.Monthly : SessionStore.RangeKind.Daily);
+								DateTimeRange sessionTimes = Seldevel.Persistence.Sqlite.SessionStore.GetPeriodRange(date, inLocalTimeZone ? SessionStore.RangeKind.Monthly : SessionStore.RangeKind.Daily);
 								startMs = BucketTime.ToStamp(sessionTimes.Start);
 								endMs = BucketTime.ToStamp(sessionTimes.End);
 							}
@@ -477,7 +477,7 @@ namespace Sessions {
 			// The host's file store must already hold a current file; its header supplies the
 			// value copied onto the new session below.
 			if (header == null) throw new Exception(Resources2.ErrorMessages.dJ());
-			if (!global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out var controller)) throw new Exception(Resources2.ErrorMessages.dj());
+			if (!global::Seldevel.Persistence.Sqlite.SessionStore.GetSessions().TryGetValue(targetHost, out var controller)) throw new Exception(Resources2.ErrorMessages.dj());
 			Item manualSession;
 			string snapshotPath = this.sessionsController.BuildSnapshotFilePath(controller.Summary, targetHost, at);
 			string dbFileName = Path.GetFileName(snapshotPath);
@@ -502,7 +502,7 @@ namespace Sessions {
 		}
 
 		public Item CreateSessionFile(DateTimeRange timeRange, string dir, string fileName, string targetHost, bool isManualSession) {
-			string path = Path.Combine(Sessions2.SessionStore.DataFolder, Resources2.ErrorMessages.ch(), dir);
+			string path = Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, Resources2.ErrorMessages.ch(), dir);
 			if (!Directory.Exists(path)) {
 				Directory.CreateDirectory(path);
 			}
@@ -515,7 +515,7 @@ namespace Sessions {
 			int counter = 0;
 			while (File.Exists(sessionFilePath)) {
 				fileName = String.Format(Resources2.ErrorMessages.dK(), name, ++counter);
-				sessionFilePath = Path.Combine(Sessions2.SessionStore.DataFolder, Resources2.ErrorMessages.ch(), dir, fileName);
+				sessionFilePath = Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, Resources2.ErrorMessages.ch(), dir, fileName);
 			}
 
 			var result = new Item(fileName, dir, isManualSession, SessionStatus.Default, targetHost);
@@ -561,7 +561,7 @@ namespace Sessions {
 				if (Guid.TryParse(targetHost, out Guid outGuid)) {
 					targetHost = global::Collectors.RequestIdFactory.ToUpperText(outGuid);
 				}
-				if (global::Sessions2.SessionStore.GetSessions().TryGetValue(targetHost, out RecordingSession controller)) {
+				if (global::Seldevel.Persistence.Sqlite.SessionStore.GetSessions().TryGetValue(targetHost, out RecordingSession controller)) {
 					controller.Shutdown();
 					controller.Terminate();
 				}
@@ -859,7 +859,7 @@ namespace Sessions {
 		/// </summary>
 		/// <returns>Content to write to an archive.</returns>
 		public byte[] ExportArchive() {
-			var indexDatabasePath = Path.Combine(Sessions2.SessionStore.DataFolder, DatabaseFileName);
+			var indexDatabasePath = Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, DatabaseFileName);
 			var mre = new ManualResetEventSlim();
 			int attempt = 0;
 			if (File.Exists(indexDatabasePath)) {
@@ -1018,7 +1018,7 @@ namespace Sessions {
 				return files;
 			}
 
-			string sessionsPath = Path.Combine(Sessions2.SessionStore.DataFolder, Resources2.ErrorMessages.ch());
+			string sessionsPath = Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, Resources2.ErrorMessages.ch());
 			if (!Directory.Exists(sessionsPath)) {
 				Directory.CreateDirectory(sessionsPath);
 			}
@@ -1234,7 +1234,7 @@ namespace Sessions {
 				}
 			}
 			catch (Exception e) {
-				if (e.InnerException is SqliteException x && !Sessions2.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
+				if (e.InnerException is SqliteException x && !Seldevel.Persistence.Sqlite.SessionStore.GetTransientErrorCodes().ContainsKey(x.SqliteErrorCode)) {
 					var fileLocation = this.GetMonitor().LegacyDatabase.GetFullPath();
 					this.GetMonitor().Close();
 					this.sessionsController.QuarantineCorruptFile(fileLocation);
@@ -1613,7 +1613,7 @@ namespace Sessions {
 		}
 
 		private void RestoreFromLegacyDatabase() {
-			if (!File.Exists(Path.Combine(Sessions2.SessionStore.DataFolder, Resources2.ErrorMessages.cx()))) {
+			if (!File.Exists(Path.Combine(Seldevel.Persistence.Sqlite.SessionStore.DataFolder, Resources2.ErrorMessages.cx()))) {
 				return;
 			}
 

@@ -115,7 +115,7 @@ namespace Seldevel.Controller
 		/// <summary>
 		/// Tells the collector to change trace strategies from full-route to not or vice-versa. 
 		/// </summary>
-		void AdjustRoute(bool showFullRoute, Sessions2.Comment comment = null);
+		void AdjustRoute(bool showFullRoute, Seldevel.Persistence.Sqlite.Comment comment = null);
 
 		string GetConfigurationID();
 		Task<string> GetConfigurationIDAsync();

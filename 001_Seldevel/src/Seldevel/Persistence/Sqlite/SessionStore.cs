@@ -24,7 +24,7 @@ using Resources2;
 using Utils;
 using RangeKind = Sessions.SessionStore.RangeKind;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     public class SessionStore : ISessionStore, IDisposable
     {

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using LatencyBuckets;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
 	/// <summary>
 	/// Hides the base LoadAsync with a typed result, so callers through the base interface still

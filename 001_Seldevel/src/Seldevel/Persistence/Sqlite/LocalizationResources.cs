@@ -1,4 +1,4 @@
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     /// <summary>
     /// The resource values the session store formats its file and folder names with. Each format

@@ -1,6 +1,6 @@
 using Microsoft.Data.Sqlite;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     /// <summary>
     /// The connection the session store opens its files with. Closing it returns the underlying

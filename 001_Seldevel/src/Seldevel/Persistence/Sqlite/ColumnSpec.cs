@@ -1,4 +1,4 @@
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
 	/// <summary>
 	/// A column as handed to a ColumnFormatter; nothing reads members of it yet.

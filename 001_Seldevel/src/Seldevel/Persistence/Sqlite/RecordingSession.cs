@@ -14,7 +14,6 @@ using Seldevel.Controller;
 using Seldevel.ExceptionManagement;
 using Seldevel.Model;
 using Seldevel.Persistence;
-using Seldevel.Persistence.Sqlite;
 using A;
 using Sessions;
 using LatencyBuckets;
@@ -23,7 +22,7 @@ using Reporting;
 using CloudSessions;
 using ErrorMessages = Resources2.ErrorMessages;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     /// <summary>
     /// Handles SQLite-based session data.

@@ -7,7 +7,7 @@ using Seldevel.Controller;
 using Seldevel.Model;
 using Sessions;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     /// <summary>
     /// The tracker of one recording session: the session's store and hosts once Track names them,

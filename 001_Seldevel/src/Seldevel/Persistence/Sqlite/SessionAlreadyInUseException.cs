@@ -1,6 +1,6 @@
 using System;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     /// <summary>
     /// Thrown when another process or instance holds the lock of the session being opened.

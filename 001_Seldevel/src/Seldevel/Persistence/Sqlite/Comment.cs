@@ -1,7 +1,7 @@
 using System;
 using Seldevel.Model;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     /// <summary>
     /// A comment at a point in time of a session, optionally tied to a route and sample. An id of 0

@@ -1,6 +1,6 @@
 using System;
 
-namespace Sessions2
+namespace Seldevel.Persistence.Sqlite
 {
     /// <summary>
     /// Thrown by operations that need the session's stored rows before the session has an id.
