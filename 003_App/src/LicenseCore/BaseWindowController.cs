@@ -104,22 +104,22 @@ namespace LicenseCore
             controlPanel = panel;
         }
 
-        private a.TraceSession traceSession;
-        protected a.TraceSession GetTraceSession()
+        private Seldevel.ViewModel.TraceSession traceSession;
+        protected Seldevel.ViewModel.TraceSession GetTraceSession()
         {
             return traceSession;
         }
 
-        protected void SetTraceSession(a.TraceSession session)
+        protected void SetTraceSession(Seldevel.ViewModel.TraceSession session)
         {
             traceSession = session;
         }
 
-        protected a.TraceService GetTraceService()
+        protected Seldevel.ViewModel.TraceService GetTraceService()
         {
             return GetTraceSession().GetTraceService();
         }
-        protected a.TraceSettings GetTraceSettings()
+        protected Seldevel.ViewModel.TraceSettings GetTraceSettings()
         {
             return GetTraceSession().Settings;
         }
@@ -400,7 +400,7 @@ namespace LicenseCore
             AlertPresenter.A(LocalizationResources.Strings.FreeTimegraphLimitation, GetGridView());
         }
 
-        protected void OnHostChanged(a.TraceHostItem item)
+        protected void OnHostChanged(Seldevel.ViewModel.TraceHostItem item)
         {
             // A host ID of 0 is never applied.
             if (item.GetHost().HostID != 0)
@@ -424,11 +424,11 @@ namespace LicenseCore
             return true;
         }
 
-        protected void ReloadHosts(System.Collections.Generic.IEnumerable<a.TraceHostItem> items)
+        protected void ReloadHosts(System.Collections.Generic.IEnumerable<Seldevel.ViewModel.TraceHostItem> items)
         {
             if (IsUpdateSuppressed() == false)
             {
-                foreach (a.TraceHostItem item in items)
+                foreach (Seldevel.ViewModel.TraceHostItem item in items)
                 {
                     var result = GetTraceService().GetHostView(item.GetHost());
                     if (result != null)
@@ -460,7 +460,7 @@ namespace LicenseCore
         public async System.Threading.Tasks.Task<System.Net.IPAddress> ResolveAddressAsync(c.TargetAddress target)
         {
             System.Threading.CancellationTokenSource cancellationToken = new System.Threading.CancellationTokenSource();
-            var lookupTask = global::a.DnsResolver.ResolveAsync((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.LookupMode, target);
+            var lookupTask = global::Seldevel.ViewModel.DnsResolver.ResolveAsync((global::c.DnsLookupMode)global::App.Shell.PublicDnsProvider.LookupMode, target);
             var lookupNotification = this.ShowDnsLookupAlertAsync(cancellationToken, target.GetText());
             System.Net.IPAddress result = null;
             var completedTask = await System.Threading.Tasks.Task.WhenAny(lookupTask, lookupNotification);

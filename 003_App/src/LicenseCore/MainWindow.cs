@@ -122,7 +122,7 @@ namespace LicenseCore
 		private readonly GridController grid;
 		public Action LayoutRequested;
 
-		public MainContentViewController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, C.TargetHistoryStore columns, C.TargetHistoryStore secondary, a.TraceService service)
+		public MainContentViewController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, C.TargetHistoryStore columns, C.TargetHistoryStore secondary, Seldevel.ViewModel.TraceService service)
 		{
 			traceGrid = new TraceGridController();
 			grid = new GridController(gridType);
@@ -175,7 +175,7 @@ namespace LicenseCore
 	{
 		private readonly ControlPanelController controlPanel;
 
-		public TitlebarAccessoryController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, a.TraceSettings settings)
+		public TitlebarAccessoryController(Seldevel.Model.GridType gridType, Seldevel.Settings.DisplaySettings displaySettings, Seldevel.ViewModel.TraceSettings settings)
 		{
 			controlPanel = new ControlPanelController();
 			View = controlPanel.View;

@@ -15,13 +15,13 @@ namespace ModalWindows
 	{
 		public SingleTargetWindowController()
 		{
-			SetTraceSession(new a.TraceSession());
+			SetTraceSession(new Seldevel.ViewModel.TraceSession());
 			SetUpWindow(Seldevel.Model.GridType.SingleTarget);
 			ViewModel.FrameSource = () => Window.Frame.ToSeldevelRect();
 			ViewModel.Changed += OnDataRefreshed;
 		}
 
-		public a.TraceSession ViewModel => GetTraceSession();
+		public Seldevel.ViewModel.TraceSession ViewModel => GetTraceSession();
 
 		/// <summary>
 		/// Shows the collector's session in this window, without following it yet.

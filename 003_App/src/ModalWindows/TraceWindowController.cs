@@ -16,13 +16,13 @@ namespace ModalWindows
 	{
 		public TraceWindowController()
 		{
-			SetTraceSession(new a.TraceSession());
+			SetTraceSession(new Seldevel.ViewModel.TraceSession());
 			SetUpWindow(GridType.Summary);
 			GetWindowTarget().SummaryDetails = Properties;
 			ViewModel.Changed += OnDataRefreshed;
 		}
 
-		public a.TraceSession ViewModel => GetTraceSession();
+		public Seldevel.ViewModel.TraceSession ViewModel => GetTraceSession();
 
 		public SummaryWindowDetails Properties { get; private set; } = new SummaryWindowDetails();
 

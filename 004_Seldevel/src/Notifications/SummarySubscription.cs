@@ -1,5 +1,5 @@
 using Seldevel.Model;
-using D;
+using Seldevel.ViewModel;
 
 namespace Notifications
 {

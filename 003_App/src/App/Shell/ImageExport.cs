@@ -1,5 +1,5 @@
 using AppKit;
-using a;
+using Seldevel.ViewModel;
 using App.Strings;
 using c;
 using C;

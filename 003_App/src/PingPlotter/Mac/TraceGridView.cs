@@ -44,8 +44,8 @@ namespace PingPlotter.Mac
 	/// </summary>
 	public class TraceGridTableView : NSTableView
 	{
-		public event Action<IEnumerable<a.TraceHostItem>> RowSelectionChanged;
-		public event Action<a.TraceHostItem> RowDoubleClicked;
+		public event Action<IEnumerable<Seldevel.ViewModel.TraceHostItem>> RowSelectionChanged;
+		public event Action<Seldevel.ViewModel.TraceHostItem> RowDoubleClicked;
 
 		public List<TraceGridRow> Rows { get; } = new List<TraceGridRow>();
 
@@ -62,9 +62,9 @@ namespace PingPlotter.Mac
 			NeedsDisplay = true;
 		}
 
-		public a.ColumnDisplayStates GetColumnDisplayStates()
+		public Seldevel.ViewModel.ColumnDisplayStates GetColumnDisplayStates()
 		{
-			return new a.ColumnDisplayStates();
+			return new Seldevel.ViewModel.ColumnDisplayStates();
 		}
 
 		public void UpdateAgentColumn()
@@ -72,7 +72,7 @@ namespace PingPlotter.Mac
 			AgentColumnShown = global::App.Shell.AppDelegate.Shared().HasAgentState();
 		}
 
-		internal void SetRows(IEnumerable<a.TraceHostItem> items)
+		internal void SetRows(IEnumerable<Seldevel.ViewModel.TraceHostItem> items)
 		{
 			Rows.Clear();
 			Rows.AddRange(items.Select(k => new TraceGridRow(k)));
@@ -81,14 +81,14 @@ namespace PingPlotter.Mac
 
 	public class TraceGridRow
 	{
-		private readonly a.TraceHostItem item;
+		private readonly Seldevel.ViewModel.TraceHostItem item;
 
-		public TraceGridRow(a.TraceHostItem item)
+		public TraceGridRow(Seldevel.ViewModel.TraceHostItem item)
 		{
 			this.item = item;
 		}
 
-		public a.TraceHostItem GetItem()
+		public Seldevel.ViewModel.TraceHostItem GetItem()
 		{
 			return item;
 		}

@@ -1,8 +1,7 @@
 #nullable enable
 using App.Resources;
-using C;
-using E;
-using d;
+using Seldevel.WebInterface.Utils;
+using Seldevel.ViewModel;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;

@@ -6,8 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using A;
 using App.Resources;
-using C;
-using D;
+using Seldevel.WebInterface.Utils;
 using Microsoft.AspNetCore.SignalR;
 using NGraphics;
 using ScreenService;
@@ -20,8 +19,6 @@ using Seldevel.ViewModel;
 using Seldevel.WebInterface.Hubs;
 using Seldevel.WebInterface.Models;
 using Seldevel.WebInterface.Services;
-using a;
-using d;
 
 namespace App.Web.Dashboard
 {

@@ -1,4 +1,3 @@
-using a;
 using System;
 using System.Linq;
 using Collectors;
@@ -7,7 +6,7 @@ using Seldevel.Controller;
 using Seldevel.Model;
 using Seldevel.WebInterface.Models;
 
-namespace d
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// One host of a trace with its statistics over a time range, read from the collector's

@@ -1,8 +1,7 @@
-using a;
 using System.Net;
 using Seldevel.Model;
 
-namespace d
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// The address and names of a host as a grid shows them; a host not resolved yet has the

@@ -3,7 +3,7 @@ using Seldevel.Common;
 using Seldevel.Model;
 using Seldevel.Settings;
 
-namespace a
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// The chart renderers of a route, one per host.

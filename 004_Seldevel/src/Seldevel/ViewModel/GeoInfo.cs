@@ -1,7 +1,4 @@
-using a;
-using a;
-
-namespace d
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// Where a route's target is; the tree has no location data, so the country is unknown.

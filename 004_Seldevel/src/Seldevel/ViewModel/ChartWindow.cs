@@ -1,7 +1,7 @@
 using System;
 using Seldevel.Common;
 
-namespace a
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// The time window of a chart: the data range it may show, the range it shows (its view end

@@ -1,8 +1,7 @@
-using a;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace d
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// The hosts of a route with their statistics; RecalculateStats reads them over the route's

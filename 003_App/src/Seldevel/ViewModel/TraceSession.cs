@@ -7,7 +7,7 @@ using Seldevel.Controller;
 using Seldevel.Model;
 using Seldevel.ViewModel;
 
-namespace a
+namespace Seldevel.ViewModel
 {
 	/// <summary>
 	/// The view model of a trace or summary window: the collectors it shows, their configuration,

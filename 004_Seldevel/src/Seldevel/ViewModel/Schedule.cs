@@ -1,7 +1,6 @@
-using a;
 using System;
 
-namespace d
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// The time window a grid's statistics cover, as its chart window gives it. A following

@@ -1,6 +1,6 @@
 using System;
 
-namespace a
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// Runs view updates through the given scheduler (action, delay).

@@ -4,7 +4,7 @@ using C;
 using NGraphics;
 using Seldevel.Common;
 
-namespace a
+namespace Seldevel.ViewModel
 {
 	/// <summary>
 	/// The rows of a grid as they are drawn into an image.

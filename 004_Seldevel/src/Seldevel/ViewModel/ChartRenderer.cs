@@ -1,8 +1,7 @@
-using d;
 using NGraphics;
 using Seldevel.Model;
 
-namespace a
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// Reports how much of a chart has been drawn (0 to 1).

@@ -1,6 +1,6 @@
 using System;
 
-namespace D
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// Receives the exceptions a view model meets while it updates in the background.

@@ -1,15 +1,13 @@
-using a;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using D;
 using Seldevel.Controller;
 using Seldevel.Licensing;
 using Seldevel.Model;
 using Seldevel.Settings;
 
-namespace d
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// The view of a summary: its hosts, each in its own trace, with their statistics over the

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace C
+namespace Seldevel.WebInterface.Utils
 {
     /// <summary>
     /// Turns engine IDs into the IDs the web client uses (URL-safe base64 of the UTF-8 text) and

@@ -1,15 +1,13 @@
-using a;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using D;
 using Seldevel.Common;
 using Seldevel.Controller;
 using Seldevel.Licensing;
 using Seldevel.Model;
 using Seldevel.Settings;
 
-namespace d
+namespace Seldevel.ViewModel
 {
     /// <summary>
     /// The view of one trace: its collector, the chart window and display settings it is

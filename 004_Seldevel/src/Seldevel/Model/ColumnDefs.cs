@@ -1,6 +1,6 @@
 using Seldevel.Model;
 
-namespace E
+namespace Seldevel.Model
 {
     // The kinds of grid column; a grid tells the client which kind each column is.
 
