@@ -70,7 +70,7 @@ namespace Seldevel.Tests
         }
 
         // Types the target into the window's search field, as the user would, with a default
-        // interval chosen (the engine's own default comes with issue 10).
+        // interval chosen.
         private static SingleTargetWindowController Trace(string target)
         {
             AppDelegate.GetPlatformSettings().DefaultTraceInterval = 1000;

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Seldevel.Tests
 {
-    // The engine's other jobs (issue 10) through IPingServer as ServerConnection makes it. The
+    // The engine's other jobs through IPingServer as ServerConnection makes it. The
     // store never opens (hidden table names) and the hub never connects.
     public class EngineJobsTests
     {
